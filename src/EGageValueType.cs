@@ -1,0 +1,9 @@
+/// <summary>
+/// Gauge value kinds. END is the count, currently 1.
+/// </summary>
+public enum EGageValueType
+{
+    USER_EXP,
+
+    END
+}
