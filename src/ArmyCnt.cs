@@ -33,7 +33,7 @@ public class ArmyCnt : MgrClass
 				// empty.
 				for(int j = 0; j < 12; j++)
 				{
-					if(pCorps.m_pTFm.aeAtkType[j] == EAttackType.NONE)
+					if(pCorps.m_pTFm.aeAtkType[j] == EAtkType.NONE)
 						continue;
 
 					TroopData pTroop = m_pUser.m_apCorps[i].m_apTroop[j];

@@ -236,7 +236,7 @@ public class Build_Info : Char_BasicInfo
     /// </summary>
     public bool   IS_CallHelp()
     {
-        if(m_pUser.m_pGuild.m_eGrade == EGuildGrade.NONE)
+        if(m_pUser.m_pGuild.m_eGrade == EGuildMemberGrade.NONE)
                 return false;
 
         if (m_eState < EBuildState.UPGRADE)
@@ -305,7 +305,7 @@ public class Build_Info : Char_BasicInfo
             }
 
             // 아이템
-            if (pData2.eIPriceItemKind != EItemKind.CASH && pData2.nPriceItemCnt > 0)
+            if (pData2.eIPriceItemKind != EItemKind.NONE && pData2.nPriceItemCnt > 0)
             {
                 Bag_Item_Data   pBagData = m_pUser.Search_Item(pData2.eIPriceItemKind, pData2.shPriceItemIdx);
                 if (pBagData == null || pBagData.m_nCnt < pData2.nPriceItemCnt)  return -9;  // 둔화 촉진제 부족
@@ -340,7 +340,7 @@ public class Build_Info : Char_BasicInfo
             }
 
             // 아이템
-            if (pTempData2.eIPriceItemKind != EItemKind.CASH && pTempData2.nPriceItemCnt > 0)
+            if (pTempData2.eIPriceItemKind != EItemKind.NONE && pTempData2.nPriceItemCnt > 0)
             {
                 Bag_Item_Data   pBagData = m_pUser.Search_Item(pTempData2.eIPriceItemKind, pTempData2.shPriceItemIdx);
                 if (pBagData == null || pBagData.m_nCnt < pTempData2.nPriceItemCnt)  return -9;  // 둔화 촉진제 부족
@@ -742,7 +742,7 @@ public class Build_Info : Char_BasicInfo
         if (m_pMgr.m_eMainState == EMainState.PLAY)
         {
             m_pTile.Set_UI();
-            if (m_pInter.m_eState == EInterState.NONE) m_pInter.Reset_UI();
+            if (m_pInter.m_eState == EInterState.Inter_BaseInter) m_pInter.Reset_UI();
             // Building type 1 plays the completion sound; all others play the speed-up sound.
             m_pSnd.PlayEffSound(m_lImgIdx == 1 ? (int)SND_EFF_TYPE.BUILD_END : (int)SND_EFF_TYPE.BUILD_SPEEDUP);
         }
@@ -1258,8 +1258,8 @@ public class Build_Info : Char_BasicInfo
     {
 
         m_Make_ArmyCB = pCB;
-        // The last argument flags a step-4 main tutorial recruit for the server.
-        object[] aobjTemp = new object[5] { m_nTileIdx, eArmy, nLV, nCnt, (m_pUser.m_pTuto.m_bISTuto == true && m_pUser.m_pTuto.m_eKind ==  ETutoKind.MAIN_TUTO && m_pUser.m_pTuto.m_ashTuto[0] == 4)  };
+        // The last argument flags a step-4 START tutorial recruit for the server.
+        object[] aobjTemp = new object[5] { m_nTileIdx, eArmy, nLV, nCnt, (m_pUser.m_pTuto.m_bISTuto == true && m_pUser.m_pTuto.m_eKind ==  ETutoKind.START && m_pUser.m_pTuto.m_ashTuto[0] == 4)  };
         m_pNet.PushCmd(EProtocol.REQ_BUILD_RECRUIT, true, aobjTemp, delegate (NetData data, ushort ushOutCode)
         {
             if (ushOutCode != (ushort)eNetResult.OK)

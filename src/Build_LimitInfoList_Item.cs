@@ -242,7 +242,7 @@ public class Build_LimitInfoList_Item : Mgr {
                 // reach the newly opened list.
                 m_pInter.State_Change(EInterState.Inter_ItemList, false);
                 // Indices 1 to 3 map to wood, iron and stone. Every other index, including 0,
-                // opens the money list.
+                // opens the food list.
                 switch (m_pInfo.m_nNo)
                 {
                     case 1:
@@ -255,7 +255,7 @@ public class Build_LimitInfoList_Item : Mgr {
                         m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(EItemKind.RESITEM, (int)EResItem.STONE, lLimit);
                         break;
                     default:
-                        m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(EItemKind.RESITEM, (int)EResItem.MONEY, lLimit);
+                        m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(EItemKind.RESITEM, (int)EResItem.FOOD, lLimit);
                         break;
                 }
                 break;

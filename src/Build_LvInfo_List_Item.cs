@@ -10,7 +10,7 @@ public class Build_LvInfo_List_Item : Mgr
     [SerializeField] private GameObject m_objTopLine;
     [SerializeField] private Image[] m_aimgTitleBg;
 
-    public void Set_Data(Build_Info pBuild, int nLv, RectTransform rtfLineList)
+    public void Set_Data(Build_Info pBuild, int nLv, RectTransform rtfLineList = null)
     {
         // A fresh builder is made on every call. Only the MAKE_ARMY value cell appends to it, so
         // text never carries over between rows or between calls.

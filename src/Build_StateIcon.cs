@@ -172,7 +172,7 @@ public class Build_StateIcon : Mgr
     {
         if (m_pBuild.m_eState != EBuildState.PLAY) return;
         if (m_pBuild.m_pTData.eRole != EBuildRole.PRODUCT) return;
-        if (m_pInter.m_eState != EInterState.NONE) return;
+        if (m_pInter.m_eState != EInterState.Inter_BaseInter) return;
 
         // 카메라 이동 막음(Inter_Base의 Update)
         m_pInter.m_tfNowInter.GetComponent<Inter_Base>().Set_NoCamMove(true);
@@ -186,7 +186,7 @@ public class Build_StateIcon : Mgr
     {
         if (m_pBuild.m_eState != EBuildState.PLAY) return;
         if (m_pBuild.m_pTData.eRole != EBuildRole.PRODUCT) return;
-        if (m_pInter.m_eState != EInterState.NONE) return;
+        if (m_pInter.m_eState != EInterState.Inter_BaseInter) return;
         if (m_pInter.m_tfNowInter.GetComponent<Inter_Base>().IS_CamMove() == false) return;
 
         PlayStateEnd();
@@ -257,7 +257,7 @@ public class Build_StateIcon : Mgr
         // Releases the camera lock set on press before finishing the building.
         if(m_pBuild.IS_PlayEnd())
         {
-            if (m_pInter.m_eState == EInterState.NONE)
+            if (m_pInter.m_eState == EInterState.Inter_BaseInter)
                 m_pInter.m_tfNowInter.GetComponent<Inter_Base>().Set_NoCamMove(false);
 
             switch (m_pBuild.m_eState)

@@ -55,7 +55,7 @@ public class CastleName : Mgr
     {
         if (m_isSelected)
         {
-            if (m_pInter.m_eState == EInterState.NONE)
+            if (m_pInter.m_eState == EInterState.Inter_BaseInter)
             {
                 m_sUI.imgLVBG.gameObject.SetActive(false);
                 m_sUI.imgNameBG.gameObject.SetActive(false);

@@ -285,7 +285,7 @@ public class CorpsData : Corps_State_Data
 							pGen = m_pUser.Search_Gen(pCorps.m_apTroop[i].m_lGenUID);
 							// General state encodes which corps holds it: CORPS_0 plus this corps'
 							// position, e.g. position 2 gives CORPS_0 + 2.
-							pGen.m_eState = (EGenState)((int)EGenState.CORPS_0 + m_nPos);
+							pGen.m_eState = (EGenState)((int)EGenState.CORPS0 + m_nPos);
 						}
 					}
 				}

@@ -43,7 +43,7 @@ public class Corps_Link : Mgr
 		// refreshes the city UI if it is open.
 		if ( m_pData == null || m_pData.m_eState == ECorpsState.IDLE || m_pData.m_eState == ECorpsState.DEF )
 		{
-			if ( m_pInter.m_eState == EInterState.Inter_City )
+			if ( m_pInter.m_eState == EInterState.Inter_City_Info )
 			{
 				m_pInter.Reset_UI();
 			}

@@ -42,7 +42,7 @@ public class Day_Quest_Data:MgrClass{
 		for(int i=m_listView.Count-1; i>-1; i--)
 		{
 			// Finished quests are skipped so their counts stop growing.
-			if(m_listView[i].eState != EQuestState.Not)
+			if(m_listView[i].eState != EQuestState.IDLE)
 				continue;
 
 			if( m_listView[i].pTData.eKind == eKind && m_listView[i].pTData.ashValue[0] == nValue1 && m_listView[i].pTData.ashValue[1] == nValue2  )

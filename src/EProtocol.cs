@@ -11,6 +11,7 @@ public enum EProtocol
 	/// odd request, 1, with its response on 2.
 	/// </summary>
 	REQ_NOT								= 0,
+	ERR_NONE							= 0,	// the no-error result code (ushOutCode 0), not a message number
 	REQ_LOGIN							= 1,
 	RES_LOGIN							= 2,
 

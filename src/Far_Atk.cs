@@ -61,7 +61,7 @@ public class Far_Atk : Mgr
 
                 if (m_eHitEff != EWarEffKind.NONE)
                 {
-                    m_pWar.Start_Eff(m_eHitEff, v3Original, v3New, null, 0, m_fScale);
+                    m_pWar.Start_Eff(m_eHitEff, v3Original, v3New, null, 0, m_fScale, Color.white);
                 }
             }
         }

@@ -40,7 +40,7 @@ public class Far_Straight_Atk : Mgr
         {
             if (m_eHitEff != EWarEffKind.NONE)
             {
-                m_pWar.Start_Eff(m_eHitEff, v3Start, m_v3End, null, 0, transform.localScale.x);
+                m_pWar.Start_Eff(m_eHitEff, v3Start, m_v3End, null, 0, transform.localScale.x, Color.white);
             }
             End();
         }

@@ -5,7 +5,7 @@ public class GageValue : Mgr
 {
     private Image m_imgValue;
 
-    public EGageValueType m_eType = EGageValueType.EXP;
+    public EGageValueType m_eType = EGageValueType.USER_EXP;
 
     [HideInInspector]
     public long m_lValue1 = -1;
@@ -34,7 +34,7 @@ public class GageValue : Mgr
     {
         switch (m_eType)
         {
-            case EGageValueType.EXP:
+            case EGageValueType.USER_EXP:
 
                 if (m_pUser.m_lExp != m_lValue1)
                 {
@@ -61,7 +61,7 @@ public class GageValue : Mgr
 
         switch (m_eType)
         {
-            case EGageValueType.EXP:
+            case EGageValueType.USER_EXP:
 
                 m_lValue1 = m_pUser.m_lExp;
                 m_lValue2 = m_pUser.m_lMaxExp;

@@ -141,9 +141,9 @@ public class GenCard : Mgr
 	{
 		if(null != m_pGen)
 		{
-			if(EGenState.MEMBER == m_pGen.m_eState)
+			if(EGenState.IDLE == m_pGen.m_eState)
 			{
-				// Commanders in the MEMBER state never show a status label.
+				// Commanders in the IDLE state never show a status label.
 				bView = false;
 			}
 		}

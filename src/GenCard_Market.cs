@@ -42,10 +42,10 @@ public class GenCard_Market : Mgr
 
 	void Update()
 	{
-		// Only listings in SALE are refreshed, so a listing marked SELL_END here stops updating.
+		// Only listings in SELL are refreshed, so a listing marked SELL_END here stops updating.
 		if (null == m_pGen.m_pGen)
 			return;
-		if (EMarketState.SALE != m_pGen.m_pGen.m_eMarketState)
+		if (EMarketState.SELL != m_pGen.m_pGen.m_eMarketState)
 			return;
 
 		if (null != m_sUI.txtSkill)

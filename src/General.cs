@@ -301,7 +301,7 @@ public class General : MgrClass
   }
 
   // Get_SkillName
-  public string Get_SkillName(int nPos)
+  public string Get_SkillName(int nPos = 0)
   {
     if (nPos == 1)
     {

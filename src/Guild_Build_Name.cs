@@ -90,7 +90,7 @@ public class Guild_Build_Name : Mgr
         // shows the name again and drops the selection.
         if (m_isSelected)
         {
-            if (m_pInter.m_eState == EInterState.Inter_World)
+            if (m_pInter.m_eState == EInterState.Inter_BaseInter)
                 m_sName.tfName.gameObject.SetActive(false);
             else
             {

@@ -225,9 +225,9 @@ public class Guild_Study_List_Item : Mgr
 
     public void Give_ResBtn()
     {
-        // Join time is compared in seconds: Get_Time()/1000 against the ALI_APPLY setting. Members
+        // Join time is compared in seconds: Get_Time(false)/1000 against the ALI_APPLY setting. Members
         // who joined too recently cannot donate.
-        if (m_pUser.m_pGuild.m_pSJoinTime.Get_Time() / 1000 < m_pTool.m_alEtcValue[(int)ETOOL_ETC.ALI_APPLY])
+        if (m_pUser.m_pGuild.m_pSJoinTime.Get_Time(false) / 1000 < m_pTool.m_alEtcValue[(int)ETOOL_ETC.ALI_APPLY])
         {
             m_pMsg.Set_CenterMsg(m_pStr.Get_CenterMsg(27));
             return;
@@ -279,7 +279,7 @@ public class Guild_Study_List_Item : Mgr
     }
     public void Give_CashBtn()
     {
-        if (m_pUser.m_pGuild.m_pSJoinTime.Get_Time() / 1000 < m_pTool.m_alEtcValue[(int)ETOOL_ETC.ALI_APPLY])
+        if (m_pUser.m_pGuild.m_pSJoinTime.Get_Time(false) / 1000 < m_pTool.m_alEtcValue[(int)ETOOL_ETC.ALI_APPLY])
         {
             m_pMsg.Set_CenterMsg(m_pStr.Get_CenterMsg(27));
             return;

@@ -92,7 +92,7 @@ public class Guild_War_List_Item : Mgr
                             Transform tmpChild = m_sUI.asUser[i].sUser.aObjTroopActive[1].transform.GetChild(j);
                             UnityEngine.UI.Image imgBG = tmpChild.GetComponent<UnityEngine.UI.Image>();
                             UnityEngine.UI.Image imgArmy = tmpChild.GetChild(0).GetComponent<UnityEngine.UI.Image>();
-                            if (pUser.m_tFm.aeAtkType[j] == TroopAtkTypeKind.None)
+                            if (pUser.m_tFm.aeAtkType[j] == EAtkType.NONE)
                             {
                                 imgBG.sprite = m_aspTroopBg[0];
                                 imgBG.material = m_pRes.m_matGray;
@@ -103,7 +103,7 @@ public class Guild_War_List_Item : Mgr
                                 imgBG.sprite = m_aspTroopBg[0];
                                 imgBG.material = null;
 
-                                if (pUser.m_aeArmyType[tmp2] != ARMY_TYPE.NONE)
+                                if (pUser.m_aeArmyType[tmp2] != EArmyType.NONE)
                                 {
                                     imgArmy.gameObject.SetActive(true);
                                     // The army icon index is a fixed offset of 29 plus the army

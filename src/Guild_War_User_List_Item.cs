@@ -199,7 +199,7 @@ public class Guild_War_User_List_Item : Mgr
                             int tmp2 = 0;
                             for (int i = 0; i < SDEF.TROOP_ARMY_MAX; i++)
                             {
-                                if (m_pWarUser.m_tFm.aeAtkType[i] == TroopAtkTypeKind.None)
+                                if (m_pWarUser.m_tFm.aeAtkType[i] == EAtkType.NONE)
                                 {
                                     m_sUI.sUser.asTroop[i].imgBG.sprite = m_aspTroopBg[0];
                                     m_sUI.sUser.asTroop[i].imgBG.material = m_pRes.m_matGray;
@@ -210,7 +210,7 @@ public class Guild_War_User_List_Item : Mgr
                                     m_sUI.sUser.asTroop[i].imgBG.sprite = m_aspTroopBg[0];
                                     m_sUI.sUser.asTroop[i].imgBG.material = null;
 
-                                    if (m_pWarUser.m_aeArmyType[tmp2] != ARMY_TYPE.NONE)
+                                    if (m_pWarUser.m_aeArmyType[tmp2] != EArmyType.NONE)
                                     {
                                         m_sUI.sUser.asTroop[i].imgArmy.gameObject.SetActive(true);
                                         m_sUI.sUser.asTroop[i].imgArmy.sprite = m_pRes.Get_Icon(EIcon.NORMAL, (03 + 26) + (int)m_pWarUser.m_aeArmyType[tmp2]);

@@ -31,7 +31,7 @@ public class IconImg : Mgr
         m_sUI.imgIcon[0].rectTransform.localScale = new Vector3(fScale, fScale, 1f);
     }
 
-    public void Set_IconImg(EIconImgType eType, int nIdx, string strText, float fScale)
+    public void Set_IconImg(EIconImgType eType, int nIdx, string strText = "", float fScale = 1f)
     {
         m_rtfMain = GetComponent<RectTransform>();
         m_rtfMain.localScale = new Vector3(fScale, fScale, 1f);

@@ -123,7 +123,7 @@ public class Inter_Account : Mgr, IInterEvent
         m_pRes.Set_ProFileOutLineImg(m_sUI.imgProfileOutline, m_pUser.m_eAtkCastleUserGrade);
         m_pRes.Set_ProFileImg(m_pUser.m_lImgIdx, false, m_sUI.imgProfile);
         m_sUI.txtName.text      = m_pUser.m_strName;
-        if(m_pUser.m_pGuild.m_eGrade == EGuildGrade.NONE)
+        if(m_pUser.m_pGuild.m_eGrade == EGuildMemberGrade.NONE)
         {
             m_sUI.txtGuldTag.text   = string.Empty;
             m_sUI.txtGuldName.text  = string.Empty;

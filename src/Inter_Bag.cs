@@ -181,9 +181,9 @@ public class Inter_Bag : Mgr, IInterEvent
 		for( i = m_pTool.m_apShop.Length - 1; i > -1; --i )
 		{
 			pData = m_pTool.m_apShop[ i ];
-			// Shop goods must be visible, priced below EDia.COST in enum order, and in the current
+			// Shop goods must be visible, priced below EPriceType.MONEY in enum order, and in the current
 			// sub category.
-			if( !pData.bView || pData.ePriceType >= EDia.COST || pData.eTab != m_eSub )	continue;
+			if( !pData.bView || pData.ePriceType >= EPriceType.MONEY || pData.eTab != m_eSub )	continue;
 
 			aiShop.Add( i );
 		}

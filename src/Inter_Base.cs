@@ -496,7 +496,7 @@ public class Inter_Base : Mgr, IInterEvent
 		var tileX = 0; 
 		var tileY = 0; 
 		for (int i = 0; i < m_pUser.m_pGuild.m_listBuild.Count; i++) {
-			Build_Alliance build = m_pUser.m_pGuild.m_listBuild[i];
+			WC_GuildBuild build = m_pUser.m_pGuild.m_listBuild[i];
 			// Looks for the alliance building whose tool index is 30; if none is found, the view
 			// goes to tile (0, 0).
 			if(build.nToolIdx == 30){

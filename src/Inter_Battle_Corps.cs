@@ -155,7 +155,7 @@ public class Inter_Battle_Corps : Mgr, IInterEvent
                                                           
             for (int i = 0; i < 12; i++)                  
             {                                             
-                if (AttackType.NONE == pTFm.aeAtkType[i]) 
+                if (EAtkType.NONE == pTFm.aeAtkType[i]) 
                 {
                     Image img = m_sUI.sActive.asTroop[i].btnSelect.GetComponent<Image>();
                     m_sUI.sActive.asTroop[i].btnSelect.enabled = false;
@@ -247,7 +247,7 @@ public class Inter_Battle_Corps : Mgr, IInterEvent
         TFormationData pTFm = m_pCorps.m_pTFm;
         for (int i = 0; i < 12; i++)
         {
-            if (AttackType.NONE == pTFm.aeAtkType[i])
+            if (EAtkType.NONE == pTFm.aeAtkType[i])
                 continue;
 
             nMaxSum += m_pCorps.m_apTroop[i].Get_MaxCnt();
@@ -471,7 +471,7 @@ public class Inter_Battle_Corps : Mgr, IInterEvent
             return;
 
         TFormationData pTFm = m_pCorps.m_pTFm;
-        if (AttackType.NONE == pTFm.aeAtkType[nPos])
+        if (EAtkType.NONE == pTFm.aeAtkType[nPos])
             nPos = -1;
         else if (EArmyType.NONE == m_pCorps.m_apTroop[nPos].m_eArmyType)
             nPos = -1;
@@ -483,7 +483,7 @@ public class Inter_Battle_Corps : Mgr, IInterEvent
         // redrawn with the selected sprite through Set_LV, then Set_Cnt, then Set_ArmyUI.
         for (int i = 0; i < 12; i++)
         {
-            if (AttackType.NONE == pTFm.aeAtkType[i])
+            if (EAtkType.NONE == pTFm.aeAtkType[i])
                 continue;
             Image img = m_sUI.sActive.asTroop[i].btnSelect.GetComponent<Image>();
             img.sprite = m_aspTroopBg[0];
@@ -612,7 +612,7 @@ public class Inter_Battle_Corps : Mgr, IInterEvent
                     m_pCorps.m_apTroop[i].m_nCnt = 0;
                     m_pCorps.m_apTroop[i].m_nLV  = 0;
 
-                    if (AttackType.NONE == m_pCorps.m_pTFm.aeAtkType[i])
+                    if (EAtkType.NONE == m_pCorps.m_pTFm.aeAtkType[i])
                         continue;
                     else if (EArmyType.NONE == m_pCorps.m_apTroop[i].m_eArmyType)
                         continue;
@@ -741,7 +741,7 @@ public class Inter_Battle_Corps : Mgr, IInterEvent
                     bool bUnit = false;
                     for (int i = 0; i < 12; i++)
                     {
-                        if (AttackType.NONE == m_pCorps.m_pTFm.aeAtkType[i])
+                        if (EAtkType.NONE == m_pCorps.m_pTFm.aeAtkType[i])
                             continue;
                         if (0 < m_pCorps.m_apTroop[i].m_nCnt)
                         {

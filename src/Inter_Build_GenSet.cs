@@ -113,7 +113,7 @@ public class Inter_Build_GenSet : Mgr, IInterEvent
     private List<General> m_plistGen = null;
     private long m_lSelectGenUID = 0;
 
-    private ESortMode m_eSort = ESortMode.STAT_ALL;
+    private ESortMode m_eSort = ESortMode.GRADE;
     private int m_nOrder = 0;
 
     #endregion

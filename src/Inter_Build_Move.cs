@@ -179,7 +179,7 @@ public class Inter_Build_Move : Mgr, IInterEvent
     {
         if (pTile == null) return;
         // Wall tiles can never be picked as the building to move.
-        if (pTile.m_ePos == ETilePos.WALL) return;
+        if (pTile.m_ePos == EBuildPosition.WALL) return;
 
         if (pController != null)
         {

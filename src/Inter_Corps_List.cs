@@ -133,7 +133,7 @@ public class Inter_Corps_List : Mgr, IInterEvent
                 
                 // A NONE attack type marks a slot the formation does not use: it is greyed out,
                 // made unclickable and cleared.
-                if (pTFm.aeAtkType[i] == EFormation_AtkType.NONE)
+                if (pTFm.aeAtkType[i] == EAtkType.NONE)
                 {
                     m_sUI.sActive.asTroop[i].btnSelect.enabled = false;
                     pSelectImg.material = m_pRes.m_matGray;
@@ -188,9 +188,9 @@ public class Inter_Corps_List : Mgr, IInterEvent
     private void Set_CorpsList()
     {
         int i;
-        // Slot count comes from the WAR_WING_MAX setting, and m_apCorps must have at least that
+        // Slot count comes from the IDLE_CORPS_CNT_MAX setting, and m_apCorps must have at least that
         // many entries.
-        int count = (int)m_pTool.m_alEtcValue[(int)EEtcValue.WAR_WING_MAX];
+        int count = (int)m_pTool.m_alEtcValue[(int)EEtcValue.IDLE_CORPS_CNT_MAX];
 
         //===========================================================
         //Make Slot Prefabs

@@ -79,7 +79,7 @@ public class Inter_CreateGuild : Mgr, IInterEvent
         m_sUI.sNotice.pInput.placeholder.GetComponent<Text>().text = m_pStr.Get_InputHideText(EInputTextMode.GUILD_NOTICE);
 
         // Example: a price of 500 displays "</AC> x 500", where the tag is markup for CustomText.
-        m_sUI.pCashValue.text = $"{"</AC> x "}{m_pTool.m_alEtcValue[(int)EEtcValue.CREATE_GUILD_PRICE]}";
+        m_sUI.pCashValue.text = $"{"</AC> x "}{m_pTool.m_alEtcValue[(int)EEtcValue.CREATE_GUILD_CASH]}";
         m_sUI.pBtnCreateTxt.text = m_pStr.Get_InterMsg(EInterMsg.CreateGuild);
     }
 
@@ -87,7 +87,7 @@ public class Inter_CreateGuild : Mgr, IInterEvent
     {
         // Total cash is checked before sending; when it is short, a prompt can open the cash shop
         // instead.
-        if (m_pUser.Get_TotalCash() < m_pTool.m_alEtcValue[(int)EEtcValue.CREATE_GUILD_PRICE])
+        if (m_pUser.Get_TotalCash() < m_pTool.m_alEtcValue[(int)EEtcValue.CREATE_GUILD_CASH])
         {
             m_pMsg.Set_Msg
             (

@@ -285,8 +285,8 @@ public class Inter_Event_Detail_Base : Mgr, IInterEvent
             m_pMsg.Set_CenterMsg(m_pStr.Get_CenterMsg(134));
             return;
         }
-        // Grade order is used as a rank, so CHIEF and anything above it can start the event.
-        if(m_pUser.m_pGuild.m_eGrade < EGuildMemberGrade.CHIEF)
+        // Grade order is used as a rank, so MASTER and anything above it can start the event.
+        if(m_pUser.m_pGuild.m_eGrade < EGuildMemberGrade.MASTER)
         {
             m_pMsg.Set_CenterMsg(m_pStr.Get_CenterMsg(133));
             return;
@@ -340,7 +340,7 @@ public class Inter_Event_Detail_Base : Mgr, IInterEvent
         }
 
 
-        if (m_pUser.m_pGuild.m_eGrade < EGuildMemberGrade.CHIEF)
+        if (m_pUser.m_pGuild.m_eGrade < EGuildMemberGrade.MASTER)
         {
             m_pMsg.Set_CenterMsg(m_pStr.Get_CenterMsg(133));
             return;

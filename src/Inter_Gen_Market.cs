@@ -519,8 +519,8 @@ public class Inter_Gen_Market : Mgr, IInterEvent
                 Gen_MarketInfo _pGen = new Gen_MarketInfo();
                 _pGen.DataLoad(data.m_pData);
 
-                // Only listings in the NONE market state are shown on the buy tab.
-                if (_pGen.m_pGen.m_eMarketState != EMarketState.NONE)
+                // Only listings in the SELL market state are shown on the buy tab.
+                if (_pGen.m_pGen.m_eMarketState != EMarketState.SELL)
                 {
                     continue;
                 }

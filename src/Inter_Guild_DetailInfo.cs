@@ -94,7 +94,7 @@ public class Inter_Guild_DetailInfo : Mgr, IInterEvent
         m_pSnd.PlayEffSound(1);
         // A player who is already in a guild cannot join another one, so the button opens the
         // relation setting instead.
-        if (m_pUser.m_pGuild.m_eGrade > EGuildMemberGrade.NON)
+        if (m_pUser.m_pGuild.m_eGrade > EGuildMemberGrade.NONE)
         {
             for (int i = m_pUser.m_pGuild.m_listFriendship.Count - 1; i > -1; i--)
             {
@@ -188,7 +188,7 @@ public class Inter_Guild_DetailInfo : Mgr, IInterEvent
     {
         // The button text is re-evaluated every frame; once hidden, the join object is never shown
         // again on this screen.
-        if (m_pUser.m_pGuild.m_eGrade == EGuildMemberGrade.NON)
+        if (m_pUser.m_pGuild.m_eGrade == EGuildMemberGrade.NONE)
         {
             m_txtGuildJoin.text = m_pStr.Get_InterMsg(744);
         }

@@ -47,10 +47,10 @@ public class Inter_Guild_StudyList : Mgr, IInterEvent
     
     public void Set_Active()
     {
-        // Opens on the page of the priority kind; page index is the kind minus MonsterKill, so
-        // MonsterKill is page 0.
-        if( m_pUser.m_pGuild.m_ePriorityKind != EStudyKind.None )
-            m_nListPos = (int)( m_pUser.m_pGuild.m_ePriorityKind - (int)EStudyKind.MonsterKill );
+        // Opens on the page of the priority kind; page index is the kind minus GUILD_DOMESTIC, so
+        // GUILD_DOMESTIC is page 0.
+        if( m_pUser.m_pGuild.m_ePriorityKind != EStudyKind.NONE )
+            m_nListPos = (int)( m_pUser.m_pGuild.m_ePriorityKind - (int)EStudyKind.GUILD_DOMESTIC );
         this.View_StudyList( m_nListPos );
         
         base.gameObject.SetActive( true );
@@ -86,9 +86,9 @@ public class Inter_Guild_StudyList : Mgr, IInterEvent
         // Cached so Set_List, which runs next, sees the same priority as the header.
         m_ePriorityKind = m_pUser.m_pGuild.m_ePriorityKind;
         m_nPriorityTwins = m_pUser.m_pGuild.m_nPriorityTwins;
-        if( m_ePriorityKind != EStudyKind.None )
+        if( m_ePriorityKind != EStudyKind.NONE )
         {
-            GuildStudyData pData = m_pUser.m_pGuild.m_apGuildStudy[ (int)(m_ePriorityKind - (int)EStudyKind.MonsterKill) ][ m_nPriorityTwins ];
+            GuildStudyData pData = m_pUser.m_pGuild.m_apGuildStudy[ (int)(m_ePriorityKind - (int)EStudyKind.GUILD_DOMESTIC) ][ m_nPriorityTwins ];
             // Looks up the name at the research's current level, so the table must have an entry
             // for every level the guild can hold.
             TStudyDataValue pValue = m_pTool.m_apStudy[ (int)m_ePriorityKind ].m_apData[ m_nPriorityTwins ][ pData.nLV ];
@@ -104,7 +104,7 @@ public class Inter_Guild_StudyList : Mgr, IInterEvent
 
     private void Set_List( bool bScroollReset = false )
     {
-        EStudyKind ePage = (EStudyKind)(m_nListPos + (int)EStudyKind.MonsterKill);
+        EStudyKind ePage = (EStudyKind)(m_nListPos + (int)EStudyKind.GUILD_DOMESTIC);
         TStudyData pData = m_pTool.m_apStudy[ (int)ePage ];
 
 		int nCount = pData.m_apData.Length;
@@ -115,7 +115,7 @@ public class Inter_Guild_StudyList : Mgr, IInterEvent
         
         // On the priority page, row 0 shows the priority research and the rest follow in table
         // order; n counts rows placed, so child indices stay packed while i keeps the table index.
-        if( m_ePriorityKind != EStudyKind.None && ePage == m_ePriorityKind ) 
+        if( m_ePriorityKind != EStudyKind.NONE && ePage == m_ePriorityKind ) 
         {
             int n = 0;
             for( int i = 0; i < nCount; ++i ) 

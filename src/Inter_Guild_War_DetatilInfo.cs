@@ -605,13 +605,13 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
             {
                 if (eBtn == EMsgBtn.YES)
                 {
-                    m_pInter.State_Change(EInterState.Inter_Battle_Corps, inter_stack: false);
+                    m_pInter.State_Change(EInterState.Inter_Battle_Corps, bBack: false);
                     m_pInter.m_tfNowInter.GetComponent<Inter_Battle_Corps>().Set_TarGet(eWarType, m_pMgr.Get_IDToType(m_pData.m_listAtkID[0].m_lUID), m_pData.m_listAtkID[0].m_pData.m_nPosX, m_pData.m_listAtkID[0].m_pData.m_nPosY, true, (int)m_pData.m_listAtkID[0].m_byValue, EEventIdx.MAX);
                 }
             });
             return;
         }
-        m_pInter.State_Change(EInterState.Inter_Battle_Corps, inter_stack: false);
+        m_pInter.State_Change(EInterState.Inter_Battle_Corps, bBack: false);
         m_pInter.m_tfNowInter.GetComponent<Inter_Battle_Corps>().Set_TarGet(eWarType, m_pMgr.Get_IDToType(m_pData.m_listAtkID[0].m_lUID), m_pData.m_listAtkID[0].m_pData.m_nPosX, m_pData.m_listAtkID[0].m_pData.m_nPosY, false, (int)m_pData.m_listAtkID[0].m_byValue, EEventIdx.MAX);
     }
 
@@ -651,7 +651,7 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
                 eTarToType = ETarToType.ACASTLE_BUILD_CONGRUENCE;
                 break;
         }
-        m_pInter.State_Change(EInterState.Inter_Battle_Corps, inter_stack: false);
+        m_pInter.State_Change(EInterState.Inter_Battle_Corps, bBack: false);
         m_pInter.m_tfNowInter.GetComponent<Inter_Battle_Corps>().Set_TarGet(eTarToType, m_pMgr.Get_IDToType(m_pData.m_listDefID[0].m_lUID), m_pData.m_listDefID[0].m_pData.m_nPosX, m_pData.m_listDefID[0].m_pData.m_nPosY, false, (int)m_pData.m_listDefID[0].m_byValue, EEventIdx.MAX);
     }
 

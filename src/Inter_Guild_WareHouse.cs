@@ -110,8 +110,8 @@ public class Inter_Guild_WareHouse : Mgr, IInterEvent
 	{
 		m_pSnd.PlayEffSound(1);
 
-		// Grades below DEPUTY are refused locally before any request is sent.
-		if (m_pUser.m_pGuild.m_eGrade < EGuildMemberGrade.DEPUTY)
+		// Grades below MASTER are refused locally before any request is sent.
+		if (m_pUser.m_pGuild.m_eGrade < EGuildMemberGrade.MASTER)
 		{
 			m_pMsg.Set_CenterMsg(new StringBuilder().AppendFormat(m_pStr.Get_CenterMsg(90), m_pStr.Get_GuildGradeName(EGuildMemberGrade.MASTER)).ToString());
 			return;

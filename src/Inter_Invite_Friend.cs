@@ -179,7 +179,7 @@ public class Inter_Invite_Friend : Mgr, IInterEvent
 
 					// Players without a guild share their bare name; others prefix it with the
 					// guild tag in brackets.
-					if (EAllianceGrade.WITHOUT == m_pUser.m_pGuild.m_eGrade)
+					if (EGuildMemberGrade.NONE == m_pUser.m_pGuild.m_eGrade)
 					{
 						m_strTemp = m_pUser.m_strName;
 					}

@@ -121,7 +121,7 @@ public class Inter_MakeProfile_Img : Mgr, IInterEvent {
                 m_sUI.imgBg.GetComponent<Button>().enabled = true;
                 m_sUI.imgBg.material = null;
                 m_sUI.txtPrice.text = m_pStr.Get_InterMsg(712);
-            } else if(pShop.bView && pShop.ePriceType < EGoodsKind.GOODS_JEWELORCASH) {
+            } else if(pShop.bView && pShop.ePriceType < EPriceType.MONEY) {
                 m_sUI.imgBg.GetComponent<Button>().enabled = true;
                 m_sUI.imgBg.material = null;
                 m_sUI.txtPrice.text = "</AC> " + pShop.nPrice;

@@ -282,11 +282,11 @@ public class Inter_Make_Army : Mgr, IInterEvent
         long lCnt = m_pUser.m_apArmyCnt[eArmy][nLv].m_lTotalCnt;
         m_sUI.txtSkillName.text = tData.pTSkill.strName;
         m_sUI.txtSkillInfo.text = tData.pTSkill.Get_Info(1);
-        // The owned count adds troops placed in corps whose state is past HUNTING to the stored
+        // The owned count adds troops placed in corps whose state is past FIELD_OBJ_IDLE to the stored
         // total. Only filled formation slots of the same army type and level are counted.
         for (int i = m_pUser.m_apCorps.Length - 1; i > -1; i--)
         {
-            if (m_pUser.m_apCorps[i].m_eState > EState.HUNTING)
+            if (m_pUser.m_apCorps[i].m_eState > ECorpsState.FIELD_OBJ_IDLE)
             {
                 for (int j = 0; j < (int)EFormation_Pos.MAX; j++)
                 {

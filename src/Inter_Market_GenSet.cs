@@ -150,12 +150,12 @@ public class Inter_Market_GenSet : Mgr, IInterEvent
         // re-sorts it before anything is drawn.
         for (int i = m_pUser.m_listGen.Count - 1; i >= 0; i--)
         {
-            if(m_pUser.m_listGen[i].m_eState != EGenState.NONE) //상태가 NONE이 아니라면 스킵
+            if(m_pUser.m_listGen[i].m_eState != EGenState.IDLE) //상태가 NONE이 아니라면 스킵
             {
                 continue;
             }
             // shAcquire == 2 marks a mercenary that may not be offered for sale, even when its
-            // state is NONE.
+            // state is IDLE.
             if(m_pUser.m_listGen[i].m_pTGen.shAcquire == 2) //라바트는 스킵
             {
                 continue;

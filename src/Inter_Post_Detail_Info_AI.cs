@@ -174,7 +174,7 @@ public class Inter_Post_Detail_Info_AI : Mgr, IInterEvent
 
                     // Items are shown in pairs (0-1, 2-3, 4-5), each pair gets a row when either
                     // slot has a reward, so m_apItem needs at least six entries here.
-                    if (m_pPost.m_apItem[0].m_eKind != EReward.NONE || m_pPost.m_apItem[1].m_eKind != EReward.NONE)
+                    if (m_pPost.m_apItem[0].m_eKind != EItemKind.NONE || m_pPost.m_apItem[1].m_eKind != EItemKind.NONE)
                     {
                         rtfItem = Instantiate(m_sUI.rtfResPrefab);
                         rtfItem.SetParent(m_sUI.rtfList.transform);
@@ -184,7 +184,7 @@ public class Inter_Post_Detail_Info_AI : Mgr, IInterEvent
                         rtfItem.anchoredPosition = new Vector2(5f, fAddY);
                         fAddY -= rtfItem.sizeDelta.y + 5f;
                     }
-                    if (m_pPost.m_apItem[2].m_eKind != EReward.NONE || m_pPost.m_apItem[3].m_eKind != EReward.NONE)
+                    if (m_pPost.m_apItem[2].m_eKind != EItemKind.NONE || m_pPost.m_apItem[3].m_eKind != EItemKind.NONE)
                     {
                         rtfItem = Instantiate(m_sUI.rtfResPrefab);
                         rtfItem.SetParent(m_sUI.rtfList.transform);
@@ -194,7 +194,7 @@ public class Inter_Post_Detail_Info_AI : Mgr, IInterEvent
                         rtfItem.anchoredPosition = new Vector2(5f, fAddY);
                         fAddY -= rtfItem.sizeDelta.y + 5f;
                     }
-                    if (m_pPost.m_apItem[4].m_eKind != EReward.NONE || m_pPost.m_apItem[5].m_eKind != EReward.NONE)
+                    if (m_pPost.m_apItem[4].m_eKind != EItemKind.NONE || m_pPost.m_apItem[5].m_eKind != EItemKind.NONE)
                     {
                         rtfItem = Instantiate(m_sUI.rtfResPrefab);
                         rtfItem.SetParent(m_sUI.rtfList.transform);

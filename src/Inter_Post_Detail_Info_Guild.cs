@@ -87,7 +87,7 @@ public class Inter_Post_Detail_Info_Guild : Mgr, IInterEvent
                 // array length.
                 for (int i = 0; i < m_pPost.m_pMng.m_apItem.Length; i++)
                 {
-                    if (m_pPost.m_pMng.m_apItem[i].m_eKind != EItem.ValueType.NONE)
+                    if (m_pPost.m_pMng.m_apItem[i].m_eKind != EItemKind.NONE)
                         pList.Add(m_pPost.m_pMng.m_apItem[i]);
                 }
 

@@ -79,7 +79,7 @@ public class Inter_Post_Detail_Info_Msg : Mgr, IInterEvent
                 // Slots of kind NONE are skipped, so only filled rewards get rows.
                 for(int i=0;i< m_pPost.m_pMng.m_apItem.Length;i++)
                 {
-                    if (m_pPost.m_pMng.m_apItem[i].m_eKind != EItem.ValueType.NONE)
+                    if (m_pPost.m_pMng.m_apItem[i].m_eKind != EItemKind.NONE)
                         pList.Add(m_pPost.m_pMng.m_apItem[i]);
                 }
 

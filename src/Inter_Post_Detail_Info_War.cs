@@ -264,16 +264,16 @@ public class Inter_Post_Detail_Info_War : Mgr, IInterEvent
 
 			rtfList = Instantiate(m_sUI.rtfWarPrefab);
 			rtfList.SetParent(m_sUI.rtfList.transform);
-			Post_Detail_Info_War_Vs_ListItem pItem = rtfList.GetComponent<Post_Detail_Info_War_Vs_ListItem>();
+			Post_Detail_Info_War_Vs_ListItem pItem2 = rtfList.GetComponent<Post_Detail_Info_War_Vs_ListItem>();
 
 			rtfList.anchoredPosition = new Vector2(0, fSize);
 			rtfList.localScale = Vector3.one;
 
 			if(m_pPost.m_ePos == EAtkPos.ATK
 			&& m_pPost.m_pMng.m_eWinPos == EAtkPos.ATK)
-				fSize -= pItem.Set_Data(m_pPost.m_pMng, m_byScoutLv, true);
+				fSize -= pItem2.Set_Data(m_pPost.m_pMng, m_byScoutLv, true);
 			else
-				fSize -= pItem.Set_Data(m_pPost.m_pMng, m_byScoutLv);
+				fSize -= pItem2.Set_Data(m_pPost.m_pMng, m_byScoutLv);
 		} //	if(m_pPost.m_pMng.m_eBuild == EBuildName.MAIN)
 
 		m_sUI.rtfList.sizeDelta = new Vector2(m_sUI.rtfList.sizeDelta.x, -fSize);

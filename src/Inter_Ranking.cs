@@ -147,7 +147,7 @@ public class Inter_Ranking : Mgr, IInterEvent
                 m_sUI.txtMyInfo.text = new StringBuilder().AppendFormat("{0} : {1}", m_pStr.Get_InterMsg(093), m_pUtil.CommaValue(m_lInfoValue)).ToString();
                 break;
             case 1:
-                if (m_pUser.m_pGuild.m_eGrade == EAlliance_Member.NONE)
+                if (m_pUser.m_pGuild.m_eGrade == EGuildMemberGrade.NONE)
                     m_sUI.txtMyRank.text = m_pStr.Get_InterMsg(235);
                 else
                 {

@@ -82,7 +82,7 @@ public class Study_Info_Limit_List_Item : Mgr {
 			break;
 		case EBuild_Study_Limit_Info.STUDY_LIMIT:
 			// m_nNo selects which prerequisite slot to show. Both arrays are indexed by it.
-			byte byKindIdx = m_pInfo.m_pStudy.abyPrecedeStudyLV[m_pInfo.m_nNo];
+			sbyte byKindIdx = m_pInfo.m_pStudy.abyPrecedeStudyLV[m_pInfo.m_nNo];
 			short shTwinsIdx = m_pInfo.m_pStudy.ashPrecedeStudy[m_pInfo.m_nNo];
 			pStudy = m_pTool.m_apStudy[(int)m_pInfo.m_pStudy.m_eStudyKind].m_apData[shTwinsIdx][byKindIdx];
 			m_sUI.imgIcon.sprite = m_pRes.Get_Icon(EIcon.SHOP_USERSKILL, pStudy.shIconNo);
@@ -104,7 +104,7 @@ public class Study_Info_Limit_List_Item : Mgr {
 			}
 			break;
 		case EBuild_Study_Limit_Info.BUILD_LIMIT:
-			byte byBuildIdx = m_pInfo.m_pStudy.byBuildIdx;
+			sbyte byBuildIdx = m_pInfo.m_pStudy.byBuildIdx;
 			sb.Length = 0;
 			TBuildData pBuild = m_pTool.m_apBuild[byBuildIdx];
 			sb.Append(pBuild.strName);
@@ -348,14 +348,14 @@ public class Study_List_Item : Mgr {
 						m_pInter.State_Change(EInterState.Inter_ItemList);
 
 						switch(pInfo.m_pInfo.m_nNo) {
-						case (int)EResItem.GEM:
-							m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(EItemKind.RESITEM, (int)EResItem.GEM, pInfo.m_lNeedValue);
+						case (int)EResItem.STONE:
+							m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(EItemKind.RESITEM, (int)EResItem.STONE, pInfo.m_lNeedValue);
 							break;
-						case (int)EResItem.GOLD:
-							m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(EItemKind.RESITEM, (int)EResItem.GOLD, pInfo.m_lNeedValue);
+						case (int)EResItem.IRON:
+							m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(EItemKind.RESITEM, (int)EResItem.IRON, pInfo.m_lNeedValue);
 							break;
-						case (int)EResItem.RICE:
-							m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(EItemKind.RESITEM, (int)EResItem.RICE, pInfo.m_lNeedValue);
+						case (int)EResItem.FOOD:
+							m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(EItemKind.RESITEM, (int)EResItem.FOOD, pInfo.m_lNeedValue);
 							break;
 						default:
 							m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(EItemKind.RESITEM, (int)EResItem.WOOD, pInfo.m_lNeedValue);

@@ -910,7 +910,7 @@ public class Inter_Sub_Base_Domestic : Mgr, IInterEvent
                 break;
         }
 
-        if (pBdata.eGenstat != EGenState.NONE && pBuild.m_eState != EBuildState.REMOVE)
+        if (pBdata.eGenstat != EUseGeneralStat.NONE && pBuild.m_eState != EBuildState.REMOVE)
         {
             m_sBuildBtn.listBtnMenu.Add(EBuildBtnMenu.GEN_SET);
         }

@@ -46,7 +46,7 @@ public class Inter_Sub_WorldMap : Mgr, IInterEvent
 
 		// A build requested before entering the map is placed at the tile under the initial world
 		// position: x 125 with a tile width of 10 gives tile 12.
-		if (m_pMgr.m_eBuildIdx != EBuildIdx.NONE)
+		if (m_pMgr.m_eBuildIdx != EBuildName.NONE)
 			m_pWCObj.Build(m_pMgr.m_eBuildIdx, (int)(m_pMgr.m_fWorldInitPosX / m_pMgr.m_nTileW), (int)(m_pMgr.m_fWorldInitPosZ / m_pMgr.m_nTileH));
 	}
 	public void BackCall()
@@ -90,8 +90,8 @@ public class Inter_Sub_WorldMap : Mgr, IInterEvent
 		
 		// 튜토리얼 (해당 UI 비활성화 시키기)
 		TutoData pTuto = m_pUser.m_pTuto;
-		// The tutorial effect shows only in request step 10 while the first corps is not idle.
-		m_objTutoEff.SetActive(pTuto.m_bISTuto && (pTuto.m_eKind == ETutoKind.REQUEST && pTuto.m_ashTuto[0] == 10 && m_pUser.m_apCorps[0].m_eState != ECorpsState.IDLE));
+		// The tutorial effect shows only in START step 10 while the first corps is not idle.
+		m_objTutoEff.SetActive(pTuto.m_bISTuto && (pTuto.m_eKind == ETutoKind.START && pTuto.m_ashTuto[0] == 10 && m_pUser.m_apCorps[0].m_eState != ECorpsState.IDLE));
 
 		PowerSetting();
 	}

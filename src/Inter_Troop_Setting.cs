@@ -815,7 +815,7 @@ public class Inter_Troop_Setting : Mgr, IInterEvent {
             // compare the FAR stat.
             switch (eArmyType) {
                 case EArmyType.NEAR_ARMY://보병포함 장수만
-                    if (eType == EGeneralTroop.NEAR || eType == EGeneralTroop.NEAR_CAVALRY || eType == EGeneralTroop.NEAR_ARCHER || eType == EGeneralTroop.NEAR_WIZARD) {
+                    if (eType == EGeneralTroop.NEAR_ARMY || eType == EGeneralTroop.NEAR_CAVALRY || eType == EGeneralTroop.NEAR_ARCHER || eType == EGeneralTroop.NEAR_WIZARD) {
                         SortGenLess(m_pUser.m_listGen[i], EAtkType.NEAR);                      
                     }
                     break;

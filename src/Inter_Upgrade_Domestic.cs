@@ -220,7 +220,7 @@ public class Inter_Upgrade_Domestic : Mgr, IInterEvent
         
         // The row for the item price is added only when an item kind is set and its count is
         // positive.
-        if (m_pTUp.eIPriceItemKind != EIPrice.NONE && m_pTUp.nPriceItemCnt > 0) {
+        if (m_pTUp.eIPriceItemKind != EItemKind.NONE && m_pTUp.nPriceItemCnt > 0) {
             pInfo = new Build_Limit_Info() {
                 m_eType = EBuild_Limit_Info_Type.PRICE_ITEM,
                 m_pUpgrade = m_pTUp,

@@ -131,7 +131,7 @@ public class Inter_World_Corps_Info : Mgr, IInterEvent
         m_pRes.Set_ProFileImg(m_pUser.m_lImgIdx, false, m_sUI.sUser.imgProfile, null, null, null);
         m_sUI.sUser.txtName.text = m_pUser.m_strName;
 
-        if (m_pUser.m_pGuild.m_eGrade == eGuildGradeType.NONE)
+        if (m_pUser.m_pGuild.m_eGrade == EGuildMemberGrade.NONE)
         {
             m_sUI.sUser.sGuild.txtLabel.text = string.Empty;
             m_sUI.sUser.sGuild.txtInfo.text = string.Empty;
@@ -164,7 +164,7 @@ public class Inter_World_Corps_Info : Mgr, IInterEvent
         {
             Image img = m_sUI.sCorps.asTroop[i].btnSelect.GetComponent<Image>();
 
-            if(pCorps.m_pTFm.aeAtkType[i] == EArmyAtkType.NONE)
+            if(pCorps.m_pTFm.aeAtkType[i] == EAtkType.NONE)
             {
                 m_sUI.sCorps.asTroop[i].btnSelect.enabled = false;
 
@@ -244,13 +244,13 @@ public class Inter_World_Corps_Info : Mgr, IInterEvent
         TFormationData pTForm = pCorps.m_pTFm;
 
         // Picking a slot with no attack type is treated as clearing the selection.
-        if ( nPos > -1 && pTForm.aeAtkType[nPos] == EArmyAtkType.NONE ) { nPos = -1; }
+        if ( nPos > -1 && pTForm.aeAtkType[nPos] == EAtkType.NONE ) { nPos = -1; }
 
         // Sprite, Material 원본으로 바꿔주고
         for (int i = 0; i < 12; i++)
         {
             // Slots with no attack type are skipped so they keep their gray look.
-            if (pTForm.aeAtkType[i] == EArmyAtkType.NONE) { continue; }
+            if (pTForm.aeAtkType[i] == EAtkType.NONE) { continue; }
 
             Image img = m_sUI.sCorps.asTroop[i].btnSelect.GetComponent<Image>();
             img.sprite = m_aspTroopBg[0];

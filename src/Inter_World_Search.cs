@@ -90,7 +90,7 @@ public class Inter_World_Search : Mgr, IInterEvent
 
         // For monster searches, the level is shown in red when it is above the highest the player
         // may attack, which is the kill level plus one.
-        if (m_nSelectPos == (int)ETarToType.LVMON)
+        if (m_nSelectPos == 5)
             m_sUI.pInputLV.textComponent.color = (m_pUser.m_byMonKillLV + 1 < nCnt) ? Color.red : Color.black;
     }
 

@@ -42,9 +42,9 @@ public class Inter_Taxrate_History : Mgr, IInterEvent
         m_sUI.pTitle.Set_Title(m_pStr.Get_InterMsg(710));
         // Resource names are message ids 1700 plus the tax resource value.
         m_sUI.txtResName.text = m_pStr.Get_InterMsg(1700 + (int)m_pUser.m_pPublic.eCurTaxRes);
-        m_sUI.txtResOwnCnt.text = m_pUser.Get_ResValue((EResource)m_pUser.m_pPublic.eCurTaxRes).ToString();
+        m_sUI.txtResOwnCnt.text = m_pUser.m_alRes[(int)m_pUser.m_pPublic.eCurTaxRes].ToString();
         int aa = (int)m_pUser.m_pPublic.eCurTaxRes;
-        m_sUI.imgResBg.sprite = m_pRes.Get_Icon(EIcon.RESOURCE, aa);
+        m_sUI.imgResBg.sprite = m_pRes.Get_ItemKindIcon(EItemKind.RESITEM, aa);
         m_sUI.imgBtnBg.sprite = m_aspBtnBg[m_bView ? 0 : 1];
         m_sUI.txtBtnlavel.text = m_pStr.Get_InterMsg(m_bView ? 702 : 703);
 
@@ -52,7 +52,7 @@ public class Inter_Taxrate_History : Mgr, IInterEvent
         // Refreshes text on rows that already exist before the list may be resized.
         for (int i = 0; i < nListCnt; i++)
         {
-            Taxrate_History_List_Item pUI = m_rtfList.GetChild(i).GetComponent<Taxrate_History_List_Item>();
+            Tax_History_List_Item pUI = m_rtfList.GetChild(i).GetComponent<Tax_History_List_Item>();
             pUI.Set_UI_Language();
         }
 
@@ -64,7 +64,7 @@ public class Inter_Taxrate_History : Mgr, IInterEvent
     {
         // The mode byte is 0 when showing the log; only the log branch calls this.
         object[] aParam = new object[] { (sbyte)(m_bView ? 0 : 1), (sbyte)m_pUser.m_pPublic.eCurTaxRes };
-        m_pNet.PushCmd(EProtocol.REQ_TAXRATE_LOG, false, aParam, (NetData data, ushort ushOutCode) =>
+        m_pNet.PushCmd(EProtocol.REQ_ALLIANCE_DEPOT_RECORD, false, aParam, (NetData data, ushort ushOutCode) =>
         {
             if (ushOutCode != (ushort)EError.NONE)
             {
@@ -100,7 +100,7 @@ public class Inter_Taxrate_History : Mgr, IInterEvent
             Take_Item_Tax(0);
             for (int i = 1; i < m_rtfList.childCount; i++)
             {
-                Taxrate_History_List_Item pUI = m_rtfList.GetChild(i).GetComponent<Taxrate_History_List_Item>();
+                Tax_History_List_Item pUI = m_rtfList.GetChild(i).GetComponent<Tax_History_List_Item>();
                 pUI.Set_Data(m_plistHistory[i - 1], m_bView);
             }
         }
@@ -111,7 +111,7 @@ public class Inter_Taxrate_History : Mgr, IInterEvent
             Check_ChildCnt(nCnt);
             for (int i = 0; i < nCnt; i++)
             {
-                Taxrate_History_List_Item pUI = m_rtfList.GetChild(i).GetComponent<Taxrate_History_List_Item>();
+                Tax_History_List_Item pUI = m_rtfList.GetChild(i).GetComponent<Tax_History_List_Item>();
                 pUI.Set_Penalty_Data((EResItem)(m_pUser.m_pPublic.eCurTaxRes), listPenalty[i]);
             }
         }
@@ -136,7 +136,7 @@ public class Inter_Taxrate_History : Mgr, IInterEvent
         RectTransform rtfTemp = m_rtfList.GetChild(nTakeIdx).GetComponent<RectTransform>();
         rtfTemp.name = new StringBuilder(string.Empty).AppendFormat("Item_{0}", nTakeIdx).ToString();
 
-        Vector3 vecDefHeight = m_pUtil.Set_List_Size(m_sUI.pScroll, m_rtfList, m_rtfItemPrefab);
+        Vector3 vecDefHeight = m_pUtil.Set_List_Size(m_sUI.pScroll, m_rtfList, m_rtfItemPrefab, m_rtfList.childCount);
         Vector3 vecListPos = new Vector3(0f, -5f, 0);
 
         rtfTemp.anchoredPosition = vecListPos;

@@ -137,7 +137,7 @@ public class King_Manage_Package_Item : Mgr
                                     }
                                     else
                                     {
-                                        byte bNonCheck = data.m_pData.ReadInt8();
+                                        sbyte bNonCheck = data.m_pData.ReadInt8();
                                     }
                                 }
 

@@ -50,7 +50,7 @@ public class Login : Mgr
         if (m_pApp == null)
             return;
 
-        sbyte   snNo;
+        int     snNo;
         // The player's own language is used only once a UID has been assigned; otherwise the app
         // language applies.
         if(m_pUser == null)

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public delegate void MsgDelegate();
-
 /// <summary>
 /// One popup request: its type, message number, format values and end delegate.
 /// </summary>

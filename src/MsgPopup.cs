@@ -81,7 +81,7 @@ public class MsgPopup : Mgr
 		{
 			// For a YesNo popup or message number 1, quitting is allowed. Any other popup is
 			// dismissed as No and the quit is cancelled.
-			if( m_pMsgData.m_eType == EMsgPopup.Msg_YesNo
+			if( m_pMsgData.m_eType == EMsgPopup.Msg_YN
 			|| m_pMsgData.m_nMsgNo == 1 )
 			{
 				return true;
@@ -125,7 +125,7 @@ public class MsgPopup : Mgr
 		Start_MsgPop();
 	}
 
-	public void Set_Msg( EMsgPopup eType, int nMsgNo, object[] aobjValue, MsgDelegate pEndDelegate=null )
+	public void Set_Msg( EMsgPopup eType, int nMsgNo=0, object[] aobjValue=null, MsgDelegate pEndDelegate=null )
 	{
 		// A level-up arriving while a popup is open is parked rather than shown. Only the latest
 		// one is kept, because each call overwrites m_pLvupData.
@@ -443,7 +443,7 @@ public class MsgPopup : Mgr
 		m_nCenInterMode = 4;
 	}
 //-----------------------
-	public void Start_Talk( string strTalk, NetDelegate pEndCB )
+	public void Start_Talk( string strTalk, NetDelegate pEndCB = null )
 	{
 		m_pSnd.PlayEffSound(1);
 		RectTransform rtfGenPack = m_pUtil.LoadPrefab_NoCaching( "UI/Inter/Prefabs/TalkBox", true, m_tfTalkInter).GetComponent<RectTransform>();

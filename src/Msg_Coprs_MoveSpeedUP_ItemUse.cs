@@ -69,7 +69,7 @@ public class Msg_Coprs_MoveSpeedUP_ItemUse : Mgr, IMsgEvent
                 m_asBtn[n].imgBg.material = null;
                 m_asBtn[n].txtPrice.text = m_pStr.Get_InterMsg(378);
             }
-            else if (m_asBtn[n].pShop.bView && m_asBtn[n].pShop.ePriceType < EShopPriceType.GACHA)
+            else if (m_asBtn[n].pShop.bView && m_asBtn[n].pShop.ePriceType < EPriceType.MONEY)
             {                
                 m_asBtn[n].imgBg.GetComponent<Button>().enabled = true;
                 m_asBtn[n].imgBg.material = null;

@@ -45,10 +45,10 @@ public class Msg_Guild_Member_Manage : Mgr, IMsgEvent
         m_sUI.txtName.text = m_pMember.m_strName;
         m_sUI.ptxtPower.text = new System.Text.StringBuilder().AppendFormat("</POW> {0}", m_pUtil.CommaValue(m_pMember.m_lPower)).ToString();
 
-        // Button 0 is for the head master only. Button 1 needs a rank above GENERAL. Button 2
+        // Button 0 is for the head master only. Button 1 needs a rank above SUB_MASTER. Button 2
         // needs a rank higher than the member's.
         m_sUI.aimgBtnBG[0].GetComponent<Button>().enabled = m_pUser.m_pGuild.m_eGrade == EGuildMemberGrade.HEAD_MASTER;
-        m_sUI.aimgBtnBG[1].GetComponent<Button>().enabled = m_pUser.m_pGuild.m_eGrade > EGuildMemberGrade.GENERAL;
+        m_sUI.aimgBtnBG[1].GetComponent<Button>().enabled = m_pUser.m_pGuild.m_eGrade > EGuildMemberGrade.SUB_MASTER;
         m_sUI.aimgBtnBG[2].GetComponent<Button>().enabled = m_pUser.m_pGuild.m_eGrade > m_pMember.m_eGrade;
 
         for (int i = 0; i < 3; i++)

@@ -123,7 +123,7 @@ public class Msg_ItemPack_30Day_Info : Mgr, IMsgEvent {
 
 		m_pUser.m_apBuff[(int)EBUFF.USE30ITEM].Get_DayItem(
 			( int nCode ) => {
-				if( nCode == (int)EProtocol.eERR_NONE ) {
+				if( nCode == (int)ENetRetCode.SUCCESS ) {
 					m_pMsg.NoBtn();
 					//appear item
 					List<Post_Item> listItem = new List<Post_Item>();
@@ -155,7 +155,7 @@ public class Msg_ItemPack_30Day_Info : Mgr, IMsgEvent {
 
 		m_pTool.m_apShop[(int)EDOMESTIC.DAY].BuyItem( (int)EBuyBtn.BUY, 
 			( int nCode ) => {
-				if( nCode == (int)EProtocol.eERR_NONE ) {
+				if( nCode == (int)ENetRetCode.SUCCESS ) {
 					m_pMsg.NoBtn();
 					m_pUser.Reward_30DayItem_Check(true);
 				}

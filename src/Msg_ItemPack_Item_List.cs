@@ -98,7 +98,7 @@ public class Msg_ItemPack_Item_List : Mgr, IMsgEvent {
 			// shown and the buy stops.
 			if( m_pTShop.Get_OneUseMaxCnt( (int)EBuyBtn.BUY ) == 0 ) {
 				objValue[ (int)EMsgBuy.NAME ]	= new StringBuilder().Append( lnMax ).ToString();
-				m_pMsg.Set_CenterMsg( m_pStr.Get_PopupMsg( (int)EMsgPopup.Msg_Buy_Max, objValue ) );
+				m_pMsg.Set_CenterMsg( m_pStr.Get_PopupMsg( 3, objValue ) );
 				return;
 			} else if( m_pTShop.Check_BuyPrice() == false ) {
 				objValue[ (int)EMsgBuy.NAME ]	= m_pTShop.Get_PriceName();
@@ -215,12 +215,12 @@ public class Msg_ItemPack_Item_List : Mgr, IMsgEvent {
 		m_pTShop.BuyItem( (int)EBuyBtn.BUY,
 			( int nCode ) => {
 				switch( nCode ) {
-					case (int)EProtocol.eERR_NONE :
+					case (int)ENetRetCode.SUCCESS :
 						m_pInter.Reset_UI();
 						break;
 
-					case (int)EProtocol.eERR_NOT_ENOUGH_ITEM :
-					case (int)EProtocol.eERR_NOT_ENOUGH_GOLD :
+					case (int)ENetRetCode.R_NO_RESULT :
+					case (int)ENetRetCode.R_NO_ENOUGH :
 						Set_UI();
 						m_pMsg.Set_CenterMsg( new StringBuilder().AppendFormat( m_pStr.Get_CenterMsg( (int)ECenterMsg.MsgCenter_BuyProductItem_1 ), m_pTShop.strName ).ToString() );
 						break;

@@ -38,8 +38,8 @@ public class Msg_Item_Use_2 : Mgr, IMsgEvent {
 	}
 	
 	private void Set_UI() {
-		// For gold, m_nIdx is the cash amount asked for, not an item index.
-		if(EItemKind.GOLD == m_eKind) {
+		// For NONE, m_nIdx is the cash amount asked for, not an item index.
+		if(EItemKind.NONE == m_eKind) {
 			m_sBtn.imgIcon.gameObject.SetActive(false);
 			m_sBtn.txtCnt.gameObject.SetActive(false);
 			
@@ -65,9 +65,9 @@ public class Msg_Item_Use_2 : Mgr, IMsgEvent {
 				m_sBtn.txtPrice.text = m_pStr.Get_InterMsg(378);
 			}
 			else {
-				// Only visible shop entries priced below the Cash cost type can be bought here;
+				// Only visible shop entries priced below the MONEY price type can be bought here;
 				// anything else stays disabled.
-				if(tData.bView && tData.ePriceType < EResCostType.Cash) {
+				if(tData.bView && tData.ePriceType < EPriceType.MONEY) {
 					m_sBtn.imgBg.GetComponent<Button>().enabled = true;
 					m_sBtn.imgBg.material = null;
 					m_sBtn.txtPrice.text = new StringBuilder().AppendFormat("</AC> {0}", m_pUtil.CommaValue(tData.nPrice)).ToString();

@@ -91,7 +91,7 @@ public class Msg_Post_Exp_LV_Corps : Mgr, IMsgEvent
 		// slots.
 		for (int i = 0; i < 12; i++)
 		{
-			if (tFormationData.aeAtkType[i] == ESoldierType.NONE)
+			if (tFormationData.aeAtkType[i] == EAtkType.NONE)
 			{
 				this.m_sUI.asTroop[i].imgBg.sprite = this.m_sUI.aspTroopBg[0];
 				this.m_sUI.asTroop[i].imgBg.material = this.m_pRes.m_matGray;
@@ -112,7 +112,7 @@ public class Msg_Post_Exp_LV_Corps : Mgr, IMsgEvent
 				// among the other sprites.
 				this.m_sUI.asTroop[i].imgBg.sprite = this.m_sUI.aspTroopBg[num3];
 				this.m_sUI.asTroop[i].imgBg.material = null;
-				if (post_Scout_Troop.m_eArmy == EArmy.nNONE)
+				if (post_Scout_Troop.m_eArmy == EArmyType.NONE)
 				{
 					this.m_sUI.asTroop[i].imgSetArmy.gameObject.SetActive(false);
 					this.m_sUI.asTroop[i].txtArmy.text = string.Empty;
@@ -147,7 +147,7 @@ public class Msg_Post_Exp_LV_Corps : Mgr, IMsgEvent
 			TFormationData tFormationData = this.m_pTool.m_apFormation[(int)this.m_pExpUser.m_byFormation];
 			for (int i = 0; i < 12; i++)
 			{
-				if (tFormationData.aeAtkType[i] != ESoldierType.NONE)
+				if (tFormationData.aeAtkType[i] != EAtkType.NONE)
 				{
 					if (i == this.m_nSelect)
 					{
@@ -161,7 +161,7 @@ public class Msg_Post_Exp_LV_Corps : Mgr, IMsgEvent
 			// This replaces the backgrounds chosen in Set_UI.
 			for (int j = 0; j < 12; j++)
 			{
-				if (tFormationData.aeAtkType[j] == ESoldierType.NONE)
+				if (tFormationData.aeAtkType[j] == EAtkType.NONE)
 				{
 					this.m_sUI.asTroop[j].imgBg.sprite = this.m_sUI.aspTroopBg[0];
 					this.m_sUI.asTroop[j].imgBg.material = this.m_pRes.m_matGray;

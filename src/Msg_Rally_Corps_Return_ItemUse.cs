@@ -80,7 +80,7 @@ public class Msg_Rally_Corps_Return_ItemUse : Mgr, IMsgEvent
 			this.m_asBtn.imgBg.material = null;
 			this.m_asBtn.txtPrice.text = this.m_pStr.Get_InterMsg(378);
 		}
-		else if (this.m_asBtn.pShop.bView && this.m_asBtn.pShop.ePriceType < EPrice.TYPE_CNT)
+		else if (this.m_asBtn.pShop.bView && this.m_asBtn.pShop.ePriceType < EPriceType.MONEY)
 		{
 			this.m_asBtn.imgBg.GetComponent<Button>().enabled = true;
 			this.m_asBtn.imgBg.material = null;

@@ -39,7 +39,7 @@ public class Msg_Res_Transport : Mgr, IMsgEvent
         // speed. Empty slots are skipped.
         for (int i = 0; i < 12; i++)
         {
-            if (pFmData.aeAtkType[i] == EUnitAtkType.NONE)
+            if (pFmData.aeAtkType[i] == EAtkType.NONE)
                 continue;
 
             TArmyData pData = m_pCorps.m_apTroop[i].m_pTArmy;

@@ -100,9 +100,9 @@ public class Msg_Study_Info : Mgr, IMsgEvent
         StringBuilder strBuilder = new StringBuilder();
         int nCash = 0;
         int nTime = 0;
-        // BUILD and USER_WAR research is paid with skill points; every other kind uses cash and
+        // USER_DOMESTIC and USER_WAR research is paid with skill points; every other kind uses cash and
         // time.
-        bool bSkillPointStudy = ((m_eStudyKind == EStudyKind.BUILD || m_eStudyKind == EStudyKind.USER_WAR)) ? true : false;
+        bool bSkillPointStudy = ((m_eStudyKind == EStudyKind.USER_DOMESTIC || m_eStudyKind == EStudyKind.USER_WAR)) ? true : false;
 
         // Maxed level: the no-next-level panel is shown and the buttons are greyed out.
         if (pnextData == null)

@@ -533,7 +533,7 @@ public class Mula : MgrClass
 			break;
 		case EUserValue.STAMINA_SPEED:
 			
-			pValue[2] = m_pTool.m_alEtcValue[(int)EEtcValue.STAMINA_CHARGE_TIME];
+			pValue[2] = m_pTool.m_alEtcValue[(int)EEtcValue.STAMINA_TIME];
 			pValue[3] = m_pUser.m_anStudyValue_Per[(int)EStudy.STAMINA_TIME];//회복 속도 증가
 			pValue[4] = m_pUser.m_anStudyValue[(int)EStudy.STAMINA_TIME];
 			
@@ -582,7 +582,7 @@ public class Mula : MgrClass
 	
 	
 	//아이템
-	public long Get_ItemMax(EItemKind eKind, int nIdx)
+	public long Get_ItemMax(EItemKind eKind, int nIdx = 0)
 	{
 		long lMax = 0;
 		
@@ -604,10 +604,10 @@ public class Mula : MgrClass
 				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.IRON_MAX];
 				break;
 			case EResItem.REVERT_CASHPOINT:
-				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.REVERT_CASH_MAX];
+				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.REVERT_CASHPOINT_MAX];
 				break;
 			case EResItem.CASHPOINT:
-				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.CASH_MAX];
+				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.CASHPOINT_MAX];
 				break;
 			case EResItem.STAMINA:
 				lMax = 500;
@@ -618,16 +618,16 @@ public class Mula : MgrClass
 			switch ((EExpendabilityItem)nIdx)
 			{
 			case EExpendabilityItem.BLUE_BEAD:
-				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.BEAD_BLUE_MAX];
+				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.BLUE_BEAD_MAX];
 				break;
 			case EExpendabilityItem.RED_BEAD:
-				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.BEAD_RED_MAX];
+				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.RED_BEAD_MAX];
 				break;
 			case EExpendabilityItem.RAINBOW_BEAD:
-				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.BEAD_RAINBOW_MAX];
+				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.RAINBOW_BEAD_MAX];
 				break;
 			case EExpendabilityItem.TREA_ENCHANT:
-				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.TREASURE_LVUP_MAX];
+				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.TREA_ENCHANT_MAX];
 				break;
 			case EExpendabilityItem.VIP_POINT:
 				// The VIP point cap is the sum of the points of every VIP level except the last
@@ -637,16 +637,16 @@ public class Mula : MgrClass
 				}
 				break;
 			case EExpendabilityItem.ADD_GEN:
-				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.AD_GEN_MAX];
+				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.GEN_ADD_CNT_MAX];
 				break;
 			case EExpendabilityItem.ADD_TREA:
-				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.AD_TREA_MAX];
+				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.TR_ADD_CNT_MAX];
 				break;
 			case EExpendabilityItem.ADD_CP:
-				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.CP_MAX];
+				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.ADD_CP_MAX];
 				break;
 			case EExpendabilityItem.ADD_WARCP:
-				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.WAR_CP_MAX];
+				lMax = m_pTool.m_alEtcValue[(int)EEtcValue.ADD_COPRSCP_MAX];
 				break;
 			case EExpendabilityItem.SPEED_UP_MOVE:
 				break;
@@ -909,11 +909,11 @@ public class Mula : MgrClass
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.HP];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.HP];
 				break;
-			case (int)ETroopStat.ATK:
+			case (int)ETroopStat.NEAR_ATK:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.NEAR_ATK];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.NEAR_ATK];
 				break;
-			case (int)ETroopStat.DEF:
+			case (int)ETroopStat.NEAR_DEF:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.NEAR_DEF];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.NEAR_DEF];
 				break;
@@ -925,19 +925,19 @@ public class Mula : MgrClass
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.FAR_DEF];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.FAR_DEF];
 				break;
-			case (int)ETroopStat.CRI_COUNT:
+			case (int)ETroopStat.NEAR_CRIDAMAGE:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.NEAR_CRI];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.NEAR_CRI];
 				break;
-			case (int)ETroopStat.CRI_PER:
+			case (int)ETroopStat.NEAR_CRIPER:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.NEAR_CRI_PER];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.NEAR_CRI_PER];
 				break;
-			case (int)ETroopStat.FAR_CIR_COUNT:
+			case (int)ETroopStat.FAR_CRIDAMAGE:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.FAR_CRI];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.FAR_CRI];
 				break;
-			case (int)ETroopStat.FAR_CIR_PER:
+			case (int)ETroopStat.FAR_CRIPER:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.FAR_CRI_PER];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.FAR_CRI_PER];
 				break;
@@ -950,11 +950,11 @@ public class Mula : MgrClass
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.CAVALRY_HP];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.CAVALRY_HP];
 				break;
-			case (int)ETroopStat.ATK:
+			case (int)ETroopStat.NEAR_ATK:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.CAVALRY_ATK];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.CAVALRY_ATK];
 				break;
-			case (int)ETroopStat.DEF:
+			case (int)ETroopStat.NEAR_DEF:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.CAVALRY_DEF];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.CAVALRY_DEF];
 				break;
@@ -966,19 +966,19 @@ public class Mula : MgrClass
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.CAVALRY_FAR_DEF];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.CAVALRY_FAR_DEF];
 				break;
-			case (int)ETroopStat.CRI_COUNT:
+			case (int)ETroopStat.NEAR_CRIDAMAGE:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.CAVALRY_CRI];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.CAVALRY_CRI];
 				break;
-			case (int)ETroopStat.CRI_PER:
+			case (int)ETroopStat.NEAR_CRIPER:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.CAVALRY_CRI_PER];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.CAVALRY_CRI_PER];
 				break;
-			case (int)ETroopStat.FAR_CIR_COUNT:
+			case (int)ETroopStat.FAR_CRIDAMAGE:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.CAVALRY_FAR_CRI];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.CAVALRY_FAR_CRI];
 				break;
-			case (int)ETroopStat.FAR_CIR_PER:
+			case (int)ETroopStat.FAR_CRIPER:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.CAVALRY_FAR_CRI_PER];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.CAVALRY_FAR_CRI_PER];
 				break;
@@ -991,11 +991,11 @@ public class Mula : MgrClass
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.ARCHER_HP];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.ARCHER_HP];
 				break;
-			case (int)ETroopStat.ATK:
+			case (int)ETroopStat.NEAR_ATK:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.ARCHER_ATK];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.ARCHER_ATK];
 				break;
-			case (int)ETroopStat.DEF:
+			case (int)ETroopStat.NEAR_DEF:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.ARCHER_DEF];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.ARCHER_DEF];
 				break;
@@ -1007,19 +1007,19 @@ public class Mula : MgrClass
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.ARCHER_FAR_DEF];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.ARCHER_FAR_DEF];
 				break;
-			case (int)ETroopStat.CRI_COUNT:
+			case (int)ETroopStat.NEAR_CRIDAMAGE:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.ARCHER_CRI];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.ARCHER_CRI];
 				break;
-			case (int)ETroopStat.CRI_PER:
+			case (int)ETroopStat.NEAR_CRIPER:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.ARCHER_CRI_PER];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.ARCHER_CRI_PER];
 				break;
-			case (int)ETroopStat.FAR_CIR_COUNT:
+			case (int)ETroopStat.FAR_CRIDAMAGE:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.ARCHER_FAR_CRI];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.ARCHER_FAR_CRI];
 				break;
-			case (int)ETroopStat.FAR_CIR_PER:
+			case (int)ETroopStat.FAR_CRIPER:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.ARCHER_FAR_CRI_PER];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.ARCHER_FAR_CRI_PER];
 				break;
@@ -1032,11 +1032,11 @@ public class Mula : MgrClass
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.WIZARD_HP];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.WIZARD_HP];
 				break;
-			case (int)ETroopStat.ATK:
+			case (int)ETroopStat.NEAR_ATK:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.WIZARD_ATK];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.WIZARD_ATK];
 				break;
-			case (int)ETroopStat.DEF:
+			case (int)ETroopStat.NEAR_DEF:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.WIZARD_DEF];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.WIZARD_DEF];
 				break;
@@ -1048,19 +1048,19 @@ public class Mula : MgrClass
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.WIZARD_FAR_DEF];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.WIZARD_FAR_DEF];
 				break;
-			case (int)ETroopStat.CRI_COUNT:
+			case (int)ETroopStat.NEAR_CRIDAMAGE:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.WIZARD_CRI];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.WIZARD_CRI];
 				break;
-			case (int)ETroopStat.CRI_PER:
+			case (int)ETroopStat.NEAR_CRIPER:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.WIZARD_CRI_PER];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.WIZARD_CRI_PER];
 				break;
-			case (int)ETroopStat.FAR_CIR_COUNT:
+			case (int)ETroopStat.FAR_CRIDAMAGE:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.WIZARD_FAR_CRI];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.WIZARD_FAR_CRI];
 				break;
-			case (int)ETroopStat.FAR_CIR_PER:
+			case (int)ETroopStat.FAR_CRIPER:
 				nUpStat = m_pUser.m_anStudyValue[(int)EStudy.WIZARD_FAR_CRI_PER];
 				nUpPer = m_pUser.m_anStudyValue_Per[(int)EStudy.WIZARD_FAR_CRI_PER];
 				break;
@@ -1264,7 +1264,7 @@ public class Mula : MgrClass
 	//치료
 	public int Get_Free_Build_Time()
 	{
-		int nFreeTime = (int)(m_pTool.m_alEtcValue[(int)EEtcValue.FREE_TIME]);
+		int nFreeTime = (int)(m_pTool.m_alEtcValue[(int)EEtcValue.BUILD_UPGRADE_END]);
 		
 		if(m_pUser.m_apBuff[(int)EBuff.VIP].m_pETime.Get_Time(true) > 0)//VIP 버프
 		{
@@ -1276,7 +1276,7 @@ public class Mula : MgrClass
 	}
 	public int Get_Free_Study_Time()
 	{
-		int nFreeTime = (int)(m_pTool.m_alEtcValue[(int)EEtcValue.FREE_TIME]);
+		int nFreeTime = (int)(m_pTool.m_alEtcValue[(int)EEtcValue.BUILD_UPGRADE_END]);
 
 		return nFreeTime;
 	}
@@ -1327,7 +1327,7 @@ public class Mula : MgrClass
 		switch (eBuild)
 		{
 		case EBuildName.WORLD_GUILD_MAIN:
-			return (int)m_pTool.m_alEtcValue[(int)EEtcValue.CREATE_GUILD + nMode];//길드 제조
+			return (int)m_pTool.m_alEtcValue[(int)EEtcValue.GUILD_MAIN_BUILD_CASH + nMode];//길드 제조
 		case EBuildName.WORLD_GUILD_ADD_SIZE:
 			int nReturn = 0;
 			int nFlagCnt = m_pUser.m_pGuild.Get_FlagCnt();

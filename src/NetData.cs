@@ -344,7 +344,10 @@ public enum EWeather
     RAIN = 1,
     SNOW = 2,
     HAIL = 3,
-    SLEET = 4
+    SLEET = 4,
+
+    WEATHER_TYPE = 0,   // index into GameMgr.m_anWeatherOptionState
+    INTENSITY = 1       // index into GameMgr.m_anWeatherOptionState
 }
 
 public enum EWorldChatType

@@ -245,9 +245,9 @@ public class NetProtocol : MgrClass
 		m_pTNet.m_cSendData.m_pData.WriteInt8( 		abyLanguageSetting											);	//Language
 		m_pTNet.m_cSendData.m_pData.WriteInt8(		(sbyte)m_pUser.m_eLoginMode						);	//Login Mode
 		string strLoginId = string.Empty;
-		// The login id is sent only for a non-NONE login mode. Otherwise an empty string is
+		// The login id is sent only for a non-GUEST login mode. Otherwise an empty string is
 		// written.
-		if ( m_pUser.m_eLoginMode != ELoginMode.NONE ) strLoginId = m_pUser.m_strMsgID;
+		if ( m_pUser.m_eLoginMode != ELoginMode.GUEST ) strLoginId = m_pUser.m_strMsgID;
 		m_pTNet.m_cSendData.m_pData.WriteInfoString( strLoginId						);	//Login Id
 		m_pTNet.m_cSendData.m_pData.WriteInfoString( m_pMgr.m_strToken				);	//Auth Token
 		m_pTNet.m_cSendData.m_pData.WriteNameString( m_pApp.m_strUUID				);	//UUID
@@ -1417,7 +1417,7 @@ public class NetProtocol : MgrClass
 		// the receiver must derive the entry count from the formation.
 		for( int i=0; i<12; ++i )
 		{
-			if( pData.m_pTFm.aeAtkType[i] == EAttackType.NONE ) continue;
+			if( pData.m_pTFm.aeAtkType[i] == EAtkType.NONE ) continue;
 			
 			m_pTNet.m_cSendData.m_pData.WriteInt64( pData.m_apTroop[i].m_lGenUID	);		//배치 장교
 			m_pTNet.m_cSendData.m_pData.WriteInt8( (sbyte)pData.m_apTroop[i].m_eArmyType	);		//해당 장교 도총 종류
@@ -1511,7 +1511,7 @@ public class NetProtocol : MgrClass
 		// slot only.
 		for( int i=0; i<12; ++i )
 		{
-			if(EAttackType.NONE == pCorps.m_pTFm.aeAtkType[i]) continue;
+			if(EAtkType.NONE == pCorps.m_pTFm.aeAtkType[i]) continue;
 			m_pTNet.m_cSendData.m_pData.WriteInt8( (sbyte)pCorps.m_apTroop[i].m_nLV);	//병종 레벨
 			m_pTNet.m_cSendData.m_pData.WriteInt32( pCorps.m_apTroop[i].m_nCnt		);	//장교 병력
 		}
@@ -2223,7 +2223,7 @@ public class NetProtocol : MgrClass
 		// general and army type.
 		for( int i=0; i<12; ++i )
 		{
-			if( pData.m_pTFm.aeAtkType[i] == EAttackType.NONE ) continue;
+			if( pData.m_pTFm.aeAtkType[i] == EAtkType.NONE ) continue;
 			
 			m_pTNet.m_cSendData.m_pData.WriteInt8( (sbyte)pData.m_apTroop[i].m_nLV);	// 병종 레벨
 			m_pTNet.m_cSendData.m_pData.WriteInt32( pData.m_apTroop[i].m_nCnt		);	// 장교 병력

@@ -463,7 +463,7 @@ public class PlayMap : Mgr
     /// <param name="nCnt"></param>
 	public void Start_ArmyMove(int nTileIdx, EArmyType eArmy, int nLV, int nCnt)
     {
-        GameObject   obj = m_pUtil.LoadPrefab("Map/Play/ArmyMove");
+        GameObject   obj = m_pUtil.LoadPrefab("Map/Play/ArmyMove", true);
         MakeArmyMove group = obj.GetComponent<MakeArmyMove>();
 
         int parentImgIdx = m_pTool.m_apArmy[(int)eArmy][nLV].byImgIdx;
@@ -485,9 +485,8 @@ public class PlayMap : Mgr
     {
         EOption option = EOption.GRAPHIC_MID;
         // Takes the first option flag that is set, starting at GRAPHIC_HIGH; GRAPHIC_MID is used
-        // when none is set. The loop includes MAX, so m_abOptionState needs at least MAX + 1
-        // entries.
-        for (EOption o = EOption.GRAPHIC_HIGH; o <= EOption.MAX; ++o)
+        // when none is set. The loop ends at GRAPHIC_LOW.
+        for (EOption o = EOption.GRAPHIC_HIGH; o <= EOption.GRAPHIC_LOW; ++o)
         {
             if (m_pMgr.m_abOptionState[(int)o])
             {
@@ -812,8 +811,8 @@ public class PlayMap : Mgr
     public void Change_Weather()
     {
         if (m_pMgr.m_pPlay == null) return;
-        // With the weather option off, the last applied weather stays as it is.
-        if (m_pMgr.m_abOptionState[(int)EOption.WEATHER] == false) return;
+        // Unless graphics are HIGH (the only level with weather effects), the last applied weather stays as it is.
+        if (m_pMgr.m_abOptionState[(int)EOption.GRAPHIC_HIGH] == false) return;
         // Repeated calls with the same type and intensity are skipped. nPrevWeather and
         // nPrevIntensity start at -1, so the first call always applies.
         if (nPrevWeather == m_pMgr.m_anWeatherOptionState[(int)EWeather.WEATHER_TYPE] &&

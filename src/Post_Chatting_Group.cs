@@ -58,7 +58,7 @@ public class Post_Chatting_Group : MgrClass
 		m_strTag			= pGroup.m_strTag;
 	}
 	
-	public void DataLoad( DataParser pData, bool bNetLoad )
+	public void DataLoad( DataParser pData, bool bNetLoad = true )
 	{
 		int iOffset		= pData.m_nOffset;
 

@@ -51,7 +51,7 @@ public class Post_GuildMng : MgrClass
 		{
 			m_apItem[i].DataLoad( pData );
 
-			if( m_apItem[i].m_eKind != EItem.NONE )
+			if( m_apItem[i].m_eKind != EItemKind.NONE )
 				bItem = true;
 		}
 		

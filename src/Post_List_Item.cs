@@ -57,7 +57,7 @@ public class Post_List_Item : Mgr {
             m_sUI.sChat.aimgIcon [0].GetComponent<Mask> ( ).enabled = false;
             m_sUI.sChat.aimgIcon [0].sprite = m_pRes.Get_Icon (EIcon.SHOP_USERSKILL, 46);
             switch (pGroup.m_eType) {
-                case EPostMsgGroupType.COLONEL: {
+                case EPostMsgGroupType.ALL: {
                         // A group with no messages shows only the header. The summary and the time
                         // are blanked so text from an earlier entry does not remain.
                         if (pGroup.m_listChat.Count < 1) {
@@ -90,7 +90,7 @@ public class Post_List_Item : Mgr {
                         }
                         else {
                             var pChat = pGroup.m_listChat[0];
-                            // Unlike the COLONEL case, this header also shows the member count in
+                            // Unlike the ALL case, this header also shows the member count in
                             // parentheses after the tag and the label.
                             m_sUI.sChat.txtName.text = new System.Text.StringBuilder () .AppendFormat ("[{0}] {1} ({2})", pGroup.m_strTag, m_pStr.Get_InterMsg (765), pGroup.m_nUserCnt).ToString ();
                             m_sUI.sChat.ptxtInfo.text = new System.Text.StringBuilder () .AppendFormat ("{0}", pChat.m_strMsg).ToString ();

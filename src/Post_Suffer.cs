@@ -108,7 +108,7 @@ public class Post_SystemMng : MgrClass
 		for(int i=0;i<6;i++)
 		{
 			m_apItem[i].DataLoad(pData);
-			if(m_apItem[i].m_eKind != EPostItem.NONE)
+			if(m_apItem[i].m_eKind != EItemKind.NONE)
 			{
 				bRtn = true;	//하나라도 아이템이 있으면
 			}

@@ -113,9 +113,9 @@ public class Quest_Check : MgrClass
 				break;
 			case EQuestKind.SUPPORT_RES :
 			case EQuestKind.SUPPORT_ARMY :
-                // Guild leaders are blocked from these support quests with a message instead of
+                // Users without a guild are blocked from these support quests with a message instead of
                 // being moved.
-                if (m_pUser.m_pGuild.m_eGrade == EGuildGrade.LEADER)
+                if (m_pUser.m_pGuild.m_eGrade == EGuildMemberGrade.NONE)
                 {
                     m_pMsg.Set_CenterMsg(m_pStr.Get_InterMsg(235));
                     return;
@@ -178,7 +178,7 @@ public class Quest_Check : MgrClass
                 }
 				break;
 			case EQuestKind.GUILD_HELP :		// 길드도움 요청
-                if (m_pUser.m_pGuild.m_eGrade == EGuildGrade.LEADER)
+                if (m_pUser.m_pGuild.m_eGrade == EGuildMemberGrade.NONE)
                 {
                     m_pMsg.Set_CenterMsg(m_pStr.Get_InterMsg(235));
                     return;
@@ -188,7 +188,7 @@ public class Quest_Check : MgrClass
 			case EQuestKind.DAY_ATTEND :		// 출석
                 break;
 			case EQuestKind.GUILD_GIVE :		// 길드기부 요청
-                if (m_pUser.m_pGuild.m_eGrade == EGuildGrade.LEADER)
+                if (m_pUser.m_pGuild.m_eGrade == EGuildMemberGrade.NONE)
                 {
                     m_pMsg.Set_CenterMsg(m_pStr.Get_InterMsg(235));
                     return;

@@ -27,7 +27,7 @@ public class Quest_List_Item : Mgr
 
         // Only quests still in progress use the live counter.
         long lNow = m_pUser.m_pQuest.Get_Value(m_pQuest);
-        if(m_pQuest.eState != EQuestState.NOW)
+        if(m_pQuest.eState != EQuestState.IDLE)
         {
             lNow = m_pQuest.pTData.lMaxCnt;
             m_sUI.txtCnt.color = Color.red;
@@ -38,7 +38,7 @@ public class Quest_List_Item : Mgr
         }
 
         m_sUI.txtCnt.text = new StringBuilder().AppendFormat("{0}/{1}", m_pUtil.Get_NumUnit(lNow), m_pUtil.Get_NumUnit(m_pQuest.pTData.lMaxCnt)).ToString();
-        m_sUI.objSuccess.SetActive(m_pQuest.eState != EQuestState.NOW);
+        m_sUI.objSuccess.SetActive(m_pQuest.eState != EQuestState.IDLE);
     }
 
     #region Btn

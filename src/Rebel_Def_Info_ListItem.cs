@@ -47,9 +47,9 @@ public class Rebel_Def_Info_ListItem : Mgr
     private void Set_UI()
     {
         m_sUI.imgUserState.gameObject.SetActive(false);
-        // Scans only the first MOVE_CORPS corps of the player to mark the flag when one of them is
+        // Scans only the first IDLE_CORPS_CNT_MAX corps of the player to mark the flag when one of them is
         // defending or moving to defend this tile.
-        int nCorpsCnt = (int)m_pTool.m_alEtcValue[(int)EEtcValue.MOVE_CORPS];
+        int nCorpsCnt = (int)m_pTool.m_alEtcValue[(int)EEtcValue.IDLE_CORPS_CNT_MAX];
         for (int i = 0; i < nCorpsCnt; i++)
         {
             if (m_pUser.m_apCorps[i].m_eState == ECorpsState.CONGRUENCE_DEF_MOVE || m_pUser.m_apCorps[i].m_eState == ECorpsState.CONGRUENCE_DEF)

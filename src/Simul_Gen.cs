@@ -72,7 +72,7 @@ public class Simul_Gen : MgrClass
 	public int GetMaxLV()
 	{    
 		//λ λ²¨μ μΉμ§„νμμ—¬λ¶€μ— λ”°λΌ κ°€λ³€μ μΌλ΅ κ²°μ •λλ‹¤!
-		int nMax = m_pTool.m_apGenMaxLv[m_pTGen.eGrade].nMaxLV;
+		int nMax = m_pTool.m_apGenMaxLv[(int)m_pTGen.eGrade].nMaxLV;
 		// Each promotion raises the level cap by 5. For example, a base cap of 30 with 2
 		// promotions gives 40.
 		nMax += 5*m_nUpCnt;		//μΉμ§„μ€ λ…Έλ€μ„λ² λ…Έλ€μ„λ² 5λ§νΌ μ¬λΌκ°„λ‹¤.		

@@ -50,7 +50,7 @@ public class Simul_Treasure : MgrClass
 		switch(m_pTTr.eStatFlag)
 		{
 			case EUseGeneralStat.STRENGTH:
-			if(eStat == ETroopStat.STRENGTH)
+			if(eStat == EGeneralStat.STRENGTH)
 			{
 				// Base plus growth times level over 10, using integer division. For example, stat
 				// 20, promote 8 and level 5 gives 20 + 4 = 24.
@@ -60,7 +60,7 @@ public class Simul_Treasure : MgrClass
 			
 			case EUseGeneralStat.LEADERSHIP:
 
-			if(eStat == ETroopStat.LEADER)
+			if(eStat == EGeneralStat.LEADERSHIP)
 			{
 				nValue = m_pTTr.nStat+(m_pTTr.nPromote*m_nLv/10);
 			}
@@ -68,7 +68,7 @@ public class Simul_Treasure : MgrClass
 			
 			case EUseGeneralStat.INTELLECT:
 
-			if(eStat == ETroopStat.INTELLECT)
+			if(eStat == EGeneralStat.INTELLECT)
 			{
 				nValue = m_pTTr.nStat+(m_pTTr.nPromote*m_nLv/10);
 			}
@@ -76,7 +76,7 @@ public class Simul_Treasure : MgrClass
 			
 			case EUseGeneralStat.STR_LEADER:
 
-			if(eStat == ETroopStat.STRENGTH || eStat == ETroopStat.LEADER)
+			if(eStat == EGeneralStat.STRENGTH || eStat == EGeneralStat.LEADERSHIP)
 			{
 				nValue = m_pTTr.nStat+(m_pTTr.nPromote*m_nLv/10);
 			}
@@ -84,7 +84,7 @@ public class Simul_Treasure : MgrClass
 			
 			case EUseGeneralStat.STR_INT:
 
-			if(eStat == ETroopStat.STRENGTH || eStat == ETroopStat.INTELLECT)
+			if(eStat == EGeneralStat.STRENGTH || eStat == EGeneralStat.INTELLECT)
 			{
 				nValue = m_pTTr.nStat+(m_pTTr.nPromote*m_nLv/10);
 			}
@@ -92,7 +92,7 @@ public class Simul_Treasure : MgrClass
 			
 			case EUseGeneralStat.LEADER_INT:
 
-			if(eStat == ETroopStat.LEADER || eStat == ETroopStat.INTELLECT)
+			if(eStat == EGeneralStat.LEADERSHIP || eStat == EGeneralStat.INTELLECT)
 			{
 				nValue = m_pTTr.nStat+(m_pTTr.nPromote*m_nLv/10);
 			}

@@ -4,14 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-public class AssetAudio
-{
-	public string strName;
-
-	public UnityEngine.Object pObj;
-	public AssetBundle pBundle = null;
-}
-
 public class Sound : Mgr
 {
 
@@ -88,7 +80,7 @@ public class Sound : Mgr
 	
 	public bool IS_Play()
 	{
-		if( m_pMgr.m_eMainState < EMainState.GAME_START )
+		if( m_pMgr.m_eMainState < EMainState.PLAY )
 			return false;
 
 		// A negative number means no background track is wanted.

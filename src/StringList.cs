@@ -72,7 +72,7 @@ public class StringList : MgrClass {
 		return m_pTool.m_astrCenMsgList[nIdx];
 	}
 
-	public string Get_PopupMsg( int nIdx, object[] aobjValue ) {
+	public string Get_PopupMsg( int nIdx, object[] aobjValue = null ) {
 		
 		switch( nIdx ) {
 		case 1 : // 유저 이름 입력, 부족
@@ -1129,7 +1129,7 @@ public class StringList : MgrClass {
 	
 	
 	// ////////////////////////////////// Get_Time
-	public string Get_Time( int nMode, long lTime ) {
+	public string Get_Time( int nMode, long lTime = 0 ) {
 		StringBuilder strBuilder = new StringBuilder( string.Empty );
 		
 		int nDay, nHour, nMin, nSec;

@@ -25,7 +25,7 @@ using System;
      m_nTime = nSecondTime;
      m_dtTime = m_pUtil.Get_Sync_DateTime(nSecondTime);
    }
-   public long Get_Time(bool bSecTime)
+   public long Get_Time(bool bSecTime = true)
    {
      long lTime = 0;
      if (m_bStart) {

@@ -37,7 +37,7 @@ public class TQuestData : MgrClass {
         // and zero counts are dropped, so apReward can hold fewer than four.
         for (int i = 0; i < 4; ++i) {
             QuestReward pRwd = new QuestReward(pData);
-            if (pRwd.eKind == ERewardKind.NONE || pRwd.nCnt < 1)
+            if (pRwd.eKind == EItemKind.NONE || pRwd.nCnt < 1)
                 continue;
             apReward.Add(pRwd);
         }

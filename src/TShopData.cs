@@ -220,7 +220,7 @@ public class TShopData : MgrClass {
     /// item grants.
     /// </summary>
     public int Get_OneUseMaxCnt(int nPossessCnt) {
-        ushort ushMax;
+        long ushMax;
         int nOneMax = OneUseMax(nPossessCnt);
         int nUseCnt = nOneMax;
         Bag_Item_Data pItem;
@@ -334,7 +334,7 @@ public class TShopData : MgrClass {
     /// over.
     /// </summary>
     public bool UseOverCheck(int nPossessCnt) {
-        ushort ushMax;
+        long ushMax;
         switch (eKind) {
             case EItemKind.RESITEM:
                 return false;

@@ -73,7 +73,7 @@ public class TBuildData : MgrClass
 	/// nLV, and otherwise row nLV itself. lGenUID picks the general whose stat bonus is appended in
 	/// green when it is positive.
 	/// </summary>
-	public string Get_BuildStateInfo( long lGenUID, int nLV, bool isNext )
+	public string Get_BuildStateInfo( long lGenUID, int nLV, bool isNext = false )
 	{
 		StringBuilder pBuf = new StringBuilder();
 		if ( apUpgrade == null )

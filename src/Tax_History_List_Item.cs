@@ -22,6 +22,36 @@ public class Tax_History_List_Item : Mgr
 		m_pData			= pHistory;
 		Set_UI();
 	}
+
+	/// <summary>
+	/// Log row of the guild tax screen (Inter_Taxrate_History); bView is always true there.
+	/// </summary>
+	public void Set_Data( Taxrate_History_Data pHistory, bool bView )
+	{
+		Set_Data(pHistory);
+	}
+
+	/// <summary>
+	/// Penalty row: no time or name, only the amount in the current tax resource.
+	/// </summary>
+	public void Set_Penalty_Data( EResItem eRes, long lPenalty )
+	{
+		m_pData			= null;
+		m_sUI.txtTime.text			= string.Empty;
+		m_sUI.txtName.text			= string.Empty;
+		Set_UI_Language();
+		string strTax = Get_TaxText(eRes, lPenalty);
+		if(strTax != null)
+			m_sUI.ptxtTax.text	= strTax;
+	}
+
+	/// <summary>
+	/// Refreshes the fixed label after a language change.
+	/// </summary>
+	public void Set_UI_Language()
+	{
+		m_sUI.txtTaxLabel.text		= m_pStr.Get_InterMsg(270);
+	}
 	#endregion
 
 	#region UI Function
@@ -34,24 +64,22 @@ public class Tax_History_List_Item : Mgr
 
 		// The tag before the amount picks the resource shown by CustomText. Resource types not
 		// listed here leave the old text unchanged.
-		switch(m_pData.eRes)
+		string strTax = Get_TaxText(m_pData.eRes, m_pData.lTax);
+		if(strTax != null)
+			m_sUI.ptxtTax.text	= strTax;
+	}
+
+	string Get_TaxText(EResItem eRes, long lTax)
+	{
+		switch(eRes)
 		{
-			case EResItem.FOOD:
-				m_sUI.ptxtTax.text	= string.Format("</F> {0}", m_pUtil.CommaValue(m_pData.lTax));
-				break;
-			case EResItem.WOOD:
-				m_sUI.ptxtTax.text	= string.Format("</W> {0}", m_pUtil.CommaValue(m_pData.lTax));
-				break;
-			case EResItem.STONE:
-				m_sUI.ptxtTax.text	= string.Format("</S> {0}", m_pUtil.CommaValue(m_pData.lTax));
-				break;
-			case EResItem.IRON:
-				m_sUI.ptxtTax.text	= string.Format("</I> {0}", m_pUtil.CommaValue(m_pData.lTax));
-				break;
-			case EResItem.REVERT_CASHPOINT:
-				m_sUI.ptxtTax.text	= string.Format("</C> {0}", m_pUtil.CommaValue(m_pData.lTax));
-				break;
+			case EResItem.FOOD:				return string.Format("</F> {0}", m_pUtil.CommaValue(lTax));
+			case EResItem.WOOD:				return string.Format("</W> {0}", m_pUtil.CommaValue(lTax));
+			case EResItem.STONE:			return string.Format("</S> {0}", m_pUtil.CommaValue(lTax));
+			case EResItem.IRON:				return string.Format("</I> {0}", m_pUtil.CommaValue(lTax));
+			case EResItem.REVERT_CASHPOINT:	return string.Format("</C> {0}", m_pUtil.CommaValue(lTax));
 		}
+		return null;
 	}
 	#endregion
 }

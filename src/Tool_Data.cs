@@ -851,8 +851,8 @@ public class Tool_Data : MgrClass
 
     public void SetStudyData()
     {
-        m_apStudy = new TStudyData[(int)EStudyKind.Count];
-        for (int i = 0; i < (int)EStudyKind.Count; ++i)
+        m_apStudy = new TStudyData[(int)EStudyKind.MAX];
+        for (int i = 0; i < (int)EStudyKind.MAX; ++i)
         {
             System.Text.StringBuilder sb = new System.Text.StringBuilder(string.Empty).AppendFormat("dat/StudyData_{0}", i);
             byte[] btMsg = m_pUtil.GetData(sb.ToString(), ".bytes");

@@ -147,7 +147,9 @@ public class TroopData : MgrClass
 		// Active skill 66 adds the level 1 study value for army count while its timer is running.
 		if(m_pUser.m_apActiveSkill[m_pTool.Get_ActiveToNo(66)].pBETime.Get_Time() > 0)
 		{
-			TStudyDataValue pVal = m_pTool.m_apStudy[(int)ESTUDY_ACTIVE_TYPE.NORMAL].m_apData[(int)EUserValue.ARMY_CNT_UP][1];
+			int nPos = 0;
+			while(m_pTool.Get_PosToActiveSkill(nPos) != 66) ++nPos;	// the active-skill slot whose study row is skill 66
+			TStudyDataValue pVal = m_pTool.m_apStudy[(int)m_pTool.m_aeActiveKind[nPos]].m_apData[m_pTool.m_anActiveNo[nPos]][1];
 			if(pVal.byValueFlag == (int)VALUE_FLAG.PER)	{	alEff[(int)EFF_SUM.SUB] += pVal.nValue;	}
 			else											{	alEff[(int)EFF_SUM.PER] += pVal.nValue;	}
 		}

@@ -189,7 +189,7 @@ public class TutoData : MgrClass
                 {
                     m_pMsg.Set_Msg(EMsgPopup.Msg_Day_PopUp, 0, null, (eBtn, objMsg) =>
                     {
-                        if (eBtn == EMsgBtn.BTN_RIGHT)
+                        if (eBtn == EMsgBtn.NO)
                             m_pUser.Check_Evaluate();
                     });
                 }
@@ -734,7 +734,7 @@ public class TutoData : MgrClass
     //-------------------------------------------------------------------------------------------------------
     // 튜토리얼 체크
     //-------------------------------------------------------------------------------------------------------
-    public bool Click_Check(ETuto_Check eCheck, int nIdx, bool bMsg = true)
+    public bool Click_Check(ETuto_Check eCheck, int nIdx = 0, bool bMsg = true)
     {
         if (m_bISTuto == false)
             return true;

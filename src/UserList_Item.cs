@@ -27,7 +27,7 @@ public class UserList_Item : Mgr
 		m_sUI.txtName.text = m_pData.m_strName;
 		// Guild text is cleared for players without a guild, so a reused row does not keep the
 		// previous guild.
-		if(EGuildGrade.EGuildGrade_None != m_pData.m_eGrade)
+		if(EGuildMemberGrade.NONE != m_pData.m_eGrade)
 		{
 			m_sUI.txtGuildTag.text = new StringBuilder().AppendFormat("[{0}]", m_pData.m_strGuildTag).ToString();
 			m_sUI.txtGuildName.text = m_pData.m_strGuildName;

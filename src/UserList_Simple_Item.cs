@@ -28,7 +28,7 @@ public class UserList_Simple_Item : Mgr
 	{
 		m_pRes.Set_ProFileImg(m_pData.m_lImgIdx, false, m_sUI.imgProfile);
 		m_sUI.txtName.text = m_pData.m_strName;
-		if(EGuildGrade.EGuildGrade_None != m_pData.m_eGrade)
+		if(EGuildMemberGrade.NONE != m_pData.m_eGrade)
 		{
 			m_sUI.txtGuildTag.text = new StringBuilder().AppendFormat("[{0}]", m_pData.m_strGuildTag).ToString();
 			m_sUI.txtGuildName.text = m_pData.m_strGuildName;

@@ -100,6 +100,7 @@ public class User_Data : Default_User_Data
 	static readonly public int IRON_OPEN = 15;
 
 	public User_Data_Active[] m_apActiveSkill = new User_Data_Active[7];
+	public (EResItem eCurTaxRes, List<long> listPenalty) m_pPublic = (EResItem.FOOD, new List<long>());	// tax screen state (Inter_Taxrate_History); nothing fills it yet
 
 	public Sync_Time m_pSTime = new Sync_Time(true);    // 서버 시간 정보
 
@@ -155,7 +156,7 @@ public class User_Data : Default_User_Data
 
 		m_anStudyValue = new int[(int)ESkill.MAX];
 		m_anStudyValue_Per = new int[(int)ESkill.MAX];
-		m_abyUserStudyLv = new sbyte[(int)EStudyKind.ARC + 1][];
+		m_abyUserStudyLv = new sbyte[(int)EStudyKind.STUDY_BUILD_WAR + 1][];
 
 		m_pQuest = new Quest_Data();
 		m_pDayQuest = new Day_Quest_Data();
@@ -364,7 +365,7 @@ public class User_Data : Default_User_Data
 		if (bInfo)
 		{
 			// 정보 
-			m_pMsg.Set_Msg((bUse) ? EMsgPopup.Msg_ItemPack_30Day_Info_2 : EMsgPopup.Msg_ItemPack_30Day_Info_1, 0, null, null);
+			m_pMsg.Set_Msg(EMsgPopup.Msg_ItemPack_30Day_Info, 0, null, null);
 		}
 		else
 		{
@@ -891,7 +892,7 @@ public class User_Data : Default_User_Data
 	#endregion
 
 	#region " 아이템 사용 "
-	public void Use_Item( Bag_Item_Data pItem, bool bShop )
+	public void Use_Item( Bag_Item_Data pItem, bool bShop = false )
 	{
 		object[] objTemp = new object[1];
 		objTemp[0] = pItem;
@@ -1146,9 +1147,9 @@ public class User_Data : Default_User_Data
 			for (int i = m_listGen.Count - 1; -1 < i; --i)
 			{
 				// Generals share a twin group when their shTwins values match. Only placed
-				// generals count; unplaced (NONE) and market ones are skipped.
+				// generals count; unplaced (IDLE) and market ones are skipped.
 				if (nTwins == m_listGen[i].m_pTGen.shTwins &&
-				   EGenState.NONE != m_listGen[i].m_eState && EGenState.MARKET != m_listGen[i].m_eState )
+				   EGenState.IDLE != m_listGen[i].m_eState && EGenState.MARKET != m_listGen[i].m_eState )
 				{
 					switch (m_listGen[i].m_eState)
 					{
@@ -1158,7 +1159,7 @@ public class User_Data : Default_User_Data
 								if (m_listBuild[j].m_lGenUID == m_listGen[i].m_lUID)
 								{
 									if (nToTile == m_listBuild[j].m_nTileIdx)
-										return (int)EGenState.NONE;
+										return (int)EGenState.IDLE;
 									else
 										return m_listBuild[j].m_nTileIdx + 1;
 								}
@@ -1176,14 +1177,14 @@ public class User_Data : Default_User_Data
 							// number. The result -(nNo)-1 mirrors the nNoCheck encoding.
 							int nNo = (int)m_listGen[i].m_eState - 10;
 							if (nCorps == nNo)
-								return (int)EGenState.NONE;
+								return (int)EGenState.IDLE;
 							else
 								return (-nNo) - 1;
 					}
 				}
 			}
 
-			return (int)EGenState.NONE;
+			return (int)EGenState.IDLE;
 	}
 	#endregion
 
@@ -1805,22 +1806,22 @@ public class User_Data : Default_User_Data
 				short shCnt = data.m_pData.ReadInt16();
 				for (int i = 0; i < shCnt; ++i)
 				{
-					m_abyUserStudyLv[(int)EStudyKind.DEF][i] = data.m_pData.ReadInt8();
+					m_abyUserStudyLv[(int)EStudyKind.USER_DOMESTIC][i] = data.m_pData.ReadInt8();
 				}
 				shCnt = data.m_pData.ReadInt16();
 				for (int i = 0; i < shCnt; ++i)
 				{
-					m_abyUserStudyLv[(int)EStudyKind.INF][i] = data.m_pData.ReadInt8();
+					m_abyUserStudyLv[(int)EStudyKind.USER_WAR][i] = data.m_pData.ReadInt8();
 				}
 				shCnt = data.m_pData.ReadInt16();
 				for (int i = 0; i < shCnt; ++i)
 				{
-					m_abyUserStudyLv[(int)EStudyKind.KNI][i] = data.m_pData.ReadInt8();
+					m_abyUserStudyLv[(int)EStudyKind.STUDY_BUILD_DOMESTIC][i] = data.m_pData.ReadInt8();
 				}
 				shCnt = data.m_pData.ReadInt16();
 				for (int i = 0; i < shCnt; ++i)
 				{
-					m_abyUserStudyLv[(int)EStudyKind.ARC][i] = data.m_pData.ReadInt8();
+					m_abyUserStudyLv[(int)EStudyKind.STUDY_BUILD_WAR][i] = data.m_pData.ReadInt8();
 				}
 
 				// 특수 연구 기술
@@ -1938,7 +1939,7 @@ public class User_Data : Default_User_Data
 		nBuild = 0;
 
 		// 연구 전투력 계산
-		i = 0; iMax = (int)EStudyKind.ARC;
+		i = 0; iMax = (int)EStudyKind.STUDY_BUILD_WAR;
 		for (; i <= iMax; ++i)
 		{
 			TStudyData pStudy = m_pTool.m_apStudy[i];
@@ -1961,7 +1962,7 @@ public class User_Data : Default_User_Data
 		for (i = m_listGen.Count - 1; -1 < i; --i)
 		{
 			// Generals that are unplaced, on the market or being removed add no power.
-			if( EGenState.NONE != m_listGen[i].m_eState && EGenState.MARKET != m_listGen[i].m_eState && EGenState.REMOVE != m_listGen[i].m_eState )
+			if( EGenState.IDLE != m_listGen[i].m_eState && EGenState.MARKET != m_listGen[i].m_eState && EGenState.REMOVE != m_listGen[i].m_eState )
 			nBuild += m_listGen[i].Get_Power();
 		}
 		if (UnityEngine.Debug.isDebugBuild)	UnityEngine.Debug.LogWarning( "<<<--- GenPower:" + nBuild );
@@ -1988,7 +1989,7 @@ public class User_Data : Default_User_Data
 		// 일반 연구
 		TStudyData pStudy;
 		TStudyDataValue pValue;
-		for (int j = 0, jMax = (int)EStudyKind.ARC; j <= jMax; ++j)
+		for (int j = 0, jMax = (int)EStudyKind.STUDY_BUILD_WAR; j <= jMax; ++j)
 		{
 			pStudy = m_pTool.m_apStudy[j];
 			for (int i = 0, iMax = pStudy.m_apData.Length; i < iMax; ++i)
@@ -2022,7 +2023,7 @@ public class User_Data : Default_User_Data
 				if (!bGuild[i])
 				{
 					// 해당 건물이 없을 경우 0번째 스킬 효과를 준다.	
-					pStudy = m_pTool.m_apStudy[((int)EStudyKind.INFBUF + i)];
+					pStudy = m_pTool.m_apStudy[((int)EStudyKind.GUILD_DOMESTIC + i)];
 					for (int j = 0, jMax = pStudy.m_apData.Length; j < jMax; ++j)
 					{
 						int nLV = (int)EStudyBuildLv.LV0;
@@ -2036,7 +2037,7 @@ public class User_Data : Default_User_Data
 				else
 				{
 					// 해당 길드 건물의 레벨이 있을 경우 해당 건물의 레벨에 따른 효과를 준다.
-					pStudy = m_pTool.m_apStudy[((int)EStudyKind.INFBUF + i)];
+					pStudy = m_pTool.m_apStudy[((int)EStudyKind.GUILD_DOMESTIC + i)];
 					for (int j = 0, jMax = pStudy.m_apData.Length; j < jMax; ++j)
 					{
 						int nLV = m_pGuild.m_apGuildStudy[i][j].nLV;
@@ -3060,9 +3061,9 @@ public class User_Data : Default_User_Data
 
 						m_nSkillPoint = data.m_pData.ReadInt16();
 
-						// Only the study kinds from DEF through INF are cleared locally; the rest
+						// Only the study kinds from USER_DOMESTIC through USER_WAR are cleared locally; the rest
 						// keep their levels.
-						for (int i = (int)EStudyKind.DEF; i <= (int)EStudyKind.INF; ++i)
+						for (int i = (int)EStudyKind.USER_DOMESTIC; i <= (int)EStudyKind.USER_WAR; ++i)
 						{
 							UtilClass.Initialize(m_pUser.m_abyUserStudyLv[i]);
 						}

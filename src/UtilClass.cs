@@ -1840,7 +1840,7 @@ public class UtilClass : MgrClass
     /// description : 셀 사이즈 및 리스트 사이즈,스크롤 비활성 리턴
     /// 리스트의 Pivot가 중앙에 위치할때만 제대로 작동한다.
     /// </summary>
-    public Vector3 Set_List_Size(ScrollRect pScroll, RectTransform rtfList, RectTransform rtfPrefab, int nMax, int nStartGap, int nAddGap, bool bScale = false, bool bGroupCheck = true)
+    public Vector3 Set_List_Size(ScrollRect pScroll, RectTransform rtfList, RectTransform rtfPrefab, int nMax, int nStartGap = 2, int nAddGap = 2, bool bScale = false, bool bGroupCheck = true)
     {
         bool bMove = pScroll.vertical;
 

@@ -345,7 +345,7 @@ public class WC_Corps : Corps_State_Data
             //---------------------------------------------
             int                 i, nTileX, nTileY;
             bool                bFriend = false;
-            if (m_pUser.m_pGuild.m_eGrade != EGuildGrade.NO && m_pUser.m_pGuild.Search_User(lUID) != null)
+            if (m_pUser.m_pGuild.m_eGrade != EGuildMemberGrade.NONE && m_pUser.m_pGuild.Search_User(lUID) != null)
             {
                 bFriend         = true;
             }
@@ -358,7 +358,7 @@ public class WC_Corps : Corps_State_Data
                 if( bFriend )   { return Color.green; }
                 return Color.red;
             }
-            if( m_pUser.m_pGuild.m_eGrade != EGuildGrade.NO )
+            if( m_pUser.m_pGuild.m_eGrade != EGuildMemberGrade.NONE )
             {
                 if( bFriend )   { return Color.green; }
 

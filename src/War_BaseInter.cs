@@ -217,9 +217,9 @@ public class War_BaseInter : Mgr
             // 사기들 이미지 표시 : 하단에 사기들 작다.
             for (int j = 0; j < (int)EAtkPos.HOME; ++j)
             {
-                // A formation slot of type XX has no troop, so its icon is hidden. Check_UI only
+                // A formation slot of type NONE has no troop, so its icon is hidden. Check_UI only
                 // greys out slots that are visible.
-                if (m_pWar.m_apCorps[i].m_pTFm.aeAtkType[j] == ETroopsForm.XX)
+                if (m_pWar.m_apCorps[i].m_pTFm.aeAtkType[j] == EAtkType.NONE)
                 {
                     //안보이곘끔
                     m_sUI.asUser[i].asTroop[j].rtfActive.gameObject.SetActive(false);

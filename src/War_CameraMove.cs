@@ -1,13 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-public enum ETouchState {
-	NONE,
-	PRESS,
-	MOVE,
-	MULTI
-};
-
 /// <summary>
 /// Camera rig for the battle view: X/Z pans and Y zoom are queued as pending gaps and applied over
 /// later frames, clamped to the min/max box.

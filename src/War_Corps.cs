@@ -31,7 +31,7 @@ public class War_Corps : Mgr {
 
 			m_apTroop[i].transform.localPosition = new Vector3(m_afTroopPosX[i], 0, m_afTroopPosZ[i]);
 
-			if(EWarAtkType.NONE == m_pTFm.aeAtkType[i]) {
+			if(EAtkType.NONE == m_pTFm.aeAtkType[i]) {
 				m_apTroop[i].gameObject.SetActive(false);
 			} else {
 				m_apTroop[i].gameObject.SetActive(true);

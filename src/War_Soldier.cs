@@ -7,7 +7,7 @@ public class War_Soldier : Mgr {
 	private Vector3 m_v3MovePos;
 
 	private War_Troop m_pTroop;
-	private EWarTroopState m_eState = EWarTroopState.NONE;
+	private EWarTroopState m_eState = EWarTroopState.IDLE;
 	private EWarSoldierAni m_eAni = EWarSoldierAni.Idle;
 
 	[SerializeField] private GameObject[] m_aobjWeapon;
@@ -308,7 +308,7 @@ public class War_Soldier : Mgr {
 				Ani_Start(EWarSoldierAni.Walk);
 				
 				
-			} else if (m_eState == EWarTroopState.NONE || m_pTroop.m_bTurnEnd) {
+			} else if (m_eState == EWarTroopState.IDLE || m_pTroop.m_bTurnEnd) {
 				Ani_Start (EWarSoldierAni.Idle);
 			} else {
 				EWarSoldierAni nAni = EWarSoldierAni.Idle;

@@ -2149,7 +2149,7 @@ public class WorldMap_Object : Mgr
 	public void Check_Auto_Select()
 	{
 		if( m_pMgr.m_pWorldAutoSelect.m_bIsSelect == false ) return;
-		if( m_pInter.m_eState != EInterState.NONE ) return;
+		if( m_pInter.m_eState != EInterState.Inter_BaseInter ) return;
 		
 		if( m_pMgr.m_pWorldAutoSelect.m_pCorps == null )
 		{

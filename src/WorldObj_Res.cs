@@ -61,9 +61,9 @@ public class WorldObj_Res : WorldObj
 		//이펙트 처리
 		Check_FightEffAni();
 		
-		// Only kinds ordered at or after COOL_ORC swap material; a COOL state shows the gray
+		// Only kinds ordered at or after SUPER_FOOD swap material; a COOL state shows the gray
 		// material. Comparing by name avoids reassigning the same material every call.
-		if(m_pData.eResKind >= EResourceKind.COOL_ORC )
+		if(m_pData.eResKind >= EGatherKind.SUPER_FOOD )
 		{
 			SpriteRenderer aSpr = transform.GetChild(0).GetComponent<SpriteRenderer>();
 
@@ -239,9 +239,9 @@ public class WorldObj_Res : WorldObj
 		// labels are placed at their usual offsets.
 		Swap_Lv_Cnt();
 
-		// Selection clears itself once interaction leaves IDLE, so the offsets fall back to their
+		// Selection clears itself once interaction leaves Inter_BaseInter, so the offsets fall back to their
 		// unselected values.
-		if(m_bSelected && m_pInter.m_eState != EInterState.IDLE)
+		if(m_bSelected && m_pInter.m_eState != EInterState.Inter_BaseInter)
 		    m_bSelected = false;
 	}
 

@@ -1,0 +1,9 @@
+/// <summary>
+/// Client platform, sent as one byte at login.
+/// </summary>
+public enum EAppType
+{
+    ANDROID,
+    IPHONE,
+    PC
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Effect sound numbers (snd/e{n}).
+/// </summary>
+public enum EAttackSound
+{
+    ITEM_GET = 2
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Kind of a Char_BasicInfo.
+/// </summary>
+public enum ECharType
+{
+    USER,
+    ANIMAL
+}

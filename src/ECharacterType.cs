@@ -1,0 +1,9 @@
+/// <summary>
+/// Kinds of walking characters on the town map.
+/// </summary>
+public enum ECharacterType
+{
+    TROOP,
+    PEOPLE,
+    ANIMAL
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Chat channel, sent as one byte.
+/// </summary>
+public enum EChattingPos
+{
+    ALL,
+    GUILD
+}

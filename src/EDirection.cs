@@ -1,0 +1,8 @@
+/// <summary>
+/// Left or right arrow.
+/// </summary>
+public enum EDirection
+{
+    LEFT,
+    RIGHT
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Repeat kind of an event, read as one byte.
+/// </summary>
+public enum EEventRepeat
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Format modes of StringList.Get_Time.
+/// </summary>
+public enum EGetTimeType
+{
+    DHMSNORMAL = 0
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Alliance log kinds.
+/// </summary>
+public enum EGuildAuthDepth
+{
+    TAXRATE = 0
+}

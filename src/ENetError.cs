@@ -1,0 +1,9 @@
+/// <summary>
+/// Reply codes. NONE and NO_ERROR are both success, 0.
+/// </summary>
+public enum ENetError
+{
+    NONE = 0,
+    NO_ERROR = 0,
+    NODATA = 1,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Guild buff study level used when the partner building is missing.
+/// </summary>
+public enum EStudyBuildLv
+{
+    LV0 = 0,
+}
