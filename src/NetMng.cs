@@ -501,7 +501,9 @@ public class NetMng : Mgr
 			return;
 		}
 
-		m_pMsg.Set_Msg(EMsgPopup.Msg_OK, NET_ERROR_MSG_NO, null, pCB);
+		// Message 1 shows the text it is given (StringList.Get_PopupMsg): the table's own line.
+		string strMsg = m_pTool.m_astrMsgPopList == null ? string.Empty : m_pTool.m_astrMsgPopList[NET_ERROR_MSG_NO];
+		m_pMsg.Set_Msg(EMsgPopup.Msg_OK, NET_ERROR_MSG_NO, new object[] { strMsg }, pCB);
 	}
 	#endregion
 

@@ -321,7 +321,8 @@ public class TileInfo : Mgr
 	/// </summary>
 	private void Check_UI()
 	{
-		bool bView = m_pBuild != null && m_pMgr.m_eMainState == EMainState.PLAY && m_pInter.m_eState == EInterState.Inter_BaseInter;
+		bool bView = m_pBuild != null && m_pMgr.m_eMainState == EMainState.PLAY
+			&& m_pInter != null && m_pInter.m_pEffMgr != null && m_pInter.m_eState == EInterState.Inter_BaseInter;
 
 		if (m_pBuild != null)
 		{

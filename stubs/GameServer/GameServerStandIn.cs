@@ -104,8 +104,8 @@ public class GameServerStandIn
 
 	#region 시작 / 정지
 	/// <summary>
-	/// Listens on 127.0.0.1:nPort (0: any free port, see Port) and serves each connection on its
-	/// own thread.
+	/// Listens on 127.0.0.1:nPort and serves each connection on its own thread. nPort 0 takes the
+	/// first free port from DEFAULT_PORT up (see Port): the system's free ports lie above MAX_PORT.
 	/// </summary>
 	public void Start(int nPort)
 	{
@@ -114,8 +114,7 @@ public class GameServerStandIn
 
 		Load_Formation();
 
-		m_pListener = new TcpListener(IPAddress.Loopback, nPort);
-		m_pListener.Start();
+		m_pListener = Listen(nPort);
 		m_nPort = ((IPEndPoint)m_pListener.LocalEndpoint).Port;
 		m_bRun = true;
 
@@ -125,6 +124,24 @@ public class GameServerStandIn
 
 		Log(string.Format("game server stand-in on {0}:{1} (uid {2}, tutorial {3}, corps troop slots {4})",
 			LOOPBACK_IP, m_nPort, m_nUID, m_bTutorial ? "unfinished" : "finished", m_nFormationTroops));
+	}
+
+	private static TcpListener Listen(int nPort)
+	{
+		for (int nTry = (nPort == 0 ? DEFAULT_PORT : nPort); ; ++nTry)
+		{
+			TcpListener pListener = new TcpListener(IPAddress.Loopback, nTry);
+			try
+			{
+				pListener.Start();
+				return pListener;
+			}
+			catch (SocketException)
+			{
+				if (nPort != 0 || nTry >= MAX_PORT)
+					throw;
+			}
+		}
 	}
 
 	public void Stop()
