@@ -500,7 +500,7 @@ public class GameServerStandIn
 	/// <summary>
 	/// The corps records carry one troop per used slot of their formation, so the number comes
 	/// from the FormationData table the client loads: GAME_DAT_DIR, else src/Resources/dat found
-	/// upward from the current folder or the program's folder.
+	/// upward from the current folder, the program's folder or this source file's folder.
 	/// </summary>
 	private void Load_Formation()
 	{
@@ -536,7 +536,7 @@ public class GameServerStandIn
 		if (!string.IsNullOrEmpty(strDir))
 			return File.Exists(Path.Combine(strDir, strName)) ? Path.Combine(strDir, strName) : null;
 
-		foreach (string strStart in new string[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+		foreach (string strStart in new string[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory, Get_SourceDir() })
 		{
 			for (DirectoryInfo pDir = new DirectoryInfo(strStart); pDir != null; pDir = pDir.Parent)
 			{
@@ -546,6 +546,12 @@ public class GameServerStandIn
 			}
 		}
 		return null;
+	}
+
+	// This file's folder when it was compiled (stubs/GameServer in the repository).
+	private static string Get_SourceDir([CallerFilePath] string strFile = "")
+	{
+		return Path.GetDirectoryName(strFile);
 	}
 	#endregion
 
