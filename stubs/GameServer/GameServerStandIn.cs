@@ -19,7 +19,7 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 
-public class GameServerStandIn
+public partial class GameServerStandIn
 {
 	public const int		DEFAULT_PORT		= 20000;
 	// RES_LOGIN carries the port as an i16 (Login.cs DataCallback).
@@ -83,6 +83,8 @@ public class GameServerStandIn
 	private readonly UtilClass m_pUtil = (UtilClass)RuntimeHelpers.GetUninitializedObject(typeof(UtilClass));
 
 	private static readonly object m_objLogLock = new object();
+	// Also handed each log line (tests read the requests from it).
+	public static Action<string> OnLog;
 
 	public int Port { get { return m_nPort; } }
 
@@ -100,7 +102,33 @@ public class GameServerStandIn
 			{ EProtocol.REQ_BUILD_LIST,			Reply_BuildList },
 			{ EProtocol.REQ_CORPS_LIST,			Reply_CorpsList },
 		};
+		Add_Replies_Buildings();
+		Add_Replies_Army();
+		Add_Replies_Research();
+		Add_Replies_Generals();
+		Add_Replies_Shop();
+		Add_Replies_Quests();
+		Add_Replies_MailChat();
+		Add_Replies_Alliance();
+		Add_Replies_WorldMap();
+		Add_Replies_Battle();
+		Add_Replies_King();
+		Add_Replies_Account();
 	}
+
+	// The replies each area of jobs needs, each in a file of its own (GameServerStandIn_<Area>.cs).
+	partial void Add_Replies_Buildings();
+	partial void Add_Replies_Army();
+	partial void Add_Replies_Research();
+	partial void Add_Replies_Generals();
+	partial void Add_Replies_Shop();
+	partial void Add_Replies_Quests();
+	partial void Add_Replies_MailChat();
+	partial void Add_Replies_Alliance();
+	partial void Add_Replies_WorldMap();
+	partial void Add_Replies_Battle();
+	partial void Add_Replies_King();
+	partial void Add_Replies_Account();
 
 	#region 시작 / 정지
 	/// <summary>
@@ -608,6 +636,8 @@ public class GameServerStandIn
 		{
 			Console.Out.WriteLine(strLine);
 			Console.Out.Flush();
+			if (OnLog != null)
+				OnLog(strLine);
 		}
 	}
 	#endregion

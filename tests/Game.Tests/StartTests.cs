@@ -6,6 +6,7 @@ using Xunit;
 // The start, as a person would see it: logo, guest login, loading, the city screen, against the
 // server stand-in on this machine; then a second start that logs in with the UID saved in
 // PlayerPrefs instead of joining anew.
+[Collection("Game")]
 public class StartTests
 {
 	const float TIME_LIMIT = 60.0f;

@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The engine stand-in is one per process, so every test that runs the game is in this collection
+// (run one after another), and the job tests share one start to the city.
+[CollectionDefinition("Game")]
+public class GameCollection : ICollectionFixture<CitySession>
+{
+}
+
+/// <summary>
+/// The server stand-in and the player, started once to the city screen. ToCity() brings the player
+/// back to the bare city screen (starting anew if another test ended the run), Do() runs a player
+/// command, Requests() gives the server's request lines since the last ToCity().
+/// </summary>
+public class CitySession : IDisposable
+{
+	public const float		TIME_LIMIT	= 60.0f;
+
+	public readonly GameServerStandIn	m_pServer = new GameServerStandIn();
+	public readonly PlayerHost			m_pHost;
+	public readonly TextWriter			m_pLog = TextWriter.Synchronized(new StringWriter());
+	readonly List<string>				m_listLine = new List<string>();
+	readonly string						m_strDataDir = Path.Combine(Path.GetTempPath(), "city_session_" + Guid.NewGuid().ToString("N"));
+
+	public CitySession()
+	{
+		UnityEngine.Debug.Out = m_pLog;
+		string strResources = PlayerHost.Default_ResourcesRoot();
+		Environment.SetEnvironmentVariable("GAME_DAT_DIR", Path.Combine(strResources, "dat"));
+		GameServerStandIn.OnLog += Add_Line;
+		m_pServer.Start(0);
+		m_pHost = new PlayerHost(m_strDataDir, strResources);
+	}
+
+	void Add_Line(string strLine)
+	{
+		lock (m_listLine)
+			m_listLine.Add(strLine);
+	}
+
+	/// <summary>
+	/// The bare city screen: no screen over the base, no popup; a new start when the run has ended
+	/// or left the city scene.
+	/// </summary>
+	public void ToCity()
+	{
+		if (!m_pHost.IS_City())
+		{
+			Environment.SetEnvironmentVariable("GAME_LOGIN_PORT", m_pServer.Port.ToString());
+			UnityEngine.Debug.Out = m_pLog;
+			if (SceneManager.LoadedIndex == (int)EMainState.PLAY && InterPopup.Instance != null)
+				InterPopup.Instance.State_Change(EInterState.Inter_BaseInter);
+			if (!m_pHost.IS_City())
+			{
+				m_pHost.Start();
+				if (!m_pHost.RunUntil(m_pHost.IS_City, TIME_LIMIT))
+					Assert.Fail("no city screen:\n" + m_pHost.Execute("show") + m_pLog);
+			}
+		}
+		lock (m_listLine)
+			m_listLine.Clear();
+	}
+
+	public string Do(string strLine)
+	{
+		return m_pHost.Execute(strLine);
+	}
+
+	/// <summary>
+	/// Runs frames until the server has logged a request of that name (true) or the time is up.
+	/// </summary>
+	public bool WaitRequest(EProtocol eRequest, float fSeconds = 10.0f)
+	{
+		return m_pHost.RunUntil(() => Requests().Any(s => s.StartsWith(eRequest + "(")), fSeconds);
+	}
+
+	/// <summary>
+	/// The request lines ("REQ_NAME(id) n B: hex |text|") logged since the last ToCity().
+	/// </summary>
+	public List<string> Requests()
+	{
+		lock (m_listLine)
+			return m_listLine.Select(s => s.Substring(s.IndexOf("] ") + 2)).Where(s => s.StartsWith("REQ_")).ToList();
+	}
+
+	public void Dispose()
+	{
+		GameServerStandIn.OnLog -= Add_Line;
+		m_pHost.Stop();
+		m_pServer.Stop();
+		try
+		{
+			Directory.Delete(m_strDataDir, true);
+		}
+		catch (IOException)
+		{
+		}
+	}
+}
