@@ -3,8 +3,8 @@
 /// </summary>
 public enum EDOMESTIC
 {
-    DAY,
-    PACK_1,
+    DAY = 55,
+    PACK_1 = 1,
     PACK_2,
     PACK_THREE_HOURS
 }

@@ -24,6 +24,8 @@ public class Inter_Cure_Injury : Mgr, IInterEvent
 
 	private TileInfo	m_pTile;
 	private Build_Info	m_pBuild { get { return m_pTile.m_pBuild; } }
+	// Rows in use: rows left over from a longer list go only at the end of the frame.
+	private int			m_nRowCnt;
 
 	public void Set_Tile(TileInfo pTile)
 	{
@@ -117,9 +119,10 @@ public class Inter_Cure_Injury : Mgr, IInterEvent
 			}
 		}
 
+		m_nRowCnt = nCnt;
 		m_pUtil.Load_Prefab_List(nCnt, m_sUI.rtfList, m_sUI.rtfPrefab);
 		m_sUI.rtfList.sizeDelta = new Vector2(m_sUI.rtfList.sizeDelta.x, m_sUI.rtfPrefab.sizeDelta.y * nCnt);
-		if (m_sUI.objNone != null) m_sUI.objNone.SetActive(nCnt == 0);
+		m_sUI.objNone.SetActive(nCnt == 0);
 
 		// Rows run downwards one prefab height apart, by army type and then level.
 		Vector2 v2Pos = Vector2.zero;
@@ -146,11 +149,12 @@ public class Inter_Cure_Injury : Mgr, IInterEvent
 	/// </summary>
 	private void Set_Total()
 	{
-		if (m_sUI.pTitle != null) m_sUI.pTitle.Set_Title(m_pStr.Get_InterMsg(111));
+		// The title is the label of the building menu's button (BuildBtnMenu CURE_INJURY).
+		m_sUI.pTitle.Set_Title(m_pStr.Get_InterMsg(159));
 
 		int nTime = 0;
 		int[] anPrice = new int[4];
-		for (int i = m_sUI.rtfList.childCount - 1; i > -1; i--)
+		for (int i = 0; i < m_nRowCnt; i++)
 		{
 			Cure_Injury_List_Item pItem = m_sUI.rtfList.GetChild(i).GetComponent<Cure_Injury_List_Item>();
 			nTime += pItem.Get_Time();
@@ -161,7 +165,7 @@ public class Inter_Cure_Injury : Mgr, IInterEvent
 		}
 
 		m_sUI.txtTime.text = m_pStr.Get_Time(0, nTime);
-		for (int k = 0; k < 4 && k < m_sUI.atxtPrice.Length; k++)
+		for (int k = 0; k < 4; k++)
 		{
 			m_sUI.atxtPrice[k].text = m_pUtil.CommaValue(anPrice[k]);
 			// A price above what the player owns shows in red.
@@ -173,7 +177,7 @@ public class Inter_Cure_Injury : Mgr, IInterEvent
 	private int Get_TotalCash()
 	{
 		int nCash = 0;
-		for (int i = m_sUI.rtfList.childCount - 1; i > -1; i--)
+		for (int i = 0; i < m_nRowCnt; i++)
 		{
 			nCash += m_sUI.rtfList.GetChild(i).GetComponent<Cure_Injury_List_Item>().Get_Cash();
 		}
@@ -181,13 +185,10 @@ public class Inter_Cure_Injury : Mgr, IInterEvent
 	}
 
 	/// <summary>
-	/// Chosen counts as [army type][level]; null when nothing is chosen or the hospital is still
-	/// healing an earlier batch.
+	/// Chosen counts as [army type][level]; null when nothing is chosen.
 	/// </summary>
 	private int[][] Get_CureCnt()
 	{
-		if (m_pBuild == null || m_pBuild.m_eState == EBuildState.PLAY) return null;
-
 		int[][] anArmyCnt = new int[m_pUser.m_apArmyCnt.Length][];
 		for (int i = 0; i < anArmyCnt.Length; i++)
 		{
@@ -195,7 +196,7 @@ public class Inter_Cure_Injury : Mgr, IInterEvent
 		}
 
 		int nTotal = 0;
-		for (int i = m_sUI.rtfList.childCount - 1; i > -1; i--)
+		for (int i = 0; i < m_nRowCnt; i++)
 		{
 			Cure_Injury_List_Item pItem = m_sUI.rtfList.GetChild(i).GetComponent<Cure_Injury_List_Item>();
 			anArmyCnt[(int)pItem.m_eArmy][pItem.m_nLV] = pItem.Get_Cnt();

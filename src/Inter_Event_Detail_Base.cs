@@ -429,10 +429,7 @@ public class Inter_Event_Detail_Base : Mgr, IInterEvent
     }
     public void Start_Event_Lottery_Machine()
     {
-        if (Debug.isDebugBuild)
-        {
-            Debug.LogWarning("<-- Start_Event_Lottery_Machine Call!!");
-        }
+        m_pInter.State_Change(EInterState.Inter_Event_Lottery, false);
     }
     public void Start_Event_Wheel_Machine()
     {

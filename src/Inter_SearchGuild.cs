@@ -101,7 +101,7 @@ public class Inter_SearchGuild : Mgr, IInterEvent
         }
 
         // Same parameter layout as the guild tab of Inter_SearchUser.
-        object[] aParam = new object[] { (sbyte)1, m_sUI.pInput.text, (sbyte)0 };
+        object[] aParam = new object[] { 1, m_sUI.pInput.text, 0 };
         m_pNet.PushCmd(EProtocol.REQ_ALLIANCE_SEARCH, true, aParam, (NetData data, ushort ushOutCode) =>
         {
             if (ushOutCode != (ushort)EError.NONE)

@@ -278,6 +278,8 @@ public class PlayerHost
 		sb.Append("texts:\n");
 		List<GameObject> listRoot = new List<GameObject>();
 		InterPopup pInter = Get_InterPopup();
+		Component pTalk = UnityEngine.Object.FindObjectOfType(typeof(TalkBox)) as Component;	// the talk box (tutorial, quest talks)
+		if (pTalk != null) listRoot.Add(pTalk.gameObject);
 		if (objPopup != null)
 			listRoot.Add(objPopup);
 		if (pInter != null && pInter.m_tfNowInter != null && pInter.m_tfNowInter.gameObject.activeInHierarchy)
@@ -493,10 +495,20 @@ public class PlayerHost
 		return astrPart[1] + " is " + (pCur == null ? "null" : pCur.GetType().Name) + ", not an InputField, Slider or Toggle\n";
 	}
 
+	// "Class": the first active object of the class; "Class#n": the n-th (from 0) in the same order,
+	// for rows and buttons of which several are shown.
 	static Component Find_Active(string strClass)
 	{
-		Type tType = Find_Type(strClass);
-		return tType == null ? null : UnityEngine.Object.FindObjectOfType(tType) as Component;
+		string[] astrName = strClass.Split('#');
+		Type tType = Find_Type(astrName[0]);
+		int nSkip = astrName.Length > 1 ? int.Parse(astrName[1], CultureInfo.InvariantCulture) : 0;
+		foreach (UnityEngine.Object pObj in tType == null ? new UnityEngine.Object[0] : Resources.FindObjectsOfTypeAll(tType))
+		{
+			Component pComp = pObj as Component;
+			if (pComp != null && Is_InScene(pComp.gameObject) && pComp.gameObject.activeInHierarchy && nSkip-- == 0)
+				return pComp;
+		}
+		return null;
 	}
 
 	static Type Find_Type(string strClass)

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Resources (Unity engine). Data files are read from Resources.Root (TextAsset
 // from a file of any extension); a prefab path gives a blank prefab GameObject (not in the scene) carrying
 // the component named like the path's last segment, with EngineLoop.FillFields applied; other asset types
-// are blank placeholders. Loaded assets are cached per path and type, like Unity's.
+// are blank placeholders (LoadAll of a sprite with no file: a sliced sheet of blank sprites). Loaded assets
+// are cached per path and type, like Unity's.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +12,8 @@ namespace UnityEngine
 {
 	public class Resources
 	{
+		// Cells of a sprite sheet that has no file (LoadAll).
+		const int SPRITE_SHEET_CELLS = 100;
 		static string s_strRoot;
 		static readonly Dictionary<string, Object> s_dicCache = new Dictionary<string, Object>();
 		static Dictionary<string, Type> s_dicTypes;
@@ -102,6 +105,15 @@ namespace UnityEngine
 				if (pAsset != null)
 				{
 					listAll.Add(pAsset);
+				}
+				// A texture with no file here stands for a sheet the importer sliced into sprites: its
+				// cells, as many as the largest sheet the game indexes.
+				if (pAsset is Sprite && FindFile(path) == null)
+				{
+					for (int i = 1; i < SPRITE_SHEET_CELLS; i++)
+					{
+						listAll.Add((T)MakeBlank(typeof(T)));
+					}
 				}
 			}
 			return listAll.ToArray();

@@ -9,7 +9,8 @@ namespace UnityEngine
 		internal Vector2 m_vPivot;
 		internal float m_fPixelsPerUnit;
 
-		public Texture2D texture { get { return m_pTexture; } }
+		// Every sprite Unity loads has its texture; a blank sprite asset gets an empty one.
+		public Texture2D texture { get { return m_pTexture ?? (m_pTexture = new Texture2D(0, 0)); } }
 		public Rect rect { get { return m_rect; } }
 
 		// pivot is relative to the rectangle (0.5, 0.5 = centre), as in Unity.

@@ -88,7 +88,7 @@ namespace UnityEngine.UI
 
 		public int characterLimit { get; set; }
 
-		// Like Unity, a text set from code is cut to characterLimit (0 = no limit).
+		// Like Unity, a text set from code is cut to characterLimit (0 = no limit) and shown.
 		public string text
 		{
 			get { return m_strText; }
@@ -100,6 +100,10 @@ namespace UnityEngine.UI
 					strValue = strValue.Substring(0, characterLimit);
 				}
 				m_strText = strValue;
+				if (m_TextComponent != null)
+				{
+					m_TextComponent.text = strValue;
+				}
 			}
 		}
 	}

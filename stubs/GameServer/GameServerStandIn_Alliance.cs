@@ -1,0 +1,388 @@
+// Stand-in for the game server's alliance (guild) replies, part of GameServerStandIn. It keeps no
+// guild: a guild is made up from the index the request names (its name, tag and head follow from
+// the index), a search finds a few such guilds, and every guild's member list holds the stand-in's
+// player (m_nUID) as its head and two other members, so that the client takes itself for a member
+// after a create or join reply and can open its alliance screens.
+using System;
+
+public partial class GameServerStandIn
+{
+	// The index a created guild gets (RES_ALLIANCE_CREATE); searches find the guilds after it.
+	const int				ALLIANCE_IDX		= 1;
+	const int				ALLIANCE_SEARCH_CNT	= 3;
+	// Other members of every guild's member list (after the player), by UID from this one up.
+	const int				ALLIANCE_MEMBER_UID	= 2001;
+	const int				ALLIANCE_MEMBER_CNT	= 2;
+	const sbyte				ALLIANCE_MEMBER_MAX	= 50;
+	// Players out of the guild (to invite, asking to join), by UID from this one up.
+	const int				ALLIANCE_PLAYER_UID	= 3001;
+	const long				ALLIANCE_POWER		= 1000;
+	// Help requests: helps wanted, seconds open.
+	const short				ALLIANCE_HELP_MAX	= 5;
+	const int				ALLIANCE_HELP_TIME	= 3600;
+	// Progress of a research after a donation.
+	const int				ALLIANCE_STUDY_EXP	= 100;
+	// Each resource in the warehouse; the player's own shop points; the shop's stock: an item of
+	// the shop table (ShopData row) and its count.
+	const long				ALLIANCE_DEPOT_RES	= 1000;
+	const long				ALLIANCE_MY_POINT	= 1000;
+	const short				ALLIANCE_SHOP_ITEM	= 120;
+	const int				ALLIANCE_SHOP_CNT	= 5;
+	// The alliance's rally: the first other member gathers troops (for RALLY_TIME seconds) to
+	// attack a player of another alliance; corps slots on each side.
+	const int				ALLIANCE_RALLY_IDX	= 1;
+	const int				ALLIANCE_ENEMY_UID	= 4001;
+	const sbyte				ALLIANCE_RALLY_MAX	= 5;
+	const int				ALLIANCE_RALLY_TIME	= 600;
+	// Castle tiles of the rally leader and of its target.
+	const short				ALLIANCE_RALLY_X	= 560;
+	const short				ALLIANCE_RALLY_Y	= 600;
+	const short				ALLIANCE_ENEMY_X	= 640;
+	const short				ALLIANCE_ENEMY_Y	= 600;
+
+	partial void Add_Replies_Alliance()
+	{
+		m_dicReply[EProtocol.REQ_ALLIANCE_SEARCH]		= Reply_AllianceSearch;
+		m_dicReply[EProtocol.REQ_ALLIANCE_INFO]			= Reply_AllianceInfo;
+		m_dicReply[EProtocol.REQ_ALLIANCE_CREATE]		= Reply_AllianceCreate;
+		m_dicReply[EProtocol.REQ_ALLIANCE_JOIN]			= Reply_AllianceJoin;
+		m_dicReply[EProtocol.REQ_ALLIANCE_MEMBER_LIST]	= Reply_AllianceMemberList;
+		m_dicReply[EProtocol.REQ_ALLIANCE_RELATIONSHIP_SET] = Reply_AllianceRelationshipSet;
+		m_dicReply[EProtocol.REQ_ALLIANCE_OPTION_SET]	= Reply_AllianceOptionSet;
+		m_dicReply[EProtocol.REQ_ALLIANCE_NAME_CHANGE]	= Reply_AllianceNameChange;
+		m_dicReply[EProtocol.REQ_ALLIANCE_FLAG_ICON_SET] = Reply_AllianceFlagIconSet;
+		m_dicReply[EProtocol.REQ_ALLIANCE_INVITE_USER_LIST] = Reply_AllianceInviteUserList;
+		m_dicReply[EProtocol.REQ_ALLIANCE_MEMBER_VERIFY_LIST] = Reply_AllianceVerifyList;
+		m_dicReply[EProtocol.REQ_ALLIANCE_HELP_LIST]	= Reply_AllianceHelpList;
+		m_dicReply[EProtocol.REQ_ALLIANCE_TECHNOLOGY_INFO] = Reply_AllianceTechnologyInfo;
+		m_dicReply[EProtocol.REQ_ALLIANCE_TECHNOLOGY_CON] = Reply_AllianceTechnologyCon;
+		m_dicReply[EProtocol.REQ_ALLIANCE_BUILD_CREATE]	= Reply_AllianceBuildCreate;
+		m_dicReply[EProtocol.REQ_ALLIANCE_DEPOT_INFO]	= Reply_AllianceDepotInfo;
+		m_dicReply[EProtocol.REQ_ALLIANCE_SHOP_INFO]	= Reply_AllianceShopInfo;
+		m_dicReply[EProtocol.REQ_ALLIANCE_SHOP_BUY]		= Reply_AllianceShopBuy;
+		m_dicReply[EProtocol.REQ_ALLIANCE_WAR_DO_LIST]	= Reply_AllianceWarDoList;
+		m_dicReply[EProtocol.REQ_ALLIANCE_WAR_OBJ_INFO]	= Reply_AllianceWarObjInfo;
+	}
+
+	// RES_ALLIANCE_SEARCH (Inter_JoinGuild.Search_Guild): i16 count, Guild_Data.Load_GuildInfo
+	// each. The first page (offset 0) holds ALLIANCE_SEARCH_CNT guilds, later pages none.
+	private void Reply_AllianceSearch(DataParser pReq, DataParser pOut)
+	{
+		pReq.ReadInt8();				// search type
+		pReq.ReadNameString();			// search text
+		int nCnt = pReq.ReadInt32() == 0 ? ALLIANCE_SEARCH_CNT : 0;
+		pOut.WriteInt16((short)nCnt);
+		for (int i = 0; i < nCnt; ++i)
+		{
+			Write_AllianceInfo1(pOut, ALLIANCE_IDX + 1 + i);
+			Write_AllianceInfo2(pOut);
+		}
+	}
+
+	// RES_ALLIANCE_INFO (Guild_Data.Check_GuildInfo): i8 load mode, then the parts it names, for the
+	// guild index asked for.
+	private void Reply_AllianceInfo(DataParser pReq, DataParser pOut)
+	{
+		sbyte byMode = pReq.ReadInt8();
+		int nIdx = pReq.ReadInt32();
+		pOut.WriteInt8(byMode);
+		if (byMode != 2)
+			Write_AllianceInfo1(pOut, nIdx);
+		if (byMode != 1)
+			Write_AllianceInfo2(pOut);
+	}
+
+	// RES_ALLIANCE_CREATE (Guild_Data.Create): cash, bound cash, the new guild's index.
+	private void Reply_AllianceCreate(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt32(ALLIANCE_IDX);
+	}
+
+	// RES_ALLIANCE_JOIN (User_Data.Guild_Join): the index of the guild joined (the one asked for).
+	private void Reply_AllianceJoin(DataParser pReq, DataParser pOut)
+	{
+		pReq.ReadInt64();				// invitation mail UID
+		pOut.WriteInt32(pReq.ReadInt32());
+	}
+
+	// RES_ALLIANCE_MEMBER_LIST (Guild_Data.Load_MemberList): i16 count, Load_MemberInfo each, i8
+	// member-cap study level. The player heads the guild; the others are plain members.
+	private void Reply_AllianceMemberList(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt16((short)(1 + ALLIANCE_MEMBER_CNT));
+		Write_AllianceMember(pOut, m_nUID, EGuildMemberGrade.HEAD_MASTER);
+		for (int i = 0; i < ALLIANCE_MEMBER_CNT; ++i)
+			Write_AllianceMember(pOut, ALLIANCE_MEMBER_UID + i, EGuildMemberGrade.MEMBER);
+		pOut.WriteInt8(0);
+	}
+
+	// RES_ALLIANCE_RELATIONSHIP_SET (GuildList_Item.SetUPBtn): the guild asked for with the
+	// relation asked for.
+	private void Reply_AllianceRelationshipSet(DataParser pReq, DataParser pOut)
+	{
+		int nIdx = pReq.ReadInt32();
+		Write_AllianceRelation(pOut, pReq.ReadInt8(), nIdx);
+	}
+
+	// RES_ALLIANCE_OPTION_SET (Guild_Data.OptionChange): the join type and nation sent.
+	private void Reply_AllianceOptionSet(DataParser pReq, DataParser pOut)
+	{
+		pReq.ReadInt8();				// change type
+		pOut.WriteInt8(pReq.ReadInt8());
+		pOut.WriteInt16(pReq.ReadInt16());
+	}
+
+	// RES_ALLIANCE_NAME_CHANGE (Guild_Data.NameChange): the change type sent, cash, bound cash.
+	private void Reply_AllianceNameChange(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt8(pReq.ReadInt8());
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt32(CASH);
+	}
+
+	// RES_ALLIANCE_FLAG_ICON_SET (Inter_Guild_Flag_Change.Set_Mark): cash, bound cash, the flag sent.
+	private void Reply_AllianceFlagIconSet(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt64(pReq.ReadInt64());
+	}
+
+	// RES_ALLIANCE_INVITE_USER_LIST (Inter_Guild_Invite.Recommend_List): players to invite on the
+	// first page (offset 0), none on later ones; then an i16 count of players already invited
+	// (none).
+	private void Reply_AllianceInviteUserList(DataParser pReq, DataParser pOut)
+	{
+		Write_AlliancePlayers(pOut, pReq.ReadInt32() == 0 ? ALLIANCE_MEMBER_CNT : 0);
+		pOut.WriteInt16(0);
+	}
+
+	// RES_ALLIANCE_MEMBER_VERIFY_LIST (Inter_Guild_Join_List.Set_User): players asking to join.
+	private void Reply_AllianceVerifyList(DataParser pReq, DataParser pOut)
+	{
+		Write_AlliancePlayers(pOut, ALLIANCE_MEMBER_CNT);
+	}
+
+	// RES_ALLIANCE_HELP_LIST (Guild_Data.Load_HelpList): i16 count, Guild_Help.Load each: the first
+	// other member asks for help healing wounded troops, none helped yet, open for a while.
+	private void Reply_AllianceHelpList(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt16(1);
+		pOut.WriteInt32(ALLIANCE_MEMBER_UID);
+		pOut.WriteInt64(0);
+		Write_Fixed(pOut, "Player" + ALLIANCE_MEMBER_UID, 48);
+		pOut.WriteInt16(0);								// helped
+		pOut.WriteInt16(ALLIANCE_HELP_MAX);
+		pOut.WriteInt8((sbyte)EHelpState.CURE);
+		pOut.WriteInt16(0);								// building or research
+		pOut.WriteInt8(1);								// level
+		pOut.WriteInt32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ALLIANCE_HELP_TIME);
+	}
+
+	// RES_ALLIANCE_TECHNOLOGY_INFO (Guild_Data.Sync_GuildStudy): no research progress of either
+	// kind, donation counts full (refill times 0), the time the player joined: now (every start
+	// has no alliance, so it was joined in this session), no priority research (EStudyKind.NONE).
+	private void Reply_AllianceTechnologyInfo(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt8(0);
+		pOut.WriteInt8(0);
+		pOut.WriteInt32(0);
+		pOut.WriteInt32(0);
+		pOut.WriteInt32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+		pOut.WriteInt8((sbyte)EStudyKind.NONE);
+		pOut.WriteInt8(0);
+	}
+
+	// RES_ALLIANCE_TECHNOLOGY_CON (Guild_Data.Give, code 0): the resource spent (food, left as it
+	// was), the research donated to (the one asked for) at level 0 with ALLIANCE_STUDY_EXP, refill
+	// time 0.
+	private void Reply_AllianceTechnologyCon(DataParser pReq, DataParser pOut)
+	{
+		pReq.ReadInt8();				// 0: resources, 1: cash
+		pReq.ReadInt8();				// research kind
+		sbyte byTwins = pReq.ReadInt8();
+		pOut.WriteInt8((sbyte)EResItem.FOOD);
+		pOut.WriteInt64(RESOURCE);
+		pOut.WriteInt8(byTwins);
+		pOut.WriteInt8(0);
+		pOut.WriteInt32(ALLIANCE_STUDY_EXP);
+		pOut.WriteInt32(0);
+	}
+
+	// RES_ALLIANCE_BUILD_CREATE (Guild_Data.Build_Create): alliance points, cash, bound cash, then
+	// WC_GuildBuild.Load_GuildBuild: the building asked for at the tile asked for, standing from now.
+	private void Reply_AllianceBuildCreate(DataParser pReq, DataParser pOut)
+	{
+		pReq.ReadInt8();				// price type
+		short shBuild = pReq.ReadInt16();
+		short shX = pReq.ReadInt16();
+		short shY = pReq.ReadInt16();
+		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		pOut.WriteInt64(0);
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt32(ALLIANCE_IDX);					// building id
+		pOut.WriteInt16(shBuild);
+		pOut.WriteInt16(shX);
+		pOut.WriteInt16(shY);
+		pOut.WriteInt32(0);								// defence lost
+		pOut.WriteInt32(nNow);
+		pOut.WriteInt32(nNow);							// built (no time left)
+		pOut.WriteBoolean(false);
+	}
+
+	// RES_ALLIANCE_DEPOT_INFO (Inter_Guild_WareHouse.Load_Res): five resources in the warehouse.
+	private void Reply_AllianceDepotInfo(DataParser pReq, DataParser pOut)
+	{
+		for (int i = 0; i < 5; ++i)
+			pOut.WriteInt64(ALLIANCE_DEPOT_RES);
+	}
+
+	// RES_ALLIANCE_SHOP_INFO (Inter_Guild_Shop.Load_Info): the player's points, the alliance's
+	// points (none), i16 count, Guild_Shop_Item each: one item in stock.
+	private void Reply_AllianceShopInfo(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt64(ALLIANCE_MY_POINT);
+		pOut.WriteInt64(0);
+		pOut.WriteInt16(1);
+		pOut.WriteInt16(ALLIANCE_SHOP_ITEM);
+		pOut.WriteInt32(ALLIANCE_SHOP_CNT);
+	}
+
+	// RES_ALLIANCE_SHOP_BUY (Inter_Guild_Shop.BuyItem): User_Data.Set_Bag_Item_Data (-1: no bag
+	// entry sent), the player's points.
+	private void Reply_AllianceShopBuy(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt16(-1);
+		pOut.WriteInt32(0);
+		pOut.WriteInt64(ALLIANCE_MY_POINT);
+	}
+
+	// RES_ALLIANCE_WAR_DO_LIST (Guild_Data.Load_War_Data): i16 count, Guild_WarData.Load_Data each,
+	// then i16 defence and i16 attack counts. Wars going on (mode 0): the rally, gathering (IDLE),
+	// the player not in it; the record (mode 1): none.
+	private void Reply_AllianceWarDoList(DataParser pReq, DataParser pOut)
+	{
+		int nCnt = pReq.ReadInt32() == 0 ? 1 : 0;
+		pOut.WriteInt16((short)nCnt);
+		for (int i = 0; i < nCnt; ++i)
+		{
+			pOut.WriteInt32(ALLIANCE_RALLY_IDX);
+			pOut.WriteInt8(0);							// attack scout LV
+			pOut.WriteInt8(0);							// defence scout LV
+			pOut.WriteInt8((sbyte)EWarData_MyState.RALLY_ATK);
+			pOut.WriteInt8((sbyte)ERallyState.IDLE);
+			pOut.WriteInt8(ALLIANCE_RALLY_MAX);
+			pOut.WriteInt8(1);							// attackers: the leader's corps 0
+			pOut.WriteInt32(ALLIANCE_MEMBER_UID);
+			pOut.WriteInt8(0);
+			pOut.WriteInt8(1);							// defenders: the target's castle
+			pOut.WriteInt32(ALLIANCE_ENEMY_UID);
+			pOut.WriteInt8(0);
+			pOut.WriteInt8(ALLIANCE_RALLY_MAX);
+		}
+		pOut.WriteInt16(0);
+		pOut.WriteInt16((short)nCnt);
+	}
+
+	// RES_ALLIANCE_WAR_OBJ_INFO (Guild_Data.Load_War_User_Data): i16 count, GuildWar_UserData.Load_Data
+	// for each (UID, corps) asked for: the rally leader's corps gathering at its castle, the target
+	// at its castle.
+	private void Reply_AllianceWarObjInfo(DataParser pReq, DataParser pOut)
+	{
+		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		int nCnt = pReq.ReadInt16();
+		pOut.WriteInt16((short)nCnt);
+		for (int i = 0; i < nCnt; ++i)
+		{
+			int nUID = pReq.ReadInt32();
+			sbyte byCorps = pReq.ReadInt8();
+			bool bEnemy = nUID == ALLIANCE_ENEMY_UID;
+			pOut.WriteInt64(0);							// picture
+			pOut.WriteInt32(nUID);
+			pOut.WriteInt8(byCorps);
+			pOut.WriteInt16(HQ_LV);
+			Write_Fixed(pOut, "Player" + nUID, 48);
+			pOut.WriteInt64(0);							// alliance mark
+			Write_Fixed(pOut, string.Empty, 3);			// alliance tag
+			Write_Fixed(pOut, string.Empty, 48);		// alliance name
+			pOut.WriteInt16(bEnemy ? ALLIANCE_ENEMY_X : ALLIANCE_RALLY_X);
+			pOut.WriteInt16(bEnemy ? ALLIANCE_ENEMY_Y : ALLIANCE_RALLY_Y);
+			pOut.WriteInt8(0);							// formation
+			for (int j = 0; j < 8; ++j)
+				pOut.WriteInt8((sbyte)EArmyType.NEAR_ARMY);
+			pOut.WriteInt32(nNow);
+			pOut.WriteInt32(nNow + ALLIANCE_RALLY_TIME);
+		}
+	}
+
+	// Guild_Data.Load_GuildInfo1: the guild of index nIdx, headed by the player.
+	private void Write_AllianceInfo1(DataParser pOut, int nIdx)
+	{
+		pOut.WriteInt32(nIdx);
+		pOut.WriteInt64(0);								// mark (built-in)
+		Write_Fixed(pOut, "G" + nIdx.ToString("00"), 3);	// tag
+		Write_Name(pOut, "Alliance" + nIdx);
+		pOut.WriteInt32(m_nUID);						// head
+		Write_Name(pOut, "Player" + m_nUID);
+		pOut.WriteInt64(ALLIANCE_POWER);
+		pOut.WriteInt64(0);								// kills
+		pOut.WriteInt16(1);								// size
+		pOut.WriteInt16(0);								// nation
+	}
+
+	// Guild_Data.Load_GuildInfo2: member count and cap, ranks, notice, points.
+	private static void Write_AllianceInfo2(DataParser pOut)
+	{
+		pOut.WriteInt8((sbyte)(1 + ALLIANCE_MEMBER_CNT));
+		pOut.WriteInt8(ALLIANCE_MEMBER_MAX);
+		for (int i = 0; i < 3; ++i)
+			pOut.WriteInt32(1);							// power, kill and size rank
+		Write_Info(pOut, string.Empty);					// notice
+		pOut.WriteInt64(0);								// points
+	}
+
+	// Guild_Data.Load_RelationInfo: relation, then the guild of index nIdx with 48-byte names.
+	private void Write_AllianceRelation(DataParser pOut, sbyte byRelation, int nIdx)
+	{
+		pOut.WriteInt8(byRelation);
+		pOut.WriteInt32(nIdx);
+		pOut.WriteInt64(0);
+		Write_Fixed(pOut, "G" + nIdx.ToString("00"), 3);
+		Write_Fixed(pOut, "Alliance" + nIdx, 48);
+		pOut.WriteInt32(m_nUID);
+		Write_Fixed(pOut, "Player" + m_nUID, 48);
+		pOut.WriteInt8((sbyte)(1 + ALLIANCE_MEMBER_CNT));
+		pOut.WriteInt8(ALLIANCE_MEMBER_MAX);
+		pOut.WriteInt64(ALLIANCE_POWER);
+		pOut.WriteInt16(0);
+	}
+
+	// Default_User_Data.Load_MemberInfo: UID, picture, 48-byte name, power, last login (0: online),
+	// grade.
+	private static void Write_AllianceMember(DataParser pOut, int nUID, EGuildMemberGrade eGrade)
+	{
+		pOut.WriteInt32(nUID);
+		pOut.WriteInt64(0);
+		Write_Fixed(pOut, "Player" + nUID, 48);
+		pOut.WriteInt64(ALLIANCE_POWER);
+		pOut.WriteInt32(0);
+		pOut.WriteInt8((sbyte)eGrade);
+	}
+
+	// i16 count, Default_User_Data.Load_Invite_UserInfo each: players out of the guild.
+	private static void Write_AlliancePlayers(DataParser pOut, int nCnt)
+	{
+		pOut.WriteInt16((short)nCnt);
+		for (int i = 0; i < nCnt; ++i)
+		{
+			pOut.WriteInt32(ALLIANCE_PLAYER_UID + i);
+			pOut.WriteInt64(0);
+			Write_Fixed(pOut, "Player" + (ALLIANCE_PLAYER_UID + i), 48);
+			pOut.WriteInt64(ALLIANCE_POWER);
+			pOut.WriteInt16(0);
+		}
+	}
+}

@@ -1,0 +1,322 @@
+// Stand-in for the game server's city building replies, part of GameServerStandIn. It keeps no
+// buildings: the city is the list RES_BUILD_LIST sends (with a warehouse, a farm and the castle
+// wall added), a reply about one plot sends that plot's row of the list back in the state the reply
+// stands for (building, idle, being demolished), resources and cash stay as the login sent them,
+// and no build slot is left busy.
+using System;
+
+public partial class GameServerStandIn
+{
+	// The warehouse (a side building to demolish), the farm (producing since long ago: its harvest
+	// is ready) and the castle wall, and their plots.
+	const short				WAREHOUSE_TILE		= 11;
+	const short				FARM_TILE			= 12;
+	const short				WALL_TILE			= 13;
+	const sbyte				CITY_BUILD_LV		= 1;
+	// The farm stands at the top level of its BuildUpgradeData (rows 0..10): it has no next level.
+	const sbyte				FARM_LV				= 10;
+	const int				FARM_AGE			= 2 * 3600;
+	// A new building or upgrade runs this long; a demolition ends at once.
+	const int				BUILD_TIME			= 3600;
+	// What one harvest brings (RES_BUILD_RESOURCE_GET / _GET_ALL).
+	const int				HARVEST				= 100;
+	// The wall (RES_CASTLE_DEF_INFO): defence lost of its maximum, burning for FIRE_TIME more.
+	const int				WALL_LOST			= 500;
+	const int				WALL_MAX			= 1000;
+	const int				FIRE_TIME			= 3600;
+	// One Build_Info record (Build_Info.DataLoad).
+	const int				BUILD_RECORD_SIZE	= 32;
+	const short				WHOLE_CITY			= -1;
+	const short				NO_SLOT				= -1;
+	// RES_AUTH (User_Data.LoadUserInfo): the name comes after server version, time and UID, the
+	// city area flags after the name and eight counters (cash ... add treasure max).
+	const int				AUTH_NAME_AT		= 2 + 4 + 4;
+	const int				AUTH_COUNTERS_SIZE	= 4 * 4 + 2 * 4;
+
+	partial void Add_Replies_Buildings()
+	{
+		ReplyBuilder fnAuth = m_dicReply[EProtocol.REQ_AUTH];
+		m_dicReply[EProtocol.REQ_AUTH]						= (pReq, pOut) => Reply_Auth_Buildings(fnAuth, pReq, pOut);
+		ReplyBuilder fnBuildList;
+		m_dicReply.TryGetValue(EProtocol.REQ_BUILD_LIST, out fnBuildList);
+		m_dicReply[EProtocol.REQ_BUILD_LIST]				= (pReq, pOut) => Reply_BuildList_Buildings(fnBuildList, pReq, pOut);
+		m_dicReply[EProtocol.REQ_BUILD_CONSTRUCT]			= Reply_BuildConstruct;
+		m_dicReply[EProtocol.REQ_BUILD_ACCELERATE]			= Reply_BuildAccelerate;
+		m_dicReply[EProtocol.REQ_BUILD_COMPLETE]			= Reply_BuildComplete;
+		m_dicReply[EProtocol.REQ_BUILD_CANCEL]				= Reply_BuildCancel;
+		m_dicReply[EProtocol.REQ_BUILD_DEL]					= Reply_BuildDel;
+		m_dicReply[EProtocol.REQ_BUILD_RESOURCE_GET]		= Reply_BuildResourceGet;
+		m_dicReply[EProtocol.REQ_BUILD_RESOURCE_GET_ALL]	= Reply_BuildResourceGetAll;
+		m_dicReply[EProtocol.REQ_CASTLE_DEF_INFO]			= Reply_CastleDefInfo;
+		m_dicReply[EProtocol.REQ_CASTLE_DEF_REPAIR]			= Reply_CastleDefRepair;
+		m_dicReply[EProtocol.REQ_CASTLE_DEF_EXTINGUISH]		= Reply_CastleDefExtinguish;
+	}
+
+	// RES_AUTH as the login sends it, with the city areas beyond the first still locked (a new
+	// account's city), so that there is an area to unlock (Msg_OpenBlockTile).
+	private void Reply_Auth_Buildings(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
+	{
+		int nStart = pOut.m_nOffset;
+		fnPrev(pReq, pOut);
+		int nEnd = pOut.m_nOffset;
+		pOut.m_nOffset = nStart + AUTH_NAME_AT;
+		int nNameLength = pOut.ReadUInt8();
+		pOut.m_nOffset += nNameLength + AUTH_COUNTERS_SIZE;
+		for (int i = (int)EPos.STEEL; i < (int)EPos.MAX; ++i)
+			pOut.WriteBoolean(false);
+		pOut.m_nOffset = nEnd;
+	}
+
+	// RES_BUILD_LIST for the whole city (tile -1): the list of the other replies with the warehouse,
+	// the farm and the wall added. Asked for one plot it stays as it is.
+	private void Reply_BuildList_Buildings(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
+	{
+		int nStart = pReq.m_nOffset;
+		short shTile = pReq.ReadInt16();
+		pReq.m_nOffset = nStart;
+
+		DataParser pList = new DataParser(new byte[TNet.MAX_RPCK_SIZE]);
+		if (fnPrev != null)
+			fnPrev(pReq, pList);
+		else
+			pList.WriteInt16(0);
+		int nEnd = pList.m_nOffset;
+		pList.m_nOffset = 0;
+		if (shTile != WHOLE_CITY)
+		{
+			pOut.WriteBytes(pList.ReadBytes(nEnd));
+			return;
+		}
+
+		int nNow = Build_Now();
+		short shCnt = pList.ReadInt16();
+		pOut.WriteInt16((short)(shCnt + 3));
+		pOut.WriteBytes(pList.ReadBytes(nEnd - pList.m_nOffset));
+		Write_BuildRecord(pOut, WAREHOUSE_TILE, (short)EBuildName.WAREHOUSE, CITY_BUILD_LV, 0, 0, EBuildState.NORMAL);
+		Write_BuildRecord(pOut, FARM_TILE, (short)EBuildName.PRODUCT_FOOD, FARM_LV, nNow - FARM_AGE, nNow - FARM_AGE + 3600, EBuildState.PLAY);
+		Write_BuildRecord(pOut, WALL_TILE, (short)EBuildName.CASTLE_GATE, CITY_BUILD_LV, 0, 0, EBuildState.NORMAL);
+	}
+
+	// RES_BUILD_CONSTRUCT (Build_Info.Set_Upgrade): the plot and building asked for, building for
+	// BUILD_TIME; resources, no bag item, build slots.
+	private void Reply_BuildConstruct(DataParser pReq, DataParser pOut)
+	{
+		short shTile = pReq.ReadInt16();
+		short shBuild = pReq.ReadInt16();
+		int nNow = Build_Now();
+		Write_BuildTimeState(pOut, shTile, shBuild, nNow, nNow + BUILD_TIME, EBuildState.UPGRADE);
+		Write_BuildResources(pOut);
+		Write_BuildNoBagItem(pOut);
+		Write_BuildSlots(pOut);
+	}
+
+	// RES_BUILD_ACCELERATE (Build_Info.Load_Accelerate): the speed-up kind asked for, the plot's
+	// building idle (kind 0, building at once with cash, names the building), cash or bag item,
+	// build slots.
+	private void Reply_BuildAccelerate(DataParser pReq, DataParser pOut)
+	{
+		sbyte byType = pReq.ReadInt8();
+		short shTile = pReq.ReadInt16();
+		short shBuild = byType == 0 ? pReq.ReadInt16() : (short)0;
+		pOut.WriteInt8(byType);
+		Write_CityBuild(pOut, shTile, shBuild, 0, 0, EBuildState.NORMAL);
+		if (byType == 2)
+			Write_BuildNoBagItem(pOut);
+		else
+			Write_BuildCash(pOut);
+		pOut.WriteInt64(0);
+		if (byType != 0)
+			Write_BuildSlots(pOut);
+	}
+
+	// RES_BUILD_COMPLETE (Build_Info.Set_UpgradeComplate): the plot's building idle, resources, no
+	// bag item, an unused i64, build slots.
+	private void Reply_BuildComplete(DataParser pReq, DataParser pOut)
+	{
+		Write_CityBuild(pOut, pReq.ReadInt16(), 0, 0, 0, EBuildState.NORMAL);
+		Write_BuildResources(pOut);
+		Write_BuildNoBagItem(pOut);
+		pOut.WriteInt64(0);
+		Write_BuildSlots(pOut);
+	}
+
+	// RES_BUILD_CANCEL (Build_Info.Set_StateCancel): the plot's building idle, resources, no bag
+	// item, build slots.
+	private void Reply_BuildCancel(DataParser pReq, DataParser pOut)
+	{
+		Write_CityBuild(pOut, pReq.ReadInt16(), 0, 0, 0, EBuildState.NORMAL);
+		Write_BuildResources(pOut);
+		Write_BuildNoBagItem(pOut);
+		Write_BuildSlots(pOut);
+	}
+
+	// RES_BUILD_DEL (Build_Info.Set_Remove): the plot being demolished, ending now; build slots.
+	private void Reply_BuildDel(DataParser pReq, DataParser pOut)
+	{
+		short shTile = pReq.ReadInt16();
+		int nNow = Build_Now();
+		Write_BuildTimeState(pOut, shTile, Find_CityBuild(shTile), nNow, nNow, EBuildState.REMOVE);
+		Write_BuildSlots(pOut);
+	}
+
+	// RES_BUILD_RESOURCE_GET (Build_Info.Product_End): what the plot's producer makes
+	// (BuildUpgradeData anValue[0] of the food farm: food), the harvest, the new start (now).
+	private void Reply_BuildResourceGet(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt8((sbyte)EResItem.FOOD);
+		pOut.WriteInt32(HARVEST);
+		pOut.WriteInt32(Build_Now());
+	}
+
+	// RES_BUILD_RESOURCE_GET_ALL (User_Data.BuildResourceGetAll): the harvest of each resource
+	// (the farm's food), the new start (now).
+	private void Reply_BuildResourceGetAll(DataParser pReq, DataParser pOut)
+	{
+		for (int i = (int)EResItem.FOOD; i <= (int)EResItem.IRON; ++i)
+			pOut.WriteInt32(i == (int)EResItem.FOOD ? HARVEST : 0);
+		pOut.WriteInt32(Build_Now());
+	}
+
+	// RES_CASTLE_DEF_INFO (Castle_Def.LoadData): the wall lost WALL_LOST and is burning.
+	private void Reply_CastleDefInfo(DataParser pReq, DataParser pOut)
+	{
+		int nNow = Build_Now();
+		Write_BuildWallDef(pOut, WALL_LOST, nNow, nNow + FIRE_TIME);
+	}
+
+	// RES_CASTLE_DEF_REPAIR (User_Data.Cure_CastleDef): the wall whole, no fire; cash.
+	private void Reply_CastleDefRepair(DataParser pReq, DataParser pOut)
+	{
+		int nNow = Build_Now();
+		Write_BuildWallDef(pOut, 0, nNow, nNow);
+		Write_BuildCash(pOut);
+	}
+
+	// RES_CASTLE_DEF_EXTINGUISH (User_Data.Extinguish_Fire): the fire out, the loss still there;
+	// cash.
+	private void Reply_CastleDefExtinguish(DataParser pReq, DataParser pOut)
+	{
+		int nNow = Build_Now();
+		Write_BuildWallDef(pOut, WALL_LOST, nNow, nNow);
+		Write_BuildCash(pOut);
+	}
+
+	#region 쓰기
+	private static int Build_Now()
+	{
+		return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+	}
+
+	// The building on a plot as RES_BUILD_LIST gives it (type and level), in another state; a plot
+	// the list leaves empty gets shBuild (the building the request names) at level 1.
+	private void Write_CityBuild(DataParser pOut, short shTile, short shBuild, int nStart, int nEnd, EBuildState eState)
+	{
+		sbyte byLV = CITY_BUILD_LV;
+		DataParser pList = Get_BuildCity();
+		short shCnt = pList.ReadInt16();
+		for (int i = 0; i < shCnt; ++i)
+		{
+			int nRecord = pList.m_nOffset;
+			if (pList.ReadInt16() == shTile)
+			{
+				shBuild = pList.ReadInt16();
+				byLV = pList.ReadInt8();
+				break;
+			}
+			pList.m_nOffset = nRecord + BUILD_RECORD_SIZE;
+		}
+		Write_BuildRecord(pOut, shTile, shBuild, byLV, nStart, nEnd, eState);
+	}
+
+	// The building type on a plot of RES_BUILD_LIST (0: none).
+	private short Find_CityBuild(short shTile)
+	{
+		DataParser pList = Get_BuildCity();
+		short shCnt = pList.ReadInt16();
+		for (int i = 0; i < shCnt; ++i)
+		{
+			int nRecord = pList.m_nOffset;
+			if (pList.ReadInt16() == shTile)
+				return pList.ReadInt16();
+			pList.m_nOffset = nRecord + BUILD_RECORD_SIZE;
+		}
+		return 0;
+	}
+
+	// RES_BUILD_LIST of the whole city, read from its start.
+	private DataParser Get_BuildCity()
+	{
+		DataParser pReq = new DataParser(new byte[2]);
+		pReq.WriteInt16(WHOLE_CITY);
+		pReq.m_nOffset = 0;
+		DataParser pList = new DataParser(new byte[TNet.MAX_RPCK_SIZE]);
+		m_dicReply[EProtocol.REQ_BUILD_LIST](pReq, pList);
+		pList.m_nOffset = 0;
+		return pList;
+	}
+
+	// Build_Info.DataLoad: one building.
+	private static void Write_BuildRecord(DataParser pOut, short shTile, short shBuild, sbyte byLV, int nStart, int nEnd, EBuildState eState)
+	{
+		pOut.WriteInt16(shTile);
+		pOut.WriteInt16(shBuild);
+		pOut.WriteInt8(byLV);
+		pOut.WriteInt64(0);								// general UID
+		pOut.WriteInt32(nStart);
+		pOut.WriteInt32(nEnd);
+		pOut.WriteInt8(0);
+		pOut.WriteInt8(0);
+		pOut.WriteInt32(0);
+		pOut.WriteInt16(0);								// help count
+		pOut.WriteInt16(0);								// help max
+		pOut.WriteInt8((sbyte)eState);
+	}
+
+	// Build_Info.Load_BuildTimeState: plot, building, start, end, state.
+	private static void Write_BuildTimeState(DataParser pOut, short shTile, short shBuild, int nStart, int nEnd, EBuildState eState)
+	{
+		pOut.WriteInt16(shTile);
+		pOut.WriteInt16(shBuild);
+		pOut.WriteInt32(nStart);
+		pOut.WriteInt32(nEnd);
+		pOut.WriteInt8((sbyte)eState);
+	}
+
+	// User_Data.Load_Res: food, wood, stone, iron as the login sent them.
+	private static void Write_BuildResources(DataParser pOut)
+	{
+		for (int i = (int)EResItem.FOOD; i <= (int)EResItem.IRON; ++i)
+			pOut.WriteInt64(RESOURCE);
+	}
+
+	// User_Data.Load_Cash: cash and bound cash as the login sent them.
+	private static void Write_BuildCash(DataParser pOut)
+	{
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt32(CASH);
+	}
+
+	// User_Data.Set_Bag_Item_Data: no item (-1).
+	private static void Write_BuildNoBagItem(DataParser pOut)
+	{
+		pOut.WriteInt16(-1);
+		pOut.WriteInt32(0);
+	}
+
+	// User_Data.m_anBuildSlot: both build slots free.
+	private static void Write_BuildSlots(DataParser pOut)
+	{
+		pOut.WriteInt16(NO_SLOT);
+		pOut.WriteInt16(NO_SLOT);
+	}
+
+	// Castle_Def.LoadData: defence lost, maximum, fire start, fire end.
+	private static void Write_BuildWallDef(DataParser pOut, int nLost, int nFireStart, int nFireEnd)
+	{
+		pOut.WriteInt32(nLost);
+		pOut.WriteInt32(WALL_MAX);
+		pOut.WriteInt32(nFireStart);
+		pOut.WriteInt32(nFireEnd);
+	}
+	#endregion
+}

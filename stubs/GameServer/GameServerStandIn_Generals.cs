@@ -1,0 +1,304 @@
+// Stand-in for the game server's general and treasure replies, part of GameServerStandIn. It keeps
+// no generals: the lists hold a few fixed rows (GEN_ROWS, TR_ROWS, MARKET_ROWS), the city gets the
+// general buildings next to the other buildings, and a reply about a general or treasure sends that
+// row back as it is (found by the UID the request names).
+using System;
+using System.Collections.Generic;
+
+public partial class GameServerStandIn
+{
+	// The general buildings (BuildData rows: 10 general hall, 11 general market, 12 treasury) and the
+	// city plots they stand on.
+	static readonly short[]		GEN_BUILDS			= { 10, 11, 12 };
+	static readonly short[]		GEN_BUILD_TILES		= { 21, 22, 23 };
+	const sbyte					GEN_BUILD_LV		= 1;
+
+	// The player's generals (User_Data.LoadGenList): UID, treasure UID, LV, GenData row, state. 101 is
+	// at the level cap of its 2-star row (it can break its limit and take stat beads) and carries
+	// treasure 201; 102 is the same row at LV 1 (the limit-break material); 103-106 plain ones to
+	// train with and to compose; 107 is on the market (RES_GEN_MARKET_MYLIST, at MY_MARKET_PRICE).
+	static readonly long[][]	GEN_ROWS			=
+	{
+		new long[] { 101, 201, 10, 2, (long)EGenState.IDLE },
+		new long[] { 102, 0, 1, 2, (long)EGenState.IDLE },
+		new long[] { 103, 0, 1, 1, (long)EGenState.IDLE },
+		new long[] { 104, 0, 1, 1, (long)EGenState.IDLE },
+		new long[] { 105, 0, 1, 1, (long)EGenState.IDLE },
+		new long[] { 106, 0, 1, 1, (long)EGenState.IDLE },
+		new long[] { 107, 0, 1, 1, (long)EGenState.MARKET },
+	};
+	const int					MY_MARKET_PRICE		= 300;
+	// The player's treasures (User_Data.LoadTrList): UID, general UID, TreasureData row, LV.
+	static readonly long[][]	TR_ROWS				=
+	{
+		new long[] { 201, 101, 1, 0 },
+		new long[] { 202, 0, 1, 0 },
+		new long[] { 203, 0, 2, 0 },
+	};
+	// Generals of other players on the market (Gen_MarketInfo): market UID, price, GenData row, its
+	// grade (a search names one). The second costs more than the player's cash (CASH).
+	static readonly long[][]	MARKET_ROWS			=
+	{
+		new long[] { 301, 100, 1, (long)EGrade.STAR_1 },
+		new long[] { 302, 99999, 2, (long)EGrade.STAR_2 },
+	};
+	// GenData rows of generals the player owned once (RES_GEN_PICBOOK, the collection).
+	static readonly short[]		PICBOOK_ROWS		= { 3 };
+	// A composed general (RES_GEN_MIX) gets this UID above the first material's, GenData row 2.
+	const long					MIX_UID_ADD			= 1000;
+	const short					MIX_GEN_IDX			= 2;
+	// Market rows end this long after now; a bead set gets this value (Inter_Gen_AddStat).
+	const int					MARKET_TIME			= 24 * 3600;
+	const sbyte					BEAD_VALUE			= 1;
+
+	partial void Add_Replies_Generals()
+	{
+		ReplyBuilder fnBuildList;
+		m_dicReply.TryGetValue(EProtocol.REQ_BUILD_LIST, out fnBuildList);
+		m_dicReply[EProtocol.REQ_BUILD_LIST]		= (pReq, pOut) => Reply_BuildList_Generals(fnBuildList, pReq, pOut);
+		m_dicReply[EProtocol.REQ_GEN_LIST]			= Reply_GenList;
+		m_dicReply[EProtocol.REQ_TREASURE_LIST]		= Reply_TreasureList;
+		m_dicReply[EProtocol.REQ_GEN_PICBOOK]		= Reply_GenPicbook;
+		m_dicReply[EProtocol.REQ_GEN_EXP_UP]		= Reply_GenExpUp;
+		m_dicReply[EProtocol.REQ_GEN_LIMIT_UP]		= Reply_GenLimitUp;
+		m_dicReply[EProtocol.REQ_GEN_BEAD]			= Reply_GenBead;
+		m_dicReply[EProtocol.REQ_GEN_MIX]			= Reply_GenMix;
+		m_dicReply[EProtocol.REQ_GEN_MARKET_LIST]	= Reply_GenMarketList;
+		m_dicReply[EProtocol.REQ_GEN_MARKET_MYLIST]	= Reply_GenMarketMyList;
+		m_dicReply[EProtocol.REQ_GEN_MARKET_BUY]	= Reply_GenMarketBuy;
+		m_dicReply[EProtocol.REQ_GEN_MARKET_UP]		= Reply_GenMarketUp;
+		m_dicReply[EProtocol.REQ_TREASURE_ENCHANT]	= Reply_TreasureEnchant;
+		m_dicReply[EProtocol.REQ_TREASURE_BREAK]	= Reply_TreasureBreak;
+	}
+
+	// RES_BUILD_LIST for the whole city (tile -1): the list the other replies give, with the general
+	// buildings added. Asked for one tile it stays as it is.
+	private void Reply_BuildList_Generals(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
+	{
+		int nStart = pReq.m_nOffset;
+		short shTile = pReq.ReadInt16();
+		pReq.m_nOffset = nStart;
+
+		DataParser pList = new DataParser(new byte[TNet.MAX_RPCK_SIZE]);
+		if (fnPrev != null)
+			fnPrev(pReq, pList);
+		else
+			pList.WriteInt16(0);
+		int nEnd = pList.m_nOffset;
+		pList.m_nOffset = 0;
+		if (shTile >= 0)
+		{
+			pOut.WriteBytes(pList.ReadBytes(nEnd));
+			return;
+		}
+		short shCnt = pList.ReadInt16();
+
+		pOut.WriteInt16((short)(shCnt + GEN_BUILDS.Length));
+		pOut.WriteBytes(pList.ReadBytes(nEnd - pList.m_nOffset));
+		for (int i = 0; i < GEN_BUILDS.Length; ++i)
+		{
+			pOut.WriteInt16(GEN_BUILD_TILES[i]);
+			pOut.WriteInt16(GEN_BUILDS[i]);
+			pOut.WriteInt8(GEN_BUILD_LV);
+			pOut.WriteInt64(0);							// general UID
+			pOut.WriteInt32(0);							// start time
+			pOut.WriteInt32(0);							// end time
+			pOut.WriteInt8(0);
+			pOut.WriteInt8(0);
+			pOut.WriteInt32(0);
+			pOut.WriteInt16(0);							// help count
+			pOut.WriteInt16(0);							// help max
+			pOut.WriteInt8((sbyte)EBuildState.NORMAL);
+		}
+	}
+
+	// RES_GEN_LIST: i16 count, General.DataLoad each.
+	private void Reply_GenList(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt16((short)GEN_ROWS.Length);
+		foreach (long[] alRow in GEN_ROWS)
+			Write_Gen(pOut, alRow[0]);
+	}
+
+	// RES_TREASURE_LIST: i16 count, Treasure.DataLoad each.
+	private void Reply_TreasureList(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt16((short)TR_ROWS.Length);
+		foreach (long[] alRow in TR_ROWS)
+		{
+			pOut.WriteInt64(alRow[0]);
+			pOut.WriteInt64(alRow[1]);
+			pOut.WriteInt16((short)alRow[2]);
+			pOut.WriteInt8((sbyte)alRow[3]);
+			pOut.WriteInt16(0);							// skill: none
+		}
+	}
+
+	// RES_GEN_PICBOOK (Collection_List.Load_Data): i16 count, i16 GenData row each.
+	private void Reply_GenPicbook(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt16((short)PICBOOK_ROWS.Length);
+		foreach (short shIdx in PICBOOK_ROWS)
+			pOut.WriteInt16(shIdx);
+	}
+
+	// RES_GEN_EXP_UP (General.Set_Exp): the trained general (the request's first UID).
+	private void Reply_GenExpUp(DataParser pReq, DataParser pOut)
+	{
+		Write_Gen(pOut, pReq.ReadInt64());
+	}
+
+	// RES_GEN_LIMIT_UP (General.Set_Limit_Up): i8 limit-break count, the general's own.
+	private void Reply_GenLimitUp(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt8(0);
+	}
+
+	// RES_GEN_BEAD (General.Set_Bead): one bag item count (none), i8 the bead's value.
+	private void Reply_GenBead(DataParser pReq, DataParser pOut)
+	{
+		Write_NoBagItem(pOut);
+		pOut.WriteInt8(BEAD_VALUE);
+	}
+
+	// RES_GEN_MIX (Inter_Gen_Compose.ComposeBtn): the new general.
+	private void Reply_GenMix(DataParser pReq, DataParser pOut)
+	{
+		pReq.ReadInt8();								// material count
+		long lUID = pReq.ReadInt64() + MIX_UID_ADD;
+		Write_GenRecord(pOut, lUID, 0, 1, MIX_GEN_IDX, EGenState.IDLE);
+	}
+
+	// RES_GEN_MARKET_LIST (Inter_Gen_Market.Search_Gen): i32 page count, i16 count, Gen_MarketInfo
+	// each; the first page holds the MARKET_ROWS of the grade searched for, later pages none.
+	private void Reply_GenMarketList(DataParser pReq, DataParser pOut)
+	{
+		int nPage = pReq.ReadInt32();
+		pReq.ReadNameString();							// owner name
+		sbyte byGrade = pReq.ReadInt8();
+		List<long[]> listRow = new List<long[]>();
+		foreach (long[] alRow in MARKET_ROWS)
+		{
+			if (nPage == 0 && alRow[3] == byGrade)
+				listRow.Add(alRow);
+		}
+		pOut.WriteInt32(1);
+		pOut.WriteInt16((short)listRow.Count);
+		foreach (long[] alRow in listRow)
+			Write_MarketInfo(pOut, alRow[0], 0, (int)alRow[1], (short)alRow[2]);
+	}
+
+	// RES_GEN_MARKET_MYLIST (Inter_Gen_Market.TabBtn 1): i16 count, Gen_MarketInfo each: the player's
+	// generals on the market (the market row's UID is the general's).
+	private void Reply_GenMarketMyList(DataParser pReq, DataParser pOut)
+	{
+		List<long[]> listRow = new List<long[]>();
+		foreach (long[] alRow in GEN_ROWS)
+		{
+			if (alRow[4] == (long)EGenState.MARKET)
+				listRow.Add(alRow);
+		}
+		pOut.WriteInt16((short)listRow.Count);
+		foreach (long[] alRow in listRow)
+			Write_MarketInfo(pOut, alRow[0], alRow[0], MY_MARKET_PRICE, (short)alRow[3]);
+	}
+
+	// RES_GEN_MARKET_BUY: cash and bound cash (unchanged), the bought general (the market row's).
+	private void Reply_GenMarketBuy(DataParser pReq, DataParser pOut)
+	{
+		long lMarketUID = pReq.ReadInt64();
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt32(CASH);
+		short shIdx = 1;
+		foreach (long[] alRow in MARKET_ROWS)
+		{
+			if (alRow[0] == lMarketUID)
+				shIdx = (short)alRow[2];
+		}
+		Write_GenRecord(pOut, lMarketUID, 0, 1, shIdx, EGenState.IDLE);
+	}
+
+	// RES_GEN_MARKET_UP (Inter_Gen_Market.SellBtn): the new market row of the general and price
+	// asked for.
+	private void Reply_GenMarketUp(DataParser pReq, DataParser pOut)
+	{
+		long lGenUID = pReq.ReadInt64();
+		int nPrice = pReq.ReadInt32();
+		long[] alGen = Find_Row(GEN_ROWS, lGenUID);
+		Write_MarketInfo(pOut, lGenUID, lGenUID, nPrice, alGen == null ? (short)1 : (short)alGen[3]);
+	}
+
+	// RES_TREASURE_ENCHANT (Treasure.Enchant): i8 LV (the treasure's own), one bag item count, i64
+	// food.
+	private void Reply_TreasureEnchant(DataParser pReq, DataParser pOut)
+	{
+		long[] alTr = Find_Row(TR_ROWS, pReq.ReadInt64());
+		pOut.WriteInt8(alTr == null ? (sbyte)0 : (sbyte)alTr[3]);
+		Write_NoBagItem(pOut);
+		pOut.WriteInt64(RESOURCE);
+	}
+
+	// RES_TREASURE_BREAK (Treasure.Break): i32 item index, i64 food.
+	private void Reply_TreasureBreak(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt32(0);
+		pOut.WriteInt64(RESOURCE);
+	}
+
+	// A general of GEN_ROWS by UID (another UID: GenData row 1 at LV 1).
+	private static void Write_Gen(DataParser pOut, long lUID)
+	{
+		long[] alRow = Find_Row(GEN_ROWS, lUID);
+		if (alRow == null)
+			Write_GenRecord(pOut, lUID, 0, 1, 1, EGenState.IDLE);
+		else
+			Write_GenRecord(pOut, lUID, alRow[1], (short)alRow[2], (short)alRow[3], (EGenState)alRow[4]);
+	}
+
+	// General.DataLoad: UID, treasure UID, exp, LV, index, limit breaks, 3 x 5 beads, state.
+	private static void Write_GenRecord(DataParser pOut, long lUID, long lTrUID, short shLV, short shIdx, EGenState eState)
+	{
+		pOut.WriteInt64(lUID);
+		pOut.WriteInt64(lTrUID);
+		pOut.WriteInt32(0);
+		pOut.WriteInt16(shLV);
+		pOut.WriteInt16(shIdx);
+		pOut.WriteInt8(0);
+		for (int i = 0; i < 15; ++i)
+			pOut.WriteInt8(0);
+		pOut.WriteInt8((sbyte)eState);
+	}
+
+	// Gen_MarketInfo.DataLoad: market UID, general UID, price, end time, LV, index, limit breaks,
+	// 3 x 5 beads, market state.
+	private static void Write_MarketInfo(DataParser pOut, long lUID, long lGenUID, int nPrice, short shIdx)
+	{
+		pOut.WriteInt64(lUID);
+		pOut.WriteInt64(lGenUID);
+		pOut.WriteInt32(nPrice);
+		pOut.WriteInt32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + MARKET_TIME);
+		pOut.WriteInt16(1);
+		pOut.WriteInt16(shIdx);
+		pOut.WriteInt8(0);
+		for (int i = 0; i < 15; ++i)
+			pOut.WriteInt8(0);
+		pOut.WriteInt8((sbyte)EMarketState.SELL);
+	}
+
+	// User_Data.Set_Bag_Item_Data with no item (index -1).
+	private static void Write_NoBagItem(DataParser pOut)
+	{
+		pOut.WriteInt16(-1);
+		pOut.WriteInt32(0);
+	}
+
+	private static long[] Find_Row(long[][] aalRow, long lUID)
+	{
+		foreach (long[] alRow in aalRow)
+		{
+			if (alRow[0] == lUID)
+				return alRow;
+		}
+		return null;
+	}
+}

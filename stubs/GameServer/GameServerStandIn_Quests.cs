@@ -1,0 +1,196 @@
+// Stand-in for the game server's replies to the daily-quest and event requests (part of
+// GameServerStandIn): the affairs building that opens the daily quests and the events, the day's
+// attendance (so a point reward is reached), a list of running events, the slot machine's info and
+// result. Kept plain: fixed rows, echoes, no state.
+using System;
+
+public partial class GameServerStandIn
+{
+	// The affairs building (BuildBtnMenu DAY_QUEST / EVENT) on a plot no other area uses.
+	const short				QUESTS_AFFAIRS_TILE		= 14;
+	const sbyte				QUESTS_AFFAIRS_LV		= 1;
+	// RES_QDAILY_INFO: the counts of the daily quests (Day_Quest_Data.Load_Check_Data order): 4
+	// army, 4 gather, then SUPPORT_RES .. GEN_EXP; the player has logged in once today.
+	const int				QUESTS_DAY_COUNTS		= 4 + 4 + 14;
+	const int				QUESTS_DAY_ATTEND_AT	= 4 + 4 + 7;
+	const int				QUESTS_DAY_REWARDS		= 6;
+	// Events run from a day ago for a week.
+	const int				QUESTS_EVENT_AGE		= 24 * 3600;
+	const int				QUESTS_EVENT_LENGTH		= 7 * 24 * 3600;
+	const int				QUESTS_EVENT_EFFECTS	= 5;
+	const int				QUESTS_EVENT_REWARDS	= 5;
+	// A stage event: at stage 1 of 3 (no final ranking below 5 stages).
+	const short				QUESTS_STAGE_NOW		= 1;
+	const short				QUESTS_STAGE_MAX		= 3;
+	// The events (kind, tool index; EventMng), numbered from 1: the slot machine, the lottery, the
+	// two rebel events, a stage event.
+	static readonly short[,]	s_anQuestsEvent		=
+	{
+		{ (short)EEventKind.BINGO, (short)EEventIdx.LUCK },
+		{ (short)EEventKind.BINGO, (short)EEventIdx.LOTTERY },
+		{ (short)EEventKind.BINGO, (short)EEventIdx.HWANG_REBEL },
+		{ (short)EEventKind.BINGO, (short)EEventIdx.LORD_REBEL },
+		{ (short)EEventKind.STAGE, (short)EEventKind.STAGE },
+	};
+	// RES_EVENT_LUCK_START: the slot's result, three reels alike on a shop item, no money.
+	const short				QUESTS_LUCK_ITEM		= 1;
+	const sbyte				QUESTS_LUCK_CNT			= 3;
+	// The slot machine's ranking: the jackpot line and three ranks.
+	const int				QUESTS_LUCK_RANKS		= 4;
+	const int				QUESTS_TAG_LENGTH		= 3;
+	const int				QUESTS_NICK_LENGTH		= 48;
+
+	partial void Add_Replies_Quests()
+	{
+		ReplyBuilder fnBuildList;
+		m_dicReply.TryGetValue(EProtocol.REQ_BUILD_LIST, out fnBuildList);
+		m_dicReply[EProtocol.REQ_BUILD_LIST]		= (pReq, pOut) => Reply_BuildList_Quests(fnBuildList, pReq, pOut);
+		m_dicReply[EProtocol.REQ_QDAILY_INFO]		= Reply_QDailyInfo;
+		m_dicReply[EProtocol.REQ_EVENT_INFO]		= Reply_EventInfo;
+		m_dicReply[EProtocol.REQ_EVENT_INFO_DETAIL]	= Reply_EventInfoDetail;
+		m_dicReply[EProtocol.REQ_EVENT_LUCK_INFO]	= Reply_EventLuckInfo;
+		m_dicReply[EProtocol.REQ_EVENT_LUCK_START]	= Reply_EventLuckStart;
+	}
+
+	// RES_BUILD_LIST for the whole city (tile -1): the list of the other replies with the affairs
+	// building added. Asked for one plot it stays as it is.
+	private void Reply_BuildList_Quests(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
+	{
+		int nStart = pReq.m_nOffset;
+		short shTile = pReq.ReadInt16();
+		pReq.m_nOffset = nStart;
+
+		DataParser pList = new DataParser(new byte[TNet.MAX_RPCK_SIZE]);
+		if (fnPrev != null)
+			fnPrev(pReq, pList);
+		else
+			pList.WriteInt16(0);
+		int nEnd = pList.m_nOffset;
+		pList.m_nOffset = 0;
+		if (shTile >= 0)
+		{
+			pOut.WriteBytes(pList.ReadBytes(nEnd));
+			return;
+		}
+
+		short shCnt = pList.ReadInt16();
+		pOut.WriteInt16((short)(shCnt + 1));
+		pOut.WriteBytes(pList.ReadBytes(nEnd - pList.m_nOffset));
+		pOut.WriteInt16(QUESTS_AFFAIRS_TILE);
+		pOut.WriteInt16((short)EBuildName.AFFAIRS_BUILD);
+		pOut.WriteInt8(QUESTS_AFFAIRS_LV);
+		pOut.WriteInt64(0);								// general UID
+		pOut.WriteInt32(0);								// start time
+		pOut.WriteInt32(0);								// end time
+		pOut.WriteInt8(0);
+		pOut.WriteInt8(0);
+		pOut.WriteInt32(0);
+		pOut.WriteInt16(0);								// help count
+		pOut.WriteInt16(0);								// help max
+		pOut.WriteInt8((sbyte)EBuildState.NORMAL);
+	}
+
+	// RES_QDAILY_INFO (Day_Quest_Data.Load_Check_Data): day, the counts (one login today), the
+	// point rewards not taken, explore count, building LV, emperor gifts.
+	private void Reply_QDailyInfo(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt32(0);								// day
+		for (int i = 0; i < QUESTS_DAY_COUNTS; ++i)
+			pOut.WriteInt32(i == QUESTS_DAY_ATTEND_AT ? 1 : 0);
+		for (int i = 0; i < QUESTS_DAY_REWARDS; ++i)
+			pOut.WriteBoolean(false);
+		pOut.WriteInt8(0);								// explore count
+		pOut.WriteInt8(HQ_LV);							// building LV
+		pOut.WriteInt32(0);								// emperor gifts
+	}
+
+	// RES_EVENT_INFO (Inter_Event_List.Load_List, Login_Loading): the events, then the day (0: the
+	// list asks again on its next opening).
+	private void Reply_EventInfo(DataParser pReq, DataParser pOut)
+	{
+		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		pOut.WriteInt16((short)s_anQuestsEvent.GetLength(0));
+		for (int i = 0; i < s_anQuestsEvent.GetLength(0); ++i)
+		{
+			bool bStage = s_anQuestsEvent[i, 0] == (short)EEventKind.STAGE;
+			string strNo = (i + 1).ToString();
+			pOut.WriteInt32(i + 1);						// event index
+			pOut.WriteInt8((sbyte)s_anQuestsEvent[i, 0]);
+			pOut.WriteInt8(0);							// repeat
+			pOut.WriteInt16(s_anQuestsEvent[i, 1]);
+			pOut.WriteInt16(bStage ? QUESTS_STAGE_NOW : (short)0);
+			pOut.WriteInt16(bStage ? QUESTS_STAGE_MAX : (short)0);
+			pOut.WriteInt32(nNow - QUESTS_EVENT_AGE);	// shown from
+			pOut.WriteInt32(nNow - QUESTS_EVENT_AGE);	// start
+			pOut.WriteInt32(nNow - QUESTS_EVENT_AGE + QUESTS_EVENT_LENGTH);	// end
+			Write_Name(pOut, strNo);					// title, list info, detail: the index
+			Write_Info(pOut, strNo);
+			Write_Info(pOut, strNo);
+			for (int j = 0; j < QUESTS_EVENT_EFFECTS; ++j)
+				pOut.WriteInt8(0);
+			for (int j = 0; j < QUESTS_EVENT_REWARDS; ++j)
+				Write_QuestsPostItem(pOut);
+		}
+		pOut.WriteInt32(0);								// day
+	}
+
+	// RES_EVENT_INFO_DETAIL (EventMng.Load_Detail_Info, EventUser): the event asked for, no points
+	// or ranks yet.
+	private void Reply_EventInfoDetail(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt32(pReq.ReadInt32());				// event index
+		pOut.WriteInt32(0);								// points
+		pOut.WriteInt8(0);								// LV
+		for (int i = 0; i < 4; ++i)
+			pOut.WriteBoolean(false);					// rewards taken
+		pOut.WriteInt32(0);								// total points
+		pOut.WriteInt32(0);								// stage rank
+		pOut.WriteInt32(0);								// final rank
+	}
+
+	// RES_EVENT_LUCK_INFO (Inter_Event_Slot.ReadEventLuck): cash and bound cash as the login sent
+	// them, then the jackpot line and three ranks with no purchases (hidden).
+	private void Reply_EventLuckInfo(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt32(CASH);
+		for (int i = 0; i < QUESTS_LUCK_RANKS; ++i)
+		{
+			pOut.WriteInt32(i);							// rank
+			pOut.WriteInt32(0);							// total
+			pOut.WriteInt32(0);							// my purchases
+			pOut.WriteInt32(0);							// time left
+			pOut.WriteInt64(0);							// profile image
+			Write_Fixed(pOut, string.Empty, QUESTS_TAG_LENGTH);
+			Write_Fixed(pOut, string.Empty, QUESTS_NICK_LENGTH);
+		}
+	}
+
+	// RES_EVENT_LUCK_START (Inter_Event_Slot.StartSlot, out code 0): the spin kind asked for, no bag
+	// changes, the result.
+	private void Reply_EventLuckStart(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt8(pReq.ReadInt8());				// spin kind (1: cash)
+		Write_QuestsNoBagItem(pOut);
+		Write_QuestsNoBagItem(pOut);
+		pOut.WriteInt16(QUESTS_LUCK_ITEM);
+		pOut.WriteInt8(QUESTS_LUCK_CNT);
+		pOut.WriteInt32(0);								// money won
+	}
+
+	// Post_Item.DataLoad of an empty slot: kind NONE.
+	private static void Write_QuestsPostItem(DataParser pOut)
+	{
+		pOut.WriteInt8((sbyte)EItemKind.NONE);
+		pOut.WriteInt16(0);
+		pOut.WriteInt32(0);
+		pOut.WriteInt32(0);
+	}
+
+	// User_Data.Set_Bag_Item_Data with no item (-1).
+	private static void Write_QuestsNoBagItem(DataParser pOut)
+	{
+		pOut.WriteInt16(-1);
+		pOut.WriteInt32(0);
+	}
+}

@@ -1,0 +1,166 @@
+// Stand-in for the game server's research replies (building research and lord skills). It keeps no
+// research state: a reply echoes what its request names (kind, study, level, tile, mode) and fills
+// the rest with the stand-in's constant values. REQ_RESEARCH_COMPLETE keeps the default reply (its
+// values are read and dropped; the building finishes with the research it holds).
+using System;
+
+public partial class GameServerStandIn
+{
+	// REQ_RESEARCH_INFO: the lord's levels of USER_DOMESTIC studies 0..2; study 2 is the first
+	// active skill (Tool_Data.m_anActiveNo[0]), learned so Msg_User_Skill has one to use.
+	static readonly sbyte[]	RESEARCH_USER_DOMESTIC_LV	= { 0, 0, 1 };
+	// User_Data.m_apActiveSkill: the seven active skills.
+	const int				RESEARCH_ACTIVE_CNT		= 7;
+	// The research building's level in the stand-in's city (REQ_BUILD_LIST).
+	const sbyte				RESEARCH_BUILD_LV		= 1;
+	// A building research runs this long: within the client's free window (EEtcValue.
+	// BUILD_UPGRADE_END, 60 s), so the finished research can be collected at once.
+	const int				RESEARCH_TIME			= 30;
+	// An active skill's effect and cool-down.
+	const int				RESEARCH_ACTIVE_TIME	= 3600;
+	const int				RESEARCH_ACTIVE_COOL	= 2 * 3600;
+	// Skill points the lord has after a reset (REQ_RESEARCH_SPOINT_INIT).
+	const short				RESEARCH_RESET_POINT	= 5;
+
+	partial void Add_Replies_Research()
+	{
+		m_dicReply[EProtocol.REQ_RESEARCH_INFO]			= Reply_ResearchInfo;
+		m_dicReply[EProtocol.REQ_RESEARCH_SET]			= Reply_ResearchSet;
+		m_dicReply[EProtocol.REQ_RESEARCH_ACCELERATE]	= Reply_ResearchAccelerate;
+		m_dicReply[EProtocol.REQ_RESEARCH_ACTIVE_USE]	= Reply_ResearchActiveUse;
+		m_dicReply[EProtocol.REQ_RESEARCH_SPOINT_INIT]	= Reply_ResearchSPointInit;
+	}
+
+	// RES_RESEARCH_INFO (User_Data.Load_StudyLV): levels per kind USER_DOMESTIC..STUDY_BUILD_WAR,
+	// then the active skills' effect and cool-down end times (none running).
+	private void Reply_ResearchInfo(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt16((short)RESEARCH_USER_DOMESTIC_LV.Length);
+		foreach (sbyte byLV in RESEARCH_USER_DOMESTIC_LV)
+			pOut.WriteInt8(byLV);
+		for (int i = (int)EStudyKind.USER_WAR; i <= (int)EStudyKind.STUDY_BUILD_WAR; ++i)
+			pOut.WriteInt16(0);
+		pOut.WriteInt8((sbyte)RESEARCH_ACTIVE_CNT);
+		for (int i = 0; i < RESEARCH_ACTIVE_CNT; ++i)
+		{
+			pOut.WriteInt32(0);
+			pOut.WriteInt32(0);
+		}
+	}
+
+	// RES_RESEARCH_SET. Request: kind, study, level, tile (NetProtocol.RequestMsg_Research_Set).
+	// A lord skill (User_Data.Study_Start): kind, study, level, skill points left (0). A building
+	// research (Build_Info.Study_Start): kind, the research building on the tile researching it
+	// for RESEARCH_TIME (Build_Info.DataLoad), resources.
+	private void Reply_ResearchSet(DataParser pReq, DataParser pOut)
+	{
+		sbyte byKind = pReq.ReadInt8();
+		sbyte byTwins = pReq.ReadInt8();
+		sbyte byLV = pReq.ReadInt8();
+		short shTile = pReq.ReadInt16();
+
+		pOut.WriteInt8(byKind);
+		if (byKind <= (sbyte)EStudyKind.USER_WAR)
+		{
+			pOut.WriteInt8(byTwins);
+			pOut.WriteInt8(byLV);
+			pOut.WriteInt16(0);
+			return;
+		}
+
+		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		pOut.WriteInt16(shTile);
+		pOut.WriteInt16((short)EBuildName.STUDY_BUILD);
+		pOut.WriteInt8(RESEARCH_BUILD_LV);
+		pOut.WriteInt64(0);								// general UID
+		pOut.WriteInt32(nNow);
+		pOut.WriteInt32(nNow + RESEARCH_TIME);
+		pOut.WriteInt8(byKind);							// value 1: kind
+		pOut.WriteInt8(byLV);							// value 2: level
+		pOut.WriteInt32(byTwins);						// value 3: study
+		pOut.WriteInt16(0);								// help count
+		pOut.WriteInt16(0);								// help max
+		pOut.WriteInt8((sbyte)EBuildState.PLAY);
+		for (int i = 0; i < 4; ++i)
+			pOut.WriteInt64(RESOURCE);
+	}
+
+	// RES_RESEARCH_ACCELERATE (Build_Info.Load_Study_Accelerate). Request: mode, tile, then for
+	// mode 0 (a study at once for cash) kind, study, level. Mode 0/1: cash; 2: the item left
+	// (none); then kind, study, level (echoed for mode 0; mode 1, finishing the running research
+	// for cash, names only the tile, so they stay 0), and for mode 2 (an item) the end: now.
+	private void Reply_ResearchAccelerate(DataParser pReq, DataParser pOut)
+	{
+		sbyte byMode = pReq.ReadInt8();
+		pReq.ReadInt16();								// tile
+		sbyte byKind = 0, byTwins = 0, byLV = 0;
+		if (byMode == 0)
+		{
+			byKind = pReq.ReadInt8();
+			byTwins = pReq.ReadInt8();
+			byLV = pReq.ReadInt8();
+		}
+
+		pOut.WriteInt8(byMode);
+		if (byMode == 2)
+		{
+			pOut.WriteInt16(-1);						// no item entry
+			pOut.WriteInt32(0);
+		}
+		else
+		{
+			pOut.WriteInt32(CASH);
+			pOut.WriteInt32(CASH);
+		}
+		pOut.WriteInt8(byKind);
+		pOut.WriteInt8(byTwins);
+		pOut.WriteInt8(byLV);
+		pOut.WriteInt64(0);
+		if (byMode == 2)
+			pOut.WriteInt32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+	}
+
+	// RES_RESEARCH_ACTIVE_USE (User_Data.Use_UserSkill). Request: the skill (ESkill). Effect and
+	// cool-down end times, then what the skill gives: the corps list, emergency resources (none) or
+	// full stamina.
+	private void Reply_ResearchActiveUse(DataParser pReq, DataParser pOut)
+	{
+		sbyte bySkill = pReq.ReadInt8();
+		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		pOut.WriteInt32(nNow + RESEARCH_ACTIVE_TIME);
+		pOut.WriteInt32(nNow + RESEARCH_ACTIVE_COOL);
+		switch ((TTool_Data.EActiveSkill)bySkill)
+		{
+			case TTool_Data.EActiveSkill.ENF:
+				Reply_CorpsList(pReq, pOut);
+				break;
+			case TTool_Data.EActiveSkill.DEL:
+				for (int i = 0; i < 4; ++i)
+					pOut.WriteInt32(0);
+				break;
+			case TTool_Data.EActiveSkill.STAM:
+				pOut.WriteInt32(TDefine.MAXSTAMINA);
+				pOut.WriteInt32(nNow);
+				break;
+		}
+	}
+
+	// RES_RESEARCH_SPOINT_INIT (User_Data.Study_Init). Request: paid with cash (no reset item).
+	// Cash, or the reset item left (none); then the lord's skill points.
+	private void Reply_ResearchSPointInit(DataParser pReq, DataParser pOut)
+	{
+		bool bCash = pReq.ReadBoolean();
+		pOut.WriteBoolean(bCash);
+		if (bCash)
+		{
+			pOut.WriteInt32(CASH);
+			pOut.WriteInt32(CASH);
+		}
+		else
+		{
+			pOut.WriteInt16(-1);						// no item entry
+			pOut.WriteInt32(0);
+		}
+		pOut.WriteInt16(RESEARCH_RESET_POINT);
+	}
+}

@@ -1,0 +1,191 @@
+// Stand-in for the game server's item and shop replies, part of GameServerStandIn: the bag, the
+// shop's product list, buying, the port shop and the attendance reward. It keeps no items and no
+// purse: the bag and the offers are the same few rows of the stand-in data (src/Resources/dat,
+// ShopData and PortShopData) on every reply, a purchase answers with the bought row echoed into
+// the bag and the player's unchanged cash, and the port's silver is always PORT_SILVER.
+// Billing stays outside: a product bought with money gets its transaction id (REQ_TID_SET, the
+// default reply) and then ends in the client's billing stand-in, which answers unpaid.
+using System;
+
+public partial class GameServerStandIn
+{
+	// Bag (RES_INVEN_ITEM_INFO): ShopData rows held, and the expendables (sent as 30000 + index).
+	const short				SHOP_FOOD_PACK		= 120;
+	const short				SHOP_VIP_BUFF		= 121;
+	const short				EXPENDABLE_BASE		= 30000;
+	const short				EXPENDABLE_MARCH_SPEED_UP = 30;
+	const short				EXPENDABLE_STUDY_RESET = 21;
+	const int				BAG_FOOD_PACK_CNT	= 3;
+	// Products sold for money (RES_SHOP_INFO): the 30-day pack, the cash pack, the item pack.
+	static readonly short[]	s_ashMoneyProduct	= { 55, 122, 123 };
+	const int				PRODUCT_ID_LENGTH	= 36;
+	// Item packs shown by the package button (RES_SHOP_BATANG).
+	const short				SHOP_ITEM_PACK		= 123;
+	// Port shop (RES_PORT_SHOP_INFO): 6 offers (PortShopData rows 0..5, paid in silver), 4 resources
+	// to sell (food, wood, stone, iron), the silver held, time to the next free refresh.
+	const int				PORT_BUY_CNT		= 6;
+	const int				PORT_SELL_CNT		= 4;
+	const int				PORT_SELL_AMOUNT	= 1000;
+	const short				PORT_SELL_PRICE		= 10;
+	const int				PORT_SILVER			= 0;
+	const int				PORT_REFRESH_TIME	= 3600;
+	// Attendance (RES_PORT_ATTEND_INFO): one reward a day for 7 days, the food pack each.
+	const int				ATTEND_DAYS			= 7;
+	// The port (its menu opens the attendance reward, the 30-day pack and the port shop) on a city
+	// plot of its own.
+	const short				PORT_TILE			= 15;
+	const sbyte				PORT_LV				= 1;
+
+	partial void Add_Replies_Shop()
+	{
+		ReplyBuilder fnBuildList = m_dicReply[EProtocol.REQ_BUILD_LIST];
+		m_dicReply[EProtocol.REQ_BUILD_LIST]		= (pReq, pOut) => Reply_BuildList_Shop(fnBuildList, pReq, pOut);
+		m_dicReply[EProtocol.REQ_INVEN_ITEM_INFO]	= Reply_InvenItemInfo;
+		m_dicReply[EProtocol.REQ_SHOP_INFO]			= Reply_ShopInfo;
+		m_dicReply[EProtocol.REQ_SHOP_BUY]			= Reply_ShopBuy;
+		m_dicReply[EProtocol.REQ_SHOP_BATANG]		= Reply_ShopBatang;
+		m_dicReply[EProtocol.REQ_PORT_SHOP_INFO]	= Reply_PortShopInfo;
+		m_dicReply[EProtocol.REQ_PORT_SHOP_SELL]	= Reply_PortShopSell;
+		m_dicReply[EProtocol.REQ_PORT_ATTEND_INFO]	= Reply_PortAttendInfo;
+	}
+
+	// RES_BUILD_LIST for the whole city (plot -1): the list of the other replies with the port added
+	// (idle). Asked for one plot it stays as it is.
+	private void Reply_BuildList_Shop(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
+	{
+		short shTile = pReq.ReadInt16();
+		pReq.m_nOffset = 0;
+		DataParser pList = new DataParser(new byte[TNet.MAX_RPCK_SIZE]);
+		fnPrev(pReq, pList);
+		int nEnd = pList.m_nOffset;
+		pList.m_nOffset = 0;
+		if (shTile >= 0)
+		{
+			pOut.WriteBytes(pList.ReadBytes(nEnd));
+			return;
+		}
+
+		pOut.WriteInt16((short)(pList.ReadInt16() + 1));
+		pOut.WriteBytes(pList.ReadBytes(nEnd - pList.m_nOffset));
+		pOut.WriteInt16(PORT_TILE);
+		pOut.WriteInt16((short)EBuildName.PORT);
+		pOut.WriteInt8(PORT_LV);
+		pOut.WriteInt64(0);								// general UID
+		pOut.WriteInt32(0);								// start time
+		pOut.WriteInt32(0);								// end time
+		pOut.WriteInt8(0);
+		pOut.WriteInt8(0);
+		pOut.WriteInt32(0);
+		pOut.WriteInt16(0);								// help count
+		pOut.WriteInt16(0);								// help max
+		pOut.WriteInt8((sbyte)EBuildState.IDLE);
+	}
+
+	// RES_INVEN_ITEM_INFO (User_Data.LoadBagList): i16 count, (i16 index, i32 count) each.
+	private void Reply_InvenItemInfo(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt16(4);
+		pOut.WriteInt16(SHOP_FOOD_PACK);
+		pOut.WriteInt32(BAG_FOOD_PACK_CNT);
+		pOut.WriteInt16(SHOP_VIP_BUFF);
+		pOut.WriteInt32(1);
+		pOut.WriteInt16(EXPENDABLE_BASE + EXPENDABLE_MARCH_SPEED_UP);
+		pOut.WriteInt32(1);
+		pOut.WriteInt16(EXPENDABLE_BASE + EXPENDABLE_STUDY_RESET);
+		pOut.WriteInt32(1);
+	}
+
+	// RES_SHOP_INFO (Tool_Data.Sync_ShopInfo), type 0: the products sold for money with their store
+	// ids, then empty lists (no pack buff, extra items, icons, badges, best, discounts, guild).
+	private void Reply_ShopInfo(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt8(0);
+		pOut.WriteInt16((short)s_ashMoneyProduct.Length);
+		foreach (short shIdx in s_ashMoneyProduct)
+		{
+			pOut.WriteInt16(shIdx);
+			Write_Fixed(pOut, "product_" + shIdx, PRODUCT_ID_LENGTH);
+		}
+		pOut.WriteInt32(0);			// pack buff start
+		pOut.WriteInt32(0);			// pack buff end
+		pOut.WriteBoolean(false);	// pack buff in use
+		pOut.WriteInt16(0);			// extra items
+		pOut.WriteInt16(0);			// domestic icons
+		pOut.WriteInt16(0);			// badges
+		pOut.WriteInt16(0);			// best
+		pOut.WriteInt32(0);			// discount version
+		pOut.WriteInt16(0);			// discounts
+		pOut.WriteInt16(0);			// extra item data
+		pOut.WriteInt16(0);			// guild rewards
+	}
+
+	// RES_SHOP_BUY (TShopData.BuyCB, out 0): cash, bound cash, i8 bag entries (i16 index, i32 count):
+	// the row and count asked for; i8 bonus count.
+	private void Reply_ShopBuy(DataParser pReq, DataParser pOut)
+	{
+		short shIdx = pReq.ReadInt16();
+		int nCnt = pReq.ReadInt32();
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt8(1);
+		pOut.WriteInt16(shIdx);
+		pOut.WriteInt32(nCnt);
+		pOut.WriteInt8(0);
+	}
+
+	// RES_SHOP_BATANG (Tool_Data.View_BatanPackageInfo): the item pack as domestic icon and shown;
+	// no best.
+	private void Reply_ShopBatang(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt16(1);
+		pOut.WriteInt16(SHOP_ITEM_PACK);
+		pOut.WriteInt16(1);
+		pOut.WriteInt16(SHOP_ITEM_PACK);
+		pOut.WriteInt16(0);
+	}
+
+	// RES_PORT_SHOP_INFO (Inter_Port_Shop.Load_Data): cash, bound cash, 6 offers (bool cash, i16
+	// PortShopData row, i8 bought), 4 sell rows (i32 amount, i16 price, i8 sold), i32 silver,
+	// i32 time of the next free refresh (now or past would ask again every frame).
+	private void Reply_PortShopInfo(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt32(CASH);
+		for (int i = 0; i < PORT_BUY_CNT; ++i)
+		{
+			pOut.WriteBoolean(false);
+			pOut.WriteInt16((short)i);
+			pOut.WriteInt8(0);
+		}
+		for (int i = 0; i < PORT_SELL_CNT; ++i)
+		{
+			pOut.WriteInt32(PORT_SELL_AMOUNT);
+			pOut.WriteInt16(PORT_SELL_PRICE);
+			pOut.WriteInt8(0);
+		}
+		pOut.WriteInt32(PORT_SILVER);
+		pOut.WriteInt32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + PORT_REFRESH_TIME);
+	}
+
+	// RES_PORT_SHOP_SELL (Port_Shop_List_Item.SellItem): i32 silver, i64 total of the resource sold:
+	// the silver and the resource sent at login after this one sale.
+	private void Reply_PortShopSell(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt32(PORT_SILVER + PORT_SELL_PRICE);
+		pOut.WriteInt64(RESOURCE - PORT_SELL_AMOUNT);
+	}
+
+	// RES_PORT_ATTEND_INFO (DayReward.Load_Data): i8 days claimed, bool claimed today, i8 count,
+	// (i16 index, i32 count) per day; the reward popup shows 7 days.
+	private void Reply_PortAttendInfo(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt8(0);
+		pOut.WriteBoolean(false);
+		pOut.WriteInt8(ATTEND_DAYS);
+		for (int i = 0; i < ATTEND_DAYS; ++i)
+		{
+			pOut.WriteInt16(SHOP_FOOD_PACK);
+			pOut.WriteInt32(i + 1);
+		}
+	}
+}

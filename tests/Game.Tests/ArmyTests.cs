@@ -1,0 +1,190 @@
+using System;
+using System.Linq;
+using Xunit;
+
+// The army jobs as a person does them from the city against the server stand-in: train and dismiss
+// troops at the barracks (plot 19), heal the wounded at the hospital (plot 20), set up a corps from
+// the war square (plot 18), each opened through its building's menu. Training, dismissing, healing
+// and a corps setting stay with the client after the server's answer, so those tests end the run
+// and the next test starts anew.
+[Collection("Game")]
+public class ArmyTests
+{
+	const int			WAR_SQUARE_TILE		= 18;
+	const int			BARRACKS_TILE		= 19;
+	const int			HOSPITAL_TILE		= 20;
+
+	readonly CitySession m_pCity;
+
+	public ArmyTests(CitySession pCity)
+	{
+		m_pCity = pCity;
+	}
+
+	[Fact]
+	public void TrainingSendsTheChosenTroopsAndTheBarracksThenTrains()
+	{
+		m_pCity.ToCity();
+		try
+		{
+			Assert.Contains("screens: Inter_BaseInter > Inter_Make_Army\n", Open_Building(BARRACKS_TILE, 2));
+			m_pCity.Do("set Inter_Make_Army.m_sUI.sPrice.sCnt.pInput 10");
+			m_pCity.Do("call Inter_Make_Army.Value_ChangeEnd");
+			m_pCity.Do("call Inter_Make_Army.MakeStartBtn");
+
+			// Plot 19, army type 1, LV 1, 10 troops.
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_RECRUIT), string.Join("\n", m_pCity.Requests()));
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_RECRUIT(") && s.Contains("B: 13 00 01 01 0a 00 00 00 "));
+			m_pCity.Do("wait 1");
+			Assert.Contains("screens: Inter_BaseInter\n", m_pCity.Do("show"));
+			// Training: the menu offers to speed it up (127) instead of training (148).
+			m_pCity.Do("call Inter_Sub_Base_Domestic.Move_Cam_Build " + BARRACKS_TILE);
+			Assert.Contains("Menu_2/Btn_1/txtName: 127\n", m_pCity.Do("show"));
+		}
+		finally
+		{
+			m_pCity.m_pHost.Stop();
+		}
+	}
+
+	[Fact]
+	public void TrainingAboveTheResourcesAsksToBuyDismissingSendsTheCountAndNobodyToDismissIsRefused()
+	{
+		m_pCity.ToCity();
+		try
+		{
+			Open_Building(BARRACKS_TILE, 2);
+			// The count starts at the most the barracks trains (110 x 50 of each resource > 5000).
+			string strShow = m_pCity.Do("call Inter_Make_Army.MakeStartBtn") + m_pCity.Do("show");
+			Assert.Contains("popup: Msg_Move_ResBuy #6", strShow);
+			m_pCity.Do("call Msg_Move_ResBuy.NoBtn");
+
+			m_pCity.Do("call Inter_Make_Army.RetireBtn");
+			Assert.Contains("popup: Msg_Army_Retire #0", m_pCity.Do("show"));
+			m_pCity.Do("set Msg_Army_Retire.m_sUI.sArmy.pInput 30");
+			m_pCity.Do("call Msg_Army_Retire.Value_ChangeEnd");
+			m_pCity.Do("call Msg_Army_Retire.YesBtn");
+			// Army type 1, LV 1, 30 troops; 70 of the 100 are left.
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_TROOP_DEL), string.Join("\n", m_pCity.Requests()));
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_TROOP_DEL(") && s.Contains("B: 01 01 1e 00 00 00 "));
+			m_pCity.Do("wait 1");
+			Assert.Contains("txtArmyCnt: 70\n", m_pCity.Do("show"));
+
+			// Level 2: nobody to dismiss.
+			m_pCity.Do("call Inter_Make_Army.Move_ArmyPos 1");
+			m_pCity.Do("wait 1");
+			m_pCity.Do("call Inter_Make_Army.RetireBtn");
+			strShow = m_pCity.Do("show");
+			Assert.Contains("centre message: 119\n", strShow);
+			Assert.Contains("popup: (none)\n", strShow);
+			Assert.DoesNotContain(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_RECRUIT("));
+			Assert.Single(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_TROOP_DEL("));
+		}
+		finally
+		{
+			m_pCity.m_pHost.Stop();
+		}
+	}
+
+	[Fact]
+	public void HealingSendsTheChosenWoundedAndTheHospitalThenHeals()
+	{
+		m_pCity.ToCity();
+		try
+		{
+			Assert.Contains("screens: Inter_BaseInter > Inter_Cure_Injury\n", Open_Building(HOSPITAL_TILE, 1));
+			m_pCity.Do("set Cure_Injury_List_Item#1.m_sUI.pInput 50");
+			m_pCity.Do("call Cure_Injury_List_Item#1.Value_ChangeEnd");
+			m_pCity.Do("call Inter_Cure_Injury.CureBtn");
+
+			// Plot 20, 4 kinds: (type, LV 1, count) 300, 50, 300, 300.
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_HEAL), string.Join("\n", m_pCity.Requests()));
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_HEAL(")
+				&& s.Contains("B: 14 00 04 01 01 2c 01 00 00 02 01 32 00 00 00 03 01 2c 01 00 00 04 01 2c 01 00 00 "));
+			m_pCity.Do("wait 1");
+			Assert.Contains("screens: Inter_BaseInter\n", m_pCity.Do("show"));
+			// Healing: the menu offers to speed it up (127) instead of healing (159).
+			m_pCity.Do("call Inter_Sub_Base_Domestic.Move_Cam_Build " + HOSPITAL_TILE);
+			Assert.Contains("Menu_2/Btn_1/txtName: 127\n", m_pCity.Do("show"));
+		}
+		finally
+		{
+			m_pCity.m_pHost.Stop();
+		}
+	}
+
+	[Fact]
+	public void HealingAboveTheResourcesAsksToBuyAndACountStaysWithinTheWounded()
+	{
+		m_pCity.ToCity();
+		string strShow = Open_Building(HOSPITAL_TILE, 1);
+		// Every row starts at all its wounded: 4 x 300 x 5 of each resource > 5000.
+		Assert.Contains("atxtPrice_0: 6,000\n", strShow);
+		strShow = m_pCity.Do("call Inter_Cure_Injury.CureBtn") + m_pCity.Do("show");
+		Assert.Contains("popup: Msg_Move_ResBuy #6", strShow);
+		m_pCity.Do("call Msg_Move_ResBuy.NoBtn");
+
+		m_pCity.Do("set Cure_Injury_List_Item#0.m_sUI.pInput 999");
+		m_pCity.Do("call Cure_Injury_List_Item#0.Value_ChangeEnd");
+		m_pCity.Do("set Cure_Injury_List_Item#1.m_sUI.pInput 0");
+		m_pCity.Do("call Cure_Injury_List_Item#1.Value_ChangeEnd");
+		strShow = m_pCity.Do("show");
+		Assert.Contains("Cure_Injury_List_Item(Clone)/pInput [input]: 300\n", strShow);
+		Assert.Contains("atxtPrice_0: 4,500\n", strShow);
+		Assert.DoesNotContain(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_HEAL("));
+	}
+
+	[Fact]
+	public void SettingUpACorpsSendsItsFormationAndTroops()
+	{
+		m_pCity.ToCity();
+		try
+		{
+			Assert.Contains("screens: Inter_BaseInter > Inter_Corps_List\n", Open_Building(WAR_SQUARE_TILE, 1));
+			m_pCity.Do("call Inter_Corps_List.Edit_CorpsBtn");
+			m_pCity.Do("call Inter_Troop_Setting.Set_FormationBtn");
+			Assert.Contains("> Inter_Troop_Setting > Inter_Select_Formation\n", m_pCity.Do("show"));
+			m_pCity.Do("call Inter_Select_Formation.Set_Formation");
+			m_pCity.Do("call Inter_Troop_Setting.Select_Troop 2");
+			m_pCity.Do("call Inter_Troop_Setting.Set_ArmyBtn");
+			Assert.Contains("popup: Msg_Select_Troop_Type #0", m_pCity.Do("show"));
+			m_pCity.Do("call Msg_Select_Troop_Type.Select_CAVALRY");
+			m_pCity.Do("call Inter_Troop_Setting.Set_OKBtn");
+
+			// Corps 0, formation 0, no name, then per used slot a general UID and an army type:
+			// slot 2 cavalry (2).
+			string strSlots = string.Concat(Enumerable.Repeat("00 ", 2 * 9 + 8)) + "02 ";
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_CORPS_SET), string.Join("\n", m_pCity.Requests()));
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_CORPS_SET(") && s.Contains("B: 00 00 00 " + strSlots));
+			m_pCity.Do("wait 1");
+			string strShow = m_pCity.Do("show");
+			Assert.Contains("screens: Inter_BaseInter > Inter_Corps_List\n", strShow);
+			Assert.Contains("centre message: 73\n", strShow);
+		}
+		finally
+		{
+			m_pCity.m_pHost.Stop();
+		}
+	}
+
+	[Fact]
+	public void ACorpsWithoutTroopsIsNotSent()
+	{
+		m_pCity.ToCity();
+		Open_Building(WAR_SQUARE_TILE, 1);
+		m_pCity.Do("call Inter_Corps_List.Edit_CorpsBtn");
+		m_pCity.Do("call Inter_Troop_Setting.Set_OKBtn");
+		string strShow = m_pCity.Do("show");
+		Assert.Contains("centre message: 14\n", strShow);
+		Assert.Contains("> Inter_Corps_List > Inter_Troop_Setting\n", strShow);
+		Assert.DoesNotContain(m_pCity.Requests(), s => s.StartsWith("REQ_CORPS_SET("));
+	}
+
+	// Taps the building on plot nTile, then button nButton of its menu; what the screen shows.
+	string Open_Building(int nTile, int nButton)
+	{
+		m_pCity.Do("call Inter_Sub_Base_Domestic.Move_Cam_Build " + nTile);
+		m_pCity.Do("call BuildBtnMenu#" + nButton + ".SelectBtn");
+		return m_pCity.Do("show");
+	}
+}

@@ -1,0 +1,149 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// Research (job 7): the research building's studies (Inter_BuildStudyList, Study_List_Item,
+// Msg_Study_Info) and the lord's skills (Msg_User_Skill, Inter_UserStudyList), through the player's
+// commands against the server stand-in.
+[Collection("Game")]
+public class ResearchTests
+{
+	readonly CitySession m_pCity;
+
+	public ResearchTests(CitySession pCity)
+	{
+		m_pCity = pCity;
+	}
+
+	[Fact]
+	public void ResearchBuildingStudyStartsIsCollectedAndFinishesAtOnce()
+	{
+		m_pCity.ToCity();
+		int nTile = Open_StudyList();
+		int nLV = User_Data().m_abyUserStudyLv[(int)EStudyKind.STUDY_BUILD_DOMESTIC][0];
+
+		m_pCity.Do("call Study_List_Item.Select");
+		m_pCity.Do("call Msg_Study_Info.YesBtn");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RESEARCH_SET), string.Join("\n", m_pCity.Requests()));
+		Assert.Contains(m_pCity.Requests(), s => s.StartsWith(string.Format("REQ_RESEARCH_SET(343) 5 B: 02 00 {0:x2} {1:x2} 00", nLV + 1, nTile)));
+		string strShow = m_pCity.Do("show");
+		Assert.Contains("screens: Inter_BaseInter\n", strShow);
+		Assert.Contains("centre message: 64\n", strShow);
+
+		// The research runs within the free time: a tap on the building collects it.
+		m_pCity.Do("call TileInfo#" + nTile + ".ClickEvent");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RESEARCH_COMPLETE));
+		Open_StudyList();
+		Assert.Contains(string.Format("IconList/Study_0/m_txtLV: {0}/2\n", nLV + 1), m_pCity.Do("show"));
+
+		// The next level at once for cash.
+		m_pCity.Do("call Study_List_Item.Select");
+		m_pCity.Do("call Msg_Study_Info.EtcBtn");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RESEARCH_ACCELERATE));
+		Assert.Contains(m_pCity.Requests(), s => s.StartsWith(string.Format("REQ_RESEARCH_ACCELERATE(345) 6 B: 00 {0:x2} 00 02 00 {1:x2}", nTile, nLV + 2)));
+		strShow = m_pCity.Do("show");
+		Assert.Contains("centre message: 87\n", strShow);
+		Assert.Contains(string.Format("IconList/Study_0/m_txtLV: {0}/2\n", nLV + 2), strShow);
+		m_pCity.Do("call MsgPopup.NoBtn");
+	}
+
+	[Fact]
+	public void LordSkillIsUsedAndAfterAResetLearned()
+	{
+		m_pCity.ToCity();
+		m_pCity.Do("call Inter_Base.UserSkillBtn");
+		m_pCity.Do("call Msg_User_Skill.Select_Skill 0");
+		m_pCity.Do("call Msg_User_Skill.StudyBtn");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RESEARCH_ACTIVE_USE));
+		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_RESEARCH_ACTIVE_USE(347) 1 B: 41"));
+		Assert.Contains("centre message: 65\n", m_pCity.Do("show"));
+
+		// The reset (bought in the bag's shop) gives skill points back.
+		m_pCity.Do("call Inter_Base.Go_Bag");
+		m_pCity.Do("call Inter_Bag.TabChangeBtn 1");
+		Match pItem = Regex.Match(m_pCity.Do("show"), @"m_rtfItemList/Item_(\d+)/objActive/txtName: " + (int)EGold.STUDY_RESET + "\n");
+		Assert.True(pItem.Success, "no lord skill reset in the bag's shop");
+		m_pCity.Do("call ItemList_Item#" + pItem.Groups[1].Value + ".BuyItemBtn");
+		m_pCity.Do("call Msg_Item_Use_2.YesBtn");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RESEARCH_SPOINT_INIT));
+		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_RESEARCH_SPOINT_INIT(351) 1 B: 01"));
+		m_pCity.Do("call Inter_Bag.CloseBtn");
+
+		// An unlearned skill (slot 3, war skills) opens the lord's skill list on its tab.
+		m_pCity.Do("call Inter_Base.UserSkillBtn");
+		m_pCity.Do("call Msg_User_Skill.Select_Skill 3");
+		m_pCity.Do("call Msg_User_Skill.StudyBtn");
+		string strShow = m_pCity.Do("show");
+		Assert.Contains("screens: Inter_BaseInter > Inter_UserStudyList\n", strShow);
+		Assert.Contains("Inter_UserStudyList(Clone)/m_txtLV: 459 : " + RESET_SKILL_POINT + "\n", strShow);
+		m_pCity.Do("call Study_List_Item.Select");
+		m_pCity.Do("call Msg_Study_Info.EtcBtn");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RESEARCH_SET));
+		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_RESEARCH_SET(343) 5 B: 01 00 01 00 00"));
+		Assert.Contains("Study_1(Clone)/IconList/Study_0/m_txtLV: 1/2\n", m_pCity.Do("show"));
+	}
+
+	[Fact]
+	public void StudyChecksShowTheirCentreMessages()
+	{
+		m_pCity.ToCity();
+		int nTile = Open_StudyList();
+
+		// Study 1 of the war tab needs study 0 at LV 1 first.
+		m_pCity.Do("call Inter_BuildStudyList.View_StudyList 1");
+		m_pCity.Do("call Study_List_Item#1.Start_Study_Build");
+		Assert.Contains("centre message: 17\n", m_pCity.Do("show"));
+		Assert.DoesNotContain(m_pCity.Requests(), s => s.StartsWith("REQ_RESEARCH_SET("));
+		m_pCity.Do("call MsgPopup.NoBtn");
+
+		// A busy research building starts nothing: the list opened from the corps limit notice
+		// (Msg_CorpsMax.View_WarStudy) while a study runs.
+		m_pCity.Do("call Study_List_Item.Start_Study_Build");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RESEARCH_SET));
+		m_pCity.Do("call MsgPopup.Set_Msg Msg_CorpsMax 47");
+		m_pCity.Do("call Msg_CorpsMax.View_WarStudy");
+		int nSet = m_pCity.Requests().Count(s => s.StartsWith("REQ_RESEARCH_SET("));
+		m_pCity.Do("call Study_List_Item#1.Start_Study_Build");
+		string strShow = m_pCity.Do("show");
+		Assert.Contains("centre message: 17\n", strShow);
+		Assert.Contains(" 156\n", strShow);						// the running study's row
+		Assert.Equal(nSet, m_pCity.Requests().Count(s => s.StartsWith("REQ_RESEARCH_SET(")));
+		m_pCity.Do("call MsgPopup.NoBtn");
+		m_pCity.Do("call Inter_BuildStudyList.CloseBtn");
+		m_pCity.Do("call TileInfo#" + nTile + ".ClickEvent");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RESEARCH_COMPLETE));
+
+		// A lord skill needs a skill point (the lord has none: the login sends none, a learning's
+		// reply leaves none).
+		m_pCity.Do("call Inter_Base.UserSkillBtn");
+		m_pCity.Do("call Msg_User_Skill.Select_Skill 4");
+		m_pCity.Do("call Msg_User_Skill.StudyBtn");
+		m_pCity.Do("call Study_List_Item#1.Select");
+		m_pCity.Do("call Msg_Study_Info.YesBtn");
+		Assert.Contains("centre message: 63\n", m_pCity.Do("show"));
+		m_pCity.Do("call MsgPopup.NoBtn");
+	}
+
+	// The lord's skill points after a reset (GameServerStandIn_Research RESEARCH_RESET_POINT).
+	const int RESET_SKILL_POINT = 5;
+
+	static User_Data User_Data()
+	{
+		return ((GameMgr)UnityEngine.Object.FindObjectOfType(typeof(GameMgr))).m_pUserData;
+	}
+
+	// The research building's list, opened from its menu (Inter_Sub_Base_Domestic selects the
+	// building on its plot, the menu's STUDY button); its plot.
+	int Open_StudyList()
+	{
+		Build_Info pBuild = User_Data().m_listBuild.Find(b => b.m_lImgIdx == (int)EBuildName.STUDY_BUILD);
+		Assert.True(pBuild != null, "no research building in the city (RES_BUILD_LIST)");
+		m_pCity.Do("call Inter_Sub_Base_Domestic.Move_Cam_Build " + pBuild.m_nTileIdx);
+		object sBtn = PlayerScenes.Get_Field(UnityEngine.Object.FindObjectOfType(typeof(Inter_Sub_Base_Domestic)), "m_sBuildBtn");
+		int nStudy = ((List<EBuildBtnMenu>)PlayerScenes.Get_Field(sBtn, "listBtnMenu")).IndexOf(EBuildBtnMenu.STUDY);
+		m_pCity.Do("call BuildBtnMenu#" + nStudy + ".SelectBtn");
+		Assert.Contains("> Inter_BuildStudyList\n", m_pCity.Do("show"));
+		return pBuild.m_nTileIdx;
+	}
+}
