@@ -28,7 +28,7 @@ public partial class GameServerStandIn
 	const long				ALLIANCE_MY_POINT	= 1000;
 	const short				ALLIANCE_SHOP_ITEM	= 120;
 	const int				ALLIANCE_SHOP_CNT	= 5;
-	// The alliance's rally: the first other member gathers troops (for RALLY_TIME seconds) to
+	// The alliance's rally: the first other member gathers troops (for ALLIANCE_RALLY_TIME seconds) to
 	// attack a player of another alliance; corps slots on each side.
 	const int				ALLIANCE_RALLY_IDX	= 1;
 	const int				ALLIANCE_ENEMY_UID	= 4001;

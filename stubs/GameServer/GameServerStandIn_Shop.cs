@@ -1,8 +1,9 @@
 // Stand-in for the game server's item and shop replies, part of GameServerStandIn: the bag, the
-// shop's product list, buying, the port shop and the attendance reward. It keeps no items and no
-// purse: the bag and the offers are the same few rows of the stand-in data (src/Resources/dat,
-// ShopData and PortShopData) on every reply, a purchase answers with the bought row echoed into
-// the bag and the player's unchanged cash, and the port's silver is always PORT_SILVER.
+// shop's product list, buying, the port (added to the city) with its shop and attendance reward.
+// It keeps no items and no purse: the bag and the offers are the same few rows of the stand-in
+// data (src/Resources/dat, ShopData and PortShopData) on every reply, a purchase answers with the
+// bought row echoed into the bag and the player's unchanged cash, an item use answers the default
+// (none left), and a port sale the login's amount less the amount sold.
 // Billing stays outside: a product bought with money gets its transaction id (REQ_TID_SET, the
 // default reply) and then ends in the client's billing stand-in, which answers unpaid.
 using System;
@@ -81,7 +82,8 @@ public partial class GameServerStandIn
 		pOut.WriteInt8((sbyte)EBuildState.IDLE);
 	}
 
-	// RES_INVEN_ITEM_INFO (User_Data.LoadBagList): i16 count, (i16 index, i32 count) each.
+	// RES_INVEN_ITEM_INFO (User_Data.LoadBagList): i16 count, (i16 index, i32 count) each: food
+	// packs, a VIP buff, a march speed-up (not used from the bag) and a lord skill reset kit.
 	private void Reply_InvenItemInfo(DataParser pReq, DataParser pOut)
 	{
 		pOut.WriteInt16(4);

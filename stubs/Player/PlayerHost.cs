@@ -538,6 +538,13 @@ public class PlayerHost
 		}
 		if (tParam == typeof(bool))
 			return Parse_Bool(strArg);
+		if (typeof(Component).IsAssignableFrom(tParam))		// "Class#n": the object a tap picks
+			return Find_Active(strArg);
+		if (tParam == typeof(Vector3))						// "x,y,z": the world point a tap hits
+		{
+			float[] af = Array.ConvertAll(strArg.Split(','), s => float.Parse(s, CultureInfo.InvariantCulture));
+			return new Vector3(af[0], af[1], af[2]);
+		}
 		if (tParam == typeof(object))
 		{
 			int nValue;

@@ -16,16 +16,16 @@ public static partial class PlayerScenes
 
 	static partial void Prefabs_Alliance()
 	{
-		// 24: guild lists.
+		// 24: guild lists; another guild's member list.
 		Alliance_Row<GuildList_Item>(ALLIANCE_INTER + "Inter_JoinGuild", "m_rtfPrefab");
 		Alliance_Row<GuildList_Item>(ALLIANCE_INTER + "Inter_SearchGuild", "m_sUI.rtfPrefab");
+		Alliance_Row<GuildMemberList_Item>(ALLIANCE_INTER + "Inter_GuildMemberInfo", "m_rtfPrefab");
 
 		// 25: member lists (the manage button's label is its child 0), invite and join request
 		// lists (the invite button greys its own Image), the member and grade popups (their button
 		// pictures carry the Button the code switches).
 		Alliance_Row<My_Guild_Member_List_Item>(ALLIANCE_INTER + "Inter_My_GuildMemberInfo", "m_rtfPrefab",
 			pRow => New_AssetChild<Text>(Alliance_Get<GameObject>(pRow, "m_sUI.objBtn"), "Label"));
-		Alliance_Row<GuildMemberList_Item>(ALLIANCE_INTER + "Inter_GuildMemberInfo", "m_rtfPrefab");
 		Alliance_Row<Invite_UserList_Item>(ALLIANCE_INTER + "Inter_Guild_Invite", "m_rtfPrefab",
 			pRow => Alliance_Get<Button>(pRow, "m_sUI.btnInvite").gameObject.AddComponent<Image>());
 		Alliance_Row<Guild_Application_List_Item>(ALLIANCE_INTER + "Inter_Guild_Join_List", "m_rtfPrefab");
@@ -62,11 +62,10 @@ public static partial class PlayerScenes
 			Add<Area_Block_Ani>(objArea);
 		});
 
-		// 29: the shop (the buy button greys its own Image), the donation rank, the relations.
+		// 29: the shop (the buy button greys its own Image), the donation rank.
 		Alliance_Row<Guild_Shop_List_Item>(ALLIANCE_INTER + "Inter_Guild_Shop", "m_rtfPrefab",
 			pRow => Alliance_Get<Button>(pRow, "m_sUI.btnBuy").gameObject.AddComponent<Image>());
 		Alliance_Row<Guild_Give_Rank_List_Item>(ALLIANCE_INTER + "Inter_Guild_Give_Rank", "m_sUI.sList.rtfPrefab");
-		Alliance_Row<Guild_Friendship_State_List_Item>(ALLIANCE_INTER + "Inter_Guild_Friendship_State", "m_sList.rtfPrefab");
 
 		// 30: the war list and the war's two sides (their lists lay their slots out in a grid); a
 		// player's troops line shows its text on the object itself, or one slot per troop

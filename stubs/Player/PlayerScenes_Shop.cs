@@ -1,7 +1,8 @@
 // Stands in for the prefab contents of the bag, shop, package, port shop, VIP, buff and daily
 // reward screens (part of PlayerScenes): the list rows each screen clones from its row prefab
 // (prefabs of their own, so that only the clones are found on the screen), the buttons the code
-// reaches through an image, the grid layouts it sizes, and the paged scrolls' content.
+// reaches through an image, the grid layouts it sizes, the paged scrolls' content, and the port's
+// model (its plot opens the port's building menu).
 using System;
 using System.Reflection;
 using UnityEngine;

@@ -91,14 +91,15 @@ public class BuildingsTests
 		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_CANCEL(281) 2 B: 00 00"));
 		Assert.Equal(EBuildState.IDLE, Build_On(0).m_eState);
 
-		// Demolish the warehouse; the demolition ends at once and a tap on it completes it.
+		// Demolish the warehouse; the demolition ends at once and its icon completes it.
 		int nTile = Find_Build(EBuildName.WAREHOUSE).m_nTileIdx;
 		Select_Menu(nTile, EBuildBtnMenu.INFO);
 		m_pCity.Do("call Inter_Build_Info_Domestic.EtcBtn");
 		m_pCity.Do("call MsgPopup.YesBtn");
 		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_DEL));
 		Assert.Contains(m_pCity.Requests(), s => s.StartsWith(string.Format("REQ_BUILD_DEL(279) 2 B: {0:x2} 00", nTile)));
-		m_pCity.Do("call TileInfo#" + nTile + ".ClickEvent");
+		Assert.True(m_pCity.m_pHost.RunUntil(() => Find_Icon(nTile) >= 0, 1.0f), "the demolition shows no icon");
+		m_pCity.Do("call Build_StateIcon#" + Find_Icon(nTile) + ".IconEndBtn");
 		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_COMPLETE));
 		Assert.Contains(m_pCity.Requests(), s => s.StartsWith(string.Format("REQ_BUILD_COMPLETE(283) 2 B: {0:x2} 00", nTile)));
 		Assert.Null(Build_On(nTile));
