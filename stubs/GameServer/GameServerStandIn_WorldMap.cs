@@ -7,7 +7,7 @@ using System;
 public partial class GameServerStandIn
 {
 	// The neighbour (another player's castle) and the food site, a few tiles from the castle.
-	const int				WORLDMAP_NEIGHBOUR_UID		= 2001;
+	const int				WORLDMAP_NEIGHBOUR_UID		= 3001;
 	const short				WORLDMAP_NEIGHBOUR_X		= CASTLE_X + 4;
 	const short				WORLDMAP_NEIGHBOUR_Y		= CASTLE_Y;
 	const sbyte				WORLDMAP_CASTLE_LV			= 1;
