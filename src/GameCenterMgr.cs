@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Game Center sign-in (ELoginMode.GAMECENTER), the sibling of NaverMgr. This build has no
-/// sign-in service to call, so a login answers the way the service does when no account is
-/// signed in: the callback gets ENetRetCode.CLIENT_CANCEL and no id is kept.
+/// Game Center sign-in (ELoginMode.GAMECENTER), the sibling of NaverMgr, through Unity's Social
+/// API: a signed-in player's id is kept and the callback gets ENetRetCode.SUCCESS, otherwise
+/// ENetRetCode.CLIENT_CANCEL.
 /// </summary>
 public class GameCenterMgr : MgrClass
 {
@@ -15,11 +15,14 @@ public class GameCenterMgr : MgrClass
 		m_pLoginGCMCB		= cb;
 		m_strGameCenterId	= string.Empty;
 
-		if( Debug.isDebugBuild )
-			Debug.Log( "LoginGCM : no sign-in service" );
+		Social.localUser.Authenticate( ( bool bSuccess ) =>
+		{
+			if( bSuccess )
+				m_strGameCenterId = Social.localUser.id;
 
-		if( m_pLoginGCMCB != null )
-			m_pLoginGCMCB( (int)ENetRetCode.CLIENT_CANCEL );
+			if( m_pLoginGCMCB != null )
+				m_pLoginGCMCB( bSuccess ? (int)ENetRetCode.SUCCESS : (int)ENetRetCode.CLIENT_CANCEL );
+		});
 	}
 
 	public string Get_ID()

@@ -1,9 +1,10 @@
 using UnityEngine;
+using GooglePlayGames;
 
 /// <summary>
-/// Google Play sign-in (ELoginMode.GPLUS), the sibling of NaverMgr. This build has no sign-in
-/// service to call, so a login answers the way the service does when no account is signed in:
-/// the callback gets ENetRetCode.CLIENT_CANCEL and no id is kept.
+/// Google Play sign-in (ELoginMode.GPLUS), the sibling of NaverMgr, through the Google Play Games
+/// plugin: a signed-in player's id is kept and the callback gets ENetRetCode.SUCCESS, otherwise
+/// ENetRetCode.CLIENT_CANCEL.
 /// </summary>
 public class GoogleMgr : MgrClass
 {
@@ -22,14 +23,22 @@ public class GoogleMgr : MgrClass
 		m_strGoogleId	= string.Empty;
 
 		if( Debug.isDebugBuild )
-			Debug.Log( "LoginGPGS : no sign-in service, mode " + m_nLoginMode );
+			Debug.Log( "LoginGPGS : mode " + m_nLoginMode );
 
-		if( m_pLoginGPGSCB != null )
-			m_pLoginGPGSCB( (int)ENetRetCode.CLIENT_CANCEL );
+		PlayGamesPlatform.Activate();
+		PlayGamesPlatform.Instance.Authenticate( ( bool bSuccess ) =>
+		{
+			if( bSuccess )
+				m_strGoogleId = PlayGamesPlatform.Instance.GetUserId();
+
+			if( m_pLoginGPGSCB != null )
+				m_pLoginGPGSCB( bSuccess ? (int)ENetRetCode.SUCCESS : (int)ENetRetCode.CLIENT_CANCEL );
+		});
 	}
 
 	public void LogoutGPGS()
 	{
+		PlayGamesPlatform.Instance.SignOut();
 		m_strGoogleId = string.Empty;
 	}
 

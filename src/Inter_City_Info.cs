@@ -14,6 +14,8 @@ public class Inter_City_Info : Mgr, IInterEvent
 	#region ==================== 참조
 
 	[SerializeField] UITItle m_pTitle;						// Title
+	[SerializeField] RectTransform m_rtfList;				// 출전 중인 부대 (Corps_Link)
+	[SerializeField] RectTransform m_rtfPrefab;				// Corps_Link 프리팹
 
 	#endregion
 
@@ -60,6 +62,18 @@ public class Inter_City_Info : Mgr, IInterEvent
 	{
 		// The title is the label of the menu button that opens the screen.
 		m_pTitle.Set_Title(m_pStr.Get_InterMsg(129));
+
+		// One Corps_Link row per corps out of the castle; a row whose corps comes home asks for
+		// this list again (Corps_Link.Set_UI).
+		System.Collections.Generic.List<CorpsData> listOut = new System.Collections.Generic.List<CorpsData>();
+		foreach (CorpsData pCorps in m_pUser.m_apCorps)
+		{
+			if (pCorps.m_eState != ECorpsState.NONE && pCorps.m_eState != ECorpsState.IDLE && pCorps.m_eState != ECorpsState.DEF)
+				listOut.Add(pCorps);
+		}
+		m_pUtil.Load_Prefab_List(listOut.Count, m_rtfList, m_rtfPrefab);
+		for (int i = 0; i < listOut.Count; ++i)
+			m_rtfList.GetChild(i).GetComponent<Corps_Link>().Set_Corps(listOut[i]);
 	}
 
 	#endregion

@@ -1,9 +1,10 @@
-using UnityEngine;
+using System.Collections.Generic;
+using Facebook.Unity;
 
 /// <summary>
-/// Facebook sign-in (ELoginMode.FACEBOOK), the sibling of NaverMgr; Init is the login. This build
-/// has no sign-in service to call, so a login answers the way the service does when no account is
-/// signed in: the callback gets ENetRetCode.CLIENT_CANCEL and no id is kept.
+/// Facebook sign-in (ELoginMode.FACEBOOK), the sibling of NaverMgr; Init is the login, through the
+/// Facebook SDK: a signed-in player's id is kept and the callback gets ENetRetCode.SUCCESS,
+/// otherwise (cancelled or failed) ENetRetCode.CLIENT_CANCEL.
 /// </summary>
 public class Link_Facebook : MgrClass
 {
@@ -15,11 +16,17 @@ public class Link_Facebook : MgrClass
 		m_pLoginCB		= cb;
 		m_strFacebookId	= string.Empty;
 
-		if( Debug.isDebugBuild )
-			Debug.Log( "Link_Facebook Init : no sign-in service" );
+		FB.Init( () => FB.LogInWithReadPermissions( new List<string>() { "public_profile" }, LoginResult ) );
+	}
+
+	void LoginResult( ILoginResult pResult )
+	{
+		bool bSuccess = !pResult.Cancelled && string.IsNullOrEmpty( pResult.Error );
+		if( bSuccess )
+			m_strFacebookId = pResult.AccessToken.UserId;
 
 		if( m_pLoginCB != null )
-			m_pLoginCB( (int)ENetRetCode.CLIENT_CANCEL );
+			m_pLoginCB( bSuccess ? (int)ENetRetCode.SUCCESS : (int)ENetRetCode.CLIENT_CANCEL );
 	}
 
 	public string Get_ID()

@@ -12,8 +12,9 @@ public class NaverMgr : MgrClass
 
 
 	/// <summary>
-	/// Mode 0 clears the stored id after a short delay; any other mode reports success at once only
-	/// if an id is already stored, otherwise the callback is not called.
+	/// Mode 0 clears the stored id after a short delay and signs in again (the answer comes through
+	/// LoginCallBackNaver); any other mode reports success at once only if an id is already stored,
+	/// otherwise the callback is not called.
 	/// </summary>
 	public void LoginNaver( NetDelegate cb, int nMode = 0 )
 	{
@@ -78,6 +79,8 @@ public class NaverMgr : MgrClass
 		yield return new WaitForSeconds(0.1f);
 		
 		m_strNaverId = string.Empty;
+
+		NaverLogin.Login( LoginCallBackNaver );
 
 		yield return null;
 	}

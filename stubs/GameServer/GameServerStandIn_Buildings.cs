@@ -16,6 +16,8 @@ public partial class GameServerStandIn
 	// The farm stands at the top level of its BuildUpgradeData (rows 0..10): it has no next level.
 	const sbyte				FARM_LV				= 10;
 	const int				FARM_AGE			= 2 * 3600;
+	// A production round (EtcValue PRODUCE_MAX_TIME).
+	const int				PRODUCE_TIME		= 3600;
 	// A new building or upgrade runs this long; a demolition ends at once.
 	const int				BUILD_TIME			= 3600;
 	// What one harvest brings (RES_BUILD_RESOURCE_GET / _GET_ALL).
@@ -93,7 +95,7 @@ public partial class GameServerStandIn
 		pOut.WriteInt16((short)(shCnt + 3));
 		pOut.WriteBytes(pList.ReadBytes(nEnd - pList.m_nOffset));
 		Write_BuildRecord(pOut, WAREHOUSE_TILE, (short)EBuildName.WAREHOUSE, CITY_BUILD_LV, 0, 0, EBuildState.NORMAL);
-		Write_BuildRecord(pOut, FARM_TILE, (short)EBuildName.PRODUCT_FOOD, FARM_LV, nNow - FARM_AGE, nNow - FARM_AGE + 3600, EBuildState.PLAY);
+		Write_BuildRecord(pOut, FARM_TILE, (short)EBuildName.PRODUCT_FOOD, FARM_LV, nNow - FARM_AGE, nNow - FARM_AGE + PRODUCE_TIME, EBuildState.PLAY);
 		Write_BuildRecord(pOut, WALL_TILE, (short)EBuildName.CASTLE_GATE, CITY_BUILD_LV, 0, 0, EBuildState.NORMAL);
 	}
 
@@ -119,7 +121,7 @@ public partial class GameServerStandIn
 		short shTile = pReq.ReadInt16();
 		short shBuild = byType == 0 ? pReq.ReadInt16() : (short)0;
 		pOut.WriteInt8(byType);
-		Write_CityBuild(pOut, shTile, shBuild, 0, 0, EBuildState.NORMAL);
+		Write_CityBuild(pOut, shTile, shBuild, EBuildState.NORMAL);
 		if (byType == 2)
 			Write_BuildNoBagItem(pOut);
 		else
@@ -133,7 +135,7 @@ public partial class GameServerStandIn
 	// bag item, an unused i64, build slots.
 	private void Reply_BuildComplete(DataParser pReq, DataParser pOut)
 	{
-		Write_CityBuild(pOut, pReq.ReadInt16(), 0, 0, 0, EBuildState.NORMAL);
+		Write_CityBuild(pOut, pReq.ReadInt16(), 0, EBuildState.NORMAL);
 		Write_BuildResources(pOut);
 		Write_BuildNoBagItem(pOut);
 		pOut.WriteInt64(0);
@@ -144,7 +146,7 @@ public partial class GameServerStandIn
 	// item, build slots.
 	private void Reply_BuildCancel(DataParser pReq, DataParser pOut)
 	{
-		Write_CityBuild(pOut, pReq.ReadInt16(), 0, 0, 0, EBuildState.NORMAL);
+		Write_CityBuild(pOut, pReq.ReadInt16(), 0, EBuildState.NORMAL);
 		Write_BuildResources(pOut);
 		Write_BuildNoBagItem(pOut);
 		Write_BuildSlots(pOut);
@@ -155,7 +157,8 @@ public partial class GameServerStandIn
 	{
 		short shTile = pReq.ReadInt16();
 		int nNow = Build_Now();
-		Write_BuildTimeState(pOut, shTile, Find_CityBuild(shTile), nNow, nNow, EBuildState.REMOVE);
+		DataParser pRecord = Find_CityRecord(shTile);
+		Write_BuildTimeState(pOut, shTile, pRecord == null ? (short)0 : pRecord.ReadInt16(), nNow, nNow, EBuildState.REMOVE);
 		Write_BuildSlots(pOut);
 	}
 
@@ -207,44 +210,23 @@ public partial class GameServerStandIn
 		return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 	}
 
-	// The building on a plot as RES_BUILD_LIST gives it (type and level), in another state; a plot
-	// the list leaves empty gets shBuild (the building the request names) at level 1.
-	private void Write_CityBuild(DataParser pOut, short shTile, short shBuild, int nStart, int nEnd, EBuildState eState)
+	// The building on a plot as RES_BUILD_LIST gives it (type and level), in another state with no
+	// timer; a plot the list leaves empty gets shBuild (the building the request names) at level 1.
+	private void Write_CityBuild(DataParser pOut, short shTile, short shBuild, EBuildState eState)
 	{
 		sbyte byLV = CITY_BUILD_LV;
-		DataParser pList = Get_BuildCity();
-		short shCnt = pList.ReadInt16();
-		for (int i = 0; i < shCnt; ++i)
+		DataParser pRecord = Find_CityRecord(shTile);
+		if (pRecord != null)
 		{
-			int nRecord = pList.m_nOffset;
-			if (pList.ReadInt16() == shTile)
-			{
-				shBuild = pList.ReadInt16();
-				byLV = pList.ReadInt8();
-				break;
-			}
-			pList.m_nOffset = nRecord + BUILD_RECORD_SIZE;
+			shBuild = pRecord.ReadInt16();
+			byLV = pRecord.ReadInt8();
 		}
-		Write_BuildRecord(pOut, shTile, shBuild, byLV, nStart, nEnd, eState);
+		Write_BuildRecord(pOut, shTile, shBuild, byLV, 0, 0, eState);
 	}
 
-	// The building type on a plot of RES_BUILD_LIST (0: none).
-	private short Find_CityBuild(short shTile)
-	{
-		DataParser pList = Get_BuildCity();
-		short shCnt = pList.ReadInt16();
-		for (int i = 0; i < shCnt; ++i)
-		{
-			int nRecord = pList.m_nOffset;
-			if (pList.ReadInt16() == shTile)
-				return pList.ReadInt16();
-			pList.m_nOffset = nRecord + BUILD_RECORD_SIZE;
-		}
-		return 0;
-	}
-
-	// RES_BUILD_LIST of the whole city, read from its start.
-	private DataParser Get_BuildCity()
+	// The plot's record in RES_BUILD_LIST of the whole city, read up to its building type; null
+	// when the list leaves the plot empty.
+	private DataParser Find_CityRecord(short shTile)
 	{
 		DataParser pReq = new DataParser(new byte[2]);
 		pReq.WriteInt16(WHOLE_CITY);
@@ -252,7 +234,15 @@ public partial class GameServerStandIn
 		DataParser pList = new DataParser(new byte[TNet.MAX_RPCK_SIZE]);
 		m_dicReply[EProtocol.REQ_BUILD_LIST](pReq, pList);
 		pList.m_nOffset = 0;
-		return pList;
+		short shCnt = pList.ReadInt16();
+		for (int i = 0; i < shCnt; ++i)
+		{
+			int nRecord = pList.m_nOffset;
+			if (pList.ReadInt16() == shTile)
+				return pList;
+			pList.m_nOffset = nRecord + BUILD_RECORD_SIZE;
+		}
+		return null;
 	}
 
 	// Build_Info.DataLoad: one building.

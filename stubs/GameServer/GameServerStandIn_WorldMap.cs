@@ -3,6 +3,8 @@
 // the same few objects next to the player's castle (the castle, a neighbour's castle, a food
 // site), so that there is something to select; the other replies echo what the request names.
 using System;
+using System.Net.Sockets;
+using System.Threading;
 
 public partial class GameServerStandIn
 {
@@ -18,6 +20,30 @@ public partial class GameServerStandIn
 	const int				WORLDMAP_FOOD_AMOUNT		= 10000;
 	// RES_MAP_WORLD_INFO: a server shown on the globe (ServerMap_ObjPos shows state 1 only).
 	const sbyte				WORLDMAP_SERVER_OPEN		= 1;
+	// The VIP buff item (ShopData row) and what using it gives (its row: buff VIP, one day); the map
+	// search needs an active VIP buff.
+	const short				WORLDMAP_VIP_ITEM			= 121;
+	const int				WORLDMAP_VIP_TIME			= 86400;
+	// A march (or its way back) takes this long (seconds).
+	const int				WORLDMAP_MARCH_TIME			= 600;
+	// Troop slots of a march record (WC_Corps.listTroop).
+	const int				WORLDMAP_MARCH_TROOPS		= 8;
+	// The extra corps (scouts) are numbered from 10 on the wire.
+	const int				WORLDMAP_EXTRA_CORPS		= 10;
+	// RES_MAP_SYNC_INFO: no map object besides the corps (a kind no case reads).
+	const sbyte				WORLDMAP_SYNC_NO_OBJECT		= -1;
+	// The watchtower in the city (its plot, its level: the scout level of the castle's alerts).
+	const short				WORLDMAP_TOWER_TILE			= 16;
+	const sbyte				WORLDMAP_TOWER_LV			= 5;
+	// The alerts on the castle (RES_CASTLE_SCOUT_LIST): the neighbour's attack (group 1, its corps
+	// 0), told at login; its scouting (group 2, its scout 10), told by RES_CASTLE_SCOUT_SYNC after.
+	const int				WORLDMAP_ALERT_ATK			= 1;
+	const int				WORLDMAP_ALERT_SCOUT		= 2;
+	const sbyte				WORLDMAP_ALERT_ADD_ATTACKER	= 1;
+	// The neighbour's march on the castle arrives this long after it is told (seconds).
+	const int				WORLDMAP_ALERT_TIME			= 3600;
+	// A pushed frame follows the reply after this long (ms).
+	const int				WORLDMAP_PUSH_DELAY_MS		= 50;
 	// Fixed-size text fields of the map records.
 	const int				WORLDMAP_NAME_FIELD			= 48;
 	const int				WORLDMAP_TAG_FIELD			= 3;
@@ -26,6 +52,20 @@ public partial class GameServerStandIn
 	{
 		m_dicReply[EProtocol.REQ_MAP_TILE_INFO]		= Reply_MapTileInfo;
 		m_dicReply[EProtocol.REQ_MAP_WORLD_INFO]	= Reply_MapWorldInfo;
+		m_dicReply[EProtocol.REQ_MAP_SEARCH]		= Reply_MapSearch;
+		m_dicReply[EProtocol.REQ_WAR_TAR_TO]		= Reply_WarTarTo;
+		m_dicReply[EProtocol.REQ_WAR_TAR_SCOUT_TO]	= Reply_WarTarScoutTo;
+		m_dicReply[EProtocol.REQ_WAR_MOVE_RETURN]	= Reply_WarMoveReturn;
+		m_dicReply[EProtocol.REQ_WAR_MOVE_ACCEL]	= Reply_WarMoveAccel;
+		m_dicReply[EProtocol.REQ_CASTLE_AREA_MOVE]	= Reply_CastleAreaMove;
+		m_dicReply[EProtocol.REQ_CASTLE_SCOUT_LIST]	= Reply_CastleScoutList;
+		m_dicReply[EProtocol.REQ_CASTLE_SCOUT_OBJ_INFO] = Reply_CastleScoutObjInfo;
+		m_dicReply[EProtocol.REQ_CASTLE_SCOUT_DETAIL] = Reply_CastleScoutDetail;
+		ReplyBuilder fnBuildList = m_dicReply[EProtocol.REQ_BUILD_LIST];
+		m_dicReply[EProtocol.REQ_BUILD_LIST]		= (pReq, pOut) => Reply_BuildList_WorldMap(fnBuildList, pReq, pOut);
+		ReplyBuilder fnItemUse;
+		m_dicReply.TryGetValue(EProtocol.REQ_INVEN_ITEM_USE, out fnItemUse);
+		m_dicReply[EProtocol.REQ_INVEN_ITEM_USE]	= (pReq, pOut) => Reply_ItemUse_WorldMap(fnItemUse, pReq, pOut);
 	}
 
 	// RES_MAP_TILE_INFO (WorldMap_Object.Load_MapInfo): castles, alliance buildings, explore sites,
@@ -60,7 +100,324 @@ public partial class GameServerStandIn
 		Write_Fixed(pOut, string.Empty, WORLDMAP_NAME_FIELD);
 	}
 
+	// RES_MAP_SEARCH (WorldMap_Object.Search): the tile found, the food site (the only site).
+	private void Reply_MapSearch(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt16(WORLDMAP_FOOD_X);
+		pOut.WriteInt16(WORLDMAP_FOOD_Y);
+	}
+
+	// RES_INVEN_ITEM_USE (Bag_Item_Data.Use_Item) of the VIP buff item: the buff VIP running from
+	// now, none left in the bag. Other items as the other replies answer them.
+	private void Reply_ItemUse_WorldMap(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
+	{
+		int nStart = pReq.m_nOffset;
+		short shItem = pReq.ReadInt16();
+		pReq.m_nOffset = nStart;
+		if (shItem != WORLDMAP_VIP_ITEM)
+		{
+			if (fnPrev != null)
+				fnPrev(pReq, pOut);
+			else
+				pOut.m_nOffset += DEFAULT_PAYLOAD_SIZE;
+			return;
+		}
+		pOut.WriteInt8((sbyte)EItemKind.BUFF);
+		pOut.WriteInt16((short)EBuffKind.VIP);
+		pOut.WriteInt32(0);								// left in the bag
+		pOut.WriteInt32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + WORLDMAP_VIP_TIME);
+		pOut.WriteInt32(0);								// buff value
+	}
+
+	// RES_WAR_TAR_TO (CorpsData.Set_Play): resources as the login sent them, then the corps on its
+	// way from the castle to the tile asked for, with the troops (level, count) it was sent with;
+	// the march shows on the map (RES_MAP_SYNC_INFO, as the server tells the map's viewers).
+	private void Reply_WarTarTo(DataParser pReq, DataParser pOut)
+	{
+		sbyte byPos = pReq.ReadInt8();
+		sbyte[] abyLV = new sbyte[WORLDMAP_MARCH_TROOPS];
+		int[] anCnt = new int[WORLDMAP_MARCH_TROOPS];
+		for (int i = 0; i < m_nFormationTroops && i < WORLDMAP_MARCH_TROOPS; ++i)
+		{
+			abyLV[i] = pReq.ReadInt8();
+			anCnt[i] = pReq.ReadInt32();
+		}
+		for (int i = 0; i < 4; ++i)
+			pReq.ReadInt64();							// resources carried
+		short shX = pReq.ReadInt16();
+		short shY = pReq.ReadInt16();
+		pReq.ReadInt8();								// map
+		ETarToType eType = (ETarToType)pReq.ReadInt8();
+
+		for (int i = 0; i < 4; ++i)
+			pOut.WriteInt64(RESOURCE);
+		byte[] abyCorps = WorldMap_Corps(byPos, WorldMap_MarchState(eType), shX, shY, abyLV, anCnt);
+		pOut.WriteBytes(abyCorps);
+		WorldMap_PushCorps(abyCorps);
+	}
+
+	// RES_WAR_TAR_SCOUT_TO (Select_ObjMenu.Go_Scout): the scout on its way to the tile asked for.
+	private void Reply_WarTarScoutTo(DataParser pReq, DataParser pOut)
+	{
+		sbyte byPos = pReq.ReadInt8();
+		short shX = pReq.ReadInt16();
+		short shY = pReq.ReadInt16();
+		pOut.WriteBytes(WorldMap_Corps(byPos, ECorpsState.SCOUT_MOVE, shX, shY, new sbyte[WORLDMAP_MARCH_TROOPS], new int[WORLDMAP_MARCH_TROOPS]));
+	}
+
+	// RES_WAR_MOVE_RETURN (CorpsData.Return): cash as the login sent it, no bag item, the corps
+	// asked for on its way home (a scout, a gatherer called back (mode 2) or an army); the map is
+	// told as for a march.
+	private void Reply_WarMoveReturn(DataParser pReq, DataParser pOut)
+	{
+		sbyte byMode = pReq.ReadInt8();
+		sbyte byPos = pReq.ReadInt8();
+		ECorpsState eState = byPos >= WORLDMAP_EXTRA_CORPS ? ECorpsState.SCOUT_RETURN : byMode == 2 ? ECorpsState.COLLECT_RETURN : ECorpsState.ATK_RETURN;
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt16(-1);							// no bag item
+		pOut.WriteInt32(0);
+		WorldMap_WriteMarchTime(pOut, eState, CASTLE_X, CASTLE_Y);
+		WorldMap_PushCorps(WorldMap_Corps(byPos, eState, CASTLE_X, CASTLE_Y, new sbyte[WORLDMAP_MARCH_TROOPS], new int[WORLDMAP_MARCH_TROOPS]));
+	}
+
+	// RES_WAR_MOVE_ACCEL (CorpsData.SpeedUP): a byte, no bag item.
+	private void Reply_WarMoveAccel(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt8(0);
+		pOut.WriteInt16(-1);
+		pOut.WriteInt32(0);
+	}
+
+	// RES_CASTLE_AREA_MOVE (User_Data.CastleMove): no bag item, the castle on the tile asked for.
+	private void Reply_CastleAreaMove(DataParser pReq, DataParser pOut)
+	{
+		pReq.ReadInt8();								// item or cash
+		pReq.ReadInt8();								// kind of move
+		pReq.ReadInt16();								// server
+		short shX = pReq.ReadInt16();
+		short shY = pReq.ReadInt16();
+		pOut.WriteInt16(-1);
+		pOut.WriteInt32(0);
+		pOut.WriteInt16(shX);
+		pOut.WriteInt16(shY);
+	}
+
+	// RES_BUILD_LIST for the whole city (plot -1): the list of the other replies with the watchtower
+	// added (idle). Asked for one plot it stays as it is.
+	private void Reply_BuildList_WorldMap(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
+	{
+		int nReqStart = pReq.m_nOffset;
+		short shTile = pReq.ReadInt16();
+		pReq.m_nOffset = nReqStart;
+		int nStart = pOut.m_nOffset;
+		fnPrev(pReq, pOut);
+		if (shTile >= 0)
+			return;
+		int nEnd = pOut.m_nOffset;
+		pOut.m_nOffset = nStart;
+		short shCnt = pOut.ReadInt16();
+		pOut.m_nOffset = nStart;
+		pOut.WriteInt16((short)(shCnt + 1));
+		pOut.m_nOffset = nEnd;
+		pOut.WriteInt16(WORLDMAP_TOWER_TILE);			// Build_Info.DataLoad
+		pOut.WriteInt16((short)EBuildName.SCOUT_TOWER);
+		pOut.WriteInt8(WORLDMAP_TOWER_LV);
+		pOut.WriteInt64(0);
+		pOut.WriteInt32(0);
+		pOut.WriteInt32(0);
+		pOut.WriteInt8(0);
+		pOut.WriteInt8(0);
+		pOut.WriteInt32(0);
+		pOut.WriteInt16(0);
+		pOut.WriteInt16(0);
+		pOut.WriteInt8((sbyte)EBuildState.IDLE);
+	}
+
+	// RES_CASTLE_SCOUT_LIST (TowerAlarm.AlarmList_Data): all alerts (0) is the neighbour's attack,
+	// and the server then tells of its scouting (RES_CASTLE_SCOUT_SYNC: a new attacker in an alert
+	// the client does not know); one alert (its number) is that alert.
+	private void Reply_CastleScoutList(DataParser pReq, DataParser pOut)
+	{
+		int nIdx = pReq.ReadInt32();
+		pOut.WriteInt16(1);
+		WorldMap_WriteAlert(pOut, nIdx == WORLDMAP_ALERT_SCOUT ? WORLDMAP_ALERT_SCOUT : WORLDMAP_ALERT_ATK);
+		if (nIdx != 0)
+			return;
+		byte[] abySync = new byte[4 + 1 + 1 + 4 + 1];
+		DataParser pSync = new DataParser(abySync);
+		pSync.WriteInt32(WORLDMAP_ALERT_SCOUT);
+		pSync.WriteInt8(WORLDMAP_ALERT_ADD_ATTACKER);
+		pSync.WriteInt8(0);
+		pSync.WriteInt32(WORLDMAP_NEIGHBOUR_UID);
+		pSync.WriteInt8((sbyte)WORLDMAP_EXTRA_CORPS);
+		WorldMap_Push(EProtocol.RES_CASTLE_SCOUT_SYNC, abySync);
+	}
+
+	// RES_CASTLE_SCOUT_OBJ_INFO (TowerAlarm.Load_ScoutInfo): each attacker asked for, the
+	// neighbour, marching on the castle.
+	private void Reply_CastleScoutObjInfo(DataParser pReq, DataParser pOut)
+	{
+		short shCnt = pReq.ReadInt16();
+		pOut.WriteInt16(shCnt);
+		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		for (int i = 0; i < shCnt; ++i)
+		{
+			pOut.WriteInt64(0);							// picture
+			pOut.WriteInt32(pReq.ReadInt32());
+			pOut.WriteInt8(pReq.ReadInt8());
+			pOut.WriteInt16(WORLDMAP_CASTLE_LV);
+			Write_Fixed(pOut, "Player" + WORLDMAP_NEIGHBOUR_UID, WORLDMAP_NAME_FIELD);
+			pOut.WriteInt64(0);							// alliance mark
+			Write_Fixed(pOut, string.Empty, WORLDMAP_TAG_FIELD);
+			Write_Fixed(pOut, string.Empty, WORLDMAP_NAME_FIELD);
+			pOut.WriteInt16(WORLDMAP_NEIGHBOUR_X);
+			pOut.WriteInt16(WORLDMAP_NEIGHBOUR_Y);
+			pOut.WriteInt8(0);							// formation
+			for (int j = 0; j < WORLDMAP_MARCH_TROOPS; ++j)
+				pOut.WriteInt8((sbyte)EArmyType.NONE);
+			pOut.WriteInt32(nNow);
+			pOut.WriteInt32(nNow + WORLDMAP_ALERT_TIME);
+		}
+	}
+
+	// RES_CASTLE_SCOUT_DETAIL (Alarm_Scout_Detail.Load_Detail_Info): for each asked for, no troops,
+	// no generals, no research (the watchtower sees none of them), the attacker's level.
+	private void Reply_CastleScoutDetail(DataParser pReq, DataParser pOut)
+	{
+		short shCnt = pReq.ReadInt16();
+		pOut.WriteInt16(shCnt);
+		for (int i = 0; i < shCnt; ++i)
+		{
+			pOut.WriteBoolean(false);
+			pOut.WriteBoolean(false);
+			pOut.WriteInt8(0);
+			pOut.WriteInt16(USER_LV);
+		}
+	}
+
+	// AlarmGroup.Load_Data: an alert of the neighbour (its attack or its scouting) seen at the
+	// watchtower's level; no defenders.
+	private static void WorldMap_WriteAlert(DataParser pOut, int nIdx)
+	{
+		pOut.WriteInt32(nIdx);
+		pOut.WriteInt8(WORLDMAP_TOWER_LV);				// attacker's watchtower
+		pOut.WriteInt8(WORLDMAP_TOWER_LV);				// the castle's watchtower
+		pOut.WriteInt8((sbyte)(nIdx == WORLDMAP_ALERT_SCOUT ? EAlarmGroupState.SCOUT : EAlarmGroupState.ATK));
+		pOut.WriteInt8((sbyte)ERallyState.IDLE);
+		pOut.WriteInt8(1);								// attackers at most
+		pOut.WriteInt8(1);
+		pOut.WriteInt32(WORLDMAP_NEIGHBOUR_UID);
+		pOut.WriteInt8((sbyte)(nIdx == WORLDMAP_ALERT_SCOUT ? WORLDMAP_EXTRA_CORPS : 0));
+		pOut.WriteInt8(0);								// defenders
+		pOut.WriteInt8(0);								// defenders at most
+	}
+
+	// The corps state of a march of a kind (the state the client shows while it marches).
+	private static ECorpsState WorldMap_MarchState(ETarToType eType)
+	{
+		switch (eType)
+		{
+			case ETarToType.GATHER:					return ECorpsState.COLLECT_MOVE;
+			case ETarToType.USER_TRANSPORT:			return ECorpsState.TRANSPORT_MOVE;
+			case ETarToType.USER_CONGRUENCE:		return ECorpsState.CONGRUENCE_DEF_MOVE;
+			case ETarToType.USER_RALLY_ATK:			return ECorpsState.RALLY_PLAY;
+		}
+		return ECorpsState.ATK_MOVE;
+	}
+
+	// RES_MAP_SYNC_INFO to the client: the corps record, no other object, no castle, no reload.
+	private void WorldMap_PushCorps(byte[] abyCorps)
+	{
+		byte[] abySync = new byte[abyCorps.Length + 4];
+		DataParser pSync = new DataParser(abySync);
+		pSync.WriteBoolean(true);
+		pSync.WriteBytes(abyCorps);
+		pSync.WriteInt8(WORLDMAP_SYNC_NO_OBJECT);
+		pSync.WriteBoolean(false);
+		pSync.WriteBoolean(false);
+		WorldMap_Push(EProtocol.RES_MAP_SYNC_INFO, abySync);
+	}
+
+	// A frame no request asked for to every open connection, once the request being answered has
+	// its reply (the server answers first, then tells).
+	private void WorldMap_Push(EProtocol eResponse, byte[] abyPayload)
+	{
+		byte[] abyFrame = new byte[FRAME_HEAD_SIZE + 4 + abyPayload.Length];
+		DataParser pOut = new DataParser(abyFrame);
+		pOut.WriteInt32_Big(abyFrame.Length);
+		pOut.WriteInt8(0);
+		pOut.WriteUInt16((ushort)eResponse);
+		pOut.WriteUInt16((ushort)EOutCode.SUCCESS);
+		pOut.WriteBytes(abyPayload);
+		m_pUtil.Encode(abyFrame, abyFrame.Length, FRAME_HEAD_SIZE);
+		ThreadPool.QueueUserWorkItem(_ =>
+		{
+			Thread.Sleep(WORLDMAP_PUSH_DELAY_MS);
+			Socket[] apSocket;
+			lock (m_listClient)
+				apSocket = m_listClient.ToArray();
+			foreach (Socket pSocket in apSocket)
+			{
+				try
+				{
+					pSocket.Send(abyFrame);
+				}
+				catch (Exception ex)
+				{
+					if (!(ex is SocketException) && !(ex is ObjectDisposedException))
+						throw;
+				}
+			}
+			Log(string.Format("push {0} {1} B payload to {2} connection(s)", eResponse, abyPayload.Length, apSocket.Length));
+		});
+	}
+
 	#region 쓰기
+	// WC_Corps.Data_Load: the player's corps nPos marching in state eState between the castle and
+	// (shX, shY), with its troops (army types as the client holds them).
+	private byte[] WorldMap_Corps(sbyte byPos, ECorpsState eState, short shX, short shY, sbyte[] abyLV, int[] anCnt)
+	{
+		byte[] abyBuf = new byte[TNet.MAX_RPCK_SIZE];
+		DataParser pOut = new DataParser(abyBuf);
+		pOut.WriteInt8(0);								// a player's corps
+		pOut.WriteInt32(m_nUID);
+		pOut.WriteInt8(byPos);
+		pOut.WriteInt16(CASTLE_X);
+		pOut.WriteInt16(CASTLE_Y);
+		pOut.WriteInt16(shX);
+		pOut.WriteInt16(shY);
+		WorldMap_WriteMarchTime(pOut, eState, shX, shY);
+		for (int i = 0; i < WORLDMAP_MARCH_TROOPS; ++i)
+			pOut.WriteInt8((sbyte)EArmyType.NONE);
+		for (int i = 0; i < WORLDMAP_MARCH_TROOPS; ++i)
+		{
+			pOut.WriteInt8(abyLV[i]);
+			pOut.WriteInt32(anCnt[i]);
+		}
+		pOut.WriteInt32(0);
+		pOut.WriteInt8(1);								// size
+		byte[] abyCorps = new byte[pOut.m_nOffset];
+		Array.Copy(abyBuf, abyCorps, abyCorps.Length);
+		return abyCorps;
+	}
+
+	// Corps_State_Data.LoadTime: from now for WORLDMAP_MARCH_TIME, one leg to (shX, shY).
+	private static void WorldMap_WriteMarchTime(DataParser pOut, ECorpsState eState, short shX, short shY)
+	{
+		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		pOut.WriteInt32(nNow);
+		pOut.WriteInt32(nNow + WORLDMAP_MARCH_TIME);
+		pOut.WriteInt16(shX);
+		pOut.WriteInt16(shY);
+		pOut.WriteInt16(shX);
+		pOut.WriteInt16(shY);
+		pOut.WriteInt32(WORLDMAP_MARCH_TIME);
+		pOut.WriteInt32(0);
+		pOut.WriteInt8((sbyte)eState);
+		pOut.WriteInt8((sbyte)ERallyState.IDLE);
+	}
+
 	// WC_UserCastle.Data_Load: a castle with no alliance, idle, no shield.
 	private static void WorldMap_WriteCastle(DataParser pOut, int nUID, short shX, short shY)
 	{

@@ -274,6 +274,7 @@ public class PlayerHost
 		}
 
 		sb.Append("centre message: ").Append(One_Line(Get_CenterMsg())).Append('\n');
+		if (nScene == (int)EMainState.WAR && Camera.main != null) sb.Append("camera: ").Append(Camera.main.transform.eulerAngles).Append('\n');	// the battle's view (War_BaseInter turns it)
 
 		sb.Append("texts:\n");
 		List<GameObject> listRoot = new List<GameObject>();

@@ -131,7 +131,7 @@ public static partial class PlayerScenes
 		}
 	}
 
-	// The city scene's parts beyond the lead's: the effect prefabs of both effect layers and a plot
+	// The city scene's parts beyond Build_Play's: the effect prefabs of both effect layers and a plot
 	// (TileInfo of kind BLOCK) on each locked area, made after the plots so that these come last.
 	static void Buildings_Scene()
 	{

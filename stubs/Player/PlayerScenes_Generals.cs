@@ -1,5 +1,5 @@
 // Stands in for the prefab contents of the general and treasure screens (part of PlayerScenes): the
-// models of the general buildings (with their animator), the building menu's button layouts, the rows the general and
+// models of the general buildings (with their controller and animator), the rows the general and
 // treasure lists clone, and the parts of these screens and popups that the code reaches through
 // another component or more levels down than the engine stand-in fills.
 using System;
@@ -13,8 +13,6 @@ public static partial class PlayerScenes
 	const string		GENERALS_MSG		= "UI/Inter/Prefabs/Msg/";
 	// The general buildings (BuildData rows: general hall, general market, treasury).
 	static readonly int[] GENERALS_BUILD_ROWS = { 10, 11, 12 };
-	// Layouts of the building menu: child i holds i + 1 buttons (Inter_Sub_Base_Domestic).
-	const int			GENERALS_MENU_MAX	= 8;
 	// Levels of components the engine stand-in leaves blank below a prefab's own (it fills two).
 	const int			GENERALS_FILL_PASSES = 3;
 	// Size of a list row and of a list's viewport.
@@ -27,14 +25,19 @@ public static partial class PlayerScenes
 	// Bead slots per stat (General.m_abyBead).
 	const int			GENERALS_BEAD_SLOTS	= 5;
 
+	// Set once: the prefab tables outlive EngineLoop.Reset, so their additions are made once.
+	static bool			s_bGeneralsAdded;
+
 	static partial void Prefabs_Generals()
 	{
+		if (s_bGeneralsAdded)
+			return;
+		s_bGeneralsAdded = true;
 		foreach (int nRow in GENERALS_BUILD_ROWS)
 		{
 			s_dicPrefabType["3D/Play/Build/b_" + nRow] = typeof(Build_Controller);
 			Generals_AddPrefab("3D/Play/Build/b_" + nRow, obj => obj.AddComponent<Animator>());
 		}
-		Generals_AddPrefab(GENERALS_INTER + "Inter_BaseInter", Generals_BuildMenu);
 
 		s_dicArraySize["SUI.paSelectInfo"] = GENERALS_LVUP_SLOTS;
 		Generals_AddPrefab(GENERALS_INTER + "Inter_Gen_Manage", obj => Generals_List<GenCard>(obj, "m_sUI.sGen"));
@@ -104,22 +107,6 @@ public static partial class PlayerScenes
 			s_dicPrefab[strPath] = obj => { fnPrev(obj); fnAdd(obj); };
 		else
 			s_dicPrefab[strPath] = fnAdd;
-	}
-
-	// The building menu: layout i of tfMenuList holds i + 1 buttons (unless another area made them).
-	static void Generals_BuildMenu(GameObject objPrefab)
-	{
-		GameObject[] aobjSub = (GameObject[])Get_Field(objPrefab.GetComponent<Inter_Base>(), "m_aobjSubInter");
-		Inter_Sub_Base_Domestic pDomestic = aobjSub[(int)EMainState.PLAY].GetComponent<Inter_Sub_Base_Domestic>();
-		Transform tfMenuList = (Transform)Generals_GetPath(pDomestic, "m_sBuildBtn.tfMenuList");
-		if (tfMenuList.childCount > 0)
-			return;
-		for (int i = 0; i < GENERALS_MENU_MAX; ++i)
-		{
-			GameObject objLayout = New_AssetChild<RectTransform>(tfMenuList.gameObject, "Menu_" + (i + 1));
-			for (int j = 0; j <= i; ++j)
-				New_AssetChild<BuildBtnMenu>(objLayout, "Btn_" + j);
-		}
 	}
 
 	// A screen with a list: every level filled, the list's row (at strList + ".rtfPrefab", or the

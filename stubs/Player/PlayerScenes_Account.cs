@@ -1,0 +1,130 @@
+// Stands in for the prefab contents of the account, profile, option, player and invitation screens
+// (part of PlayerScenes): the list rows each screen clones from its row prefab (held as assets,
+// outside the screen) carrying the row class the screen looks up on them, the preset profile
+// pictures, the push option rows, and the sizes the language picker lays its flags out by.
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class PlayerScenes
+{
+	const string		ACCOUNT_INTER		= "UI/Inter/Prefabs/Inter/";
+	const string		ACCOUNT_MSG			= "UI/Inter/Prefabs/Msg/";
+	// Preset profile pictures of the picture screen (Inter_Change_ProfileImg.m_sUI.tfBaseImgList).
+	const int			ACCOUNT_PROFILE_CNT	= 8;
+	// The language picker's lists: the list's view width and the flag cell width.
+	const float			ACCOUNT_LIST_WIDTH	= 600.0f;
+	const float			ACCOUNT_LIST_HEIGHT	= 400.0f;
+	// Friend LV reward tiers of the invitation screen (Inter_Invite_Friend.m_sUI.asLVReward).
+	const int			ACCOUNT_FRIEND_LV_TIERS	= 2;
+
+	static partial void Prefabs_Account()
+	{
+		// 1: the guest and linked panels and the buttons hold their parts under the object the
+		// screen shows or hides; the linked game accounts.
+		s_dicPrefab[ACCOUNT_INTER + "Inter_Account_Info"] = objPrefab =>
+		{
+			Inter_Account pScreen = objPrefab.GetComponent<Inter_Account>();
+			Account_Nest(Account_Get(pScreen, "m_sUI.sNone"));
+			Account_Nest(Account_Get(pScreen, "m_sUI.sAccount"));
+			foreach (object sBtn in (Array)Account_Get(pScreen, "m_sUI.asBtn"))
+				Account_Nest(sBtn);
+		};
+		Account_Row<Msg_AccountList_Item>(ACCOUNT_MSG + "Msg_AccountList", "m_sUI.rtfPrefab");
+
+		// 38: the preset pictures (each shows its picture in child 0); the language and nation
+		// flags in their grids.
+		s_dicPrefab[ACCOUNT_INTER + "Inter_Change_ProfileImg"] = objPrefab =>
+		{
+			Transform tfList = (Transform)Account_Get(objPrefab.GetComponent<Inter_Change_ProfileImg>(), "m_sUI.tfBaseImgList");
+			for (int i = 0; i < ACCOUNT_PROFILE_CNT; ++i)
+				New_AssetChild<Image>(New_AssetChild<Image>(tfList.gameObject, "Profile_" + i), "Img");
+		};
+		Account_Row<Nation_Flag_List_Item>(ACCOUNT_MSG + "Msg_Select_Language", "m_rtfPrefab");
+		s_dicPrefab[ACCOUNT_MSG + "Msg_Select_Language"] += objPrefab =>
+		{
+			Msg_Select_Language pMsg = objPrefab.GetComponent<Msg_Select_Language>();
+			foreach (string strList in new string[] { "m_sUI.sLanguage", "m_sUI.sNation" })
+			{
+				((RectTransform)Account_Get(pMsg, strList + ".rtfList")).gameObject.AddComponent<GridLayoutGroup>();
+				((ScrollRect)Account_Get(pMsg, strList + ".pScroll")).GetComponent<RectTransform>().sizeDelta = new Vector2(ACCOUNT_LIST_WIDTH, ACCOUNT_LIST_HEIGHT);
+			}
+		};
+
+		// 39: one row per push setting.
+		s_dicArraySize["Inter_PushOption.m_asUI"] = (int)EPush.END_OPTION;
+
+		// 40: the search's player and alliance rows, the blocked players.
+		s_dicPrefab[ACCOUNT_INTER + "Inter_SearchUser"] = objPrefab => Set_Field(objPrefab.GetComponent<Inter_SearchUser>(), "m_artfPrefab",
+			new RectTransform[] { (RectTransform)New_Asset<UserList_Item>("UserList_Item").transform, (RectTransform)New_Asset<GuildList_Item>("GuildList_Item").transform });
+		Account_Row<BlockUserList_Item>(ACCOUNT_INTER + "Inter_BlockUserList", "m_rtfPrefab");
+		// A player's details: each button's label under the button the screen shows or hides.
+		s_dicPrefab[ACCOUNT_INTER + "Inter_UserDetailInfo"] = objPrefab =>
+		{
+			Inter_User_DetailInfo pScreen = objPrefab.GetComponent<Inter_User_DetailInfo>();
+			GameObject[] aobjBlock = (GameObject[])Account_Get(pScreen, "m_sUI.objBlockBtn");
+			Account_Under(pScreen, "m_sUI.txtBtnBlock", aobjBlock[0]);
+			Account_Under(pScreen, "m_sUI.txtBtnBlockCancel", aobjBlock[1]);
+			Account_Under(pScreen, "m_sUI.txtBtnChat", (GameObject)Account_Get(pScreen, "m_sUI.objChatBtn"));
+			Account_Under(pScreen, "m_sUI.txtBtnGuild", (GameObject)Account_Get(pScreen, "m_sUI.objGuildBtn"));
+			Account_Under(pScreen, "m_sUI.txtBtnReport", (GameObject)Account_Get(pScreen, "m_sUI.objReportBtn"));
+		};
+
+		// 42: the friend LV reward tiers (InviteReward_1 has a row each), the invited friends.
+		s_dicArraySize["SUI.asLVReward"] = ACCOUNT_FRIEND_LV_TIERS;
+		Account_Row<Invite_FriendList_Item>(ACCOUNT_MSG + "Msg_Invite_FriendList", "m_rtfPrefab");
+	}
+
+	// The row prefab at strField (a field path of the screen's class, e.g. "m_sUI.rtfPrefab"): a
+	// prefab of its own carrying component TRow, filled.
+	static void Account_Row<TRow>(string strPrefab, string strField) where TRow : Component
+	{
+		s_dicPrefab[strPrefab] = objPrefab =>
+		{
+			MonoBehaviour pScreen = objPrefab.GetComponent<MonoBehaviour>();
+			Transform tfRow = New_Asset<TRow>(typeof(TRow).Name).transform;
+			string[] astrPath = strField.Split('.');
+			object[] apOwner = new object[astrPath.Length];
+			apOwner[0] = pScreen;
+			for (int i = 1; i < astrPath.Length; ++i)
+				apOwner[i] = Get_Field(apOwner[i - 1], astrPath[i - 1]);
+			// The blank the field held goes; structs on the way are written back.
+			object pValue = tfRow;
+			for (int i = astrPath.Length - 1; i >= 0; --i)
+			{
+				Component pOld = i == astrPath.Length - 1 ? Get_Field(apOwner[i], astrPath[i]) as Component : null;
+				if (pOld != null)
+					UnityEngine.Object.DestroyImmediate(pOld.gameObject, true);
+				Set_Field(apOwner[i], astrPath[i], pValue);
+				pValue = apOwner[i];
+			}
+		};
+	}
+
+	// The parts of a panel (a struct with objActive) moved under its objActive.
+	static void Account_Nest(object pPanel)
+	{
+		Transform tfActive = ((GameObject)Get_Field(pPanel, "objActive")).transform;
+		foreach (FieldInfo pField in pPanel.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+		{
+			Component pPart = pField.GetValue(pPanel) as Component;
+			if (pPart != null)
+				pPart.transform.SetParent(tfActive);
+		}
+	}
+
+	// The part at a field path of pScreen moved under objParent.
+	static void Account_Under(object pScreen, string strField, GameObject objParent)
+	{
+		((Component)Account_Get(pScreen, strField)).transform.SetParent(objParent.transform);
+	}
+
+	// The value at a field path ("m_sUI.tfBaseImgList") below pTarget.
+	static object Account_Get(object pTarget, string strField)
+	{
+		foreach (string strName in strField.Split('.'))
+			pTarget = Get_Field(pTarget, strName);
+		return pTarget;
+	}
+}
