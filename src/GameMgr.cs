@@ -193,6 +193,9 @@ public class GameMgr : Mgr
 		// The sound and network managers are made here, ahead of their first use.
 		Sound	pSnd = m_pSnd;
 		NetMng	pNet = m_pNet;
+		// The popup manager outlives the scenes: its loading screen ends here on a new login.
+		if( m_pMsgPopup != null )
+			m_pMsgPopup.Init();
 	}
 	#endregion
 

@@ -3,7 +3,9 @@
 // answered by GameServerStandIn_King). It keeps no account: a player's details follow from the UID
 // asked for, the game accounts linked to an SNS id are fixed (the Google Play player has this
 // stand-in's player and one more, other services' players have none), a coupon gives a little
-// food and the invited friends are fixed.
+// food and the invited friends are fixed. A setting makes the account one the client asks for a
+// rating.
+using System;
 
 public partial class GameServerStandIn
 {
@@ -19,13 +21,52 @@ public partial class GameServerStandIn
 	const int				ACCOUNT_FRIEND_CNT	= 2;
 	const sbyte				ACCOUNT_FRIEND_LV	= 3;
 
+	// GAME_ASK_RATING=1: the account as the client asks it for a rating (User_Data.Check_Evaluate):
+	// not rated yet (RES_AUTH) and its main building above LV 4 (RES_BUILD_LIST).
+	public bool				m_bAskRating		= Environment.GetEnvironmentVariable("GAME_ASK_RATING") == "1";
+	const sbyte				ACCOUNT_RATING_HQ_LV = 5;
+	// RES_AUTH after the evaluated flag: add corps CP max (i16), four empty URLs (i32 length each).
+	const int				ACCOUNT_AUTH_AFTER_RATED	= 2 + 4 * 4;
+	// RES_BUILD_LIST: the HQ's record comes first, its LV after the count, plot and building (i16
+	// each).
+	const int				ACCOUNT_HQ_LV_AT	= 2 + 2 + 2;
+
 	partial void Add_Replies_Account()
 	{
+		ReplyBuilder fnAuth = m_dicReply[EProtocol.REQ_AUTH];
+		m_dicReply[EProtocol.REQ_AUTH]				= (pReq, pOut) => Reply_Auth_Account(fnAuth, pReq, pOut);
+		ReplyBuilder fnBuildList = m_dicReply[EProtocol.REQ_BUILD_LIST];
+		m_dicReply[EProtocol.REQ_BUILD_LIST]		= (pReq, pOut) => Reply_BuildList_Account(fnBuildList, pReq, pOut);
 		m_dicReply[EProtocol.REQ_FBGGGC_INFO]		= Reply_FbggInfo;
 		m_dicReply[EProtocol.REQ_ACCOUNT_NEW]		= Reply_AccountNew;
 		m_dicReply[EProtocol.REQ_USER_INFO]			= Reply_UserInfo;
 		m_dicReply[EProtocol.REQ_COUPON_REG]		= Reply_CouponReg;
 		m_dicReply[EProtocol.REQ_USER_INVITE_RECORD] = Reply_UserInviteRecord;
+	}
+
+	// RES_AUTH as the login sends it; with m_bAskRating, not rated yet.
+	private void Reply_Auth_Account(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
+	{
+		fnPrev(pReq, pOut);
+		if (!m_bAskRating)
+			return;
+		int nEnd = pOut.m_nOffset;
+		pOut.m_nOffset = nEnd - ACCOUNT_AUTH_AFTER_RATED - 1;
+		pOut.WriteBoolean(false);
+		pOut.m_nOffset = nEnd;
+	}
+
+	// RES_BUILD_LIST as the others send it; with m_bAskRating, the HQ at ACCOUNT_RATING_HQ_LV.
+	private void Reply_BuildList_Account(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
+	{
+		int nStart = pOut.m_nOffset;
+		fnPrev(pReq, pOut);
+		if (!m_bAskRating)
+			return;
+		int nEnd = pOut.m_nOffset;
+		pOut.m_nOffset = nStart + ACCOUNT_HQ_LV_AT;
+		pOut.WriteInt8(ACCOUNT_RATING_HQ_LV);
+		pOut.m_nOffset = nEnd;
 	}
 
 	// RES_FBGGGC_INFO (Inter_Account.Login_ListCB): i16 count, AccountUserInfo.LoadData each. The
@@ -37,8 +78,9 @@ public partial class GameServerStandIn
 			pOut.WriteInt16(0);
 			return;
 		}
-		pOut.WriteInt16(2);
-		foreach (int nUID in new int[] { m_nUID, ACCOUNT_LINKED_UID })
+		int[] anUID = { m_nUID, ACCOUNT_LINKED_UID };
+		pOut.WriteInt16((short)anUID.Length);
+		foreach (int nUID in anUID)
 		{
 			pOut.WriteInt32(nUID);
 			pOut.WriteInt16(SERVER_NO);

@@ -43,7 +43,8 @@ public partial class GameServerStandIn
 	}
 
 	// RES_WAR_SIMUL_INFO (GameMgr.Load_Simul): i32 length, then the battle data Get_SimulData
-	// writes for the player and the AI corps the war UID names.
+	// writes for the player and the AI corps the war UID names; length 0 (no battle) when the UID
+	// names no AI corps of the table.
 	private void Reply_WarSimulInfo(DataParser pReq, DataParser pOut)
 	{
 		long lWarUID = pReq.ReadInt64();
@@ -55,6 +56,12 @@ public partial class GameServerStandIn
 		lock (s_objBattleLock)
 		{
 			Battle_LoadTables();
+			TAIData[][] aapAICorps = GameMgr.Instance.m_pToolData.m_apAICorps;
+			if (nAILV >= aapAICorps.Length || aapAICorps[nAILV] == null || nAIIdx >= aapAICorps[nAILV].Length)
+			{
+				pOut.WriteInt32(0);
+				return;
+			}
 			Make_SimulData pSimul = new Make_SimulData();
 			pSimul.Set_AtkUser(Battle_Player(nAtkUID), 0);
 			pSimul.Set_DefAI(nAILV, nAIIdx);

@@ -44,7 +44,8 @@ public partial class GameServerStandIn
 	};
 	// GenData rows of generals the player owned once (RES_GEN_PICBOOK, the collection).
 	static readonly short[]		PICBOOK_ROWS		= { 3 };
-	// A composed general (RES_GEN_MIX) gets this UID above the first material's, GenData row 2.
+	// A composed general (RES_GEN_MIX) gets this UID above the first material the request names,
+	// GenData row 2.
 	const long					MIX_UID_ADD			= 1000;
 	const short					MIX_GEN_IDX			= 2;
 	// Market rows end this long after now; a bead set gets this value (Inter_Gen_AddStat).
@@ -142,13 +143,14 @@ public partial class GameServerStandIn
 			pOut.WriteInt16(shIdx);
 	}
 
-	// RES_GEN_EXP_UP (General.Set_Exp): the trained general (the request's first UID).
+	// RES_GEN_EXP_UP (General.Set_Exp): the trained general (the request's first UID) as GEN_ROWS
+	// has it.
 	private void Reply_GenExpUp(DataParser pReq, DataParser pOut)
 	{
 		Write_Gen(pOut, pReq.ReadInt64());
 	}
 
-	// RES_GEN_LIMIT_UP (General.Set_Limit_Up): i8 limit-break count, the general's own.
+	// RES_GEN_LIMIT_UP (General.Set_Limit_Up): i8 limit-break count, as GEN_ROWS has it (none).
 	private void Reply_GenLimitUp(DataParser pReq, DataParser pOut)
 	{
 		pOut.WriteInt8(0);

@@ -10,8 +10,6 @@ using System;
 
 public partial class GameServerStandIn
 {
-	// The grade the king holds (EAtkCastleUserGrade.EMPEROR).
-	const sbyte				KING_GRADE_EMPEROR	= 1;
 	// Seconds after a change of tax, resource, gift or grade before the next one is allowed.
 	const int				KING_CHANGE_WAIT	= 3600;
 	// The packages the king hands out (victory, defeat, periodic), each of one ShopData row, so many
@@ -36,13 +34,14 @@ public partial class GameServerStandIn
 	const int				KING_CASTLE_ID		= 9000;
 	// RES_MAP_CLICK_INFO's out code when the king castle's click data follows.
 	const ushort			KING_CLICK_DATA		= 3;
-	// The stand-in's players are named this and their UID.
+	// The stand-in's players are named this and their UID (as in the other replies).
 	const string			KING_PLAYER_NAME	= "Player";
 	// Fixed-size text fields of the siege records.
 	const int				KING_NAME_FIELD		= 48;
 	const int				KING_TAG_FIELD		= 3;
 
-	// GAME_KING=1: the stand-in's player holds the king castle (the siege has ended).
+	// GAME_KING=1 (or set before the client starts): the stand-in's player holds the king castle
+	// (the siege has ended).
 	public bool				m_bKing;
 
 	partial void Add_Replies_King()
@@ -148,7 +147,7 @@ public partial class GameServerStandIn
 		pOut.WriteInt8((sbyte)(m_bKing ? EAtkCastleState.SIEGE_END : EAtkCastleState.IDLE));
 		pOut.WriteInt16(0);								// seal x
 		pOut.WriteInt16(0);								// seal y
-		Write_Fixed(pOut, m_bKing ? "Player" + m_nUID : string.Empty, KING_NAME_FIELD);
+		Write_Fixed(pOut, m_bKing ? KING_PLAYER_NAME + m_nUID : string.Empty, KING_NAME_FIELD);
 	}
 
 	// RES_ATK_CASTLE_GRADE_INFO (User_Data.Load_AtkCastleGrade, Inter_King_Manage.Load_UserData):
@@ -157,7 +156,7 @@ public partial class GameServerStandIn
 	{
 		pOut.WriteInt8((sbyte)(m_bKing ? 1 : 0));
 		if (m_bKing)
-			King_WriteGrade(pOut, KING_GRADE_EMPEROR, m_nUID, 0);
+			King_WriteGrade(pOut, (sbyte)EAtkCastleUserGrade.EMPEROR, m_nUID, 0);
 	}
 
 	// RES_ATK_CASTLE_GRADE_SET (ACUserGrade_List_Item.DetailInfoBtn): the grade given, then the
@@ -228,7 +227,7 @@ public partial class GameServerStandIn
 			pOut.WriteInt32(i + 1);						// generation
 			pOut.WriteInt32(s_anKingPastUID[i]);
 			pOut.WriteInt64(0);
-			Write_Fixed(pOut, "Player" + s_anKingPastUID[i], KING_NAME_FIELD);
+			Write_Fixed(pOut, KING_PLAYER_NAME + s_anKingPastUID[i], KING_NAME_FIELD);
 			Write_Fixed(pOut, string.Empty, KING_TAG_FIELD);
 			pOut.WriteInt32(0);
 		}
@@ -290,7 +289,7 @@ public partial class GameServerStandIn
 			Write_Fixed(pOut, "G" + alGuild[0].ToString("00"), KING_TAG_FIELD);
 			Write_Name(pOut, "Alliance" + alGuild[0]);
 			pOut.WriteInt32(s_anKingOtherUID[0]);		// head
-			Write_Name(pOut, "Player" + s_anKingOtherUID[0]);
+			Write_Name(pOut, KING_PLAYER_NAME + s_anKingOtherUID[0]);
 			pOut.WriteInt64(alGuild[1]);
 			pOut.WriteInt64(alGuild[2]);
 			pOut.WriteInt16((short)alGuild[3]);
@@ -306,7 +305,7 @@ public partial class GameServerStandIn
 		pOut.WriteInt8(byGrade);
 		pOut.WriteInt32(nUID);
 		pOut.WriteInt64(0);
-		Write_Fixed(pOut, "Player" + nUID, KING_NAME_FIELD);
+		Write_Fixed(pOut, KING_PLAYER_NAME + nUID, KING_NAME_FIELD);
 		Write_Fixed(pOut, string.Empty, KING_TAG_FIELD);
 		pOut.WriteInt32(nNextChange);
 	}
@@ -325,7 +324,7 @@ public partial class GameServerStandIn
 	{
 		pOut.WriteInt32(nUID);
 		pOut.WriteInt64(0);
-		Write_Name(pOut, "Player" + nUID);
+		Write_Name(pOut, KING_PLAYER_NAME + nUID);
 		pOut.WriteInt32(0);
 		Write_Fixed(pOut, string.Empty, KING_TAG_FIELD);
 		Write_Name(pOut, string.Empty);

@@ -1,7 +1,8 @@
 // Stand-in for the game server's map replies (world, region and server maps, marches, castle moves,
 // scout alerts), part of GameServerStandIn. It keeps no map: every window of the world map holds
-// the same few objects next to the player's castle (the castle, a neighbour's castle, a food
-// site), so that there is something to select; the other replies echo what the request names.
+// the same few objects next to the player's castle (the castle, a neighbour's castle, an alliance
+// member's castle, a food site), so that there is something to select; the other replies echo
+// what the request names.
 using System;
 using System.Net.Sockets;
 using System.Threading;
@@ -13,6 +14,12 @@ public partial class GameServerStandIn
 	const short				WORLDMAP_NEIGHBOUR_X		= CASTLE_X + 4;
 	const short				WORLDMAP_NEIGHBOUR_Y		= CASTLE_Y;
 	const sbyte				WORLDMAP_CASTLE_LV			= 1;
+	// A castle of a member of alliance 1 (the alliance a create reply gives, with its members
+	// 2001 and up: GameServerStandIn_Alliance), next to the castle.
+	const int				WORLDMAP_MEMBER_UID			= 2001;
+	const int				WORLDMAP_MEMBER_ALLIANCE	= 1;
+	const short				WORLDMAP_MEMBER_X			= CASTLE_X + 1;
+	const short				WORLDMAP_MEMBER_Y			= CASTLE_Y + 4;
 	const int				WORLDMAP_FOOD_IDX			= 1;
 	const short				WORLDMAP_FOOD_X				= CASTLE_X - 3;
 	const short				WORLDMAP_FOOD_Y				= CASTLE_Y + 3;
@@ -72,9 +79,10 @@ public partial class GameServerStandIn
 	// monsters, event monsters, resource sites, corps, king towers, rebels.
 	private void Reply_MapTileInfo(DataParser pReq, DataParser pOut)
 	{
-		pOut.WriteInt16(2);
-		WorldMap_WriteCastle(pOut, m_nUID, CASTLE_X, CASTLE_Y);
-		WorldMap_WriteCastle(pOut, WORLDMAP_NEIGHBOUR_UID, WORLDMAP_NEIGHBOUR_X, WORLDMAP_NEIGHBOUR_Y);
+		pOut.WriteInt16(3);
+		WorldMap_WriteCastle(pOut, m_nUID, 0, CASTLE_X, CASTLE_Y);
+		WorldMap_WriteCastle(pOut, WORLDMAP_NEIGHBOUR_UID, 0, WORLDMAP_NEIGHBOUR_X, WORLDMAP_NEIGHBOUR_Y);
+		WorldMap_WriteCastle(pOut, WORLDMAP_MEMBER_UID, WORLDMAP_MEMBER_ALLIANCE, WORLDMAP_MEMBER_X, WORLDMAP_MEMBER_Y);
 		pOut.WriteInt16(0);
 		pOut.WriteInt16(0);
 		pOut.WriteInt16(0);
@@ -418,14 +426,14 @@ public partial class GameServerStandIn
 		pOut.WriteInt8((sbyte)ERallyState.IDLE);
 	}
 
-	// WC_UserCastle.Data_Load: a castle with no alliance, idle, no shield.
-	private static void WorldMap_WriteCastle(DataParser pOut, int nUID, short shX, short shY)
+	// WC_UserCastle.Data_Load: a castle of an alliance (0: none), idle, no shield.
+	private static void WorldMap_WriteCastle(DataParser pOut, int nUID, int nAlliance, short shX, short shY)
 	{
 		pOut.WriteInt32(nUID);
 		Write_Info(pOut, string.Empty);					// one-line message
 		Write_Name(pOut, "Player" + nUID);
-		pOut.WriteInt32(0);								// alliance
-		Write_Fixed(pOut, string.Empty, WORLDMAP_TAG_FIELD);
+		pOut.WriteInt32(nAlliance);
+		Write_Fixed(pOut, nAlliance > 0 ? "G" + nAlliance.ToString("00") : string.Empty, WORLDMAP_TAG_FIELD);
 		pOut.WriteInt16(shX);
 		pOut.WriteInt16(shY);
 		pOut.WriteInt8(WORLDMAP_CASTLE_LV);

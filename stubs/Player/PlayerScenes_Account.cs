@@ -1,8 +1,8 @@
 // Stands in for the prefab contents of the account, profile, option, player and invitation screens
 // (part of PlayerScenes): the list rows each screen clones from its row prefab (held as assets,
-// outside the screen) carrying the row class the screen looks up on them, the preset profile
-// pictures, the push option rows, and the sizes the language picker lays its flags out by.
-using System;
+// outside the screen) carrying the row class the screen looks up on them, the parts of a panel or
+// button under the object the screen shows or hides, the preset profile pictures, the push option
+// rows, and the sizes the language picker lays its flags out by.
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,7 +13,7 @@ public static partial class PlayerScenes
 	const string		ACCOUNT_MSG			= "UI/Inter/Prefabs/Msg/";
 	// Preset profile pictures of the picture screen (Inter_Change_ProfileImg.m_sUI.tfBaseImgList).
 	const int			ACCOUNT_PROFILE_CNT	= 8;
-	// The language picker's lists: the list's view width and the flag cell width.
+	// The language picker's lists: the size of their views (the flags are laid out by its width).
 	const float			ACCOUNT_LIST_WIDTH	= 600.0f;
 	const float			ACCOUNT_LIST_HEIGHT	= 400.0f;
 	// Friend LV reward tiers of the invitation screen (Inter_Invite_Friend.m_sUI.asLVReward).
@@ -21,15 +21,13 @@ public static partial class PlayerScenes
 
 	static partial void Prefabs_Account()
 	{
-		// 1: the guest and linked panels and the buttons hold their parts under the object the
-		// screen shows or hides; the linked game accounts.
+		// 1: the guest and linked panels hold their parts under the object the screen shows or
+		// hides; the linked game accounts.
 		s_dicPrefab[ACCOUNT_INTER + "Inter_Account_Info"] = objPrefab =>
 		{
 			Inter_Account pScreen = objPrefab.GetComponent<Inter_Account>();
 			Account_Nest(Account_Get(pScreen, "m_sUI.sNone"));
 			Account_Nest(Account_Get(pScreen, "m_sUI.sAccount"));
-			foreach (object sBtn in (Array)Account_Get(pScreen, "m_sUI.asBtn"))
-				Account_Nest(sBtn);
 		};
 		Account_Row<Msg_AccountList_Item>(ACCOUNT_MSG + "Msg_AccountList", "m_sUI.rtfPrefab");
 
@@ -59,16 +57,13 @@ public static partial class PlayerScenes
 		s_dicPrefab[ACCOUNT_INTER + "Inter_SearchUser"] = objPrefab => Set_Field(objPrefab.GetComponent<Inter_SearchUser>(), "m_artfPrefab",
 			new RectTransform[] { (RectTransform)New_Asset<UserList_Item>("UserList_Item").transform, (RectTransform)New_Asset<GuildList_Item>("GuildList_Item").transform });
 		Account_Row<BlockUserList_Item>(ACCOUNT_INTER + "Inter_BlockUserList", "m_rtfPrefab");
-		// A player's details: each button's label under the button the screen shows or hides.
+		// A player's details: the block and unblock labels under the button the screen shows.
 		s_dicPrefab[ACCOUNT_INTER + "Inter_UserDetailInfo"] = objPrefab =>
 		{
 			Inter_User_DetailInfo pScreen = objPrefab.GetComponent<Inter_User_DetailInfo>();
 			GameObject[] aobjBlock = (GameObject[])Account_Get(pScreen, "m_sUI.objBlockBtn");
-			Account_Under(pScreen, "m_sUI.txtBtnBlock", aobjBlock[0]);
-			Account_Under(pScreen, "m_sUI.txtBtnBlockCancel", aobjBlock[1]);
-			Account_Under(pScreen, "m_sUI.txtBtnChat", (GameObject)Account_Get(pScreen, "m_sUI.objChatBtn"));
-			Account_Under(pScreen, "m_sUI.txtBtnGuild", (GameObject)Account_Get(pScreen, "m_sUI.objGuildBtn"));
-			Account_Under(pScreen, "m_sUI.txtBtnReport", (GameObject)Account_Get(pScreen, "m_sUI.objReportBtn"));
+			((Text)Account_Get(pScreen, "m_sUI.txtBtnBlock")).transform.SetParent(aobjBlock[0].transform);
+			((Text)Account_Get(pScreen, "m_sUI.txtBtnBlockCancel")).transform.SetParent(aobjBlock[1].transform);
 		};
 
 		// 42: the friend LV reward tiers (InviteReward_1 has a row each), the invited friends.
@@ -112,12 +107,6 @@ public static partial class PlayerScenes
 			if (pPart != null)
 				pPart.transform.SetParent(tfActive);
 		}
-	}
-
-	// The part at a field path of pScreen moved under objParent.
-	static void Account_Under(object pScreen, string strField, GameObject objParent)
-	{
-		((Component)Account_Get(pScreen, strField)).transform.SetParent(objParent.transform);
 	}
 
 	// The value at a field path ("m_sUI.tfBaseImgList") below pTarget.

@@ -84,6 +84,8 @@ public static partial class PlayerScenes
 		WorldMap_AddPrefab("3D/World/User/User_1", objPrefab => WorldMap_Area(objPrefab.GetComponent<WorldObj_User>()));
 		s_dicPrefabType["3D/World/Res/b_22"] = typeof(WorldObj_Res);
 		WorldMap_AddPrefab("3D/World/Corps/Corps", WorldMap_Corps);
+		// A scout's figure (WorldObj_Corps.Char_Obj: picture 3) plays its walk.
+		WorldMap_AddPrefab("2D/char/Army_3", obj => Add<Animator>(obj));
 	}
 
 	// The region map HUD's marker row (Inter_Sub_Minimap.Set_UI clones it into tfObjList).
@@ -107,6 +109,23 @@ public static partial class PlayerScenes
 		if (pMenu.m_pWorldObj != null)
 			UnityEngine.Object.DestroyImmediate(pMenu.m_pWorldObj.gameObject, true);
 		pMenu.m_pWorldObj = null;
+		// Each button and info line holds its own icon and texts (Set_Menu hides a button by its
+		// objActive).
+		foreach (string strList in new string[] { "m_sUI.sMenu", "m_sUI.sInfo" })
+		{
+			foreach (object pEntry in WorldMap_Get<Array>(pMenu, strList))
+			{
+				Transform tfEntry = WorldMap_Get<GameObject>(pEntry, "objActive").transform;
+				foreach (string strPart in new string[] { "imgIcon", "txtLabel", "txtCnt", "objTutoEff" })
+				{
+					FieldInfo pPart = Find_Field(pEntry.GetType(), strPart);
+					object pValue = pPart == null ? null : pPart.GetValue(pEntry);
+					Transform tfPart = pValue is Component ? ((Component)pValue).transform : pValue is GameObject ? ((GameObject)pValue).transform : null;
+					if (tfPart != null)
+						tfPart.SetParent(tfEntry);
+				}
+			}
+		}
 
 		WorldCorpsListCheck pCorpsList = WorldMap_Get<WorldCorpsListCheck>(pWorld, "m_pWorldCorps");
 		UnityEngine.Object.DestroyImmediate(WorldMap_Get<RectTransform>(pCorpsList, "m_rtfPrefab").gameObject, true);

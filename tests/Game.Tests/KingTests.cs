@@ -1,0 +1,301 @@
+using System;
+using System.IO;
+using Xunit;
+
+// The king castle and ranking jobs as a person does them against the server stand-in: the rankings
+// from the statistics screen, and, as the king (a server stand-in started with m_bKing, in a
+// session of its own that ends with the test), the king's screen from the HUD and the king castle
+// on the world map.
+[Collection("Game")]
+public class KingTests
+{
+	readonly CitySession m_pCity;
+
+	public KingTests(CitySession pCity)
+	{
+		m_pCity = pCity;
+	}
+
+	[Fact]
+	public void TheStatisticsScreenLeadsToThePlayersRankedByPower()
+	{
+		m_pCity.ToCity();
+		Do_Ok("call Inter_Base.Go_UserInfo");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RANKING_INFO));
+		// The player's UID (1001).
+		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_RANKING_INFO(") && s.Contains("B: e9 03 00 00 "));
+
+		Do_Ok("call Inter_User_GameInfo.RankingListBtn");
+		Do_Ok("call Inter_Ranking_List.View_UserRanking 0");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RANKING_LORD_TOP));
+		// Power (0), server 1.
+		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_RANKING_LORD_TOP(") && s.Contains("B: 00 01 00 "));
+		m_pCity.Do("wait 0.3");
+		string strShow = m_pCity.Do("show");
+		Assert.Contains("screens: Inter_BaseInter > Inter_User_GameInfo > Inter_Ranking_List > Inter_Ranking\n", strShow);
+		Assert.Contains("Item_0/txtName: Player2001\n", strShow);
+		Assert.Contains("Item_0/txtPowerValue: 3,000\n", strShow);
+		Assert.Contains("Item_2/txtName: Player1001\n", strShow);
+		Assert.Contains("txtMyRank: 91 : 3\n", strShow);
+	}
+
+	// Inter_Ranking.Set_List: the tab picks the players' or the alliances' list, the index what
+	// they are ranked by (the request's kind, the label and the order).
+	[Fact]
+	public void TheRankingListSwitchesOnTabAndIndex()
+	{
+		m_pCity.ToCity();
+		Do_Ok("call Inter_Base.Go_UserInfo");
+		Do_Ok("call Inter_User_GameInfo.RankingListBtn");
+
+		Do_Ok("call Inter_Ranking_List.View_UserRanking 1");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RANKING_LORD_TOP));
+		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_RANKING_LORD_TOP(") && s.Contains("B: 01 01 00 "));
+		m_pCity.Do("wait 0.3");
+		string strShow = m_pCity.Do("show");
+		Assert.Contains("Item_0/txtName: Player2002\n", strShow);
+		Assert.Contains("Item_0/txtPower: 58\n", strShow);
+
+		Do_Ok("call Inter_Ranking.CloseBtn");
+		Do_Ok("call Inter_Ranking_List.View_GuildRanking 0");
+		m_pCity.Do("wait 0.3");
+		Assert.Contains("Item_0/txtGuildName: Alliance1\n", m_pCity.Do("show"));
+
+		Do_Ok("call Inter_Ranking.CloseBtn");
+		Do_Ok("call Inter_Ranking_List.View_GuildRanking 2");
+		// Alliances (4) by size (+2).
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RANKING_ALLIANCE_TOP));
+		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_RANKING_ALLIANCE_TOP(") && s.Contains("B: 06 01 00 "));
+		m_pCity.Do("wait 0.3");
+		strShow = m_pCity.Do("show");
+		Assert.Contains("Item_0/txtGuildName: Alliance2\n", strShow);
+		Assert.Contains("Item_0/txtPower: 45 | 20\n", strShow);
+	}
+
+	[Fact]
+	public void TheKingFindsAPlayerAndGivesHimAGrade()
+	{
+		m_pCity.ToCity();
+		using (KingSession pKing = new KingSession())
+		{
+			Do_Ok("call Inter_Base.Go_EmperorMenu");
+			m_pCity.Do("wait 0.3");
+			Assert.Contains("txtKingName: Player1001\n", m_pCity.Do("show"));
+
+			m_pCity.Do("set Inter_King_Manage.m_sUI.sSearchInfo.pInput Play");
+			Do_Ok("call Inter_King_Manage.SearchBtn");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_USER_SEARCH));
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_USER_SEARCH(") && s.Contains("|..Play|"));
+			m_pCity.Do("wait 0.3");
+			Do_Ok("call UserList_Simple_Item.DetailInfoBtn");
+
+			// The second rank of the list (grade 3) to Player2001.
+			Do_Ok("call ACUserGrade_List_Item#1.DetailInfoBtn");
+			Do_Ok("call Msg_King_Give.YesBtn");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_ATK_CASTLE_GRADE_SET));
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_ATK_CASTLE_GRADE_SET(") && s.Contains("B: d1 07 00 00 03 00 00 00 "));
+			m_pCity.Do("wait 0.3");
+			string strShow = m_pCity.Do("show");
+			Assert.Contains("centre message: 110\n", strShow);
+			Assert.Contains("rtfList/Item_1/txtName: Player2001\n", strShow);
+		}
+	}
+
+	// Inter_King_Manage.cs:469 a search under 3 characters (centre message 1, nothing sent), :951 a
+	// tax change before the last one's wait is over (108); the first change is sent and shown.
+	[Fact]
+	public void ShortSearchesAndTaxChangesTooSoonAreRefused()
+	{
+		m_pCity.ToCity();
+		using (KingSession pKing = new KingSession())
+		{
+			Do_Ok("call Inter_Base.Go_EmperorMenu");
+			m_pCity.Do("set Inter_King_Manage.m_sUI.sSearchInfo.pInput ab");
+			Do_Ok("call Inter_King_Manage.SearchBtn");
+			Assert.Contains("centre message: 1\n", m_pCity.Do("show"));
+			Assert.DoesNotContain(m_pCity.Requests(), s => s.StartsWith("REQ_USER_SEARCH("));
+
+			Do_Ok("call Inter_King_Manage.TabChangeBtn 3");
+			Set_Tax(3);
+			Do_Ok("call MsgPopup.YesBtn");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_ATK_CASTLE_TAX_SET));
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_ATK_CASTLE_TAX_SET(") && s.Contains("B: 03 "));
+			m_pCity.Do("wait 0.3");
+			Assert.Contains("txtTaxValue: 3%\n", m_pCity.Do("show"));
+
+			Set_Tax(4);
+			string strShow = m_pCity.Do("show");
+			Assert.Contains("popup: (none)\n", strShow);
+			Assert.Contains("centre message: 108\n", strShow);
+			Assert.Single(m_pCity.Requests(), s => s.StartsWith("REQ_ATK_CASTLE_TAX_SET("));
+		}
+	}
+
+	// Inter_King_Manage.Set_Active: anyone but the king sees the appointments only, without the
+	// search and the other tabs, under another title.
+	[Fact]
+	public void OnlyTheKingGetsTheSearchAndTheOtherTabs()
+	{
+		m_pCity.ToCity();
+		Do_Ok("call Inter_Base.Go_EmperorMenu");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_ATK_CASTLE_GRADE_INFO));
+		m_pCity.Do("wait 0.3");
+		string strShow = m_pCity.Do("show");
+		Assert.Contains("pTitle/m_txtTitle: 771\n", strShow);
+		Assert.Contains("txtKingName: 794\n", strShow);
+		Assert.DoesNotContain("txtLabel: 773", strShow);
+		Assert.DoesNotContain("txtSearchInfo", strShow);
+		Assert.DoesNotContain(m_pCity.Requests(), s => s.StartsWith("REQ_ATK_CASTLE_OTHER_INFO("));
+	}
+
+	// The nation tab's name, nation and resource; a package to a player found; a royal gift.
+	[Fact]
+	public void TheKingsSettingsAndGiftsSendWhatIsChosen()
+	{
+		m_pCity.ToCity();
+		using (KingSession pKing = new KingSession())
+		{
+			Do_Ok("call Inter_Base.Go_EmperorMenu");
+			Do_Ok("call Inter_King_Manage.TabChangeBtn 1");
+			m_pCity.Do("set Inter_King_Manage.m_sUI.sManageInfo.pInput Avalon");
+			Do_Ok("call Inter_King_Manage.WorldNameChange");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_ATK_CASTLE_NAME_SET));
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_ATK_CASTLE_NAME_SET(") && s.Contains("|.Avalon|"));
+			Do_Ok("call Inter_King_Manage.Select_NationBtn");
+			Do_Ok("call Nation_Flag_List_Item#5.SelectBtn");
+			Do_Ok("call Msg_Select_Nation.YesBtn");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_ATK_CASTLE_NATION_SET));
+			m_pCity.Do("wait 0.3");
+			Assert.Contains("centre message: 116\n", m_pCity.Do("show"));
+			// Stone (2).
+			Do_Ok("call Inter_King_Manage.Select_ResBtn 2");
+			Do_Ok("call MsgPopup.YesBtn");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_ATK_CASTLE_RES_SET));
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_ATK_CASTLE_RES_SET(") && s.Contains("B: 02 "));
+			m_pCity.Do("wait 0.3");
+			Assert.Contains("centre message: 117\n", m_pCity.Do("show"));
+
+			Do_Ok("call Inter_King_Manage.TabChangeBtn 2");
+			m_pCity.Do("set Inter_King_Manage.m_sUI.sSearchInfo.pInput Play");
+			Do_Ok("call Inter_King_Manage.SearchBtn");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_USER_SEARCH));
+			m_pCity.Do("wait 0.3");
+			Do_Ok("call UserList_Simple_Item#1.DetailInfoBtn");
+			Do_Ok("call King_Manage_Package_Item#1.GiveBtn");
+			Do_Ok("call MsgPopup.YesBtn");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_ATK_CASTLE_PACKAGE_SET));
+			// To Player2002, package 1.
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_ATK_CASTLE_PACKAGE_SET(") && s.Contains("B: d2 07 00 00 01 00 00 00 "));
+			m_pCity.Do("wait 0.3");
+			Assert.Contains("Item_1/ptxtInfo: <color=#ffe400>2/3</color>\n", m_pCity.Do("show"));
+
+			Do_Ok("call Inter_King_Manage.TabChangeBtn 3");
+			Do_Ok("call ItemPack_Small_ListItem#1.Select_Item");
+			Do_Ok("call MsgPopup.YesBtn");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_ATK_CASTLE_REWARD_SET));
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_ATK_CASTLE_REWARD_SET(") && s.Contains("B: 01 "));
+		}
+	}
+
+	// The siege board on the HUD; on the world map the king castle's menu opens the past kings and
+	// the siege information, and another player's castle the appointment of that player.
+	[Fact]
+	public void TheKingCastleOnTheWorldMapOpensThePastKingsTheSiegeAndAppointments()
+	{
+		m_pCity.ToCity();
+		using (KingSession pKing = new KingSession())
+		{
+			Assert.Contains("m_objSiegeScore/txtTitle: 801\n", m_pCity.Do("show"));
+			Do_Ok("call Inter_Base.WorldMapBtn");
+			Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Do("show").Contains("scene: 3 WORLDMAP\n"), CitySession.TIME_LIMIT));
+			m_pCity.Do("wait 3");
+
+			Do_Ok("call Inter_Base.World_Select_Object WorldObj_KingTower");
+			m_pCity.Do("wait 0.5");
+			Do_Ok("call Select_ObjMenu.Select_Menu 2");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_ATK_CASTLE_EMPEROR_RECORD));
+			m_pCity.Do("wait 0.3");
+			string strShow = m_pCity.Do("show");
+			Assert.Contains("screens: Inter_BaseInter > Inter_King_History\n", strShow);
+			Assert.Contains("Item_1/txtName: Player2002\n", strShow);
+			Do_Ok("call Inter_King_History.CloseBtn");
+
+			Do_Ok("call Inter_Base.World_Select_Object WorldObj_KingTower");
+			m_pCity.Do("wait 0.5");
+			Do_Ok("call Select_ObjMenu.Select_Menu 0");
+			strShow = m_pCity.Do("show");
+			Assert.Contains("screens: Inter_BaseInter > Inter_Atk_Castle_Info\n", strShow);
+			// The king castle's name in BuildData (row 40).
+			Assert.Contains("pTitle/m_txtTitle: 40\n", strShow);
+			Do_Ok("call Inter_Atk_Castle_Info.CloseBtn");
+
+			// The neighbour's castle: information, scout, attack, appoint.
+			Do_Ok("call Inter_Base.World_Select_Object WorldObj_User#1");
+			m_pCity.Do("wait 0.5");
+			Do_Ok("call Select_ObjMenu.Select_Menu 3");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_USER_SEARCH));
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_USER_SEARCH(") && s.Contains("|..Player3001|"));
+			m_pCity.Do("wait 0.3");
+			strShow = m_pCity.Do("show");
+			Assert.Contains("screens: Inter_BaseInter > Inter_King_Manage\n", strShow);
+			Assert.Contains("ptxtSelectUserInfo: 811\n", strShow);
+		}
+	}
+
+	// The tax tab's field as typed, then its set button.
+	void Set_Tax(int nTax)
+	{
+		m_pCity.Do("set Inter_King_Manage.m_sUI.sTaxInfo.pInput " + nTax);
+		Do_Ok("call Inter_King_Manage.Value_ChangeEnd");
+		Do_Ok("call Inter_King_Manage.Select_Tax");
+	}
+
+	// A player command whose call ran without an exception from the game's code.
+	string Do_Ok(string strCmd)
+	{
+		string strOut = m_pCity.Do(strCmd);
+		Assert.DoesNotContain("exception in", strOut);
+		Assert.DoesNotContain("no active", strOut);
+		return strOut;
+	}
+
+	/// <summary>
+	/// A server stand-in whose player is the king and a player of its own, started to the city (the
+	/// shared session's run ends); disposing ends both, so that the shared session starts anew at
+	/// its next ToCity. The commands and request lines go through the shared session's (the engine
+	/// and the server log are one per process).
+	/// </summary>
+	sealed class KingSession : IDisposable
+	{
+		readonly GameServerStandIn	m_pServer = new GameServerStandIn();
+		readonly PlayerHost			m_pHost;
+		readonly string				m_strDataDir = Path.Combine(Path.GetTempPath(), "king_session_" + Guid.NewGuid().ToString("N"));
+
+		public KingSession()
+		{
+			m_pServer.m_bKing = true;
+			m_pServer.Start(0);
+			Environment.SetEnvironmentVariable("GAME_LOGIN_PORT", m_pServer.Port.ToString());
+			m_pHost = new PlayerHost(m_strDataDir, PlayerHost.Default_ResourcesRoot());
+			m_pHost.Start();
+			if (!m_pHost.RunUntil(m_pHost.IS_City, CitySession.TIME_LIMIT))
+			{
+				Dispose();
+				Assert.Fail("no city screen with the king");
+			}
+		}
+
+		public void Dispose()
+		{
+			m_pHost.Stop();
+			m_pServer.Stop();
+			try
+			{
+				Directory.Delete(m_strDataDir, true);
+			}
+			catch (IOException)
+			{
+			}
+		}
+	}
+}
