@@ -101,7 +101,7 @@ public partial class GameServerStandIn
 		pOut.WriteInt16(SERVER_NO);
 		pOut.WriteInt16(0);								// nation
 		Write_Fixed(pOut, string.Empty, WORLDMAP_NAME_FIELD);	// message
-		Write_Fixed(pOut, "Player" + m_nUID, WORLDMAP_NAME_FIELD);	// ruler
+		Write_Fixed(pOut, string.Empty, WORLDMAP_NAME_FIELD);	// ruler
 		pOut.WriteInt8(0);
 		pOut.WriteInt8(WORLDMAP_SERVER_OPEN);
 		Write_Fixed(pOut, string.Empty, WORLDMAP_TAG_FIELD);

@@ -1,7 +1,7 @@
-// Stands in for the battle replay's scene and prefab contents (job 35, WAR scene 6): the twelve
-// troop slots of each side and of the screen's troop icons, the effect prefab of each kind with
-// the script War.Start_Eff drives, the battle log's row, the soldier models, and the normal AI
-// report's position row the replay starts from.
+// Stands in for the battle replay's scene and prefab contents (job 35, WAR scene 6): the screen
+// manager of the scene, the twelve troop slots of each side and of the screen's troop icons, the
+// effect prefab of each kind with the script War.Start_Eff drives, the battle log's row, the
+// soldier models, and the position row of the mail's AI fight report the replay starts from.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

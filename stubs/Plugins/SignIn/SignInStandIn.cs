@@ -1,6 +1,6 @@
-// The signed-in player of each sign-in service stand-in in this folder. A stand-in makes no
-// account: it answers every sign-in as a service does for a device with one player already signed
-// in, with that player's fixed id.
+// Part of the sign-in stand-ins in this folder (not a service's API): the signed-in player of each.
+// A stand-in makes no account: it answers every sign-in as its service does on a device where one
+// player is signed in, with that player's fixed id.
 public static class SignInStandIn
 {
 	public const string		GOOGLE_PLAY_ID	= "standin-googleplay-player";
