@@ -1,5 +1,5 @@
 // Stand-in for the Google Play Games plugin types that the vendored files in src/GooglePlayGames
-// refer to but src lacks. Plain declarations only: the game never calls Google Play Games.
+// refer to but src lacks. Plain declarations only (the sign-in itself is stubs/Plugins/SignIn).
 namespace GooglePlayGames.OurUtils
 {
 	// Exists only so that `using GooglePlayGames.OurUtils;` compiles.
