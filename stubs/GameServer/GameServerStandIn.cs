@@ -78,6 +78,34 @@ public partial class GameServerStandIn
 	// Troop records per corps in CORPS_LIST: the used slots of formation 0 (FormationData).
 	private int				m_nFormationTroops;
 
+	// A building of the stand-in's city (RES_BUILD_LIST): plot, BuildData row, LV, state; one that
+	// runs a timer (m_nTime > 0) started m_nAge seconds before the reply.
+	class CityBuild
+	{
+		public short		m_shTile;
+		public short		m_shBuild;
+		public sbyte		m_byLV;
+		public EBuildState	m_eState;
+		public int			m_nAge;
+		public int			m_nTime;
+
+		public CityBuild(short shTile, short shBuild, sbyte byLV, EBuildState eState, int nAge = 0, int nTime = 0)
+		{
+			m_shTile = shTile;
+			m_shBuild = shBuild;
+			m_byLV = byLV;
+			m_eState = eState;
+			m_nAge = nAge;
+			m_nTime = nTime;
+		}
+	}
+
+	// The city's buildings, the HQ first; each area adds its own (Add_Replies_<Area>).
+	private readonly List<CityBuild> m_listCityBuild = new List<CityBuild>()
+	{
+		new CityBuild(HQ_TILE, (short)EBuild.HQ, HQ_LV, EBuildState.NORMAL),
+	};
+
 	// The game's cipher. UtilClass's constructor sets up the client's file folders, so the object
 	// is made without it; Encode/Decode use no field.
 	private readonly UtilClass m_pUtil = (UtilClass)RuntimeHelpers.GetUninitializedObject(typeof(UtilClass));
@@ -459,22 +487,36 @@ public partial class GameServerStandIn
 		pOut.WriteBoolean(false);
 	}
 
-	// RES_BUILD_LIST (Build_Info.DataLoad): the HQ on its plot, idle.
+	// RES_BUILD_LIST (Build_Info.DataLoad): the whole city (plot -1) is m_listCityBuild; asked for
+	// one plot, the HQ alone.
 	private void Reply_BuildList(DataParser pReq, DataParser pOut)
 	{
-		pOut.WriteInt16(1);
-		pOut.WriteInt16(HQ_TILE);
-		pOut.WriteInt16((short)EBuild.HQ);
-		pOut.WriteInt8(HQ_LV);
+		int nCnt = pReq.ReadInt16() < 0 ? m_listCityBuild.Count : 1;
+		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		pOut.WriteInt16((short)nCnt);
+		for (int i = 0; i < nCnt; ++i)
+		{
+			CityBuild pBuild = m_listCityBuild[i];
+			int nStart = pBuild.m_nTime > 0 ? nNow - pBuild.m_nAge : 0;
+			Write_BuildRecord(pOut, pBuild.m_shTile, pBuild.m_shBuild, pBuild.m_byLV, nStart, pBuild.m_nTime > 0 ? nStart + pBuild.m_nTime : 0, pBuild.m_eState);
+		}
+	}
+
+	// Build_Info.DataLoad: one building.
+	private static void Write_BuildRecord(DataParser pOut, short shTile, short shBuild, sbyte byLV, int nStart, int nEnd, EBuildState eState)
+	{
+		pOut.WriteInt16(shTile);
+		pOut.WriteInt16(shBuild);
+		pOut.WriteInt8(byLV);
 		pOut.WriteInt64(0);								// general UID
-		pOut.WriteInt32(0);								// start time
-		pOut.WriteInt32(0);								// end time
+		pOut.WriteInt32(nStart);
+		pOut.WriteInt32(nEnd);
 		pOut.WriteInt8(0);
 		pOut.WriteInt8(0);
 		pOut.WriteInt32(0);
 		pOut.WriteInt16(0);								// help count
 		pOut.WriteInt16(0);								// help max
-		pOut.WriteInt8((sbyte)EBuildState.NORMAL);
+		pOut.WriteInt8((sbyte)eState);
 	}
 
 	// RES_CORPS_LIST (User_Data.LoadCorpsList): TDefine.CORPSMAX corps 0.. with formation 0, then

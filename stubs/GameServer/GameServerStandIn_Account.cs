@@ -22,21 +22,21 @@ public partial class GameServerStandIn
 	const sbyte				ACCOUNT_FRIEND_LV	= 3;
 
 	// GAME_ASK_RATING=1: the account as the client asks it for a rating (User_Data.Check_Evaluate):
-	// not rated yet (RES_AUTH) and its main building above LV 4 (RES_BUILD_LIST).
-	public bool				m_bAskRating		= Environment.GetEnvironmentVariable("GAME_ASK_RATING") == "1";
+	// not rated yet (RES_AUTH) and its main building above LV 4 (the HQ of RES_BUILD_LIST).
+	public bool				m_bAskRating
+	{
+		get { return m_listCityBuild[0].m_byLV == ACCOUNT_RATING_HQ_LV; }
+		set { m_listCityBuild[0].m_byLV = value ? ACCOUNT_RATING_HQ_LV : HQ_LV; }
+	}
 	const sbyte				ACCOUNT_RATING_HQ_LV = 5;
 	// RES_AUTH after the evaluated flag: add corps CP max (i16), four empty URLs (i32 length each).
 	const int				ACCOUNT_AUTH_AFTER_RATED	= 2 + 4 * 4;
-	// RES_BUILD_LIST: the HQ's record comes first, its LV after the count, plot and building (i16
-	// each).
-	const int				ACCOUNT_HQ_LV_AT	= 2 + 2 + 2;
 
 	partial void Add_Replies_Account()
 	{
 		ReplyBuilder fnAuth = m_dicReply[EProtocol.REQ_AUTH];
 		m_dicReply[EProtocol.REQ_AUTH]				= (pReq, pOut) => Reply_Auth_Account(fnAuth, pReq, pOut);
-		ReplyBuilder fnBuildList = m_dicReply[EProtocol.REQ_BUILD_LIST];
-		m_dicReply[EProtocol.REQ_BUILD_LIST]		= (pReq, pOut) => Reply_BuildList_Account(fnBuildList, pReq, pOut);
+		m_bAskRating = Environment.GetEnvironmentVariable("GAME_ASK_RATING") == "1";
 		m_dicReply[EProtocol.REQ_FBGGGC_INFO]		= Reply_FbggInfo;
 		m_dicReply[EProtocol.REQ_ACCOUNT_NEW]		= Reply_AccountNew;
 		m_dicReply[EProtocol.REQ_USER_INFO]			= Reply_UserInfo;
@@ -53,19 +53,6 @@ public partial class GameServerStandIn
 		int nEnd = pOut.m_nOffset;
 		pOut.m_nOffset = nEnd - ACCOUNT_AUTH_AFTER_RATED - 1;
 		pOut.WriteBoolean(false);
-		pOut.m_nOffset = nEnd;
-	}
-
-	// RES_BUILD_LIST as the others send it; with m_bAskRating, the HQ at ACCOUNT_RATING_HQ_LV.
-	private void Reply_BuildList_Account(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
-	{
-		int nStart = pOut.m_nOffset;
-		fnPrev(pReq, pOut);
-		if (!m_bAskRating)
-			return;
-		int nEnd = pOut.m_nOffset;
-		pOut.m_nOffset = nStart + ACCOUNT_HQ_LV_AT;
-		pOut.WriteInt8(ACCOUNT_RATING_HQ_LV);
 		pOut.m_nOffset = nEnd;
 	}
 

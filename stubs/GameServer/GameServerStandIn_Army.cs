@@ -19,34 +19,13 @@ public partial class GameServerStandIn
 
 	partial void Add_Replies_Army()
 	{
-		ReplyBuilder fnBuildList = m_dicReply[EProtocol.REQ_BUILD_LIST];
-		m_dicReply[EProtocol.REQ_BUILD_LIST]		= (pReq, pOut) => Reply_BuildList_Army(fnBuildList, pReq, pOut);
+		for (int i = 0; i < s_anArmyBuild.GetLength(0); ++i)
+			m_listCityBuild.Add(new CityBuild(s_anArmyBuild[i, 0], s_anArmyBuild[i, 1], ARMY_BUILD_LV, EBuildState.IDLE));
 		m_dicReply[EProtocol.REQ_CASTLE_TROOP_LIST]	= Reply_TroopList_Army;
 		m_dicReply[EProtocol.REQ_BUILD_RECRUIT]		= Reply_Recruit;
 		m_dicReply[EProtocol.REQ_BUILD_TROOP_DEL]	= Reply_TroopDel;
 		m_dicReply[EProtocol.REQ_BUILD_HEAL]		= Reply_Heal;
 		m_dicReply[EProtocol.REQ_CORPS_SET]			= Reply_CorpsSet;
-	}
-
-	// RES_BUILD_LIST for the whole city (plot -1): the list the other builders make, with the army
-	// buildings added (idle). Asked for one plot it stays as it is.
-	private void Reply_BuildList_Army(ReplyBuilder fnBuildList, DataParser pReq, DataParser pOut)
-	{
-		int nReqStart = pReq.m_nOffset;
-		short shTile = pReq.ReadInt16();
-		pReq.m_nOffset = nReqStart;
-		int nStart = pOut.m_nOffset;
-		fnBuildList(pReq, pOut);
-		if (shTile >= 0)
-			return;
-		int nEnd = pOut.m_nOffset;
-		pOut.m_nOffset = nStart;
-		short shCnt = pOut.ReadInt16();
-		pOut.m_nOffset = nStart;
-		pOut.WriteInt16((short)(shCnt + s_anArmyBuild.GetLength(0)));
-		pOut.m_nOffset = nEnd;
-		for (int i = 0; i < s_anArmyBuild.GetLength(0); ++i)
-			Write_ArmyBuild(pOut, s_anArmyBuild[i, 0], s_anArmyBuild[i, 1], 0, 0, 0, 0, 0, EBuildState.IDLE);
 	}
 
 	// Build_Info.DataLoad: plot, building, LV, general UID, start, end, values 1-3 (army type, LV,

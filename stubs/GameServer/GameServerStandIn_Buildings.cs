@@ -39,9 +39,9 @@ public partial class GameServerStandIn
 	{
 		ReplyBuilder fnAuth = m_dicReply[EProtocol.REQ_AUTH];
 		m_dicReply[EProtocol.REQ_AUTH]						= (pReq, pOut) => Reply_Auth_Buildings(fnAuth, pReq, pOut);
-		ReplyBuilder fnBuildList;
-		m_dicReply.TryGetValue(EProtocol.REQ_BUILD_LIST, out fnBuildList);
-		m_dicReply[EProtocol.REQ_BUILD_LIST]				= (pReq, pOut) => Reply_BuildList_Buildings(fnBuildList, pReq, pOut);
+		m_listCityBuild.Add(new CityBuild(WAREHOUSE_TILE, (short)EBuildName.WAREHOUSE, CITY_BUILD_LV, EBuildState.NORMAL));
+		m_listCityBuild.Add(new CityBuild(FARM_TILE, (short)EBuildName.PRODUCT_FOOD, FARM_LV, EBuildState.PLAY, FARM_AGE, PRODUCE_TIME));
+		m_listCityBuild.Add(new CityBuild(WALL_TILE, (short)EBuildName.CASTLE_GATE, CITY_BUILD_LV, EBuildState.NORMAL));
 		m_dicReply[EProtocol.REQ_BUILD_CONSTRUCT]			= Reply_BuildConstruct;
 		m_dicReply[EProtocol.REQ_BUILD_ACCELERATE]			= Reply_BuildAccelerate;
 		m_dicReply[EProtocol.REQ_BUILD_COMPLETE]			= Reply_BuildComplete;
@@ -67,36 +67,6 @@ public partial class GameServerStandIn
 		for (int i = (int)EPos.STEEL; i < (int)EPos.MAX; ++i)
 			pOut.WriteBoolean(false);
 		pOut.m_nOffset = nEnd;
-	}
-
-	// RES_BUILD_LIST for the whole city (tile -1): the list of the other replies with the warehouse,
-	// the farm and the wall added. Asked for one plot it stays as it is.
-	private void Reply_BuildList_Buildings(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
-	{
-		int nStart = pReq.m_nOffset;
-		short shTile = pReq.ReadInt16();
-		pReq.m_nOffset = nStart;
-
-		DataParser pList = new DataParser(new byte[TNet.MAX_RPCK_SIZE]);
-		if (fnPrev != null)
-			fnPrev(pReq, pList);
-		else
-			pList.WriteInt16(0);
-		int nEnd = pList.m_nOffset;
-		pList.m_nOffset = 0;
-		if (shTile != WHOLE_CITY)
-		{
-			pOut.WriteBytes(pList.ReadBytes(nEnd));
-			return;
-		}
-
-		int nNow = Build_Now();
-		short shCnt = pList.ReadInt16();
-		pOut.WriteInt16((short)(shCnt + 3));
-		pOut.WriteBytes(pList.ReadBytes(nEnd - pList.m_nOffset));
-		Write_BuildRecord(pOut, WAREHOUSE_TILE, (short)EBuildName.WAREHOUSE, CITY_BUILD_LV, 0, 0, EBuildState.NORMAL);
-		Write_BuildRecord(pOut, FARM_TILE, (short)EBuildName.PRODUCT_FOOD, FARM_LV, nNow - FARM_AGE, nNow - FARM_AGE + PRODUCE_TIME, EBuildState.PLAY);
-		Write_BuildRecord(pOut, WALL_TILE, (short)EBuildName.CASTLE_GATE, CITY_BUILD_LV, 0, 0, EBuildState.NORMAL);
 	}
 
 	// RES_BUILD_CONSTRUCT (Build_Info.Set_Upgrade): the plot and building asked for, building for
@@ -243,23 +213,6 @@ public partial class GameServerStandIn
 			pList.m_nOffset = nRecord + BUILD_RECORD_SIZE;
 		}
 		return null;
-	}
-
-	// Build_Info.DataLoad: one building.
-	private static void Write_BuildRecord(DataParser pOut, short shTile, short shBuild, sbyte byLV, int nStart, int nEnd, EBuildState eState)
-	{
-		pOut.WriteInt16(shTile);
-		pOut.WriteInt16(shBuild);
-		pOut.WriteInt8(byLV);
-		pOut.WriteInt64(0);								// general UID
-		pOut.WriteInt32(nStart);
-		pOut.WriteInt32(nEnd);
-		pOut.WriteInt8(0);
-		pOut.WriteInt8(0);
-		pOut.WriteInt32(0);
-		pOut.WriteInt16(0);								// help count
-		pOut.WriteInt16(0);								// help max
-		pOut.WriteInt8((sbyte)eState);
 	}
 
 	// Build_Info.Load_BuildTimeState: plot, building, start, end, state.

@@ -54,9 +54,8 @@ public partial class GameServerStandIn
 
 	partial void Add_Replies_Generals()
 	{
-		ReplyBuilder fnBuildList;
-		m_dicReply.TryGetValue(EProtocol.REQ_BUILD_LIST, out fnBuildList);
-		m_dicReply[EProtocol.REQ_BUILD_LIST]		= (pReq, pOut) => Reply_BuildList_Generals(fnBuildList, pReq, pOut);
+		for (int i = 0; i < GEN_BUILDS.Length; ++i)
+			m_listCityBuild.Add(new CityBuild(GEN_BUILD_TILES[i], GEN_BUILDS[i], GEN_BUILD_LV, EBuildState.NORMAL));
 		m_dicReply[EProtocol.REQ_GEN_LIST]			= Reply_GenList;
 		m_dicReply[EProtocol.REQ_TREASURE_LIST]		= Reply_TreasureList;
 		m_dicReply[EProtocol.REQ_GEN_PICBOOK]		= Reply_GenPicbook;
@@ -70,47 +69,6 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_GEN_MARKET_UP]		= Reply_GenMarketUp;
 		m_dicReply[EProtocol.REQ_TREASURE_ENCHANT]	= Reply_TreasureEnchant;
 		m_dicReply[EProtocol.REQ_TREASURE_BREAK]	= Reply_TreasureBreak;
-	}
-
-	// RES_BUILD_LIST for the whole city (tile -1): the list the other replies give, with the general
-	// buildings added. Asked for one tile it stays as it is.
-	private void Reply_BuildList_Generals(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
-	{
-		int nStart = pReq.m_nOffset;
-		short shTile = pReq.ReadInt16();
-		pReq.m_nOffset = nStart;
-
-		DataParser pList = new DataParser(new byte[TNet.MAX_RPCK_SIZE]);
-		if (fnPrev != null)
-			fnPrev(pReq, pList);
-		else
-			pList.WriteInt16(0);
-		int nEnd = pList.m_nOffset;
-		pList.m_nOffset = 0;
-		if (shTile >= 0)
-		{
-			pOut.WriteBytes(pList.ReadBytes(nEnd));
-			return;
-		}
-		short shCnt = pList.ReadInt16();
-
-		pOut.WriteInt16((short)(shCnt + GEN_BUILDS.Length));
-		pOut.WriteBytes(pList.ReadBytes(nEnd - pList.m_nOffset));
-		for (int i = 0; i < GEN_BUILDS.Length; ++i)
-		{
-			pOut.WriteInt16(GEN_BUILD_TILES[i]);
-			pOut.WriteInt16(GEN_BUILDS[i]);
-			pOut.WriteInt8(GEN_BUILD_LV);
-			pOut.WriteInt64(0);							// general UID
-			pOut.WriteInt32(0);							// start time
-			pOut.WriteInt32(0);							// end time
-			pOut.WriteInt8(0);
-			pOut.WriteInt8(0);
-			pOut.WriteInt32(0);
-			pOut.WriteInt16(0);							// help count
-			pOut.WriteInt16(0);							// help max
-			pOut.WriteInt8((sbyte)EBuildState.NORMAL);
-		}
 	}
 
 	// RES_GEN_LIST: i16 count, General.DataLoad each.

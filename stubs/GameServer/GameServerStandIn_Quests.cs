@@ -42,52 +42,12 @@ public partial class GameServerStandIn
 
 	partial void Add_Replies_Quests()
 	{
-		ReplyBuilder fnBuildList;
-		m_dicReply.TryGetValue(EProtocol.REQ_BUILD_LIST, out fnBuildList);
-		m_dicReply[EProtocol.REQ_BUILD_LIST]		= (pReq, pOut) => Reply_BuildList_Quests(fnBuildList, pReq, pOut);
+		m_listCityBuild.Add(new CityBuild(QUESTS_AFFAIRS_TILE, (short)EBuildName.AFFAIRS_BUILD, QUESTS_AFFAIRS_LV, EBuildState.NORMAL));
 		m_dicReply[EProtocol.REQ_QDAILY_INFO]		= Reply_QDailyInfo;
 		m_dicReply[EProtocol.REQ_EVENT_INFO]		= Reply_EventInfo;
 		m_dicReply[EProtocol.REQ_EVENT_INFO_DETAIL]	= Reply_EventInfoDetail;
 		m_dicReply[EProtocol.REQ_EVENT_LUCK_INFO]	= Reply_EventLuckInfo;
 		m_dicReply[EProtocol.REQ_EVENT_LUCK_START]	= Reply_EventLuckStart;
-	}
-
-	// RES_BUILD_LIST for the whole city (tile -1): the list of the other replies with the affairs
-	// building added. Asked for one plot it stays as it is.
-	private void Reply_BuildList_Quests(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
-	{
-		int nStart = pReq.m_nOffset;
-		short shTile = pReq.ReadInt16();
-		pReq.m_nOffset = nStart;
-
-		DataParser pList = new DataParser(new byte[TNet.MAX_RPCK_SIZE]);
-		if (fnPrev != null)
-			fnPrev(pReq, pList);
-		else
-			pList.WriteInt16(0);
-		int nEnd = pList.m_nOffset;
-		pList.m_nOffset = 0;
-		if (shTile >= 0)
-		{
-			pOut.WriteBytes(pList.ReadBytes(nEnd));
-			return;
-		}
-
-		short shCnt = pList.ReadInt16();
-		pOut.WriteInt16((short)(shCnt + 1));
-		pOut.WriteBytes(pList.ReadBytes(nEnd - pList.m_nOffset));
-		pOut.WriteInt16(QUESTS_AFFAIRS_TILE);
-		pOut.WriteInt16((short)EBuildName.AFFAIRS_BUILD);
-		pOut.WriteInt8(QUESTS_AFFAIRS_LV);
-		pOut.WriteInt64(0);								// general UID
-		pOut.WriteInt32(0);								// start time
-		pOut.WriteInt32(0);								// end time
-		pOut.WriteInt8(0);
-		pOut.WriteInt8(0);
-		pOut.WriteInt32(0);
-		pOut.WriteInt16(0);								// help count
-		pOut.WriteInt16(0);								// help max
-		pOut.WriteInt8((sbyte)EBuildState.NORMAL);
 	}
 
 	// RES_QDAILY_INFO (Day_Quest_Data.Load_Check_Data): day, the counts (one login today), the

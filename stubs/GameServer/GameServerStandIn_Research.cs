@@ -29,47 +29,12 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_RESEARCH_ACCELERATE]	= Reply_ResearchAccelerate;
 		m_dicReply[EProtocol.REQ_RESEARCH_ACTIVE_USE]	= Reply_ResearchActiveUse;
 		m_dicReply[EProtocol.REQ_RESEARCH_SPOINT_INIT]	= Reply_ResearchSPointInit;
-		ReplyBuilder fnBuildList = m_dicReply[EProtocol.REQ_BUILD_LIST];
-		m_dicReply[EProtocol.REQ_BUILD_LIST]		= (pReq, pOut) => Reply_BuildList_Research(fnBuildList, pReq, pOut);
+		m_listCityBuild.Add(new CityBuild(RESEARCH_BUILD_TILE, (short)EBuildName.STUDY_BUILD, RESEARCH_BUILD_LV, EBuildState.NORMAL));
 	}
 
 
 	// The research building's plot.
 	const short				RESEARCH_BUILD_TILE		= 2;
-
-	// RES_BUILD_LIST for the whole city (plot -1): the list of the other replies with the research
-	// building added (idle). Asked for one plot it stays as it is.
-	private void Reply_BuildList_Research(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
-	{
-		int nStart = pReq.m_nOffset;
-		short shTile = pReq.ReadInt16();
-		pReq.m_nOffset = nStart;
-
-		DataParser pList = new DataParser(new byte[TNet.MAX_RPCK_SIZE]);
-		fnPrev(pReq, pList);
-		int nEnd = pList.m_nOffset;
-		pList.m_nOffset = 0;
-		if (shTile >= 0)
-		{
-			pOut.WriteBytes(pList.ReadBytes(nEnd));
-			return;
-		}
-		short shCnt = pList.ReadInt16();
-		pOut.WriteInt16((short)(shCnt + 1));
-		pOut.WriteBytes(pList.ReadBytes(nEnd - pList.m_nOffset));
-		pOut.WriteInt16(RESEARCH_BUILD_TILE);
-		pOut.WriteInt16((short)EBuildName.STUDY_BUILD);
-		pOut.WriteInt8(RESEARCH_BUILD_LV);
-		pOut.WriteInt64(0);								// general UID
-		pOut.WriteInt32(0);								// start time
-		pOut.WriteInt32(0);								// end time
-		pOut.WriteInt8(0);
-		pOut.WriteInt8(0);
-		pOut.WriteInt32(0);
-		pOut.WriteInt16(0);								// help count
-		pOut.WriteInt16(0);								// help max
-		pOut.WriteInt8((sbyte)EBuildState.NORMAL);
-	}
 
 	// RES_RESEARCH_INFO (User_Data.Load_StudyLV): levels per kind USER_DOMESTIC..STUDY_BUILD_WAR,
 	// then the active skills' effect and cool-down end times (none running).

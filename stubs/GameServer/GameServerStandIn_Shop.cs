@@ -39,8 +39,7 @@ public partial class GameServerStandIn
 
 	partial void Add_Replies_Shop()
 	{
-		ReplyBuilder fnBuildList = m_dicReply[EProtocol.REQ_BUILD_LIST];
-		m_dicReply[EProtocol.REQ_BUILD_LIST]		= (pReq, pOut) => Reply_BuildList_Shop(fnBuildList, pReq, pOut);
+		m_listCityBuild.Add(new CityBuild(PORT_TILE, (short)EBuildName.PORT, PORT_LV, EBuildState.IDLE));
 		m_dicReply[EProtocol.REQ_INVEN_ITEM_INFO]	= Reply_InvenItemInfo;
 		m_dicReply[EProtocol.REQ_SHOP_INFO]			= Reply_ShopInfo;
 		m_dicReply[EProtocol.REQ_SHOP_BUY]			= Reply_ShopBuy;
@@ -48,38 +47,6 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_PORT_SHOP_INFO]	= Reply_PortShopInfo;
 		m_dicReply[EProtocol.REQ_PORT_SHOP_SELL]	= Reply_PortShopSell;
 		m_dicReply[EProtocol.REQ_PORT_ATTEND_INFO]	= Reply_PortAttendInfo;
-	}
-
-	// RES_BUILD_LIST for the whole city (plot -1): the list of the other replies with the port added
-	// (idle). Asked for one plot it stays as it is.
-	private void Reply_BuildList_Shop(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
-	{
-		short shTile = pReq.ReadInt16();
-		pReq.m_nOffset = 0;
-		DataParser pList = new DataParser(new byte[TNet.MAX_RPCK_SIZE]);
-		fnPrev(pReq, pList);
-		int nEnd = pList.m_nOffset;
-		pList.m_nOffset = 0;
-		if (shTile >= 0)
-		{
-			pOut.WriteBytes(pList.ReadBytes(nEnd));
-			return;
-		}
-
-		pOut.WriteInt16((short)(pList.ReadInt16() + 1));
-		pOut.WriteBytes(pList.ReadBytes(nEnd - pList.m_nOffset));
-		pOut.WriteInt16(PORT_TILE);
-		pOut.WriteInt16((short)EBuildName.PORT);
-		pOut.WriteInt8(PORT_LV);
-		pOut.WriteInt64(0);								// general UID
-		pOut.WriteInt32(0);								// start time
-		pOut.WriteInt32(0);								// end time
-		pOut.WriteInt8(0);
-		pOut.WriteInt8(0);
-		pOut.WriteInt32(0);
-		pOut.WriteInt16(0);								// help count
-		pOut.WriteInt16(0);								// help max
-		pOut.WriteInt8((sbyte)EBuildState.IDLE);
 	}
 
 	// RES_INVEN_ITEM_INFO (User_Data.LoadBagList): i16 count, (i16 index, i32 count) each: food

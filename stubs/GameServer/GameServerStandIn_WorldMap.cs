@@ -68,8 +68,7 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_CASTLE_SCOUT_LIST]	= Reply_CastleScoutList;
 		m_dicReply[EProtocol.REQ_CASTLE_SCOUT_OBJ_INFO] = Reply_CastleScoutObjInfo;
 		m_dicReply[EProtocol.REQ_CASTLE_SCOUT_DETAIL] = Reply_CastleScoutDetail;
-		ReplyBuilder fnBuildList = m_dicReply[EProtocol.REQ_BUILD_LIST];
-		m_dicReply[EProtocol.REQ_BUILD_LIST]		= (pReq, pOut) => Reply_BuildList_WorldMap(fnBuildList, pReq, pOut);
+		m_listCityBuild.Add(new CityBuild(WORLDMAP_TOWER_TILE, (short)EBuildName.SCOUT_TOWER, WORLDMAP_TOWER_LV, EBuildState.IDLE));
 		ReplyBuilder fnItemUse;
 		m_dicReply.TryGetValue(EProtocol.REQ_INVEN_ITEM_USE, out fnItemUse);
 		m_dicReply[EProtocol.REQ_INVEN_ITEM_USE]	= (pReq, pOut) => Reply_ItemUse_WorldMap(fnItemUse, pReq, pOut);
@@ -209,37 +208,6 @@ public partial class GameServerStandIn
 		pOut.WriteInt32(0);
 		pOut.WriteInt16(shX);
 		pOut.WriteInt16(shY);
-	}
-
-	// RES_BUILD_LIST for the whole city (plot -1): the list of the other replies with the watchtower
-	// added (idle). Asked for one plot it stays as it is.
-	private void Reply_BuildList_WorldMap(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
-	{
-		int nReqStart = pReq.m_nOffset;
-		short shTile = pReq.ReadInt16();
-		pReq.m_nOffset = nReqStart;
-		int nStart = pOut.m_nOffset;
-		fnPrev(pReq, pOut);
-		if (shTile >= 0)
-			return;
-		int nEnd = pOut.m_nOffset;
-		pOut.m_nOffset = nStart;
-		short shCnt = pOut.ReadInt16();
-		pOut.m_nOffset = nStart;
-		pOut.WriteInt16((short)(shCnt + 1));
-		pOut.m_nOffset = nEnd;
-		pOut.WriteInt16(WORLDMAP_TOWER_TILE);			// Build_Info.DataLoad
-		pOut.WriteInt16((short)EBuildName.SCOUT_TOWER);
-		pOut.WriteInt8(WORLDMAP_TOWER_LV);
-		pOut.WriteInt64(0);
-		pOut.WriteInt32(0);
-		pOut.WriteInt32(0);
-		pOut.WriteInt8(0);
-		pOut.WriteInt8(0);
-		pOut.WriteInt32(0);
-		pOut.WriteInt16(0);
-		pOut.WriteInt16(0);
-		pOut.WriteInt8((sbyte)EBuildState.IDLE);
 	}
 
 	// RES_CASTLE_SCOUT_LIST (TowerAlarm.AlarmList_Data): all alerts (0) is the neighbour's attack,

@@ -26,27 +26,27 @@ public static partial class PlayerScenes
 		s_dicPrefab[ACCOUNT_INTER + "Inter_Account_Info"] = objPrefab =>
 		{
 			Inter_Account pScreen = objPrefab.GetComponent<Inter_Account>();
-			Account_Nest(Account_Get(pScreen, "m_sUI.sNone"));
-			Account_Nest(Account_Get(pScreen, "m_sUI.sAccount"));
+			Account_Nest(Get_Path<object>(pScreen, "m_sUI.sNone"));
+			Account_Nest(Get_Path<object>(pScreen, "m_sUI.sAccount"));
 		};
-		Account_Row<Msg_AccountList_Item>(ACCOUNT_MSG + "Msg_AccountList", "m_sUI.rtfPrefab");
+		Add_Row<Msg_AccountList_Item>(ACCOUNT_MSG + "Msg_AccountList", "m_sUI.rtfPrefab");
 
 		// 38: the preset pictures (each shows its picture in child 0); the language and nation
 		// flags in their grids.
 		s_dicPrefab[ACCOUNT_INTER + "Inter_Change_ProfileImg"] = objPrefab =>
 		{
-			Transform tfList = (Transform)Account_Get(objPrefab.GetComponent<Inter_Change_ProfileImg>(), "m_sUI.tfBaseImgList");
+			Transform tfList = Get_Path<Transform>(objPrefab.GetComponent<Inter_Change_ProfileImg>(), "m_sUI.tfBaseImgList");
 			for (int i = 0; i < ACCOUNT_PROFILE_CNT; ++i)
 				New_AssetChild<Image>(New_AssetChild<Image>(tfList.gameObject, "Profile_" + i), "Img");
 		};
-		Account_Row<Nation_Flag_List_Item>(ACCOUNT_MSG + "Msg_Select_Language", "m_rtfPrefab");
+		Add_Row<Nation_Flag_List_Item>(ACCOUNT_MSG + "Msg_Select_Language", "m_rtfPrefab");
 		s_dicPrefab[ACCOUNT_MSG + "Msg_Select_Language"] += objPrefab =>
 		{
 			Msg_Select_Language pMsg = objPrefab.GetComponent<Msg_Select_Language>();
 			foreach (string strList in new string[] { "m_sUI.sLanguage", "m_sUI.sNation" })
 			{
-				((RectTransform)Account_Get(pMsg, strList + ".rtfList")).gameObject.AddComponent<GridLayoutGroup>();
-				((ScrollRect)Account_Get(pMsg, strList + ".pScroll")).GetComponent<RectTransform>().sizeDelta = new Vector2(ACCOUNT_LIST_WIDTH, ACCOUNT_LIST_HEIGHT);
+				Get_Path<RectTransform>(pMsg, strList + ".rtfList").gameObject.AddComponent<GridLayoutGroup>();
+				Get_Path<ScrollRect>(pMsg, strList + ".pScroll").GetComponent<RectTransform>().sizeDelta = new Vector2(ACCOUNT_LIST_WIDTH, ACCOUNT_LIST_HEIGHT);
 			}
 		};
 
@@ -56,45 +56,19 @@ public static partial class PlayerScenes
 		// 40: the search's player and alliance rows, the blocked players.
 		s_dicPrefab[ACCOUNT_INTER + "Inter_SearchUser"] = objPrefab => Set_Field(objPrefab.GetComponent<Inter_SearchUser>(), "m_artfPrefab",
 			new RectTransform[] { (RectTransform)New_Asset<UserList_Item>("UserList_Item").transform, (RectTransform)New_Asset<GuildList_Item>("GuildList_Item").transform });
-		Account_Row<BlockUserList_Item>(ACCOUNT_INTER + "Inter_BlockUserList", "m_rtfPrefab");
+		Add_Row<BlockUserList_Item>(ACCOUNT_INTER + "Inter_BlockUserList", "m_rtfPrefab");
 		// A player's details: the block and unblock labels under the button the screen shows.
 		s_dicPrefab[ACCOUNT_INTER + "Inter_UserDetailInfo"] = objPrefab =>
 		{
 			Inter_User_DetailInfo pScreen = objPrefab.GetComponent<Inter_User_DetailInfo>();
-			GameObject[] aobjBlock = (GameObject[])Account_Get(pScreen, "m_sUI.objBlockBtn");
-			((Text)Account_Get(pScreen, "m_sUI.txtBtnBlock")).transform.SetParent(aobjBlock[0].transform);
-			((Text)Account_Get(pScreen, "m_sUI.txtBtnBlockCancel")).transform.SetParent(aobjBlock[1].transform);
+			GameObject[] aobjBlock = Get_Path<GameObject[]>(pScreen, "m_sUI.objBlockBtn");
+			Get_Path<Text>(pScreen, "m_sUI.txtBtnBlock").transform.SetParent(aobjBlock[0].transform);
+			Get_Path<Text>(pScreen, "m_sUI.txtBtnBlockCancel").transform.SetParent(aobjBlock[1].transform);
 		};
 
 		// 42: the friend LV reward tiers (InviteReward_1 has a row each), the invited friends.
 		s_dicArraySize["SUI.asLVReward"] = ACCOUNT_FRIEND_LV_TIERS;
-		Account_Row<Invite_FriendList_Item>(ACCOUNT_MSG + "Msg_Invite_FriendList", "m_rtfPrefab");
-	}
-
-	// The row prefab at strField (a field path of the screen's class, e.g. "m_sUI.rtfPrefab"): a
-	// prefab of its own carrying component TRow, filled.
-	static void Account_Row<TRow>(string strPrefab, string strField) where TRow : Component
-	{
-		s_dicPrefab[strPrefab] = objPrefab =>
-		{
-			MonoBehaviour pScreen = objPrefab.GetComponent<MonoBehaviour>();
-			Transform tfRow = New_Asset<TRow>(typeof(TRow).Name).transform;
-			string[] astrPath = strField.Split('.');
-			object[] apOwner = new object[astrPath.Length];
-			apOwner[0] = pScreen;
-			for (int i = 1; i < astrPath.Length; ++i)
-				apOwner[i] = Get_Field(apOwner[i - 1], astrPath[i - 1]);
-			// The blank the field held goes; structs on the way are written back.
-			object pValue = tfRow;
-			for (int i = astrPath.Length - 1; i >= 0; --i)
-			{
-				Component pOld = i == astrPath.Length - 1 ? Get_Field(apOwner[i], astrPath[i]) as Component : null;
-				if (pOld != null)
-					UnityEngine.Object.DestroyImmediate(pOld.gameObject, true);
-				Set_Field(apOwner[i], astrPath[i], pValue);
-				pValue = apOwner[i];
-			}
-		};
+		Add_Row<Invite_FriendList_Item>(ACCOUNT_MSG + "Msg_Invite_FriendList", "m_rtfPrefab");
 	}
 
 	// The parts of a panel (a struct with objActive) moved under its objActive.
@@ -107,13 +81,5 @@ public static partial class PlayerScenes
 			if (pPart != null)
 				pPart.transform.SetParent(tfActive);
 		}
-	}
-
-	// The value at a field path ("m_sUI.tfBaseImgList") below pTarget.
-	static object Account_Get(object pTarget, string strField)
-	{
-		foreach (string strName in strField.Split('.'))
-			pTarget = Get_Field(pTarget, strName);
-		return pTarget;
 	}
 }

@@ -61,23 +61,15 @@ public static partial class PlayerScenes
 
 		for (int i = 0; i < BATTLE_ARMY_IMAGES; ++i)
 		{
-			s_dicPrefab["3D/War/Army_" + i] = objPrefab =>
+			Add_Prefab("3D/War/Army_" + i, objPrefab =>
 			{
 				objPrefab.AddComponent<Animator>();
 				Add<War_Soldier>(objPrefab);
-			};
+			});
 		}
 
 		// The mail's AI report: a fight's title is followed by its position row.
-		Action<GameObject> fnMail;
-		s_dicPrefab.TryGetValue("UI/Inter/Prefabs/Inter/Inter_Post_Detail_Info_AI", out fnMail);
-		s_dicPrefab["UI/Inter/Prefabs/Inter/Inter_Post_Detail_Info_AI"] = objPrefab =>
-		{
-			if (fnMail != null)
-				fnMail(objPrefab);
-			MailChat_SetPath(objPrefab.GetComponent<Inter_Post_Detail_Info_AI>(), "m_sUI.rtfPosPrefab",
-				New_Asset<Post_Detail_Info_AI_Pos_ListItem>("Post_Detail_Info_AI_Pos_ListItem").transform);
-		};
+		Add_Row<Post_Detail_Info_AI_Pos_ListItem>("UI/Inter/Prefabs/Inter/Inter_Post_Detail_Info_AI", "m_sUI.rtfPosPrefab");
 	}
 
 	// The WAR scene's content under its root (Build_War): the screen manager SceneChange reports
@@ -99,7 +91,6 @@ public static partial class PlayerScenes
 			atfPrefab[i] = objEff.transform;
 		}
 
-		War_Log pLog = (War_Log)Get_Field(objWar.transform.GetChild(0).GetComponent<War_BaseInter>(), "m_pLog");
-		MailChat_SetPath(pLog, "m_sUI.sList.rtfPrefab", New_Asset<WarLog_ListItem>("WarLog_ListItem").transform);
+		Set_Row<WarLog_ListItem>(objWar.transform.GetChild(0).GetComponent<War_BaseInter>(), "m_pLog.m_sUI.sList.rtfPrefab");
 	}
 }

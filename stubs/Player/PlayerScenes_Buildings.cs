@@ -12,86 +12,46 @@ public static partial class PlayerScenes
 	const string		BUILDINGS_BASE_INTER	= BUILDINGS_INTER + "Inter_BaseInter";
 	const string		BUILDINGS_MSG			= "UI/Inter/Prefabs/Msg/";
 	const string		BUILDINGS_MODEL			= "3D/Play/Build/b_";
-	// The buildings of the city jobs (BuildData rows = model numbers): headquarters, warehouse,
-	// castle wall, food farm, wood mill.
-	static readonly int[] BUILDINGS_MODEL_ROWS	= { (int)EBuildName.MAIN, (int)EBuildName.WAREHOUSE, (int)EBuildName.CASTLE_GATE, (int)EBuildName.PRODUCT_FOOD, (int)EBuildName.PRODUCT_WOOD };
+	// The city's buildings that the jobs select (BuildData rows = model numbers): headquarters,
+	// warehouse, castle wall, food farm, wood mill; war square, barracks, hospital (Army); research
+	// building (Research); general hall, general market, treasury (Generals); port (Shop); affairs
+	// building (Quests).
+	static readonly int[] BUILDINGS_MODEL_ROWS	=
+	{
+		(int)EBuildName.MAIN, (int)EBuildName.WAREHOUSE, (int)EBuildName.CASTLE_GATE, (int)EBuildName.PRODUCT_FOOD, (int)EBuildName.PRODUCT_WOOD,
+		(int)EBuildName.WAR_SQUARE, (int)EBuildName.BARRACKS, (int)EBuildName.HOSPITAL, (int)EBuildName.STUDY_BUILD,
+		(int)EBuildName.GEN_MANAGE, (int)EBuildName.GEN_TRADE, (int)EBuildName.TR_MANAGE, (int)EBuildName.PORT, (int)EBuildName.AFFAIRS_BUILD,
+	};
 	// Layouts of the building menu: child i holds i + 1 buttons (Inter_Sub_Base_Domestic
 	// .Set_BuildBtnList gives at most 8 entries).
 	const int			BUILDINGS_MENU_MAX		= 8;
 	// Size of one cell of the build screen's building list (a paged scroll).
 	static readonly Vector2 BUILDINGS_CELL_SIZE	= new Vector2(200.0f, 200.0f);
 
-	// Set once: the prefab tables outlive EngineLoop.Reset, so their additions are made once.
-	static bool			s_bBuildingsAdded;
-
 	static partial void Prefabs_Buildings()
 	{
-		// Install sets the scene builder anew each time.
-		Action<int> fnBuild = EngineLoop.SceneBuilder;
-		EngineLoop.SceneBuilder = nIndex =>
-		{
-			fnBuild(nIndex);
-			if (nIndex == (int)EMainState.PLAY)
-				Buildings_Scene();
-		};
-
-		if (s_bBuildingsAdded)
-			return;
-		s_bBuildingsAdded = true;
+		// The models carry their controller and the controller's animator (selecting a building,
+		// Inter_Sub_Base_Domestic.Move_Cam_Build).
 		foreach (int nRow in BUILDINGS_MODEL_ROWS)
 		{
 			s_dicPrefabType[BUILDINGS_MODEL + nRow] = typeof(Build_Controller);
-			Buildings_AddPrefab(BUILDINGS_MODEL + nRow, obj => Add<Animator>(obj));
+			Add_Prefab(BUILDINGS_MODEL + nRow, obj => Add<Animator>(obj));
 		}
-		Buildings_AddPrefab(BUILDINGS_BASE_INTER, Buildings_Menu);
-		Buildings_AddPrefab(BUILDINGS_INTER + "Inter_Build_Domestic", Buildings_BuildList);
-		Buildings_Row<Build_LimitInfoList_Item>(BUILDINGS_INTER + "Inter_Build_Domestic", "m_sUI.sLimitInfo.rtfPrefab");
-		Buildings_Row<Build_LimitInfoList_Item>(BUILDINGS_INTER + "Inter_Upgrade_Domestic", "m_sUI.sLimitInfo.rtfPrefab");
+		Add_Prefab(BUILDINGS_BASE_INTER, Buildings_Menu);
+		Add_Prefab(BUILDINGS_INTER + "Inter_Build_Domestic", Buildings_BuildList);
+		Add_Row<Build_LimitInfoList_Item>(BUILDINGS_INTER + "Inter_Build_Domestic", "m_sUI.sLimitInfo.rtfPrefab");
+		Add_Row<Build_LimitInfoList_Item>(BUILDINGS_INTER + "Inter_Upgrade_Domestic", "m_sUI.sLimitInfo.rtfPrefab");
 		// The wall screen's two buttons show their state in their picture.
-		Buildings_AddPrefab(BUILDINGS_INTER + "Inter_Castle_Def_Info", objPrefab =>
+		Add_Prefab(BUILDINGS_INTER + "Inter_Castle_Def_Info", objPrefab =>
 		{
 			foreach (object sBtn in (Array)Get_Field(Get_Field(objPrefab.GetComponent<Inter_Castle_Def_Info>(), "m_sUI"), "asBtn"))
 				Add<Image>((GameObject)Get_Field(sBtn, "objActive"));
 		});
 		// The unlock popup's price rows: their icons, a level below what the engine stand-in fills.
-		Buildings_AddPrefab(BUILDINGS_MSG + "Msg_OpenBlockTile", objPrefab =>
+		Add_Prefab(BUILDINGS_MSG + "Msg_OpenBlockTile", objPrefab =>
 		{
 			foreach (Post_Detail_Info_List_Item pItem in (Post_Detail_Info_List_Item[])Get_Field(Get_Field(objPrefab.GetComponent<Msg_OpenBlockTile>(), "m_sUI"), "apItem"))
 				EngineLoop.FillFields((IconImg)Get_Field(Get_Field(pItem, "m_sUI"), "pIcon"));
-		});
-	}
-
-	// Adds fnAdd to what the prefab at strPath gets (after what is there already).
-	static void Buildings_AddPrefab(string strPath, Action<GameObject> fnAdd)
-	{
-		Action<GameObject> fnPrev;
-		if (s_dicPrefab.TryGetValue(strPath, out fnPrev))
-			s_dicPrefab[strPath] = obj => { fnPrev(obj); fnAdd(obj); };
-		else
-			s_dicPrefab[strPath] = fnAdd;
-	}
-
-	// The row prefab at strField (a field path of the screen class): a prefab of its own (rows are
-	// cloned from it) carrying TRow, filled, in place of the blank one.
-	static void Buildings_Row<TRow>(string strPrefab, string strField) where TRow : Component
-	{
-		Buildings_AddPrefab(strPrefab, objPrefab =>
-		{
-			string[] astrField = strField.Split('.');
-			object[] apOwner = new object[astrField.Length];
-			apOwner[0] = objPrefab.GetComponent<MonoBehaviour>();
-			for (int i = 1; i < astrField.Length; ++i)
-				apOwner[i] = Get_Field(apOwner[i - 1], astrField[i - 1]);
-			Component pOld = Get_Field(apOwner[astrField.Length - 1], astrField[astrField.Length - 1]) as Component;
-			if (pOld != null)
-				UnityEngine.Object.DestroyImmediate(pOld.gameObject, true);
-			object pValue = New_Asset<TRow>(typeof(TRow).Name).transform;
-			// Set from the field up, writing each struct back into its owner.
-			for (int i = astrField.Length - 1; i > -1; --i)
-			{
-				Set_Field(apOwner[i], astrField[i], pValue);
-				pValue = apOwner[i];
-			}
 		});
 	}
 
@@ -110,16 +70,14 @@ public static partial class PlayerScenes
 		New_AssetChild<Text>(New_AssetChild<RectTransform>(objRow, "Possess"), "txtPossess");
 	}
 
-	// The building menu (unless another area made it): layout i of tfMenuList holds i + 1 buttons;
-	// the menu's parts sit in tfBtnList, which shows and hides the menu.
+	// The building menu: layout i of tfMenuList holds i + 1 buttons; the menu's parts sit in
+	// tfBtnList, which shows and hides the menu.
 	static void Buildings_Menu(GameObject objPrefab)
 	{
 		GameObject[] aobjSub = (GameObject[])Get_Field(objPrefab.GetComponent<Inter_Base>(), "m_aobjSubInter");
 		object sBtn = Get_Field(aobjSub[(int)EMainState.PLAY].GetComponent<Inter_Sub_Base_Domestic>(), "m_sBuildBtn");
 		Transform tfBtnList = (Transform)Get_Field(sBtn, "tfBtnList");
 		Transform tfMenuList = (Transform)Get_Field(sBtn, "tfMenuList");
-		if (tfMenuList.childCount > 0)
-			return;
 		tfMenuList.SetParent(tfBtnList);
 		((Component)Get_Field(sBtn, "txtName")).transform.SetParent(tfBtnList);
 		((Component)Get_Field(sBtn, "imgNameBG")).transform.SetParent(tfBtnList);
@@ -131,7 +89,7 @@ public static partial class PlayerScenes
 		}
 	}
 
-	// The city scene's parts beyond Build_Play's: the effect prefabs of both effect layers and a plot
+	// The city scene's parts beyond Build_Play's (Build calls it after Build_Play): the effect prefabs of both effect layers and a plot
 	// (TileInfo of kind BLOCK) on each locked area, made after the plots so that these come last.
 	static void Buildings_Scene()
 	{

@@ -1,7 +1,6 @@
 // Stands in for the prefab contents of the general and treasure screens (part of PlayerScenes): the
-// models of the general buildings (with their controller and animator), the rows the general and
-// treasure lists clone, and the parts of these screens and popups that the code reaches through
-// another component or more levels down than the engine stand-in fills.
+// rows the general and treasure lists clone, and the parts of these screens and popups that the
+// code reaches through another component or more levels down than the engine stand-in fills.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -11,8 +10,6 @@ public static partial class PlayerScenes
 {
 	const string		GENERALS_INTER		= "UI/Inter/Prefabs/Inter/";
 	const string		GENERALS_MSG		= "UI/Inter/Prefabs/Msg/";
-	// The general buildings (BuildData rows: general hall, general market, treasury).
-	static readonly int[] GENERALS_BUILD_ROWS = { 10, 11, 12 };
 	// Levels of components the engine stand-in leaves blank below a prefab's own (it fills two).
 	const int			GENERALS_FILL_PASSES = 3;
 	// Size of a list row and of a list's viewport.
@@ -25,52 +22,40 @@ public static partial class PlayerScenes
 	// Bead slots per stat (General.m_abyBead).
 	const int			GENERALS_BEAD_SLOTS	= 5;
 
-	// Set once: the prefab tables outlive EngineLoop.Reset, so their additions are made once.
-	static bool			s_bGeneralsAdded;
-
 	static partial void Prefabs_Generals()
 	{
-		if (s_bGeneralsAdded)
-			return;
-		s_bGeneralsAdded = true;
-		foreach (int nRow in GENERALS_BUILD_ROWS)
-		{
-			s_dicPrefabType["3D/Play/Build/b_" + nRow] = typeof(Build_Controller);
-			Generals_AddPrefab("3D/Play/Build/b_" + nRow, obj => obj.AddComponent<Animator>());
-		}
-
 		s_dicArraySize["SUI.paSelectInfo"] = GENERALS_LVUP_SLOTS;
-		Generals_AddPrefab(GENERALS_INTER + "Inter_Gen_Manage", obj => Generals_List<GenCard>(obj, "m_sUI.sGen"));
-		Generals_AddPrefab(GENERALS_INTER + "Inter_Gen_LvUp", obj => Generals_List<GenCard>(obj, "m_sUI.sGenList"));
-		Generals_AddPrefab(GENERALS_INTER + "Inter_Gen_OverLimit", obj => Generals_List<GenCard>(obj, "m_sUI.sGenList"));
-		Generals_AddPrefab(GENERALS_INTER + "Inter_Gen_Compose", obj => Generals_List<GenCard>(obj, "m_sUI.sGen"));
+		Add_Prefab(GENERALS_INTER + "Inter_Gen_Manage", obj => Generals_List<GenCard>(obj, "m_sUI.sGen"));
+		Add_Prefab(GENERALS_INTER + "Inter_Gen_LvUp", obj => Generals_List<GenCard>(obj, "m_sUI.sGenList"));
+		Add_Prefab(GENERALS_INTER + "Inter_Gen_OverLimit", obj => Generals_List<GenCard>(obj, "m_sUI.sGenList"));
+		Add_Prefab(GENERALS_INTER + "Inter_Gen_Compose", obj => Generals_List<GenCard>(obj, "m_sUI.sGen"));
 		s_dicArraySize["SStatUI.asBead"] = GENERALS_BEAD_SLOTS;
-		Generals_AddPrefab(GENERALS_INTER + "Inter_Gen_AddStat", Generals_AddStat);
-		Generals_AddPrefab(GENERALS_INTER + "Inter_Build_GenSet", obj => Generals_List<GenCard>(obj, "m_sUI.sGen"));
-		Generals_AddPrefab(GENERALS_INTER + "Inter_Market_GenSet", obj => Generals_List<GenCard>(obj, "m_sUI.sGen"));
+		Add_Prefab(GENERALS_INTER + "Inter_Gen_AddStat", Generals_AddStat);
+		Add_Prefab(GENERALS_INTER + "Inter_Build_GenSet", obj => Generals_List<GenCard>(obj, "m_sUI.sGen"));
+		Add_Prefab(GENERALS_INTER + "Inter_Market_GenSet", obj => Generals_List<GenCard>(obj, "m_sUI.sGen"));
 		s_dicArraySize["SBuyUI.asStar"] = (int)EGrade.MAX;
 		s_dicArraySize["SBuyUI.asArmy"] = GENERALS_MARKET_ARMY;
-		Generals_AddPrefab(GENERALS_INTER + "Inter_Gen_Market", Generals_Market);
-		Generals_AddPrefab(GENERALS_INTER + "Inter_Gen_Collection", obj => Generals_List<Collection_Gen_List_Item>(obj, "m_sUI"));
-		Generals_AddPrefab(GENERALS_INTER + "Inter_Tr_Manage", Generals_TrList);
-		Generals_AddPrefab(GENERALS_INTER + "Inter_Tr_LvUp", Generals_TrList);
-		Generals_AddPrefab(GENERALS_INTER + "Inter_Tr_Set", Generals_TrSet);
+		Add_Prefab(GENERALS_INTER + "Inter_Gen_Market", Generals_Market);
+		Add_Prefab(GENERALS_INTER + "Inter_Gen_Collection", obj => Generals_List<Collection_Gen_List_Item>(obj, "m_sUI"));
+		Add_Prefab(GENERALS_INTER + "Inter_Tr_Manage", Generals_TrList);
+		Add_Prefab(GENERALS_INTER + "Inter_Tr_LvUp", Generals_TrList);
+		Add_Prefab(GENERALS_INTER + "Inter_Tr_Set", Generals_TrSet);
 		// The illustration's background is its own picture (GenIllust.SreenshotSet).
-		Generals_AddPrefab("UI/Inter/Prefabs/GenIllust", obj => obj.AddComponent<Image>());
+		Add_Prefab("UI/Inter/Prefabs/GenIllust", obj => obj.AddComponent<Image>());
 		foreach (string strMsg in new string[] { "Msg_BuyBead", "Msg_Market_Buy_Gen", "Msg_Market_Cash", "Msg_Market_Sell_Cancel",
 			"Msg_Market_Gen_Sell_End", "Msg_Tr_LvUp", "Msg_Tr_Disassemble" })
-			Generals_AddPrefab(GENERALS_MSG + strMsg, Generals_Fill);
-		Generals_AddPrefab(GENERALS_MSG + "Msg_TrList", obj => Generals_List<Get_TrItem>(obj, null));
+			Add_Prefab(GENERALS_MSG + strMsg, Generals_Fill);
+		Add_Prefab(GENERALS_MSG + "Msg_TrList", obj => Generals_List<Get_TrItem>(obj, null));
 	}
 
 	// The stat screen: each bead is a button (Inter_Gen_AddStat.SetState).
 	static void Generals_AddStat(GameObject objPrefab)
 	{
 		Generals_Fill(objPrefab);
-		foreach (object pStat in (Array)Generals_GetPath(Generals_Screen(objPrefab), "m_sUI.asStat"))
+		foreach (object pStat in Get_Path<Array>(Generals_Screen(objPrefab), "m_sUI.asStat"))
 		{
-			foreach (object pBead in (Array)Generals_GetPath(pStat, "asBead"))
-				((Image)Generals_GetPath(pBead, "imgIcon")).gameObject.AddComponent<Button>();
+			foreach (object pBead in Get_Path<Array>(pStat, "asBead"))
+				Get_Path<Image>(pBead, "imgIcon").gameObject.AddComponent<Button>();
 		}
 	}
 
@@ -79,9 +64,9 @@ public static partial class PlayerScenes
 	{
 		Generals_List<GenCard_Market>(objPrefab, "m_sUI.sList");
 		Component pScreen = Generals_Screen(objPrefab);
-		foreach (object pTab in (Array)Generals_GetPath(pScreen, "m_sUI.asBtn"))
-			((Image)Generals_GetPath(pTab, "imgBg")).gameObject.AddComponent<Button>();
-		((RectTransform)Generals_GetPath(pScreen, "m_sUI.sList.rtfMask")).sizeDelta = GENERALS_VIEW_SIZE;
+		foreach (object pTab in Get_Path<Array>(pScreen, "m_sUI.asBtn"))
+			Get_Path<Image>(pTab, "imgBg").gameObject.AddComponent<Button>();
+		Get_Path<RectTransform>(pScreen, "m_sUI.sList.rtfMask").sizeDelta = GENERALS_VIEW_SIZE;
 	}
 
 	// The treasure lists: a row's skill spot is a picture (Tr_Manage_List_Item.Set_UI).
@@ -89,24 +74,14 @@ public static partial class PlayerScenes
 	{
 		Generals_List<Tr_Manage_List_Item>(objPrefab, null);
 		Transform tfRow = (Transform)Get_Field(Generals_Screen(objPrefab), "m_rtfPrefab");
-		((RectTransform)Generals_GetPath(tfRow.GetComponent<Tr_Manage_List_Item>(), "m_sUI.rtfSkillInfoPos")).gameObject.AddComponent<Image>();
+		Get_Path<RectTransform>(tfRow.GetComponent<Tr_Manage_List_Item>(), "m_sUI.rtfSkillInfoPos").gameObject.AddComponent<Image>();
 	}
 
 	// The equip screen: its release button has a picture (Inter_Tr_Set.Set_UI).
 	static void Generals_TrSet(GameObject objPrefab)
 	{
 		Generals_List<TrList_Item>(objPrefab, "m_sUI.sTr");
-		((Button)Generals_GetPath(Generals_Screen(objPrefab), "m_sUI.btnRelease")).gameObject.AddComponent<Image>();
-	}
-
-	// Adds fnAdd to what the prefab at strPath gets (after what other areas add).
-	static void Generals_AddPrefab(string strPath, Action<GameObject> fnAdd)
-	{
-		Action<GameObject> fnPrev;
-		if (s_dicPrefab.TryGetValue(strPath, out fnPrev))
-			s_dicPrefab[strPath] = obj => { fnPrev(obj); fnAdd(obj); };
-		else
-			s_dicPrefab[strPath] = fnAdd;
+		Get_Path<Button>(Generals_Screen(objPrefab), "m_sUI.btnRelease").gameObject.AddComponent<Image>();
 	}
 
 	// A screen with a list: every level filled, the list's row (at strList + ".rtfPrefab", or the
@@ -119,9 +94,9 @@ public static partial class PlayerScenes
 		TRow pRow = New_Asset<TRow>(typeof(TRow).Name);
 		Generals_Fill(pRow.gameObject);
 		((RectTransform)pRow.transform).sizeDelta = GENERALS_ROW_SIZE;
-		Generals_SetPath(pScreen, strPrefix + "rtfPrefab", pRow.transform);
+		Set_Path(pScreen, strPrefix + "rtfPrefab", pRow.transform);
 
-		ScrollRect pScroll = Generals_GetPath(pScreen, strPrefix + "pScroll") as ScrollRect;
+		ScrollRect pScroll = Get_Path<ScrollRect>(pScreen, strPrefix + "pScroll");
 		if (pScroll != null)
 			((RectTransform)pScroll.transform).sizeDelta = GENERALS_VIEW_SIZE;
 	}
@@ -147,14 +122,14 @@ public static partial class PlayerScenes
 			foreach (UnityEngine.Object pObj in Resources.FindObjectsOfTypeAll(typeof(MonoBehaviour)))
 			{
 				Component pComp = (Component)pObj;
-				if (Generals_IsUnder(pComp.transform, objRoot.transform))
+				if (Is_Under(pComp.transform, objRoot.transform))
 					EngineLoop.FillFields(pComp);
 			}
 		}
 		foreach (UnityEngine.Object pObj in Resources.FindObjectsOfTypeAll(typeof(MonoBehaviour)))
 		{
 			Component pComp = (Component)pObj;
-			if (!Generals_IsUnder(pComp.transform, objRoot.transform))
+			if (!Is_Under(pComp.transform, objRoot.transform))
 				continue;
 			foreach (FieldInfo pField in pComp.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				Generals_Nest(pComp.transform, pField.GetValue(pComp));
@@ -162,11 +137,11 @@ public static partial class PlayerScenes
 			// aobjActive[0] and [1]).
 			if (pComp is Select_Gen_List_Item)
 			{
-				GameObject[] aobjView = (GameObject[])Generals_GetPath(pComp, "m_sUI.aobjActive");
-				Generals_Reparent(Generals_GetPath(pComp, "m_sUI.txtNoneLabel"), pComp.transform, aobjView[0].transform);
-				Generals_Reparent(Generals_GetPath(pComp, "m_sUI.pCard"), pComp.transform, aobjView[1].transform);
+				GameObject[] aobjView = Get_Path<GameObject[]>(pComp, "m_sUI.aobjActive");
+				Generals_Reparent(Get_Path<object>(pComp, "m_sUI.txtNoneLabel"), pComp.transform, aobjView[0].transform);
+				Generals_Reparent(Get_Path<object>(pComp, "m_sUI.pCard"), pComp.transform, aobjView[1].transform);
 			}
-			GameObject objSelect = pComp is GenCard || pComp is TrList_Item ? Generals_GetPath(pComp, "m_sUI.objSelect") as GameObject : null;
+			GameObject objSelect = pComp is GenCard || pComp is TrList_Item ? Get_Path<GameObject>(pComp, "m_sUI.objSelect") : null;
 			if (objSelect != null && objSelect.GetComponent<SelectMark_Ani>() == null)
 			{
 				Image imgSelect = objSelect.AddComponent<Image>();
@@ -216,42 +191,5 @@ public static partial class PlayerScenes
 	{
 		return pValue != null && pValue.GetType().IsValueType && !pValue.GetType().IsPrimitive && !pValue.GetType().IsEnum
 			&& pValue.GetType().Assembly == typeof(GenCard).Assembly;
-	}
-
-	static bool Generals_IsUnder(Transform tf, Transform tfRoot)
-	{
-		for (; tf != null; tf = tf.parent)
-		{
-			if (tf == tfRoot)
-				return true;
-		}
-		return false;
-	}
-
-	// A field down a path of fields ("m_sUI.sGen.rtfPrefab"), through structs.
-	static object Generals_GetPath(object pTarget, string strPath)
-	{
-		foreach (string strField in strPath.Split('.'))
-		{
-			if (pTarget == null)
-				return null;
-			pTarget = Get_Field(pTarget, strField);
-		}
-		return pTarget;
-	}
-
-	// Sets a field down a path of fields, writing each struct on the way back.
-	static void Generals_SetPath(object pTarget, string strPath, object pValue)
-	{
-		int nDot = strPath.IndexOf('.');
-		if (nDot < 0)
-		{
-			Set_Field(pTarget, strPath, pValue);
-			return;
-		}
-		string strField = strPath.Substring(0, nDot);
-		object pChild = Get_Field(pTarget, strField);
-		Generals_SetPath(pChild, strPath.Substring(nDot + 1), pValue);
-		Set_Field(pTarget, strField, pChild);
 	}
 }

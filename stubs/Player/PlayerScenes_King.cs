@@ -24,7 +24,7 @@ public static partial class PlayerScenes
 	{
 		// 36: the grade holders, the packages (each listing its items), the royal gifts, the
 		// nation flags (a grid), the search result, the past kings.
-		King_AddPrefab(KING_INTER + "Inter_King_Manage", objPrefab =>
+		Add_Prefab(KING_INTER + "Inter_King_Manage", objPrefab =>
 		{
 			MonoBehaviour pManage = objPrefab.GetComponent<MonoBehaviour>();
 			King_Trim(pManage, "m_sUI.asTab", KING_TABS);
@@ -32,79 +32,65 @@ public static partial class PlayerScenes
 			King_Trim(pManage, "m_sUI.sManageInfo.txtInfo", KING_MANAGE_LABELS);
 			King_Trim(pManage, "m_sUI.sTaxInfo.txtTitle", KING_TAX_LABELS);
 			King_Trim(pManage, "m_sUI.sTaxInfo.txtInfo", KING_TAX_LABELS);
-			foreach (object pTab in King_Get<Array>(pManage, "m_sUI.asTab"))
-				King_Get<Text>(pTab, "txtLabel").transform.SetParent(King_Get<Image>(pTab, "imgBG").transform);
+			foreach (object pTab in Get_Path<Array>(pManage, "m_sUI.asTab"))
+				Get_Path<Text>(pTab, "txtLabel").transform.SetParent(Get_Path<Image>(pTab, "imgBG").transform);
 			foreach (string strPanel in new string[] { "sSearchInfo", "sApoointInfo", "sManageInfo", "sRewardInfo", "sTaxInfo" })
 				King_Panel(pManage, "m_sUI." + strPanel);
-			King_Row<ACUserGrade_List_Item>(pManage, "m_sUI.sApoointInfo.rtfPrefab");
-			King_Row<King_Manage_Package_Item>(pManage, "m_sUI.sRewardInfo.rtfPrefab", pRow =>
+			Set_Row<ACUserGrade_List_Item>(pManage, "m_sUI.sApoointInfo.rtfPrefab");
+			Set_Row<King_Manage_Package_Item>(pManage, "m_sUI.sRewardInfo.rtfPrefab", pRow =>
 			{
-				King_Get<Image>(pRow, "m_sUI.imgBtnBg").gameObject.AddComponent<Button>();
-				King_Row<ItemPack_Small_ListItem>(pRow, "m_rtfListPrefab");
+				Get_Path<Image>(pRow, "m_sUI.imgBtnBg").gameObject.AddComponent<Button>();
+				Set_Row<ItemPack_Small_ListItem>(pRow, "m_rtfListPrefab");
 			});
-			King_Row<ItemPack_Small_ListItem>(pManage, "m_sUI.sTaxInfo.rtfPrefab");
+			Set_Row<ItemPack_Small_ListItem>(pManage, "m_sUI.sTaxInfo.rtfPrefab");
 		});
-		King_AddPrefab(KING_MSG + "Msg_Select_Nation", objPrefab =>
+		Add_Prefab(KING_MSG + "Msg_Select_Nation", objPrefab =>
 		{
 			MonoBehaviour pNation = objPrefab.GetComponent<MonoBehaviour>();
-			King_Row<Nation_Flag_List_Item>(pNation, "m_sUI.rtfPrefab");
-			King_Get<RectTransform>(pNation, "m_sUI.rtfList").gameObject.AddComponent<GridLayoutGroup>();
-			King_Get<ScrollRect>(pNation, "m_sUI.pScroll").GetComponent<RectTransform>().sizeDelta = KING_FLAG_VIEW;
+			Set_Row<Nation_Flag_List_Item>(pNation, "m_sUI.rtfPrefab");
+			Get_Path<RectTransform>(pNation, "m_sUI.rtfList").gameObject.AddComponent<GridLayoutGroup>();
+			Get_Path<ScrollRect>(pNation, "m_sUI.pScroll").GetComponent<RectTransform>().sizeDelta = KING_FLAG_VIEW;
 		});
-		King_AddPrefab(KING_MSG + "Msg_Search_User_List",
-			objPrefab => King_Row<UserList_Simple_Item>(objPrefab.GetComponent<MonoBehaviour>(), "m_rtfPrefab"));
+		Add_Prefab(KING_MSG + "Msg_Search_User_List",
+			objPrefab => Set_Row<UserList_Simple_Item>(objPrefab.GetComponent<MonoBehaviour>(), "m_rtfPrefab"));
 		// The siege board on the city's and the world map's HUD (shown while a siege is on).
-		King_AddPrefab(KING_INTER + "Inter_BaseInter", objPrefab =>
+		Add_Prefab(KING_INTER + "Inter_BaseInter", objPrefab =>
 		{
-			GameObject[] aobjSub = King_Get<GameObject[]>(objPrefab.GetComponent<Inter_Base>(), "m_aobjSubInter");
-			Add<Siege_Score>(King_Get<GameObject>(aobjSub[(int)EMainState.PLAY].GetComponent<Inter_Sub_Base_Domestic>(), "m_objSiegeScore"));
-			Add<Siege_Score>(King_Get<GameObject>(aobjSub[(int)EMainState.WORLDMAP].GetComponent<Inter_Sub_WorldMap>(), "m_objSiegeScore"));
+			GameObject[] aobjSub = Get_Path<GameObject[]>(objPrefab.GetComponent<Inter_Base>(), "m_aobjSubInter");
+			Add<Siege_Score>(Get_Path<GameObject>(aobjSub[(int)EMainState.PLAY].GetComponent<Inter_Sub_Base_Domestic>(), "m_objSiegeScore"));
+			Add<Siege_Score>(Get_Path<GameObject>(aobjSub[(int)EMainState.WORLDMAP].GetComponent<Inter_Sub_WorldMap>(), "m_objSiegeScore"));
 		});
 
 		// The world map with the king (GAME_KING): the king castle, and the player's castle as the
 		// king's (WorldMap_Object.Loading_User: Grade_0), its area pulsing under it.
 		s_dicPrefabType["3D/World/King/King"] = typeof(WorldObj_KingTower);
 		s_dicPrefabType["3D/World/User/Grade/Grade_0"] = typeof(WorldObj_User);
-		King_AddPrefab("3D/World/User/Grade/Grade_0", objPrefab =>
+		Add_Prefab("3D/World/User/Grade/Grade_0", objPrefab =>
 		{
-			GameObject objArea = King_Get<GameObject>(objPrefab.GetComponent<WorldObj_User>(), "m_objArea");
+			GameObject objArea = Get_Path<GameObject>(objPrefab.GetComponent<WorldObj_User>(), "m_objArea");
 			objArea.AddComponent<SpriteRenderer>();
 			Add<Area_Block_Ani>(objArea);
 		});
-		King_AddPrefab(KING_INTER + "Inter_King_History",
-			objPrefab => King_Row<King_History_List_Item>(objPrefab.GetComponent<MonoBehaviour>(), "m_sUI.rtfPrefab"));
+		Add_Prefab(KING_INTER + "Inter_King_History",
+			objPrefab => Set_Row<King_History_List_Item>(objPrefab.GetComponent<MonoBehaviour>(), "m_sUI.rtfPrefab"));
 
 		// 37: the statistics rows, the player and alliance ranking rows.
-		King_AddPrefab(KING_INTER + "Inter_User_GameInfo",
-			objPrefab => King_Row<UserGameInfoList_Item>(objPrefab.GetComponent<MonoBehaviour>(), "m_rtfPrefab"));
-		King_AddPrefab(KING_INTER + "Inter_Ranking", objPrefab =>
+		Add_Prefab(KING_INTER + "Inter_User_GameInfo",
+			objPrefab => Set_Row<UserGameInfoList_Item>(objPrefab.GetComponent<MonoBehaviour>(), "m_rtfPrefab"));
+		Add_Prefab(KING_INTER + "Inter_Ranking", objPrefab =>
 		{
 			MonoBehaviour pRanking = objPrefab.GetComponent<MonoBehaviour>();
-			King_Row<RankUserList_Item>(pRanking, "m_artfPrefab[0]");
-			King_Row<RankGuildList_Item>(pRanking, "m_artfPrefab[1]");
+			Set_Row<RankUserList_Item>(pRanking, "m_artfPrefab[0]");
+			Set_Row<RankGuildList_Item>(pRanking, "m_artfPrefab[1]");
 		});
-	}
-
-	// The row prefab at strField (a field path below pOwner, e.g. "m_sUI.rtfPrefab",
-	// "m_artfPrefab[1]"): a prefab of its own (rows are not found among the screen's objects)
-	// carrying component TRow, filled, with the parts fnParts adds; the blank object there goes.
-	static void King_Row<TRow>(object pOwner, string strField, Action<TRow> fnParts = null) where TRow : Component
-	{
-		TRow pRow = New_Asset<TRow>(typeof(TRow).Name);
-		if (fnParts != null)
-			fnParts(pRow);
-		Component pOld = King_Get<Component>(pOwner, strField);
-		if (pOld != null)
-			UnityEngine.Object.DestroyImmediate(pOld.gameObject, true);
-		King_Set(pOwner, strField.Split('.'), 0, pRow.transform);
 	}
 
 	// The parts of the panel at strPanel (a struct with objActive) under its objActive, as the
 	// screen shows and hides them with it.
 	static void King_Panel(MonoBehaviour pScreen, string strPanel)
 	{
-		object pPanel = King_Get<object>(pScreen, strPanel);
-		King_Under(pPanel, pScreen.transform, King_Get<GameObject>(pPanel, "objActive").transform);
+		object pPanel = Get_Path<object>(pScreen, strPanel);
+		King_Under(pPanel, pScreen.transform, Get_Path<GameObject>(pPanel, "objActive").transform);
 	}
 
 	// Puts the objects of pValue (a component, an object, or arrays and structs of them) that lie
@@ -132,7 +118,7 @@ public static partial class PlayerScenes
 	// The first nCnt of the array at strField; the objects of the rest (or of their parts) go.
 	static void King_Trim(object pOwner, string strField, int nCnt)
 	{
-		Array aOld = King_Get<Array>(pOwner, strField);
+		Array aOld = Get_Path<Array>(pOwner, strField);
 		Array aNew = Array.CreateInstance(aOld.GetType().GetElementType(), nCnt);
 		Array.Copy(aOld, aNew, nCnt);
 		for (int i = nCnt; i < aOld.Length; ++i)
@@ -145,52 +131,6 @@ public static partial class PlayerScenes
 					UnityEngine.Object.DestroyImmediate(((Component)pPart).gameObject, true);
 			}
 		}
-		King_Set(pOwner, strField.Split('.'), 0, aNew);
-	}
-
-	// Several parts of one prefab: each action runs in turn.
-	static void King_AddPrefab(string strPrefab, Action<GameObject> fnAdd)
-	{
-		Action<GameObject> fnOld;
-		s_dicPrefab[strPrefab] = s_dicPrefab.TryGetValue(strPrefab, out fnOld) ? fnOld + fnAdd : fnAdd;
-	}
-
-	// The value at a field path ("m_sUI.imgBtnBg", "m_artfPrefab[0]") below pTarget.
-	static T King_Get<T>(object pTarget, string strField) where T : class
-	{
-		foreach (string strPart in strField.Split('.'))
-		{
-			int nIndex;
-			pTarget = Get_Field(pTarget, King_Name(strPart, out nIndex));
-			if (nIndex >= 0)
-				pTarget = ((Array)pTarget).GetValue(nIndex);
-		}
-		return pTarget as T;
-	}
-
-	// Sets the field at astrPath[nAt..] below pTarget to pValue, writing structs back on the way.
-	static void King_Set(object pTarget, string[] astrPath, int nAt, object pValue)
-	{
-		int nIndex;
-		FieldInfo pField = Find_Field(pTarget.GetType(), King_Name(astrPath[nAt], out nIndex));
-		if (nAt + 1 == astrPath.Length)
-		{
-			if (nIndex >= 0)
-				((Array)pField.GetValue(pTarget)).SetValue(pValue, nIndex);
-			else
-				pField.SetValue(pTarget, pValue);
-			return;
-		}
-		object pPart = pField.GetValue(pTarget);
-		King_Set(pPart, astrPath, nAt + 1, pValue);
-		pField.SetValue(pTarget, pPart);
-	}
-
-	// "name[3]" → "name", 3; "name" → "name", -1.
-	static string King_Name(string strPart, out int nIndex)
-	{
-		int nBracket = strPart.IndexOf('[');
-		nIndex = nBracket < 0 ? -1 : int.Parse(strPart.Substring(nBracket + 1, strPart.Length - nBracket - 2));
-		return nBracket < 0 ? strPart : strPart.Substring(0, nBracket);
+		Set_Path(pOwner, strField, aNew);
 	}
 }

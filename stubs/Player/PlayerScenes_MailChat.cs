@@ -33,7 +33,7 @@ public static partial class PlayerScenes
 		foreach (string strPart in new string[] { "m_sUI.sChat", "m_sUI.sEtc" })
 		{
 			MailChat_NestPanel(pRow, strPart);
-			MailChat_GetPath<Image[]>(pRow, strPart + ".aimgIcon")[0].gameObject.AddComponent<Mask>();
+			Get_Path<Image[]>(pRow, strPart + ".aimgIcon")[0].gameObject.AddComponent<Mask>();
 		}
 		Set_Field(objPrefab.GetComponent<Inter_Post_List>(), "m_rtfPrefab", pRow.transform);
 	}
@@ -45,20 +45,20 @@ public static partial class PlayerScenes
 		MailChat_NestPanel(pScreen, "m_sUI.sMsg");
 		MailChat_NestPanel(pScreen, "m_sUI.sItem");
 		Set_Field(pScreen, "m_rtfItemPrefab", MailChat_NewItemRow());
-		foreach (object sBtn in MailChat_GetPath<Array>(pScreen, "m_sUI.asBtn"))
-			MailChat_GetPath<Image>(sBtn, "imgBg").gameObject.AddComponent<Button>();
+		foreach (object sBtn in Get_Path<Array>(pScreen, "m_sUI.asBtn"))
+			Get_Path<Image>(sBtn, "imgBg").gameObject.AddComponent<Button>();
 	}
 
 	// A guild mail: as the system mail; an invitation's two buttons carry their label as child 0.
 	static void MailChat_DetailGuild(GameObject objPrefab)
 	{
 		Inter_Post_Detail_Info_Guild pScreen = objPrefab.GetComponent<Inter_Post_Detail_Info_Guild>();
-		foreach (GameObject objBtn in MailChat_GetPath<GameObject[]>(pScreen, "m_sUI.sMsg.aobjBtn"))
+		foreach (GameObject objBtn in Get_Path<GameObject[]>(pScreen, "m_sUI.sMsg.aobjBtn"))
 			New_AssetChild<Text>(objBtn, "txtLabel");
 		MailChat_NestPanel(pScreen, "m_sUI.sMsg");
 		MailChat_NestPanel(pScreen, "m_sUI.sItem");
 		Set_Field(pScreen, "m_rtfItemPrefab", MailChat_NewItemRow());
-		MailChat_GetPath<Image>(pScreen, "m_sUI.sItem.imgBtnBg").gameObject.AddComponent<Button>();
+		Get_Path<Image>(pScreen, "m_sUI.sItem.imgBtnBg").gameObject.AddComponent<Button>();
 	}
 
 	// A war report: the plunder (item rows), defence and battle sections.
@@ -67,11 +67,11 @@ public static partial class PlayerScenes
 		Inter_Post_Detail_Info_War pScreen = objPrefab.GetComponent<Inter_Post_Detail_Info_War>();
 		Post_Detail_Info_War_Res_ListItem pPlunder = New_Asset<Post_Detail_Info_War_Res_ListItem>("Post_Detail_Info_War_Res_ListItem");
 		Set_Field(pPlunder, "m_rtfPrefab", MailChat_NewItemRow());
-		MailChat_SetPath(pScreen, "m_sUI.rtfPlunderPrefab", pPlunder.transform);
-		MailChat_SetPath(pScreen, "m_sUI.rtfDefPrefab", New_Asset<Post_Detail_Info_War_Def_ListItem>("Post_Detail_Info_War_Def_ListItem").transform);
+		Set_Path(pScreen, "m_sUI.rtfPlunderPrefab", pPlunder.transform);
+		Set_Path(pScreen, "m_sUI.rtfDefPrefab", New_Asset<Post_Detail_Info_War_Def_ListItem>("Post_Detail_Info_War_Def_ListItem").transform);
 		Post_Detail_Info_War_Vs_ListItem pVs = New_Asset<Post_Detail_Info_War_Vs_ListItem>("Post_Detail_Info_War_Vs_ListItem");
-		MailChat_GetPath<GameObject>(pVs, "m_sUI.objVsBtn").AddComponent<Image>();
-		MailChat_SetPath(pScreen, "m_sUI.rtfWarPrefab", pVs.transform);
+		Get_Path<GameObject>(pVs, "m_sUI.objVsBtn").AddComponent<Image>();
+		Set_Path(pScreen, "m_sUI.rtfWarPrefab", pVs.transform);
 	}
 
 	// A scout report: the resource section (scout LV 1 shows no more), whose item rows hold their
@@ -82,20 +82,20 @@ public static partial class PlayerScenes
 		Post_Detail_Info_Scout_Res_ListItem pRes = New_Asset<Post_Detail_Info_Scout_Res_ListItem>("Post_Detail_Info_Scout_Res_ListItem");
 		foreach (string strList in new string[] { "m_sUI.apRes", "m_sUI.apStandRes" })
 		{
-			foreach (Post_Detail_Info_List_Item pItem in MailChat_GetPath<Post_Detail_Info_List_Item[]>(pRes, strList))
-				EngineLoop.FillFields(MailChat_GetPath<IconImg>(pItem, "m_sUI.pIcon"));
+			foreach (Post_Detail_Info_List_Item pItem in Get_Path<Post_Detail_Info_List_Item[]>(pRes, strList))
+				EngineLoop.FillFields(Get_Path<IconImg>(pItem, "m_sUI.pIcon"));
 		}
-		MailChat_SetPath(pScreen, "m_sUI.rtfResPrefab", pRes.transform);
+		Set_Path(pScreen, "m_sUI.rtfResPrefab", pRes.transform);
 	}
 
 	// An AI battle report: the title of a fight (0) or an exploration (1), and the corps section.
 	static void MailChat_DetailAI(GameObject objPrefab)
 	{
 		Inter_Post_Detail_Info_AI pScreen = objPrefab.GetComponent<Inter_Post_Detail_Info_AI>();
-		RectTransform[] artfTitle = MailChat_GetPath<RectTransform[]>(pScreen, "m_sUI.artfTitlePrefab");
+		RectTransform[] artfTitle = Get_Path<RectTransform[]>(pScreen, "m_sUI.artfTitlePrefab");
 		artfTitle[0] = (RectTransform)New_Asset<Post_Detail_Info_AI_Normal_Title_ListItem>("Post_Detail_Info_AI_Normal_Title_ListItem").transform;
 		artfTitle[1] = (RectTransform)New_Asset<Post_Detail_Info_AI_Explore_Title_ListItem>("Post_Detail_Info_AI_Explore_Title_ListItem").transform;
-		MailChat_SetPath(pScreen, "m_sUI.rtfCorpsPrefab", New_Asset<Post_Detail_Info_AI_Corps_Info_ListItem>("Post_Detail_Info_AI_Corps_Info_ListItem").transform);
+		Set_Path(pScreen, "m_sUI.rtfCorpsPrefab", New_Asset<Post_Detail_Info_AI_Corps_Info_ListItem>("Post_Detail_Info_AI_Corps_Info_ListItem").transform);
 	}
 
 	// World and guild chat: the line and day-line rows, the scroll view over the list.
@@ -125,7 +125,7 @@ public static partial class PlayerScenes
 	// The popup of items gained: one row per item.
 	static void MailChat_ItemList(GameObject objPrefab)
 	{
-		MailChat_SetPath(objPrefab.GetComponent<Msg_Item_List>(), "m_sUI.rtfPrefab", New_Asset<ItemPack_List_Item>("ItemPack_List_Item").transform);
+		Set_Path(objPrefab.GetComponent<Msg_Item_List>(), "m_sUI.rtfPrefab", New_Asset<ItemPack_List_Item>("ItemPack_List_Item").transform);
 	}
 
 	// The row of an item list (icon, name, value).
@@ -138,8 +138,8 @@ public static partial class PlayerScenes
 	// included) under the panel's objActive, so that they show and hide with it.
 	static void MailChat_NestPanel(object pOwner, string strPanel)
 	{
-		object sPanel = MailChat_GetPath<object>(pOwner, strPanel);
-		MailChat_NestParts(sPanel, MailChat_GetPath<GameObject>(sPanel, "objActive").transform);
+		object sPanel = Get_Path<object>(pOwner, strPanel);
+		MailChat_NestParts(sPanel, Get_Path<GameObject>(sPanel, "objActive").transform);
 	}
 
 	static void MailChat_NestParts(object pValue, Transform tfPanel)
@@ -162,26 +162,9 @@ public static partial class PlayerScenes
 		}
 	}
 
-	// The value at a path of fields ("m_sUI.sChat.aimgIcon"), through nested structs.
-	static T MailChat_GetPath<T>(object pTarget, string strPath)
-	{
-		foreach (string strField in strPath.Split('.'))
-			pTarget = Get_Field(pTarget, strField);
-		return (T)pTarget;
-	}
-
-	// Sets the field at the end of a path; the structs on the way are written back.
+	// Kept for the Battle area, which calls it.
 	static void MailChat_SetPath(object pTarget, string strPath, object pValue)
 	{
-		int nDot = strPath.IndexOf('.');
-		if (nDot < 0)
-		{
-			Set_Field(pTarget, strPath, pValue);
-			return;
-		}
-		string strField = strPath.Substring(0, nDot);
-		object pInner = Get_Field(pTarget, strField);
-		MailChat_SetPath(pInner, strPath.Substring(nDot + 1), pValue);
-		Set_Field(pTarget, strField, pInner);
+		Set_Path(pTarget, strPath, pValue);
 	}
 }

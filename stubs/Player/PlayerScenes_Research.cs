@@ -1,7 +1,7 @@
 // Stand-in for the research screens' prefab contents (Unity player): the parts of Inter_BuildStudyList,
 // Inter_UserStudyList, the research trees (UI/Inter/Prefabs/Study_{EStudyKind}), Msg_Study_Info,
-// Msg_User_Skill, the reset's Msg_Item_Use_2, the research building's model and the building menu
-// that the code looks up by child index or through another class.
+// Msg_User_Skill and the reset's Msg_Item_Use_2 that the code looks up by child index or through
+// another class.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,23 +16,11 @@ public static partial class PlayerScenes
 	const int STUDY_OPEN_LINES = 1;
 	// Msg_User_Skill's skill slots: the seven active skills (Tool_Data.m_aeActiveKind).
 	const int ACTIVE_SKILL_CNT = 7;
-	// Buttons of the research building's menu at most.
-	const int STUDY_BUILD_MENU_MAX = 4;
 	// Msg_Study_Info's buttons: cash, time, skill point (asBtn[0..2]).
 	const int STUDY_INFO_BTNS = 3;
 
 	static partial void Prefabs_Research()
 	{
-		// The research building's model carries its controller and the controller's animator
-		// (Inter_Sub_Base_Domestic.Move_Cam_Build selects a building through it).
-		string strModel = "3D/Play/Build/b_" + (int)EBuildName.STUDY_BUILD;
-		s_dicPrefabType[strModel] = typeof(Build_Controller);
-		Research_AddPrefab(strModel, obj =>
-		{
-			if (obj.GetComponent<Animator>() == null)
-				obj.AddComponent<Animator>();
-		});
-		Research_AddPrefab("UI/Inter/Prefabs/Inter/Inter_BaseInter", Add_BuildMenuLayouts);
 		s_dicArraySize["Study_List_Item.m_aobjOpenLine"] = STUDY_OPEN_LINES;
 		s_dicArraySize["SUI.asSkill"] = ACTIVE_SKILL_CNT;
 
@@ -46,39 +34,11 @@ public static partial class PlayerScenes
 		}
 		s_dicPrefab["UI/Inter/Prefabs/Msg/Msg_Study_Info"] = Prefab_Msg_Study_Info;
 		// The reset's popup (User_Data.Study_Init) turns its button on and off.
-		Research_AddPrefab("UI/Inter/Prefabs/Msg/Msg_Item_Use_2", obj =>
+		Add_Prefab("UI/Inter/Prefabs/Msg/Msg_Item_Use_2", obj =>
 		{
 			Image imgBg = (Image)Get_Field(Get_Field(obj.GetComponent<Msg_Item_Use_2>(), "m_sBtn"), "imgBg");
-			if (imgBg.GetComponent<Button>() == null)
-				imgBg.gameObject.AddComponent<Button>();
+			imgBg.gameObject.AddComponent<Button>();
 		});
-	}
-
-	// Adds fnAdd to what the prefab at strPath gets, after what other areas add to it.
-	static void Research_AddPrefab(string strPath, Action<GameObject> fnAdd)
-	{
-		Action<GameObject> fnPrev;
-		if (s_dicPrefab.TryGetValue(strPath, out fnPrev))
-			s_dicPrefab[strPath] = obj => { fnPrev(obj); fnAdd(obj); };
-		else
-			s_dicPrefab[strPath] = fnAdd;
-	}
-
-	// The building menu (Inter_Sub_Base_Domestic.Set_BuildBtnList): layout i of tfMenuList holds
-	// i + 1 buttons, up to the research building's INFO, GEN_SET, UPGRADE, STUDY; unless another
-	// area made them.
-	static void Add_BuildMenuLayouts(GameObject objPrefab)
-	{
-		Inter_Sub_Base_Domestic pDomestic = objPrefab.transform.Find("Domestic").GetComponent<Inter_Sub_Base_Domestic>();
-		Transform tfMenuList = (Transform)Get_Field(Get_Field(pDomestic, "m_sBuildBtn"), "tfMenuList");
-		if (tfMenuList.childCount > 0)
-			return;
-		for (int i = 0; i < STUDY_BUILD_MENU_MAX; ++i)
-		{
-			GameObject objLayout = New_AssetChild<RectTransform>(tfMenuList.gameObject, "Menu_" + (i + 1));
-			for (int j = 0; j <= i; ++j)
-				New_AssetChild<BuildBtnMenu>(objLayout, "Btn_" + j);
-		}
 	}
 
 	static void Add_StudyScroll<T>(GameObject objPrefab) where T : Component

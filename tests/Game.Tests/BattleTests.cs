@@ -53,20 +53,24 @@ public class BattleTests
 		m_pCity.ToCity();
 		Open_Replay();
 
-		// While the opening camera move runs, a turn is ignored; the pause holds the battle there.
+		// While the opening camera move runs, a turn is ignored.
 		Assert.True(m_pCity.m_pHost.RunUntil(() => Get_War() != null && Get_War().m_eState == EWarState.START, CitySession.TIME_LIMIT));
 		m_pCity.Do("call War_BaseInter.TurnChange " + (int)EDirection.RIGHT);
+		m_pCity.Do("wait 1");
+		Assert.Equal(FIRST_YAW, Get_Yaw(m_pCity.Do("show")), YAW_TOLERANCE);
+
+		// The pause holds the battle where it is.
 		m_pCity.Do("call War_BaseInter.StopBtn");
+		string[] astrPaused = Get_Gages(m_pCity.Do("show"));
 		m_pCity.Do("wait 2");
-		string strShow = m_pCity.Do("show");
-		Assert.Equal(FIRST_YAW, Get_Yaw(strShow), YAW_TOLERANCE);
-		Assert.Equal(new string[] { "3,200", "800" }, Get_Gages(strShow));
+		Assert.Equal(astrPaused, Get_Gages(m_pCity.Do("show")));
+		Assert.NotEqual(EWarState.WAR_END, Get_War().m_eState);
 
 		m_pCity.Do("call War_BaseInter.PlayBtn");
 		Assert.True(m_pCity.m_pHost.RunUntil(() => Get_War().m_eState == EWarState.WAR_END, CitySession.TIME_LIMIT));
 		m_pCity.Do("call War_BaseInter.TurnChange " + (int)EDirection.RIGHT);
 		m_pCity.Do("wait 2");
-		strShow = m_pCity.Do("show");
+		string strShow = m_pCity.Do("show");
 		Assert.Equal(RIGHT_YAW, Get_Yaw(strShow), YAW_TOLERANCE);
 		Assert.Equal("0", Get_Gages(strShow)[ATK]);
 

@@ -58,6 +58,8 @@ public class QuestsTests
 	[Fact]
 	public void DailyRewardNotReachedIsNotClaimableTheReachedOneIs()
 	{
+		// A fresh start: other tests' actions add day-quest points in the shared run.
+		m_pCity.m_pHost.Stop();
 		m_pCity.ToCity();
 		Select_Affairs();
 		m_pCity.Do("call BuildBtnMenu#0.SelectBtn");
