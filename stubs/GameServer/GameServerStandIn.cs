@@ -31,6 +31,8 @@ public partial class GameServerStandIn
 	const int				FRAME_HEAD_SIZE		= 5;
 	// Payload of the replies without a builder: more than any fixed-size reply reads.
 	const int				DEFAULT_PAYLOAD_SIZE = 8192;
+	// A push goes out this long after the reply to the request that caused it.
+	const int				PUSH_DELAY_MS		= 50;
 	// Bytes of a request shown in the log line.
 	const int				LOG_BYTES_MAX		= 1024;
 
@@ -682,5 +684,40 @@ public partial class GameServerStandIn
 				OnLog(strLine);
 		}
 	}
+	// A frame no request asked for (response id, out code 0, payload) to every open connection,
+	// once the request being answered has its reply (the server answers first, then sends).
+	private void Push(EProtocol eResponse, byte[] abyPayload)
+	{
+		byte[] abyFrame = new byte[FRAME_HEAD_SIZE + 4 + abyPayload.Length];
+		DataParser pOut = new DataParser(abyFrame);
+		pOut.WriteInt32_Big(abyFrame.Length);
+		pOut.WriteInt8(0);
+		pOut.WriteUInt16((ushort)eResponse);
+		pOut.WriteUInt16((ushort)EOutCode.SUCCESS);
+		pOut.WriteBytes(abyPayload);
+		m_pUtil.Encode(abyFrame, abyFrame.Length, FRAME_HEAD_SIZE);
+
+		ThreadPool.QueueUserWorkItem(_ =>
+		{
+			Thread.Sleep(PUSH_DELAY_MS);
+			Socket[] apSocket;
+			lock (m_listClient)
+				apSocket = m_listClient.ToArray();
+			foreach (Socket pSocket in apSocket)
+			{
+				try
+				{
+					pSocket.Send(abyFrame);
+				}
+				catch (Exception ex)
+				{
+					if (!(ex is SocketException) && !(ex is ObjectDisposedException))
+						throw;
+				}
+			}
+			Log(string.Format("push {0} {1} B payload to {2} connection(s)", eResponse, abyPayload.Length, apSocket.Length));
+		});
+	}
+
 	#endregion
 }

@@ -162,6 +162,6 @@ public partial class GameServerStandIn
 		pSync.WriteInt8(0);								// players
 		pSync.WriteInt16(0);							// gathering
 		Array.Resize(ref abySync, pSync.m_nOffset);
-		MailChat_Push(EProtocol.RES_POST_SYNC_INFO, abySync);
+		Push(EProtocol.RES_POST_SYNC_INFO, abySync);
 	}
 }

@@ -28,7 +28,6 @@ public partial class GameServerStandIn
 	const int				MAILCHAT_POST_ITEM_SLOTS		= 6;
 	const int				MAILCHAT_ARMY_SLOTS				= 8;
 	// A line sent goes to the players online this long after its request's reply.
-	const int				MAILCHAT_PUSH_DELAY_MS			= 50;
 
 	partial void Add_Replies_MailChat()
 	{
@@ -263,7 +262,7 @@ public partial class GameServerStandIn
 		pLine.WriteInt8(pReq.ReadInt8());
 		MailChat_WriteChat(pLine, MailChat_LineIdx(), m_nUID, "Player" + m_nUID, pReq.ReadInfoString(), nNow);
 		Array.Resize(ref abyLine, pLine.m_nOffset);
-		MailChat_Push(EProtocol.RES_CHAT_SEND, abyLine);
+		Push(EProtocol.RES_CHAT_SEND, abyLine);
 		pOut.WriteBytes(abyLine);
 	}
 
@@ -315,7 +314,7 @@ public partial class GameServerStandIn
 		for (int i = 0; i < 7; ++i)
 			pSync.WriteInt16(0);						// system ... gathering
 		Array.Resize(ref abySync, pSync.m_nOffset);
-		MailChat_Push(EProtocol.RES_POST_SYNC_INFO, abySync);
+		Push(EProtocol.RES_POST_SYNC_INFO, abySync);
 	}
 
 	// The number of a line sent: the time in milliseconds (lines are kept once per number).
@@ -339,40 +338,5 @@ public partial class GameServerStandIn
 		Write_Info(pOut, strMsg);
 		pOut.WriteInt32(nTime);
 		Write_Info(pOut, string.Empty);					// translation
-	}
-
-	// A frame no request asked for (response id, out code 0, payload) to every open connection,
-	// once the request being answered has its reply (the server answers first, then sends).
-	private void MailChat_Push(EProtocol eResponse, byte[] abyPayload)
-	{
-		byte[] abyFrame = new byte[FRAME_HEAD_SIZE + 4 + abyPayload.Length];
-		DataParser pOut = new DataParser(abyFrame);
-		pOut.WriteInt32_Big(abyFrame.Length);
-		pOut.WriteInt8(0);
-		pOut.WriteUInt16((ushort)eResponse);
-		pOut.WriteUInt16((ushort)EOutCode.SUCCESS);
-		pOut.WriteBytes(abyPayload);
-		m_pUtil.Encode(abyFrame, abyFrame.Length, FRAME_HEAD_SIZE);
-
-		ThreadPool.QueueUserWorkItem(_ =>
-		{
-			Thread.Sleep(MAILCHAT_PUSH_DELAY_MS);
-			Socket[] apSocket;
-			lock (m_listClient)
-				apSocket = m_listClient.ToArray();
-			foreach (Socket pSocket in apSocket)
-			{
-				try
-				{
-					pSocket.Send(abyFrame);
-				}
-				catch (Exception ex)
-				{
-					if (!(ex is SocketException) && !(ex is ObjectDisposedException))
-						throw;
-				}
-			}
-			Log(string.Format("push {0} {1} B payload to {2} connection(s)", eResponse, abyPayload.Length, apSocket.Length));
-		});
 	}
 }

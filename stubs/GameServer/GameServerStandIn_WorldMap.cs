@@ -50,7 +50,6 @@ public partial class GameServerStandIn
 	// The neighbour's march on the castle arrives this long after it is told (seconds).
 	const int				WORLDMAP_ALERT_TIME			= 3600;
 	// A pushed frame follows the reply after this long (ms).
-	const int				WORLDMAP_PUSH_DELAY_MS		= 50;
 	// Fixed-size text fields of the map records.
 	const int				WORLDMAP_NAME_FIELD			= 48;
 	const int				WORLDMAP_TAG_FIELD			= 3;
@@ -227,7 +226,7 @@ public partial class GameServerStandIn
 		pSync.WriteInt8(0);
 		pSync.WriteInt32(WORLDMAP_NEIGHBOUR_UID);
 		pSync.WriteInt8((sbyte)WORLDMAP_EXTRA_CORPS);
-		WorldMap_Push(EProtocol.RES_CASTLE_SCOUT_SYNC, abySync);
+		Push(EProtocol.RES_CASTLE_SCOUT_SYNC, abySync);
 	}
 
 	// RES_CASTLE_SCOUT_OBJ_INFO (TowerAlarm.Load_ScoutInfo): each attacker asked for, the
@@ -312,41 +311,7 @@ public partial class GameServerStandIn
 		pSync.WriteInt8(WORLDMAP_SYNC_NO_OBJECT);
 		pSync.WriteBoolean(false);
 		pSync.WriteBoolean(false);
-		WorldMap_Push(EProtocol.RES_MAP_SYNC_INFO, abySync);
-	}
-
-	// A frame no request asked for to every open connection, once the request being answered has
-	// its reply (the server answers first, then tells).
-	private void WorldMap_Push(EProtocol eResponse, byte[] abyPayload)
-	{
-		byte[] abyFrame = new byte[FRAME_HEAD_SIZE + 4 + abyPayload.Length];
-		DataParser pOut = new DataParser(abyFrame);
-		pOut.WriteInt32_Big(abyFrame.Length);
-		pOut.WriteInt8(0);
-		pOut.WriteUInt16((ushort)eResponse);
-		pOut.WriteUInt16((ushort)EOutCode.SUCCESS);
-		pOut.WriteBytes(abyPayload);
-		m_pUtil.Encode(abyFrame, abyFrame.Length, FRAME_HEAD_SIZE);
-		ThreadPool.QueueUserWorkItem(_ =>
-		{
-			Thread.Sleep(WORLDMAP_PUSH_DELAY_MS);
-			Socket[] apSocket;
-			lock (m_listClient)
-				apSocket = m_listClient.ToArray();
-			foreach (Socket pSocket in apSocket)
-			{
-				try
-				{
-					pSocket.Send(abyFrame);
-				}
-				catch (Exception ex)
-				{
-					if (!(ex is SocketException) && !(ex is ObjectDisposedException))
-						throw;
-				}
-			}
-			Log(string.Format("push {0} {1} B payload to {2} connection(s)", eResponse, abyPayload.Length, apSocket.Length));
-		});
+		Push(EProtocol.RES_MAP_SYNC_INFO, abySync);
 	}
 
 	#region 쓰기
