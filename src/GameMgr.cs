@@ -255,7 +255,10 @@ public class GameMgr : Mgr
 		if( eState < EMainState.PLAY || eState >= EMainState.WAR )
 			eState = EMainState.PLAY;
 
+		// The battle scene's objects read the war until the new scene replaces them.
+		War pWar = m_pWarMgr;
 		MainStateChange(eState, -1, true);
+		m_pWarMgr = pWar;
 	}
 
 	/// <summary>

@@ -31,6 +31,7 @@ public class BattleTests
 	public void ReplayFromTheMailShowsTheComputedBattleAndLeavesToTheCity()
 	{
 		m_pCity.ToCity();
+		int nLog = m_pCity.Log().Length;
 		Open_Replay();
 		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_WAR_SIMUL_INFO(551) 8 B: " + WAR_UID_HEX + " "));
 
@@ -45,6 +46,7 @@ public class BattleTests
 
 		m_pCity.Do("call War_BaseInter.BackBtn");
 		Assert.True(m_pCity.m_pHost.RunUntil(m_pCity.m_pHost.IS_City, CitySession.TIME_LIMIT));
+		Assert.DoesNotMatch("(?m)^Exception: ", m_pCity.Log().Substring(nLog));
 	}
 
 	[Fact]

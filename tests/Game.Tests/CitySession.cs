@@ -24,12 +24,14 @@ public class CitySession : IDisposable
 
 	public readonly GameServerStandIn	m_pServer = new GameServerStandIn();
 	public readonly PlayerHost			m_pHost;
-	public readonly TextWriter			m_pLog = TextWriter.Synchronized(new StringWriter());
+	public readonly TextWriter			m_pLog;
+	readonly StringWriter				m_pLogText = new StringWriter();
 	readonly List<string>				m_listLine = new List<string>();
 	readonly string						m_strDataDir = Path.Combine(Path.GetTempPath(), "city_session_" + Guid.NewGuid().ToString("N"));
 
 	public CitySession()
 	{
+		m_pLog = TextWriter.Synchronized(m_pLogText);
 		UnityEngine.Debug.Out = m_pLog;
 		string strResources = PlayerHost.Default_ResourcesRoot();
 		Environment.SetEnvironmentVariable("GAME_DAT_DIR", Path.Combine(strResources, "dat"));
@@ -60,11 +62,20 @@ public class CitySession : IDisposable
 			{
 				m_pHost.Start();
 				if (!m_pHost.RunUntil(m_pHost.IS_City, TIME_LIMIT))
-					Assert.Fail("no city screen:\n" + m_pHost.Execute("show") + m_pLog);
+					Assert.Fail("no city screen:\n" + m_pHost.Execute("show") + Log());
 			}
 		}
 		lock (m_listLine)
 			m_listLine.Clear();
+	}
+
+	/// <summary>
+	/// The engine log so far (a test takes its length before a run and looks at the rest after it).
+	/// </summary>
+	public string Log()
+	{
+		lock (m_pLog)
+			return m_pLogText.ToString();
 	}
 
 	public string Do(string strLine)
