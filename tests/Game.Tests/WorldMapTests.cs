@@ -34,6 +34,7 @@ public class WorldMapTests
 	public void MapsChangeScenesAndTheWorldMapMovesToATypedTile()
 	{
 		m_pCity.ToCity();
+		int nLog = m_pCity.Log().Length;
 		try
 		{
 			To_WorldMap();
@@ -53,6 +54,7 @@ public class WorldMapTests
 			To_Scene("call ServerMap_ObjPos.Select", EMainState.WORLDMAP);
 			To_Scene("call Inter_Base.DomesticBtn", EMainState.PLAY);
 			Assert.True(m_pCity.m_pHost.RunUntil(m_pCity.m_pHost.IS_City, CitySession.TIME_LIMIT));
+			Assert.DoesNotMatch("(?m)^Exception: ", m_pCity.Log().Substring(nLog));
 		}
 		finally
 		{

@@ -42,11 +42,13 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> s_listDestroy = new List<KeyValuePair<Object, float>>();
 		internal static bool s_bEndOfFrame;
 
-		// One frame: advance Time, Start pending, FixedUpdate, Update, invokes, coroutines, LateUpdate,
-		// end-of-frame coroutines, deferred destroys, pending scene loads.
+		// One frame: advance Time, pending scene loads (Unity's EarlyUpdate preloading, before any script
+		// runs), Start pending, FixedUpdate, Update, invokes, coroutines, LateUpdate, end-of-frame
+		// coroutines, deferred destroys.
 		public static void Frame(float fDelta)
 		{
 			Time.Advance(fDelta);
+			SceneManager.ProcessPending();
 			RunStarts();
 			CallAll("FixedUpdate");
 			CallAll("Update");
@@ -64,7 +66,6 @@ namespace UnityEngine
 			}
 			RunDestroys();
 			Input.EndFrame();
-			SceneManager.ProcessPending();
 		}
 
 		// Sends OnApplicationPause(bPause) to every active, enabled script.

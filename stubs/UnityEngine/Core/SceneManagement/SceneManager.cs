@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.SceneManagement.SceneManager (Unity engine): scene loads by build index. A load
-// happens at the end of a frame (EngineLoop.Frame): the old scene's objects go (not DontDestroyOnLoad ones),
-// then EngineLoop.SceneBuilder(index) makes the new roots.
+// happens at the start of the next frame, before its FixedUpdate (EngineLoop.Frame): the old scene's objects
+// go (not DontDestroyOnLoad ones), then EngineLoop.SceneBuilder(index) makes the new roots.
 using System;
 using System.Collections.Generic;
 
