@@ -23,8 +23,9 @@ public partial class GameServerStandIn
 	const int				BATTLE_TROOP_CNT			= 100;
 	const int				BATTLE_POST_ITEM_SLOTS		= 6;
 
-	// The simulator reads the game's tables through the one GameMgr of the process.
-	private static readonly object	s_objBattleLock		= new object();
+	// The game's code run here (the simulator, General.VirtualLvUp) reads the game's tables
+	// through the one GameMgr of the process.
+	private static readonly object	s_objGameLock		= new object();
 
 	partial void Add_Replies_Battle()
 	{
@@ -53,9 +54,9 @@ public partial class GameServerStandIn
 		int nAIIdx = (int)lWarUID & BATTLE_IDX_MASK;
 
 		byte[] abyData;
-		lock (s_objBattleLock)
+		lock (s_objGameLock)
 		{
-			Battle_LoadTables();
+			Load_GameTables();
 			TAIData[][] aapAICorps = GameMgr.Instance.m_pToolData.m_apAICorps;
 			if (nAILV >= aapAICorps.Length || aapAICorps[nAILV] == null || nAIIdx >= aapAICorps[nAILV].Length)
 			{
@@ -105,10 +106,10 @@ public partial class GameServerStandIn
 		return pUser;
 	}
 
-	// The tables the simulator reads, from the data files the client reads (GAME_DAT_DIR, else
-	// src/Resources/dat), when this process has not loaded them (the player in the same process
-	// has).
-	private void Battle_LoadTables()
+	// The tables the game's code run here reads, from the data files the client reads (GAME_DAT_DIR,
+	// else src/Resources/dat), when this process has not loaded them (the player in the same
+	// process has), and the managers it reads them through.
+	private void Load_GameTables()
 	{
 		GameMgr pMgr = GameMgr.Instance;
 		if (pMgr.m_pToolData != null && pMgr.m_pToolData.m_apAICorps != null)
@@ -120,6 +121,10 @@ public partial class GameServerStandIn
 		UnityEngine.Resources.Root = System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(strFormation));
 		if (pMgr.m_pUtilClass == null)
 			pMgr.m_pUtilClass = m_pUtil;
+		if (pMgr.m_pCalcMula == null)
+			pMgr.m_pCalcMula = new Mula();
+		if (pMgr.m_pUserData == null)
+			pMgr.m_pUserData = new User_Data();
 		Tool_Data pTool = new Tool_Data();
 		pMgr.m_pToolData = pTool;
 		pTool.SetFormationData();
@@ -127,6 +132,8 @@ public partial class GameServerStandIn
 		pTool.SetGenData();
 		pTool.SetSkillData();
 		pTool.SetTreasureData();
+		pTool.SetGradeMaxLevelData();
+		pTool.SetGenExpData();
 		pTool.SetAICorps();
 	}
 

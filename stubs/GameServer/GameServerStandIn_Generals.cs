@@ -1,7 +1,8 @@
-// Stand-in for the game server's general and treasure replies, part of GameServerStandIn. It keeps
-// no generals: the lists hold a few fixed rows (GEN_ROWS, TR_ROWS, MARKET_ROWS), the city gets the
-// general buildings next to the other buildings, and a reply about a general or treasure sends that
-// row back as it is (found by the UID the request names).
+// Stand-in for the game server's general and treasure replies, part of GameServerStandIn. The lists
+// hold a few fixed rows (GEN_ROWS, TR_ROWS, MARKET_ROWS), the city gets the general buildings next
+// to the other buildings, and a reply about a general or treasure sends that row back (found by the
+// UID the request names). A level up, limit break or enhance sends back the result it asked for
+// (the level up's by the game's own General.VirtualLvUp), kept per connection (GenSent).
 using System;
 using System.Collections.Generic;
 
@@ -52,6 +53,18 @@ public partial class GameServerStandIn
 	const int					MARKET_TIME			= 24 * 3600;
 	const sbyte					BEAD_VALUE			= 1;
 
+	// What the replies of one connection sent back: the generals it trained or broke the limit of
+	// (by UID), the generals used up on them, the treasures' levels it enhanced to (by UID). Each
+	// connection is served on a thread of its own (Serve), so this is one per connection.
+	class GenSent
+	{
+		public readonly Dictionary<long, General>	m_dicGen	= new Dictionary<long, General>();
+		public readonly HashSet<long>				m_setUsed	= new HashSet<long>();
+		public readonly Dictionary<long, sbyte>		m_dicTrLV	= new Dictionary<long, sbyte>();
+	}
+	[ThreadStatic] static GenSent	s_pGenSent;
+	static GenSent					m_pGenSent	{ get { return s_pGenSent ?? (s_pGenSent = new GenSent()); } }
+
 	partial void Add_Replies_Generals()
 	{
 		for (int i = 0; i < GEN_BUILDS.Length; ++i)
@@ -74,8 +87,14 @@ public partial class GameServerStandIn
 	// RES_GEN_LIST: i16 count, General.DataLoad each.
 	private void Reply_GenList(DataParser pReq, DataParser pOut)
 	{
-		pOut.WriteInt16((short)GEN_ROWS.Length);
+		List<long[]> listRow = new List<long[]>();
 		foreach (long[] alRow in GEN_ROWS)
+		{
+			if (!m_pGenSent.m_setUsed.Contains(alRow[0]))
+				listRow.Add(alRow);
+		}
+		pOut.WriteInt16((short)listRow.Count);
+		foreach (long[] alRow in listRow)
 			Write_Gen(pOut, alRow[0]);
 	}
 
@@ -88,7 +107,7 @@ public partial class GameServerStandIn
 			pOut.WriteInt64(alRow[0]);
 			pOut.WriteInt64(alRow[1]);
 			pOut.WriteInt16((short)alRow[2]);
-			pOut.WriteInt8((sbyte)alRow[3]);
+			pOut.WriteInt8(Tr_LV(alRow[0]));
 			pOut.WriteInt16(0);							// skill: none
 		}
 	}
@@ -101,17 +120,38 @@ public partial class GameServerStandIn
 			pOut.WriteInt16(shIdx);
 	}
 
-	// RES_GEN_EXP_UP (General.Set_Exp): the trained general (the request's first UID) as GEN_ROWS
-	// has it.
+	// RES_GEN_EXP_UP (General.Set_Exp): the trained general (the request's first UID) at the LV
+	// and exp General.VirtualLvUp gives for the materials the request names (i8 count, UIDs); the
+	// materials are used up.
 	private void Reply_GenExpUp(DataParser pReq, DataParser pOut)
 	{
-		Write_Gen(pOut, pReq.ReadInt64());
+		General pGen = Sent_Gen(pReq.ReadInt64());
+		List<General> listUse = new List<General>();
+		for (int i = pReq.ReadInt8(); i > 0; --i)
+			listUse.Add(Sent_Gen(pReq.ReadInt64()));
+		int[] anOut = new int[(int)CUTE.Stg.EContent.NULL + 1];
+		lock (s_objGameLock)
+		{
+			Load_GameTables();
+			pGen.VirtualLvUp(listUse, anOut);
+		}
+		pGen.m_nLV = anOut[(int)CUTE.Stg.EContent.LV];
+		pGen.m_nExp = anOut[(int)CUTE.Stg.EContent.CUR_EXP];
+		m_pGenSent.m_dicGen[pGen.m_lUID] = pGen;
+		foreach (General pUse in listUse)
+			m_pGenSent.m_setUsed.Add(pUse.m_lUID);
+		Write_Gen(pOut, pGen.m_lUID);
 	}
 
-	// RES_GEN_LIMIT_UP (General.Set_Limit_Up): i8 limit-break count, as GEN_ROWS has it (none).
+	// RES_GEN_LIMIT_UP (General.Set_Limit_Up): i8 limit-break count, the general's (the request's
+	// first UID) + 1; the material (the second UID) is used up.
 	private void Reply_GenLimitUp(DataParser pReq, DataParser pOut)
 	{
-		pOut.WriteInt8(0);
+		General pGen = Sent_Gen(pReq.ReadInt64());
+		++pGen.m_byUpCnt;
+		m_pGenSent.m_dicGen[pGen.m_lUID] = pGen;
+		m_pGenSent.m_setUsed.Add(pReq.ReadInt64());
+		pOut.WriteInt8((sbyte)pGen.m_byUpCnt);
 	}
 
 	// RES_GEN_BEAD (General.Set_Bead): one bag item count (none), i8 the bead's value.
@@ -188,12 +228,14 @@ public partial class GameServerStandIn
 		Write_MarketInfo(pOut, lGenUID, lGenUID, nPrice, alGen == null ? (short)1 : (short)alGen[3]);
 	}
 
-	// RES_TREASURE_ENCHANT (Treasure.Enchant): i8 LV (the treasure's own), one bag item count, i64
+	// RES_TREASURE_ENCHANT (Treasure.Enchant): i8 LV (the treasure's + 1), one bag item count, i64
 	// food.
 	private void Reply_TreasureEnchant(DataParser pReq, DataParser pOut)
 	{
-		long[] alTr = Find_Row(TR_ROWS, pReq.ReadInt64());
-		pOut.WriteInt8(alTr == null ? (sbyte)0 : (sbyte)alTr[3]);
+		long lUID = pReq.ReadInt64();
+		sbyte byLV = (sbyte)(Tr_LV(lUID) + 1);
+		m_pGenSent.m_dicTrLV[lUID] = byLV;
+		pOut.WriteInt8(byLV);
 		Write_NoBagItem(pOut);
 		pOut.WriteInt64(RESOURCE);
 	}
@@ -205,25 +247,50 @@ public partial class GameServerStandIn
 		pOut.WriteInt64(RESOURCE);
 	}
 
-	// A general of GEN_ROWS by UID (another UID: GenData row 1 at LV 1).
+	// A general by UID as this connection's replies sent it back, else as GEN_ROWS has it (another
+	// UID: GenData row 1 at LV 1).
 	private static void Write_Gen(DataParser pOut, long lUID)
 	{
-		long[] alRow = Find_Row(GEN_ROWS, lUID);
-		if (alRow == null)
-			Write_GenRecord(pOut, lUID, 0, 1, 1, EGenState.IDLE);
-		else
-			Write_GenRecord(pOut, lUID, alRow[1], (short)alRow[2], (short)alRow[3], (EGenState)alRow[4]);
+		General pGen = Sent_Gen(lUID);
+		Write_GenRecord(pOut, lUID, pGen.m_lTrUID, (short)pGen.m_nLV, (short)pGen.m_nIdx, pGen.m_eState, pGen.m_nExp, (sbyte)pGen.m_byUpCnt);
+	}
+
+	// The general lUID as Write_Gen sends it: the one a reply sent back, else a new one of its row.
+	private static General Sent_Gen(long lUID)
+	{
+		General pGen;
+		if (m_pGenSent.m_dicGen.TryGetValue(lUID, out pGen))
+			return pGen;
+		long[] alRow = Find_Row(GEN_ROWS, lUID) ?? new long[] { lUID, 0, 1, 1, (long)EGenState.IDLE };
+		pGen = new General();
+		pGen.m_lUID = lUID;
+		pGen.m_lTrUID = alRow[1];
+		pGen.m_nLV = (int)alRow[2];
+		pGen.m_nIdx = (int)alRow[3];
+		pGen.m_nExp = 0;
+		pGen.m_eState = (EGenState)alRow[4];
+		return pGen;
+	}
+
+	// The treasure's LV as this connection's replies sent it back, else as TR_ROWS has it.
+	private static sbyte Tr_LV(long lUID)
+	{
+		sbyte byLV;
+		if (m_pGenSent.m_dicTrLV.TryGetValue(lUID, out byLV))
+			return byLV;
+		long[] alTr = Find_Row(TR_ROWS, lUID);
+		return alTr == null ? (sbyte)0 : (sbyte)alTr[3];
 	}
 
 	// General.DataLoad: UID, treasure UID, exp, LV, index, limit breaks, 3 x 5 beads, state.
-	private static void Write_GenRecord(DataParser pOut, long lUID, long lTrUID, short shLV, short shIdx, EGenState eState)
+	private static void Write_GenRecord(DataParser pOut, long lUID, long lTrUID, short shLV, short shIdx, EGenState eState, int nExp = 0, sbyte byUpCnt = 0)
 	{
 		pOut.WriteInt64(lUID);
 		pOut.WriteInt64(lTrUID);
-		pOut.WriteInt32(0);
+		pOut.WriteInt32(nExp);
 		pOut.WriteInt16(shLV);
 		pOut.WriteInt16(shIdx);
-		pOut.WriteInt8(0);
+		pOut.WriteInt8(byUpCnt);
 		for (int i = 0; i < 15; ++i)
 			pOut.WriteInt8(0);
 		pOut.WriteInt8((sbyte)eState);

@@ -20,7 +20,7 @@ public class GeneralsTests
 	}
 
 	[Fact]
-	public void ManageAGeneral_BreakItsLimitTrainAnotherAndSetAStatBead()
+	public void ManageAGeneral_BreakItsLimitTrainAnotherTwiceAndSetAStatBead()
 	{
 		New_City();
 		Menu(EBuildName.GEN_MANAGE, EBuildBtnMenu.GEN_MANAGE);
@@ -42,14 +42,29 @@ public class GeneralsTests
 		Assert.Contains("screens: Inter_BaseInter > Inter_Gen_Manage\n", strShow);
 		Assert.Contains("centre message: 661\n", strShow);
 		Assert.Null(Gen(102));
+		Assert.Equal(1, Gen(101).m_byUpCnt);
 
-		// Training feeds 104 to 103.
+		// Training feeds 104 and 105 to 103, then 106: each ends at the LV and exp it previewed.
 		Select_Card(103);
 		m_pCity.Do("call Inter_Gen_Manage.LvUpBtn");
 		Select_Card(104);
+		Select_Card(105);
+		string strPreview = LvUp_Preview();
+		Assert.Equal("Lv.2 40.0%", strPreview);
 		m_pCity.Do("call Inter_Gen_LvUp.AddExpBtn");
-		Assert.StartsWith("REQ_GEN_EXP_UP(369) 17 B: 67 00 00 00 00 00 00 00 01 68 00 00 00 00 00 00 00", Request(EProtocol.REQ_GEN_EXP_UP));
-		Assert.Null(Gen(104));
+		Assert.StartsWith("REQ_GEN_EXP_UP(369) 25 B: 67 00 00 00 00 00 00 00 02 69 00 00 00 00 00 00 00 68 00", Request(EProtocol.REQ_GEN_EXP_UP));
+		Assert.True(m_pCity.m_pHost.RunUntil(() => Gen(104) == null, 5.0f));
+		Assert.Equal(strPreview, LvUp_Preview());
+		Assert.Null(Gen(105));
+		Assert.Equal(2, Gen(103).m_nLV);
+
+		m_pCity.Do("wait 1.5");
+		Select_Card(106);
+		strPreview = LvUp_Preview();
+		Assert.Equal("Lv.2 85.0%", strPreview);
+		m_pCity.Do("call Inter_Gen_LvUp.AddExpBtn");
+		Assert.True(m_pCity.m_pHost.RunUntil(() => Gen(106) == null, 5.0f));
+		Assert.Equal(strPreview, LvUp_Preview());
 	}
 
 	[Fact]
@@ -181,7 +196,12 @@ public class GeneralsTests
 		Assert.Contains("popup: Msg_Tr_LvUp", m_pCity.Do("show"));
 		m_pCity.Do("call Msg_Tr_LvUp.YesBtn");
 		Assert.StartsWith("REQ_TREASURE_ENCHANT(425) 10 B: cb 00 00 00 00 00 00 00 00 00", Request(EProtocol.REQ_TREASURE_ENCHANT));
-		Assert.Contains("popup: Msg_TrList", m_pCity.Do("show"));
+		Assert.Contains("popup: Msg_TrList #0: 1<color=#ffff00>★</color> 2<color=#ff0000> + 1</color>\n", m_pCity.Do("show"));
+		m_pCity.Do("call MsgPopup.NoBtn");
+		// A second enhance goes one higher again.
+		m_pCity.Do("call Tr_Manage_List_Item#" + Index_Tr(203) + ".Tr_LvUpBtn");
+		m_pCity.Do("call Msg_Tr_LvUp.YesBtn");
+		Assert.True(m_pCity.m_pHost.RunUntil(() => User().Search_Tr(203).m_nLV == 2, 5.0f));
 		m_pCity.Do("call MsgPopup.NoBtn");
 
 		// General 101 trades treasure 201 for 203.
@@ -192,7 +212,7 @@ public class GeneralsTests
 		m_pCity.Do("call Inter_Tr_Set.SettingBtn");
 		Assert.StartsWith("REQ_GEN_EQUIP(373) 16 B: 65 00 00 00 00 00 00 00 cb 00", Request(EProtocol.REQ_GEN_EQUIP));
 		Assert.Equal(203, Gen(101).m_lTrUID);
-		Assert.Contains("objActive/pTrItem/txtName: 1<color=#ffff00>★</color> 2\n", m_pCity.Do("show"));
+		Assert.Contains("objActive/pTrItem/txtName: 1<color=#ffff00>★</color> 2<color=#ff0000> + 2</color>\n", m_pCity.Do("show"));
 	}
 
 	#region 도구
@@ -244,6 +264,14 @@ public class GeneralsTests
 		}
 		Assert.Fail("no such " + typeof(T).Name);
 		return -1;
+	}
+
+	// The LV and exp the level-up screen shows ("Lv.2 40.0%").
+	string LvUp_Preview()
+	{
+		string strShow = m_pCity.Do("show");
+		Func<string, string> fnText = strPath => strShow.Split('\n').Single(s => s.StartsWith("  Inter_Gen_LvUp(Clone)/" + strPath + ": ")).Split(": ")[1];
+		return fnText("txtLV") + " " + fnText("txtExpPer");
 	}
 
 	static int Index_Tr(long lUID)
