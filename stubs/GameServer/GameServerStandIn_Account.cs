@@ -3,8 +3,8 @@
 // answered by GameServerStandIn_King). It keeps no account: a player's details follow from the UID
 // asked for, the game accounts linked to an SNS id are fixed (the Google Play player has this
 // stand-in's player and one more, other services' players have none), a coupon gives a little
-// food and the invited friends are fixed. A setting makes the account one the client asks for a
-// rating.
+// food, the invited friends are fixed and a sent profile picture gets one id. A setting makes the
+// account one the client asks for a rating.
 using System;
 
 public partial class GameServerStandIn
@@ -20,6 +20,8 @@ public partial class GameServerStandIn
 	const int				ACCOUNT_FRIEND_UID	= 7001;
 	const int				ACCOUNT_FRIEND_CNT	= 2;
 	const sbyte				ACCOUNT_FRIEND_LV	= 3;
+	// The id a sent profile picture gets (ids under 100 are the preset pictures).
+	const long				ACCOUNT_CUSTOM_IMG	= 100;
 
 	// GAME_ASK_RATING=1: the account as the client asks it for a rating (User_Data.Check_Evaluate):
 	// not rated yet (RES_AUTH) and its main building above LV 4 (the HQ of RES_BUILD_LIST).
@@ -42,6 +44,15 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_USER_INFO]			= Reply_UserInfo;
 		m_dicReply[EProtocol.REQ_COUPON_REG]		= Reply_CouponReg;
 		m_dicReply[EProtocol.REQ_USER_INVITE_RECORD] = Reply_UserInviteRecord;
+		m_dicReply[EProtocol.REQ_USER_CUSTOM_SET]	= Reply_UserCustomSet;
+	}
+
+	// RES_USER_CUSTOM_SET (Inter_MakeProfile_Img.ImageSet): cash, no bag item, the picture's id.
+	private void Reply_UserCustomSet(DataParser pReq, DataParser pOut)
+	{
+		Write_BuildCash(pOut);
+		Write_NoBagItem(pOut);
+		pOut.WriteInt64(ACCOUNT_CUSTOM_IMG);
 	}
 
 	// RES_AUTH as the login sends it; with m_bAskRating, not rated yet.

@@ -69,6 +69,11 @@ public class PlayerHost
 			Resources.Root = m_strResourcesRoot;
 		Screen.width	= SCREEN_W;
 		Screen.height	= SCREEN_H;
+		// The device's settings: its language (env PLAYER_LANGUAGE, a SystemLanguage name, default
+		// English) and its picture folder (env PLAYER_PICTURES).
+		SystemLanguage eLanguage;
+		Application.systemLanguage = Enum.TryParse(Environment.GetEnvironmentVariable("PLAYER_LANGUAGE"), true, out eLanguage) ? eLanguage : SystemLanguage.English;
+		AndroidJavaObject.PicturesFolder = Environment.GetEnvironmentVariable("PLAYER_PICTURES");
 		Directory.CreateDirectory(Application.dataPath);
 
 		PlayerScenes.Install();

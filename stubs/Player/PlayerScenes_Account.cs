@@ -1,8 +1,9 @@
 // Stands in for the prefab contents of the account, profile, option, player and invitation screens
 // (part of PlayerScenes): the list rows each screen clones from its row prefab (held as assets,
 // outside the screen) carrying the row class the screen looks up on them, the parts of a panel or
-// button under the object the screen shows or hides, the preset profile pictures, the push option
-// rows, and the sizes the language picker lays its flags out by.
+// button under the object the screen shows or hides, the preset profile pictures, the gallery's
+// thumbnails and the photo frame's image, the push option rows, and the sizes the language picker
+// lays its flags out by.
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,6 +17,8 @@ public static partial class PlayerScenes
 	// The language picker's lists: the size of their views (the flags are laid out by its width).
 	const float			ACCOUNT_LIST_WIDTH	= 600.0f;
 	const float			ACCOUNT_LIST_HEIGHT	= 400.0f;
+	// Thumbnails of a gallery page (Inter_Gallery_list.m_sUI.tfPhtoList).
+	const int			ACCOUNT_GALLERY_CNT	= 10;
 	// Friend LV reward tiers of the invitation screen (Inter_Invite_Friend.m_sUI.asLVReward).
 	const int			ACCOUNT_FRIEND_LV_TIERS	= 2;
 
@@ -38,6 +41,19 @@ public static partial class PlayerScenes
 			Transform tfList = Get_Path<Transform>(objPrefab.GetComponent<Inter_Change_ProfileImg>(), "m_sUI.tfBaseImgList");
 			for (int i = 0; i < ACCOUNT_PROFILE_CNT; ++i)
 				New_AssetChild<Image>(New_AssetChild<Image>(tfList.gameObject, "Profile_" + i), "Img");
+		};
+		// The gallery's thumbnails; the photo screen's frame shows its mask, its price is a button.
+		s_dicPrefab[ACCOUNT_INTER + "Inter_Gallery_list"] = objPrefab =>
+		{
+			Transform tfList = Get_Path<Transform>(objPrefab.GetComponent<Inter_Gallery_list>(), "m_sUI.tfPhtoList");
+			for (int i = 0; i < ACCOUNT_GALLERY_CNT; ++i)
+				New_AssetChild<Image>(tfList.gameObject, "Photo_" + i);
+		};
+		s_dicPrefab[ACCOUNT_INTER + "Inter_MakeProfile_Img"] = objPrefab =>
+		{
+			Inter_MakeProfile_Img pScreen = objPrefab.GetComponent<Inter_MakeProfile_Img>();
+			Get_Path<RectTransform>(pScreen, "m_sUI.rtfArea").gameObject.AddComponent<Image>();
+			Get_Path<Image>(pScreen, "m_sUI.imgBg").gameObject.AddComponent<Button>();
 		};
 		Add_Row<Nation_Flag_List_Item>(ACCOUNT_MSG + "Msg_Select_Language", "m_rtfPrefab");
 		s_dicPrefab[ACCOUNT_MSG + "Msg_Select_Language"] += objPrefab =>

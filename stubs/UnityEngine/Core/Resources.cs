@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine.Resources (Unity engine). Data files are read from Resources.Root (TextAsset
 // from a file of any extension); a prefab path gives a blank prefab GameObject (not in the scene) carrying
-// the component named like the path's last segment, with EngineLoop.FillFields applied; other asset types
-// are blank placeholders (LoadAll of a sprite with no file: a sliced sheet of blank sprites). Loaded assets
-// are cached per path and type, like Unity's.
+// the component named like the path's last segment, with EngineLoop.FillFields applied; a texture file
+// gives its image (Texture2D.LoadImage); other asset types are blank placeholders (LoadAll of a sprite
+// with no file: a sliced sheet of blank sprites). Loaded assets are cached per path and type, like Unity's.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -192,6 +192,10 @@ namespace UnityEngine
 				if (pBlank != null)
 				{
 					pBlank.name = strName;
+				}
+				if (pBlank is Texture2D)
+				{
+					((Texture2D)pBlank).LoadImage(File.ReadAllBytes(strFile));
 				}
 				return pBlank;
 			}
