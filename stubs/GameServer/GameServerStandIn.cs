@@ -77,6 +77,14 @@ public partial class GameServerStandIn
 	private readonly List<Socket> m_listClient = new List<Socket>();
 	private readonly Dictionary<EProtocol, ReplyBuilder> m_dicReply;
 
+	// What the requests of one connection told the stand-in (each area adds its fields in its own
+	// file). Each connection is served on its own thread, so t_pConn is the one being answered.
+	private partial class ConnState
+	{
+	}
+	[ThreadStatic]
+	private static ConnState t_pConn;
+
 	// Troop records per corps in CORPS_LIST: the used slots of formation 0 (FormationData).
 	private int				m_nFormationTroops;
 
@@ -252,6 +260,7 @@ public partial class GameServerStandIn
 	private void Serve(Socket pSocket, int nConn)
 	{
 		Log(string.Format("[{0}] connected {1}", nConn, pSocket.RemoteEndPoint));
+		t_pConn = new ConnState();
 		try
 		{
 			byte[] abyLen = new byte[4];

@@ -1,8 +1,10 @@
-// Stand-in for the game server's research replies (building research and lord skills). It keeps no
-// research state: a reply echoes what its request names (kind, study, level, tile, mode) and fills
-// the rest with the stand-in's constant values. REQ_RESEARCH_COMPLETE keeps the default reply (its
-// values are read and dropped; the building finishes with the research it holds).
+// Stand-in for the game server's research replies (building research and lord skills). A reply
+// echoes what its request names (kind, study, level, tile, mode) and fills the rest with the
+// stand-in's constant values; the connection keeps the study REQ_RESEARCH_SET started on each
+// research building, for the speed-up that names only the tile. REQ_RESEARCH_COMPLETE keeps the
+// default reply (its values are read and dropped; the building finishes with the research it holds).
 using System;
+using System.Collections.Generic;
 
 public partial class GameServerStandIn
 {
@@ -13,9 +15,9 @@ public partial class GameServerStandIn
 	const int				RESEARCH_ACTIVE_CNT		= 7;
 	// The research building's level in the stand-in's city (REQ_BUILD_LIST).
 	const sbyte				RESEARCH_BUILD_LV		= 1;
-	// A building research runs this long: within the client's free window (EEtcValue.
-	// BUILD_UPGRADE_END, 60 s), so the finished research can be collected at once.
-	const int				RESEARCH_TIME			= 30;
+	// A building research runs this long: past the client's free window (EEtcValue.
+	// BUILD_UPGRADE_END, 60 s), so the building's menu offers its speed-up.
+	const int				RESEARCH_TIME			= 3600;
 	// An active skill's effect and cool-down.
 	const int				RESEARCH_ACTIVE_TIME	= 3600;
 	const int				RESEARCH_ACTIVE_COOL	= 2 * 3600;
@@ -35,6 +37,12 @@ public partial class GameServerStandIn
 
 	// The research building's plot.
 	const short				RESEARCH_BUILD_TILE		= 2;
+
+	// The study (kind, study, level) REQ_RESEARCH_SET started, by the research building's plot.
+	private partial class ConnState
+	{
+		public readonly Dictionary<short, sbyte[]> m_dicStudy = new Dictionary<short, sbyte[]>();
+	}
 
 	// RES_RESEARCH_INFO (User_Data.Load_StudyLV): levels per kind USER_DOMESTIC..STUDY_BUILD_WAR,
 	// then the active skills' effect and cool-down end times (none running).
@@ -73,6 +81,7 @@ public partial class GameServerStandIn
 			return;
 		}
 
+		t_pConn.m_dicStudy[shTile] = new sbyte[] { byKind, byTwins, byLV };
 		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		pOut.WriteInt16(shTile);
 		pOut.WriteInt16((short)EBuildName.STUDY_BUILD);
@@ -93,18 +102,17 @@ public partial class GameServerStandIn
 	// RES_RESEARCH_ACCELERATE (Build_Info.Load_Study_Accelerate). Request: mode, tile, then for
 	// mode 0 (a study at once for cash) kind, study, level. Mode 0/1: cash; 2: the item left
 	// (none); then kind, study, level (echoed for mode 0; mode 1, finishing the running research
-	// for cash, names only the tile, so they stay 0), and for mode 2 (an item) the end: now.
+	// for cash, names only the tile: the study REQ_RESEARCH_SET started there), and for mode 2 (an
+	// item) the end: now.
 	private void Reply_ResearchAccelerate(DataParser pReq, DataParser pOut)
 	{
 		sbyte byMode = pReq.ReadInt8();
-		pReq.ReadInt16();								// tile
-		sbyte byKind = 0, byTwins = 0, byLV = 0;
+		short shTile = pReq.ReadInt16();
+		sbyte[] abyStudy;
 		if (byMode == 0)
-		{
-			byKind = pReq.ReadInt8();
-			byTwins = pReq.ReadInt8();
-			byLV = pReq.ReadInt8();
-		}
+			abyStudy = new sbyte[] { pReq.ReadInt8(), pReq.ReadInt8(), pReq.ReadInt8() };
+		else if (!t_pConn.m_dicStudy.TryGetValue(shTile, out abyStudy))
+			abyStudy = new sbyte[3];
 
 		pOut.WriteInt8(byMode);
 		if (byMode == 2)
@@ -117,9 +125,8 @@ public partial class GameServerStandIn
 			pOut.WriteInt32(CASH);
 			pOut.WriteInt32(CASH);
 		}
-		pOut.WriteInt8(byKind);
-		pOut.WriteInt8(byTwins);
-		pOut.WriteInt8(byLV);
+		foreach (sbyte byValue in abyStudy)
+			pOut.WriteInt8(byValue);
 		pOut.WriteInt64(0);
 		if (byMode == 2)
 			pOut.WriteInt32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds());

@@ -17,7 +17,7 @@ public class ResearchTests
 	}
 
 	[Fact]
-	public void ResearchBuildingStudyStartsIsCollectedAndFinishesAtOnce()
+	public void ResearchBuildingStudyStartsIsSpedUpAndFinishesAtOnce()
 	{
 		m_pCity.ToCity();
 		int nTile = Open_StudyList();
@@ -31,17 +31,17 @@ public class ResearchTests
 		Assert.Contains("screens: Inter_BaseInter\n", strShow);
 		Assert.Contains("centre message: 64\n", strShow);
 
-		// The research runs within the free time: a tap on the building collects it.
-		m_pCity.Do("call TileInfo#" + nTile + ".ClickEvent");
-		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RESEARCH_COMPLETE));
+		// The research runs past the free time: the building's menu speeds it up for cash.
+		Speed_Up(nTile);
+		Assert.Contains(m_pCity.Requests(), s => s.StartsWith(string.Format("REQ_RESEARCH_ACCELERATE(345) 3 B: 01 {0:x2} 00", nTile)));
 		Open_StudyList();
 		Assert.Contains(string.Format("IconList/Study_0/m_txtLV: {0}/2\n", nLV + 1), m_pCity.Do("show"));
 
 		// The next level at once for cash.
 		m_pCity.Do("call Study_List_Item.Select");
 		m_pCity.Do("call Msg_Study_Info.EtcBtn");
-		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RESEARCH_ACCELERATE));
-		Assert.Contains(m_pCity.Requests(), s => s.StartsWith(string.Format("REQ_RESEARCH_ACCELERATE(345) 6 B: 00 {0:x2} 00 02 00 {1:x2}", nTile, nLV + 2)));
+		string strCash = string.Format("REQ_RESEARCH_ACCELERATE(345) 6 B: 00 {0:x2} 00 02 00 {1:x2}", nTile, nLV + 2);
+		Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Requests().Any(s => s.StartsWith(strCash)), 10.0f), string.Join("\n", m_pCity.Requests()));
 		strShow = m_pCity.Do("show");
 		Assert.Contains("centre message: 87\n", strShow);
 		Assert.Contains(string.Format("IconList/Study_0/m_txtLV: {0}/2\n", nLV + 2), strShow);
@@ -111,8 +111,7 @@ public class ResearchTests
 		Assert.Equal(nSet, m_pCity.Requests().Count(s => s.StartsWith("REQ_RESEARCH_SET(")));
 		m_pCity.Do("call MsgPopup.NoBtn");
 		m_pCity.Do("call Inter_BuildStudyList.CloseBtn");
-		m_pCity.Do("call TileInfo#" + nTile + ".ClickEvent");
-		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RESEARCH_COMPLETE));
+		Speed_Up(nTile);
 
 		// A lord skill needs a skill point (the lord has none: the login sends none, a learning's
 		// reply leaves none).
@@ -133,17 +132,32 @@ public class ResearchTests
 		return ((GameMgr)UnityEngine.Object.FindObjectOfType(typeof(GameMgr))).m_pUserData;
 	}
 
-	// The research building's list, opened from its menu (Inter_Sub_Base_Domestic selects the
-	// building on its plot, the menu's STUDY button); its plot.
+	// The research building's list, opened from its menu (the STUDY button); its plot.
 	int Open_StudyList()
 	{
 		Build_Info pBuild = User_Data().m_listBuild.Find(b => b.m_lImgIdx == (int)EBuildName.STUDY_BUILD);
 		Assert.True(pBuild != null, "no research building in the city (RES_BUILD_LIST)");
-		m_pCity.Do("call Inter_Sub_Base_Domestic.Move_Cam_Build " + pBuild.m_nTileIdx);
-		object sBtn = PlayerScenes.Get_Field(UnityEngine.Object.FindObjectOfType(typeof(Inter_Sub_Base_Domestic)), "m_sBuildBtn");
-		int nStudy = ((List<EBuildBtnMenu>)PlayerScenes.Get_Field(sBtn, "listBtnMenu")).IndexOf(EBuildBtnMenu.STUDY);
-		m_pCity.Do("call BuildBtnMenu#" + nStudy + ".SelectBtn");
+		Menu(pBuild.m_nTileIdx, EBuildBtnMenu.STUDY);
 		Assert.Contains("> Inter_BuildStudyList\n", m_pCity.Do("show"));
 		return pBuild.m_nTileIdx;
+	}
+
+	// The running study finished for cash: the menu's speed-up button, yes.
+	void Speed_Up(int nTile)
+	{
+		Menu(nTile, EBuildBtnMenu.SPEED_UP_CASH);
+		m_pCity.Do("call MsgPopup.YesBtn");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RESEARCH_ACCELERATE));
+		m_pCity.Do("wait 0.3");
+	}
+
+	// A button of the building's menu (Inter_Sub_Base_Domestic selects the building on its plot).
+	void Menu(int nTile, EBuildBtnMenu eMenu)
+	{
+		m_pCity.Do("call Inter_Sub_Base_Domestic.Move_Cam_Build " + nTile);
+		object sBtn = PlayerScenes.Get_Field(UnityEngine.Object.FindObjectOfType(typeof(Inter_Sub_Base_Domestic)), "m_sBuildBtn");
+		int nBtn = ((List<EBuildBtnMenu>)PlayerScenes.Get_Field(sBtn, "listBtnMenu")).IndexOf(eMenu);
+		Assert.True(nBtn >= 0, eMenu + " not in the building's menu");
+		m_pCity.Do("call BuildBtnMenu#" + nBtn + ".SelectBtn");
 	}
 }
