@@ -67,6 +67,7 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_GEN_MARKET_MYLIST]	= Reply_GenMarketMyList;
 		m_dicReply[EProtocol.REQ_GEN_MARKET_BUY]	= Reply_GenMarketBuy;
 		m_dicReply[EProtocol.REQ_GEN_MARKET_UP]		= Reply_GenMarketUp;
+		m_dicReply[EProtocol.REQ_GEN_MARKET_DOWN]	= Reply_GenMarketDown;
 		m_dicReply[EProtocol.REQ_TREASURE_ENCHANT]	= Reply_TreasureEnchant;
 		m_dicReply[EProtocol.REQ_TREASURE_BREAK]	= Reply_TreasureBreak;
 	}
@@ -148,19 +149,32 @@ public partial class GameServerStandIn
 			Write_MarketInfo(pOut, alRow[0], 0, (int)alRow[1], (short)alRow[2]);
 	}
 
-	// RES_GEN_MARKET_MYLIST (Inter_Gen_Market.TabBtn 1): i16 count, Gen_MarketInfo each: the player's
-	// generals on the market (the market row's UID is the general's).
-	private void Reply_GenMarketMyList(DataParser pReq, DataParser pOut)
+	// The player's generals on the market: general UID (the market row's UID too), price, GenData
+	// row; at first the GEN_ROWS on the market at MY_MARKET_PRICE, then what REQ_GEN_MARKET_UP put
+	// up, less what REQ_GEN_MARKET_DOWN took back.
+	private partial class ConnState
+	{
+		public readonly List<long[]> m_listMyMarket = My_MarketRows();
+	}
+
+	private static List<long[]> My_MarketRows()
 	{
 		List<long[]> listRow = new List<long[]>();
 		foreach (long[] alRow in GEN_ROWS)
 		{
 			if (alRow[4] == (long)EGenState.MARKET)
-				listRow.Add(alRow);
+				listRow.Add(new long[] { alRow[0], MY_MARKET_PRICE, alRow[3] });
 		}
-		pOut.WriteInt16((short)listRow.Count);
-		foreach (long[] alRow in listRow)
-			Write_MarketInfo(pOut, alRow[0], alRow[0], MY_MARKET_PRICE, (short)alRow[3]);
+		return listRow;
+	}
+
+	// RES_GEN_MARKET_MYLIST (Inter_Gen_Market.TabBtn 1): i16 count, Gen_MarketInfo each: the
+	// connection's m_listMyMarket.
+	private void Reply_GenMarketMyList(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt16((short)t_pConn.m_listMyMarket.Count);
+		foreach (long[] alRow in t_pConn.m_listMyMarket)
+			Write_MarketInfo(pOut, alRow[0], alRow[0], (int)alRow[1], (short)alRow[2]);
 	}
 
 	// RES_GEN_MARKET_BUY: cash and bound cash (unchanged), the bought general (the market row's).
@@ -179,13 +193,23 @@ public partial class GameServerStandIn
 	}
 
 	// RES_GEN_MARKET_UP (Inter_Gen_Market.SellBtn): the new market row of the general and price
-	// asked for.
+	// asked for, kept in the player's list.
 	private void Reply_GenMarketUp(DataParser pReq, DataParser pOut)
 	{
 		long lGenUID = pReq.ReadInt64();
 		int nPrice = pReq.ReadInt32();
 		long[] alGen = Find_Row(GEN_ROWS, lGenUID);
-		Write_MarketInfo(pOut, lGenUID, lGenUID, nPrice, alGen == null ? (short)1 : (short)alGen[3]);
+		short shIdx = alGen == null ? (short)1 : (short)alGen[3];
+		t_pConn.m_listMyMarket.Add(new long[] { lGenUID, nPrice, shIdx });
+		Write_MarketInfo(pOut, lGenUID, lGenUID, nPrice, shIdx);
+	}
+
+	// RES_GEN_MARKET_DOWN (Inter_Gen_Market.Sell_Cancel, nothing read): the market row named leaves
+	// the player's list.
+	private void Reply_GenMarketDown(DataParser pReq, DataParser pOut)
+	{
+		long lUID = pReq.ReadInt64();
+		t_pConn.m_listMyMarket.RemoveAll(alRow => alRow[0] == lUID);
 	}
 
 	// RES_TREASURE_ENCHANT (Treasure.Enchant): i8 LV (the treasure's own), one bag item count, i64

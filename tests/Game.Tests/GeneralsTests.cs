@@ -133,14 +133,20 @@ public class GeneralsTests
 		m_pCity.Do("call Inter_Gen_Market.SellBtn");
 		Assert.StartsWith(string.Format("REQ_GEN_MARKET_UP(397) 12 B: {0:x2} 00 00 00 00 00 00 00 f4 01 00 00", lSell), Request(EProtocol.REQ_GEN_MARKET_UP));
 		Assert.Equal(EGenState.MARKET, Gen(lSell).m_eState);
-
-		// Take back the one the player has on the market (107).
+		// The seller's list, reloaded after the sale, holds it at that price.
 		m_pCity.Do("wait 1");
+		Index_Of<GenCard_Market>(c => c.m_pGen.m_lUID == lSell && c.m_pGen.m_nPrice == 500);
+
+		// Take back the one the player has on the market (107): gone from the list reloaded.
 		m_pCity.Do("call GenCard_Market#" + Index_Of<GenCard_Market>(c => c.m_pGen.m_lUID == 107) + ".SelectBtn");
 		m_pCity.Do("call Msg_Market_Sell_Cancel.YesBtn");
 		Assert.StartsWith("REQ_GEN_MARKET_DOWN(399) 16 B: 6b 00", Request(EProtocol.REQ_GEN_MARKET_DOWN));
 		Assert.Contains("centre message: 92\n", m_pCity.Do("show"));
 		Assert.Equal(EGenState.IDLE, Gen(107).m_eState);
+		m_pCity.Do("call Inter_Gen_Market.TabBtn 1");
+		m_pCity.Do("wait 1");
+		Index_Of<GenCard_Market>(c => c.m_pGen.m_lUID == lSell);
+		Assert.ThrowsAny<Exception>(() => Index_Of<GenCard_Market>(c => c.m_pGen.m_lUID == 107));
 	}
 
 	[Fact]
