@@ -2,8 +2,11 @@
 // guild: a guild is made up from the index the request names (its name, tag and head follow from
 // the index), a search finds a few such guilds, and every guild's member list holds the stand-in's
 // player (m_nUID) as its head and two other members, so that the client takes itself for a member
-// after a create or join reply and can open its alliance screens.
+// after a create or join reply and can open its alliance screens. The connection keeps what its
+// requests told: the name, tag and notice of the alliance created, the buildings placed and the
+// relations set (ConnState), and the replies that name them send them back.
 using System;
+using System.Collections.Generic;
 
 public partial class GameServerStandIn
 {
@@ -39,6 +42,31 @@ public partial class GameServerStandIn
 	const short				ALLIANCE_RALLY_Y	= 600;
 	const short				ALLIANCE_ENEMY_X	= 640;
 	const short				ALLIANCE_ENEMY_Y	= 600;
+	// The first id a placed building gets.
+	const int				ALLIANCE_BUILD_ID	= 1;
+	// The records: a guild found by a search asks for an alliance (ALLIANCE_RES), each member's
+	// donation points (day, week, all), a member's tax to the warehouse (food), this long ago.
+	const int				ALLIANCE_ASK_IDX	= ALLIANCE_IDX + 1;
+	const int				ALLIANCE_DONATION	= 100;
+	const int				ALLIANCE_TAX		= 100;
+	const int				ALLIANCE_RECORD_AGE	= 3600;
+
+	private partial class ConnState
+	{
+		// REQ_ALLIANCE_CREATE: the name, tag and notice typed (null name: none created).
+		public string		m_strAllianceName;
+		public string		m_strAllianceTag;
+		public string		m_strAllianceNotice;
+		// REQ_ALLIANCE_BUILD_CREATE: id, building, x, y, time placed; less those deleted.
+		public readonly List<int[]> m_listAllianceBuild = new List<int[]>();
+		public int			m_nAllianceBuildId	= ALLIANCE_BUILD_ID;
+		// Guild index and relation (EFriendshipGrade): what REQ_ALLIANCE_RELATIONSHIP_SET set and
+		// _ACCEPT accepted, less what _CANCEL cancelled; at first ALLIANCE_ASK_IDX asking.
+		public readonly List<int[]> m_listRelation = new List<int[]>()
+		{
+			new int[] { ALLIANCE_ASK_IDX, (int)EFriendshipGrade.ALLIANCE_RES },
+		};
+	}
 
 	partial void Add_Replies_Alliance()
 	{
@@ -62,6 +90,15 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_ALLIANCE_SHOP_BUY]		= Reply_AllianceShopBuy;
 		m_dicReply[EProtocol.REQ_ALLIANCE_WAR_DO_LIST]	= Reply_AllianceWarDoList;
 		m_dicReply[EProtocol.REQ_ALLIANCE_WAR_OBJ_INFO]	= Reply_AllianceWarObjInfo;
+		m_dicReply[EProtocol.REQ_ALLIANCE_BUILD_INFO]	= Reply_AllianceBuildInfo;
+		m_dicReply[EProtocol.REQ_ALLIANCE_BUILD_RECOVERY] = Reply_AllianceBuildRecovery;
+		m_dicReply[EProtocol.REQ_ALLIANCE_BUILD_DELETE]	= Reply_AllianceBuildDelete;
+		m_dicReply[EProtocol.REQ_ALLIANCE_RELATIONSHIP_INFO] = Reply_AllianceRelationshipInfo;
+		m_dicReply[EProtocol.REQ_ALLIANCE_RELATIONSHIP_ACCEPT] = Reply_AllianceRelationshipAccept;
+		m_dicReply[EProtocol.REQ_ALLIANCE_RELATIONSHIP_CANCEL] = Reply_AllianceRelationshipCancel;
+		m_dicReply[EProtocol.REQ_ALLIANCE_DONATION_RANK] = Reply_AllianceDonationRank;
+		m_dicReply[EProtocol.REQ_ALLIANCE_STATE_RECORD]	= Reply_AllianceStateRecord;
+		m_dicReply[EProtocol.REQ_ALLIANCE_DEPOT_RECORD]	= Reply_AllianceDepotRecord;
 	}
 
 	// RES_ALLIANCE_SEARCH (Inter_JoinGuild.Search_Guild): i16 count, Guild_Data.Load_GuildInfo
@@ -75,7 +112,7 @@ public partial class GameServerStandIn
 		for (int i = 0; i < nCnt; ++i)
 		{
 			Write_AllianceInfo1(pOut, ALLIANCE_IDX + 1 + i);
-			Write_AllianceInfo2(pOut);
+			Write_AllianceInfo2(pOut, ALLIANCE_IDX + 1 + i);
 		}
 	}
 
@@ -89,12 +126,16 @@ public partial class GameServerStandIn
 		if (byMode != 2)
 			Write_AllianceInfo1(pOut, nIdx);
 		if (byMode != 1)
-			Write_AllianceInfo2(pOut);
+			Write_AllianceInfo2(pOut, nIdx);
 	}
 
-	// RES_ALLIANCE_CREATE (Guild_Data.Create): cash, bound cash, the new guild's index.
+	// RES_ALLIANCE_CREATE (Guild_Data.Create): cash, bound cash, the new guild's index. Request:
+	// name, tag, notice (kept for the guild's info).
 	private void Reply_AllianceCreate(DataParser pReq, DataParser pOut)
 	{
+		t_pConn.m_strAllianceName = pReq.ReadNameString();
+		t_pConn.m_strAllianceTag = pReq.ReadString(GameDefine.MAX_TAG_LENGTH);
+		t_pConn.m_strAllianceNotice = pReq.ReadInfoString();
 		pOut.WriteInt32(CASH);
 		pOut.WriteInt32(CASH);
 		pOut.WriteInt32(ALLIANCE_IDX);
@@ -123,7 +164,40 @@ public partial class GameServerStandIn
 	private void Reply_AllianceRelationshipSet(DataParser pReq, DataParser pOut)
 	{
 		int nIdx = pReq.ReadInt32();
-		Write_AllianceRelation(pOut, pReq.ReadInt8(), nIdx);
+		sbyte byRelation = pReq.ReadInt8();
+		Set_AllianceRelation(nIdx, byRelation);
+		Write_AllianceRelation(pOut, byRelation, nIdx);
+	}
+
+	// RES_ALLIANCE_RELATIONSHIP_INFO (Guild_Data.Load_Friendship): i16 count, Load_RelationInfo each:
+	// the connection's relations.
+	private void Reply_AllianceRelationshipInfo(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt16((short)t_pConn.m_listRelation.Count);
+		foreach (int[] anRelation in t_pConn.m_listRelation)
+			Write_AllianceRelation(pOut, (sbyte)anRelation[1], anRelation[0]);
+	}
+
+	// RES_ALLIANCE_RELATIONSHIP_ACCEPT (Guild_Friendship_State_List_Item.YESBtn, nothing read): the
+	// guild named is allied.
+	private void Reply_AllianceRelationshipAccept(DataParser pReq, DataParser pOut)
+	{
+		Set_AllianceRelation(pReq.ReadInt32(), (sbyte)EFriendshipGrade.ALLIANCE);
+	}
+
+	// RES_ALLIANCE_RELATIONSHIP_CANCEL (Guild_Data.Remove_FriendshipGuild, nothing read): the
+	// relation with the guild named ends.
+	private void Reply_AllianceRelationshipCancel(DataParser pReq, DataParser pOut)
+	{
+		pReq.ReadInt8();				// cancel type
+		int nIdx = pReq.ReadInt32();
+		t_pConn.m_listRelation.RemoveAll(anRelation => anRelation[0] == nIdx);
+	}
+
+	private static void Set_AllianceRelation(int nIdx, sbyte byRelation)
+	{
+		t_pConn.m_listRelation.RemoveAll(anRelation => anRelation[0] == nIdx);
+		t_pConn.m_listRelation.Add(new int[] { nIdx, byRelation });
 	}
 
 	// RES_ALLIANCE_OPTION_SET (Guild_Data.OptionChange): the join type and nation sent.
@@ -212,25 +286,141 @@ public partial class GameServerStandIn
 	}
 
 	// RES_ALLIANCE_BUILD_CREATE (Guild_Data.Build_Create): alliance points, cash, bound cash, then
-	// WC_GuildBuild.Load_GuildBuild: the building asked for at the tile asked for, standing from now.
+	// WC_GuildBuild.Load_GuildBuild: the building asked for at the tile asked for, standing from now,
+	// kept as placed.
 	private void Reply_AllianceBuildCreate(DataParser pReq, DataParser pOut)
 	{
 		pReq.ReadInt8();				// price type
-		short shBuild = pReq.ReadInt16();
-		short shX = pReq.ReadInt16();
-		short shY = pReq.ReadInt16();
-		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		int[] anBuild = { t_pConn.m_nAllianceBuildId++, pReq.ReadInt16(), pReq.ReadInt16(), pReq.ReadInt16(),
+			(int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
+		t_pConn.m_listAllianceBuild.Add(anBuild);
 		pOut.WriteInt64(0);
 		pOut.WriteInt32(CASH);
 		pOut.WriteInt32(CASH);
-		pOut.WriteInt32(ALLIANCE_IDX);					// building id
-		pOut.WriteInt16(shBuild);
-		pOut.WriteInt16(shX);
-		pOut.WriteInt16(shY);
-		pOut.WriteInt32(0);								// defence lost
-		pOut.WriteInt32(nNow);
-		pOut.WriteInt32(nNow);							// built (no time left)
+		Write_AllianceBuild(pOut, anBuild);
+	}
+
+	// RES_ALLIANCE_BUILD_INFO (Guild_Data.Load_BuildList): i16 count, Load_GuildBuild each (the
+	// buildings placed), no flag builders, no resource sites, five rebuild times (none).
+	private void Reply_AllianceBuildInfo(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt16((short)t_pConn.m_listAllianceBuild.Count);
+		foreach (int[] anBuild in t_pConn.m_listAllianceBuild)
+			Write_AllianceBuild(pOut, anBuild);
+		pOut.WriteInt16(0);
+		pOut.WriteInt16(0);
+		for (int i = 0; i < 5; ++i)
+			pOut.WriteInt32(0);
+	}
+
+	// RES_ALLIANCE_BUILD_RECOVERY (WC_GuildBuild.Cure). Request: mode, building id. Alliance points
+	// (none), cash, bound cash, the building as placed.
+	private void Reply_AllianceBuildRecovery(DataParser pReq, DataParser pOut)
+	{
+		pReq.ReadInt8();				// mode
+		int nId = pReq.ReadInt32();
+		pOut.WriteInt64(0);
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt32(CASH);
+		int[] anBuild = t_pConn.m_listAllianceBuild.Find(an => an[0] == nId);
+		Write_AllianceBuild(pOut, anBuild ?? new int[] { nId, 0, 0, 0, 0 });
+	}
+
+	// RES_ALLIANCE_BUILD_DELETE (Guild_Data.Build_Destroy): the building named is taken off; -1: no
+	// rebuild time.
+	private void Reply_AllianceBuildDelete(DataParser pReq, DataParser pOut)
+	{
+		int nId = pReq.ReadInt32();
+		t_pConn.m_listAllianceBuild.RemoveAll(an => an[0] == nId);
+		pOut.WriteInt8(-1);
+	}
+
+	// RES_MAP_TILE_INFO's alliance buildings (WorldMap_Object.Load_GuildBuild): i16 count,
+	// WC_GuildBuild.Data_Load each: the buildings placed, of the alliance created.
+	private void Write_AllianceMapBuilds(DataParser pOut)
+	{
+		pOut.WriteInt16((short)t_pConn.m_listAllianceBuild.Count);
+		foreach (int[] anBuild in t_pConn.m_listAllianceBuild)
+		{
+			pOut.WriteInt32(ALLIANCE_IDX);
+			Write_Fixed(pOut, Alliance_Name(ALLIANCE_IDX), GameDefine.MAX_CHR_NAME_LENGTH);
+			Write_Fixed(pOut, Alliance_Tag(ALLIANCE_IDX), GameDefine.MAX_TAG_LENGTH);
+			Write_AllianceBuild(pOut, anBuild);
+			pOut.WriteInt8((sbyte)EMapObjState.IDLE);
+			pOut.WriteInt64(0);							// mark
+			pOut.WriteInt32(0);							// event HP
+		}
+	}
+
+	// WC_GuildBuild.Load_GuildBuild: id, building, x, y, defence lost, start, end (built: no time
+	// left), dot.
+	private static void Write_AllianceBuild(DataParser pOut, int[] anBuild)
+	{
+		pOut.WriteInt32(anBuild[0]);
+		pOut.WriteInt16((short)anBuild[1]);
+		pOut.WriteInt16((short)anBuild[2]);
+		pOut.WriteInt16((short)anBuild[3]);
+		pOut.WriteInt32(0);
+		pOut.WriteInt32(anBuild[4]);
+		pOut.WriteInt32(anBuild[4]);
 		pOut.WriteBoolean(false);
+	}
+
+	// RES_ALLIANCE_DONATION_RANK (Inter_Guild_Give_Rank.Load_RankList): i16 count, then UID, picture,
+	// 48-byte name, day, week and all points: the player and the first other member (members of
+	// the list the client holds).
+	private void Reply_AllianceDonationRank(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt16(2);
+		for (int i = 0; i < 2; ++i)
+		{
+			int nUID = i == 0 ? m_nUID : ALLIANCE_MEMBER_UID;
+			pOut.WriteInt32(nUID);
+			pOut.WriteInt64(0);
+			Write_Fixed(pOut, "Player" + nUID, GameDefine.MAX_CHR_NAME_LENGTH);
+			pOut.WriteInt32(ALLIANCE_DONATION * (i + 1));
+			pOut.WriteInt32(ALLIANCE_DONATION * (i + 1));
+			pOut.WriteInt64(ALLIANCE_DONATION * (i + 1));
+		}
+	}
+
+	// RES_ALLIANCE_STATE_RECORD (Inter_Guild_History.Load_History): i8 count, Guild_History_Data
+	// each: the first other member joined; the player placed each building placed.
+	private void Reply_AllianceStateRecord(DataParser pReq, DataParser pOut)
+	{
+		int nTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - ALLIANCE_RECORD_AGE;
+		pOut.WriteInt8((sbyte)(1 + t_pConn.m_listAllianceBuild.Count));
+		Write_AllianceRecord(pOut, EGuildChatType.JOIN, ALLIANCE_MEMBER_UID, "Player" + ALLIANCE_MEMBER_UID, 0, nTime);
+		foreach (int[] anBuild in t_pConn.m_listAllianceBuild)
+			Write_AllianceRecord(pOut, EGuildChatType.BUILD, m_nUID, "Player" + m_nUID, anBuild[1], anBuild[4]);
+	}
+
+	// Guild_History_Data: type, two Chat_User (UID, name, tag; the second's UID a building for
+	// BUILD), time, grade.
+	private static void Write_AllianceRecord(DataParser pOut, EGuildChatType eType, int nUID, string strName, int nUID2, int nTime)
+	{
+		pOut.WriteInt8((sbyte)eType);
+		pOut.WriteInt32(nUID);
+		Write_Fixed(pOut, strName, GameDefine.MAX_CHR_NAME_LENGTH);
+		Write_Fixed(pOut, Alliance_Tag(ALLIANCE_IDX), GameDefine.MAX_TAG_LENGTH);
+		pOut.WriteInt32(nUID2);
+		Write_Fixed(pOut, string.Empty, GameDefine.MAX_CHR_NAME_LENGTH);
+		Write_Fixed(pOut, string.Empty, GameDefine.MAX_TAG_LENGTH);
+		pOut.WriteInt32(nTime);
+		pOut.WriteInt8(0);
+	}
+
+	// RES_ALLIANCE_DEPOT_RECORD (Inter_Tax_History.Load_History): i16 count, Taxrate_History_Data
+	// each: the first other member's tax of food to the warehouse.
+	private void Reply_AllianceDepotRecord(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt16(1);
+		pOut.WriteInt32(ALLIANCE_MEMBER_UID);
+		Write_Fixed(pOut, "Player" + ALLIANCE_MEMBER_UID, GameDefine.MAX_CHR_NAME_LENGTH);
+		Write_Fixed(pOut, Alliance_Tag(ALLIANCE_IDX), GameDefine.MAX_TAG_LENGTH);
+		pOut.WriteInt8((sbyte)EResItem.FOOD);
+		pOut.WriteInt32(ALLIANCE_TAX);
+		pOut.WriteInt32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - ALLIANCE_RECORD_AGE);
 	}
 
 	// RES_ALLIANCE_DEPOT_INFO (Inter_Guild_WareHouse.Load_Res): five resources in the warehouse.
@@ -323,8 +513,8 @@ public partial class GameServerStandIn
 	{
 		pOut.WriteInt32(nIdx);
 		pOut.WriteInt64(0);								// mark (built-in)
-		Write_Fixed(pOut, "G" + nIdx.ToString("00"), 3);	// tag
-		Write_Name(pOut, "Alliance" + nIdx);
+		Write_Fixed(pOut, Alliance_Tag(nIdx), 3);
+		Write_Name(pOut, Alliance_Name(nIdx));
 		pOut.WriteInt32(m_nUID);						// head
 		Write_Name(pOut, "Player" + m_nUID);
 		pOut.WriteInt64(ALLIANCE_POWER);
@@ -334,14 +524,25 @@ public partial class GameServerStandIn
 	}
 
 	// Guild_Data.Load_GuildInfo2: member count and cap, ranks, notice, points.
-	private static void Write_AllianceInfo2(DataParser pOut)
+	private static void Write_AllianceInfo2(DataParser pOut, int nIdx)
 	{
 		pOut.WriteInt8((sbyte)(1 + ALLIANCE_MEMBER_CNT));
 		pOut.WriteInt8(ALLIANCE_MEMBER_MAX);
 		for (int i = 0; i < 3; ++i)
 			pOut.WriteInt32(1);							// power, kill and size rank
-		Write_Info(pOut, string.Empty);					// notice
+		Write_Info(pOut, nIdx == ALLIANCE_IDX && t_pConn.m_strAllianceNotice != null ? t_pConn.m_strAllianceNotice : string.Empty);
 		pOut.WriteInt64(0);								// points
+	}
+
+	// The tag and name of guild nIdx: the ones typed for the guild created, else made from nIdx.
+	private static string Alliance_Tag(int nIdx)
+	{
+		return nIdx == ALLIANCE_IDX && t_pConn.m_strAllianceName != null ? t_pConn.m_strAllianceTag : "G" + nIdx.ToString("00");
+	}
+
+	private static string Alliance_Name(int nIdx)
+	{
+		return nIdx == ALLIANCE_IDX && t_pConn.m_strAllianceName != null ? t_pConn.m_strAllianceName : "Alliance" + nIdx;
 	}
 
 	// Guild_Data.Load_RelationInfo: relation, then the guild of index nIdx with 48-byte names.
@@ -350,8 +551,8 @@ public partial class GameServerStandIn
 		pOut.WriteInt8(byRelation);
 		pOut.WriteInt32(nIdx);
 		pOut.WriteInt64(0);
-		Write_Fixed(pOut, "G" + nIdx.ToString("00"), 3);
-		Write_Fixed(pOut, "Alliance" + nIdx, 48);
+		Write_Fixed(pOut, Alliance_Tag(nIdx), 3);
+		Write_Fixed(pOut, Alliance_Name(nIdx), 48);
 		pOut.WriteInt32(m_nUID);
 		Write_Fixed(pOut, "Player" + m_nUID, 48);
 		pOut.WriteInt8((sbyte)(1 + ALLIANCE_MEMBER_CNT));

@@ -81,7 +81,7 @@ public partial class GameServerStandIn
 		WorldMap_WriteCastle(pOut, m_nUID, 0, CASTLE_X, CASTLE_Y);
 		WorldMap_WriteCastle(pOut, WORLDMAP_NEIGHBOUR_UID, 0, WORLDMAP_NEIGHBOUR_X, WORLDMAP_NEIGHBOUR_Y);
 		WorldMap_WriteCastle(pOut, WORLDMAP_MEMBER_UID, WORLDMAP_MEMBER_ALLIANCE, WORLDMAP_MEMBER_X, WORLDMAP_MEMBER_Y);
-		pOut.WriteInt16(0);
+		Write_AllianceMapBuilds(pOut);
 		pOut.WriteInt16(0);
 		pOut.WriteInt16(0);
 		pOut.WriteInt16(0);
@@ -366,7 +366,7 @@ public partial class GameServerStandIn
 		Write_Info(pOut, string.Empty);					// one-line message
 		Write_Name(pOut, "Player" + nUID);
 		pOut.WriteInt32(nAlliance);
-		Write_Fixed(pOut, nAlliance > 0 ? "G" + nAlliance.ToString("00") : string.Empty, WORLDMAP_TAG_FIELD);
+		Write_Fixed(pOut, nAlliance > 0 ? Alliance_Tag(nAlliance) : string.Empty, WORLDMAP_TAG_FIELD);
 		pOut.WriteInt16(shX);
 		pOut.WriteInt16(shY);
 		pOut.WriteInt8(WORLDMAP_CASTLE_LV);

@@ -61,10 +61,21 @@ public static partial class PlayerScenes
 			Add<Area_Block_Ani>(objArea);
 		});
 
-		// 29: the shop (the buy button greys its own Image), the donation rank.
+		// The info screen of a placed building (the repair buttons grey their own Image).
+		Add_Prefab(ALLIANCE_INTER + "Inter_World_Build_Info_Guild", objPrefab =>
+		{
+			foreach (object pBtn in Get_Path<Array>(objPrefab.GetComponent<MonoBehaviour>(), "m_sUI.sBtnUI"))
+				Get_Path<Button>(pBtn, "btn").gameObject.AddComponent<Image>();
+		});
+
+		// 29: the shop (the buy button greys its own Image), the donation rank, the records and the
+		// relations.
 		Add_Row<Guild_Shop_List_Item>(ALLIANCE_INTER + "Inter_Guild_Shop", "m_rtfPrefab",
 			pRow => Get_Path<Button>(pRow, "m_sUI.btnBuy").gameObject.AddComponent<Image>());
 		Add_Row<Guild_Give_Rank_List_Item>(ALLIANCE_INTER + "Inter_Guild_Give_Rank", "m_sUI.sList.rtfPrefab");
+		Add_Row<Guild_History_List_Item>(ALLIANCE_INTER + "Inter_Guild_History", "m_sUI.rtfPrefab");
+		Add_Row<Tax_History_List_Item>(ALLIANCE_INTER + "Inter_Tax_History", "m_rtfPrefab");
+		Add_Row<Guild_Friendship_State_List_Item>(ALLIANCE_INTER + "Inter_Guild_Friendship_State", "m_sList.rtfPrefab");
 
 		// 30: the war list and the war's two sides (their lists lay their slots out in a grid); a
 		// player's troops line shows its text on the object itself, or one slot per troop

@@ -138,7 +138,7 @@ public class AllianceTests
 	}
 
 	[Fact]
-	public void PlacingTheMainBuildingOnTheWorldMapSendsItsTile()
+	public void ThePlacedMainBuildingShowsOnTheWorldMapUntilTakenDown()
 	{
 		m_pCity.ToCity();
 		try
@@ -161,6 +161,30 @@ public class AllianceTests
 			Assert.Contains("scene: 3 WORLDMAP\n", strShow);
 			Assert.Contains("screens: Inter_BaseInter\n", strShow);
 			Assert.Contains("cash 10000 bound cash 10000", strShow);
+
+			// In view it shows on the map; its menu's info entry (1) opens its info screen, where a
+			// repair with alliance points (none) is refused and one with cash is sent.
+			Do_Ok("call Inter_Sub_WorldMap.WorldMap_MovePosBtn");
+			m_pCity.Do("set Msg_WorldMap_MovePos.m_sUI.paInput[0] " + (BUILD_TILE - 2));
+			m_pCity.Do("set Msg_WorldMap_MovePos.m_sUI.paInput[1] " + (BUILD_TILE - 2));
+			Do_Ok("call Msg_WorldMap_MovePos.YesBtn");
+			m_pCity.Do("wait 1");
+			Do_Ok("call Inter_Sub_WorldMap.SelectObj WorldObj_Guild");
+			Assert.Contains("m_pSelectMenu/objActive/txtLabel: [WLF]30\n", m_pCity.Do("show"));
+			Do_Ok("call Select_ObjMenu.Select_Menu 1");
+			Do_Ok("call Inter_World_Build_Info_Guild.Cure_Point");
+			strShow = m_pCity.Do("show");
+			Assert.Contains("screens: Inter_BaseInter > Inter_World_Build_Info_Guild\n", strShow);
+			Assert.Contains("centre message: 31\n", strShow);
+			Assert.Contains("cash 10000 bound cash 10000", Do_Sent("call Inter_World_Build_Info_Guild.Cure_Cash", EProtocol.REQ_ALLIANCE_BUILD_RECOVERY));
+
+			// Taken down, it stays off the map the client reloads.
+			Do_Ok("call Inter_Sub_WorldMap.SelectObj WorldObj_Guild");
+			Do_Ok("call Select_ObjMenu.Select_Menu 1");
+			Do_Ok("call Inter_World_Build_Info_Guild.DestroyBuild");
+			Do_Sent("call MsgPopup.YesBtn", EProtocol.REQ_ALLIANCE_BUILD_DELETE);
+			m_pCity.Do("wait 0.7");
+			Assert.Contains("no active WorldObj_Guild", m_pCity.Do("call WorldObj_Guild.Get_TileSize"));
 		}
 		finally
 		{
@@ -169,7 +193,7 @@ public class AllianceTests
 	}
 
 	[Fact]
-	public void TheWarehouseDividesAResourceAndTheShopSellsAStockedItem()
+	public void TheWarehouseDividesAResourceTheShopSellsAStockedItemAndTheRecordsHaveRows()
 	{
 		m_pCity.ToCity();
 		try
@@ -185,8 +209,43 @@ public class AllianceTests
 			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_ALLIANCE_DEPOT_DIVIDE(") && s.Contains("B: 01 "));
 			Assert.Contains("centre message: 36\n", m_pCity.Do("show"));
 
+			// The records: the warehouse's, the donation rank, the alliance's history.
+			Assert.Contains("m_rtfList/Item_0/txtName: Player2001\n", Do_Sent("call Inter_Guild_WareHouse.HistoryBtn", EProtocol.REQ_ALLIANCE_DEPOT_RECORD));
+			Do_Ok("call Inter_Tax_History.CloseBtn");
 			Do_Ok("call Inter_Guild_WareHouse.CloseBtn");
+			Assert.Contains("Item_0/txtGiveValue: 200\n", Do_Sent("call Inter_Guild_Manage.Click_Btn 5", EProtocol.REQ_ALLIANCE_DONATION_RANK));
+			Do_Ok("call Inter_Guild_Give_Rank.CloseBtn");
+
+			// A relation set from the search (friendship, 1, with alliance 3) is cleared from its
+			// row; the request of alliance 2 is accepted from its row: an ally after a reload.
+			Do_Ok("call Inter_Guild_Manage.Click_Btn 7");
+			m_pCity.Do("set Inter_SearchGuild.m_sUI.pInput Alliance");
+			Do_Ok("call Inter_SearchGuild.SearchBtn");
+			m_pCity.Do("wait 0.3");
+			Do_Ok("call GuildList_Item#1.SetUPBtn");
+			Do_Sent("call Msg_Set_Friendship_Guild.Select_FriendshipBtn 1", EProtocol.REQ_ALLIANCE_RELATIONSHIP_SET);
+			Do_Ok("call Inter_SearchGuild.CloseBtn");
+			Do_Ok("call Inter_Guild_Manage.Click_Btn 6");
+			m_pCity.Do("wait 0.3");
+			Do_Ok("call Inter_Guild_Friendship_State.ViewListBtn 1");
+			Assert.Contains("Item_0/txtGuildName: Alliance3\n", m_pCity.Do("show"));
+			Do_Sent("call Guild_Friendship_State_List_Item.ClearBtn", EProtocol.REQ_ALLIANCE_RELATIONSHIP_CANCEL);
+			Do_Ok("call Inter_Guild_Friendship_State.ViewListBtn 3");
+			Do_Sent("call Guild_Friendship_State_List_Item.YESBtn", EProtocol.REQ_ALLIANCE_RELATIONSHIP_ACCEPT);
+			Do_Ok("call Inter_Guild_Friendship_State.CloseBtn");
+			Do_Ok("call Inter_Guild_Manage.Click_Btn 6");
+			m_pCity.Do("wait 0.3");
+			string strShow = m_pCity.Do("show");
+			Assert.Contains("Item_0/txtGuildName: Alliance2\n", strShow);
+			Assert.Contains("txtCnt: 1/2\n", strShow);
+			Assert.DoesNotContain("Alliance3", strShow);
+			Do_Ok("call Inter_Guild_Friendship_State.CloseBtn");
 			Do_Ok("call Inter_Guild_Manage.CloseBtn");
+			Do_Ok("call Inter_Guild.ViewState");
+			m_pCity.Do("wait 0.3");
+			Assert.Contains("Inter_Guild_History(Clone)/rtfList/Item_0/txtInfo: ", m_pCity.Do("show"));
+			Do_Ok("call Inter_Guild_History.CloseBtn");
+
 			Do_Ok("call Inter_Guild.ViewShop");
 			Assert.Contains("Item_0/txtCnt: x 5\n", m_pCity.Do("show"));
 			Do_Ok("call Guild_Shop_List_Item.BuyBtn");
@@ -308,10 +367,23 @@ public class AllianceTests
 		Do_Ok("call Inter_JoinGuild.CreateGuildBtn");
 		m_pCity.Do("set Inter_CreateGuild.m_sUI.sName.pInput Wolves");
 		m_pCity.Do("set Inter_CreateGuild.m_sUI.sTag.pInput WLF");
+		m_pCity.Do("set Inter_CreateGuild.m_sUI.sNotice.pInput Hello");
 		Do_Ok("call Inter_CreateGuild.CreateBtn");
 		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_ALLIANCE_WAR_OBJ_INFO), string.Join("\n", m_pCity.Requests()));
 		m_pCity.Do("wait 0.5");
-		Assert.Contains("screens: Inter_BaseInter > Inter_Guild\n", m_pCity.Do("show"));
+		string strShow = m_pCity.Do("show");
+		Assert.Contains("screens: Inter_BaseInter > Inter_Guild\n", strShow);
+		Assert.Contains("Inter_Guild(Clone)/txtName: [ WLF ] | Wolves\n", strShow);
+		Assert.Contains("Inter_Guild(Clone)/txtNotice: Hello\n", strShow);
+	}
+
+	// A player command that sent eRequest, and the screen once its reply is taken in.
+	string Do_Sent(string strCmd, EProtocol eRequest)
+	{
+		Do_Ok(strCmd);
+		Assert.True(m_pCity.WaitRequest(eRequest), eRequest + " not sent:\n" + string.Join("\n", m_pCity.Requests()));
+		m_pCity.Do("wait 0.3");
+		return m_pCity.Do("show");
 	}
 
 	// A player command whose call ran without an exception from the game's code.
