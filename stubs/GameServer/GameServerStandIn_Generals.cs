@@ -54,16 +54,13 @@ public partial class GameServerStandIn
 	const sbyte					BEAD_VALUE			= 1;
 
 	// What the replies of one connection sent back: the generals it trained or broke the limit of
-	// (by UID), the generals used up on them, the treasures' levels it enhanced to (by UID). Each
-	// connection is served on a thread of its own (Serve), so this is one per connection.
-	class GenSent
+	// (by UID), the generals used up on them, the treasures' levels it enhanced to (by UID).
+	private partial class ConnState
 	{
 		public readonly Dictionary<long, General>	m_dicGen	= new Dictionary<long, General>();
 		public readonly HashSet<long>				m_setUsed	= new HashSet<long>();
 		public readonly Dictionary<long, sbyte>		m_dicTrLV	= new Dictionary<long, sbyte>();
 	}
-	[ThreadStatic] static GenSent	s_pGenSent;
-	static GenSent					m_pGenSent	{ get { return s_pGenSent ?? (s_pGenSent = new GenSent()); } }
 
 	partial void Add_Replies_Generals()
 	{
@@ -91,7 +88,7 @@ public partial class GameServerStandIn
 		List<long[]> listRow = new List<long[]>();
 		foreach (long[] alRow in GEN_ROWS)
 		{
-			if (!m_pGenSent.m_setUsed.Contains(alRow[0]))
+			if (!t_pConn.m_setUsed.Contains(alRow[0]))
 				listRow.Add(alRow);
 		}
 		pOut.WriteInt16((short)listRow.Count);
@@ -138,9 +135,9 @@ public partial class GameServerStandIn
 		}
 		pGen.m_nLV = anOut[(int)CUTE.Stg.EContent.LV];
 		pGen.m_nExp = anOut[(int)CUTE.Stg.EContent.CUR_EXP];
-		m_pGenSent.m_dicGen[pGen.m_lUID] = pGen;
+		t_pConn.m_dicGen[pGen.m_lUID] = pGen;
 		foreach (General pUse in listUse)
-			m_pGenSent.m_setUsed.Add(pUse.m_lUID);
+			t_pConn.m_setUsed.Add(pUse.m_lUID);
 		Write_Gen(pOut, pGen.m_lUID);
 	}
 
@@ -150,8 +147,8 @@ public partial class GameServerStandIn
 	{
 		General pGen = Sent_Gen(pReq.ReadInt64());
 		++pGen.m_byUpCnt;
-		m_pGenSent.m_dicGen[pGen.m_lUID] = pGen;
-		m_pGenSent.m_setUsed.Add(pReq.ReadInt64());
+		t_pConn.m_dicGen[pGen.m_lUID] = pGen;
+		t_pConn.m_setUsed.Add(pReq.ReadInt64());
 		pOut.WriteInt8((sbyte)pGen.m_byUpCnt);
 	}
 
@@ -258,7 +255,7 @@ public partial class GameServerStandIn
 	{
 		long lUID = pReq.ReadInt64();
 		sbyte byLV = (sbyte)(Tr_LV(lUID) + 1);
-		m_pGenSent.m_dicTrLV[lUID] = byLV;
+		t_pConn.m_dicTrLV[lUID] = byLV;
 		pOut.WriteInt8(byLV);
 		Write_NoBagItem(pOut);
 		pOut.WriteInt64(RESOURCE);
@@ -283,7 +280,7 @@ public partial class GameServerStandIn
 	private static General Sent_Gen(long lUID)
 	{
 		General pGen;
-		if (m_pGenSent.m_dicGen.TryGetValue(lUID, out pGen))
+		if (t_pConn.m_dicGen.TryGetValue(lUID, out pGen))
 			return pGen;
 		long[] alRow = Find_Row(GEN_ROWS, lUID) ?? new long[] { lUID, 0, 1, 1, (long)EGenState.IDLE };
 		pGen = new General();
@@ -300,7 +297,7 @@ public partial class GameServerStandIn
 	private static sbyte Tr_LV(long lUID)
 	{
 		sbyte byLV;
-		if (m_pGenSent.m_dicTrLV.TryGetValue(lUID, out byLV))
+		if (t_pConn.m_dicTrLV.TryGetValue(lUID, out byLV))
 			return byLV;
 		long[] alTr = Find_Row(TR_ROWS, lUID);
 		return alTr == null ? (sbyte)0 : (sbyte)alTr[3];
