@@ -3,16 +3,18 @@
 /// </summary>
 public enum EExpendabilityItem
 {
-    SPEED_UP_ALL = 0,
-    CONSTUCT = 0,
-    SPEED_UP_BUILD = 1,
-    UNIT_CONSTUCT = 1,
-    SPEED_UP_MAKEARMY = 2,
-    ARMY_READY = 2,
-    SPEED_UP_STUDY = 3,
-    STUDY_UNIVERSITY = 3,
-    SPEED_UP_CURE = 4,
-    CURE = 4,
+    // Speed-up item groups (a ShopData row's item index, User_Data.Is_Have_Speed_Item,
+    // Msg_Speed_Up_Build.Set_List): 103 speeds up anything, 104..107 one kind of work.
+    SPEED_UP_ALL = 103,
+    CONSTUCT = 103,
+    SPEED_UP_BUILD = 104,
+    UNIT_CONSTUCT = 104,
+    SPEED_UP_MAKEARMY = 105,
+    ARMY_READY = 105,
+    SPEED_UP_STUDY = 106,
+    STUDY_UNIVERSITY = 106,
+    SPEED_UP_CURE = 107,
+    CURE = 107,
     BUILD_MOVE = 5,
     NICK_NAME_CHANGE = 6,
     PROFILE_CHANGE = 7,

@@ -1,9 +1,10 @@
-// Stand-in for the game server's city building replies, part of GameServerStandIn. It keeps no
-// buildings: the city is the list RES_BUILD_LIST sends (with a warehouse, a farm and the castle
-// wall added), a reply about one plot sends that plot's row of the list back in the state the reply
-// stands for (building, idle, being demolished), resources and cash stay as the login sent them,
-// and no build slot is left busy.
+// Stand-in for the game server's city building replies, part of GameServerStandIn. The city is the
+// list RES_BUILD_LIST sends (with a warehouse, a farm and the castle wall added) and what the
+// connection's REQ_BUILD_CONSTRUCT requests put on which plot; a reply about one plot sends that
+// plot's building back in the state the reply stands for (building, idle, being demolished),
+// resources and cash stay as the login sent them, and no build slot is left busy.
 using System;
+using System.Collections.Generic;
 
 public partial class GameServerStandIn
 {
@@ -34,6 +35,11 @@ public partial class GameServerStandIn
 	// city area flags after the name and eight counters (cash ... add treasure max).
 	const int				AUTH_NAME_AT		= 2 + 4 + 4;
 	const int				AUTH_COUNTERS_SIZE	= 4 * 4 + 2 * 4;
+
+	// Plot -> building that the connection's REQ_BUILD_CONSTRUCT (or cash build) requests named;
+	// each connection is served on a thread of its own.
+	[ThreadStatic]
+	static Dictionary<short, short>	t_dicBuilt;
 
 	partial void Add_Replies_Buildings()
 	{
@@ -75,6 +81,7 @@ public partial class GameServerStandIn
 	{
 		short shTile = pReq.ReadInt16();
 		short shBuild = pReq.ReadInt16();
+		Built()[shTile] = shBuild;
 		int nNow = Build_Now();
 		Write_BuildTimeState(pOut, shTile, shBuild, nNow, nNow + BUILD_TIME, EBuildState.UPGRADE);
 		Write_BuildResources(pOut);
@@ -83,15 +90,21 @@ public partial class GameServerStandIn
 	}
 
 	// RES_BUILD_ACCELERATE (Build_Info.Load_Accelerate): the speed-up kind asked for, the plot's
-	// building idle (kind 0, building at once with cash, names the building), cash or bag item,
-	// build slots.
+	// building idle (kind 0, building at once with cash, names the building; kind 2, an item) or
+	// its upgrade's timer run to its end (kind 1, with cash: a tap collects it, REQ_BUILD_COMPLETE),
+	// cash or bag item, build slots.
 	private void Reply_BuildAccelerate(DataParser pReq, DataParser pOut)
 	{
 		sbyte byType = pReq.ReadInt8();
 		short shTile = pReq.ReadInt16();
 		short shBuild = byType == 0 ? pReq.ReadInt16() : (short)0;
+		if (byType == 0)
+			Built()[shTile] = shBuild;
 		pOut.WriteInt8(byType);
-		Write_CityBuild(pOut, shTile, shBuild, EBuildState.NORMAL);
+		if (byType == 1)
+			Write_CityBuild(pOut, shTile, shBuild, EBuildState.UPGRADE, Build_Now());
+		else
+			Write_CityBuild(pOut, shTile, shBuild, EBuildState.NORMAL);
 		if (byType == 2)
 			Write_BuildNoBagItem(pOut);
 		else
@@ -127,8 +140,10 @@ public partial class GameServerStandIn
 	{
 		short shTile = pReq.ReadInt16();
 		int nNow = Build_Now();
-		DataParser pRecord = Find_CityRecord(shTile);
-		Write_BuildTimeState(pOut, shTile, pRecord == null ? (short)0 : pRecord.ReadInt16(), nNow, nNow, EBuildState.REMOVE);
+		short shBuild = 0;
+		sbyte byLV = 0;
+		Find_CityBuild(shTile, ref shBuild, ref byLV);
+		Write_BuildTimeState(pOut, shTile, shBuild, nNow, nNow, EBuildState.REMOVE);
 		Write_BuildSlots(pOut);
 	}
 
@@ -180,18 +195,35 @@ public partial class GameServerStandIn
 		return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 	}
 
-	// The building on a plot as RES_BUILD_LIST gives it (type and level), in another state with no
-	// timer; a plot the list leaves empty gets shBuild (the building the request names) at level 1.
-	private void Write_CityBuild(DataParser pOut, short shTile, short shBuild, EBuildState eState)
+	// The building on a plot (Find_CityBuild), in another state with no timer (or one starting and
+	// ending at nTime); a plot left empty gets shBuild (the building the request names) at level 1.
+	private void Write_CityBuild(DataParser pOut, short shTile, short shBuild, EBuildState eState, int nTime = 0)
 	{
 		sbyte byLV = CITY_BUILD_LV;
+		Find_CityBuild(shTile, ref shBuild, ref byLV);
+		Write_BuildRecord(pOut, shTile, shBuild, byLV, nTime, nTime, eState);
+	}
+
+	private static Dictionary<short, short> Built()
+	{
+		if (t_dicBuilt == null)
+			t_dicBuilt = new Dictionary<short, short>();
+		return t_dicBuilt;
+	}
+
+	// The plot's level as RES_BUILD_LIST gives it, and its building: the one the connection built
+	// there, else the list's; both left as they are for a plot that is empty in both.
+	private void Find_CityBuild(short shTile, ref short shBuild, ref sbyte byLV)
+	{
 		DataParser pRecord = Find_CityRecord(shTile);
 		if (pRecord != null)
 		{
 			shBuild = pRecord.ReadInt16();
 			byLV = pRecord.ReadInt8();
 		}
-		Write_BuildRecord(pOut, shTile, shBuild, byLV, 0, 0, eState);
+		short shBuilt;
+		if (Built().TryGetValue(shTile, out shBuilt))
+			shBuild = shBuilt;
 	}
 
 	// The plot's record in RES_BUILD_LIST of the whole city, read up to its building type; null

@@ -13,6 +13,9 @@ public partial class GameServerStandIn
 	// Bag (RES_INVEN_ITEM_INFO): ShopData rows held, and the expendables (sent as 30000 + index).
 	const short				SHOP_FOOD_PACK		= 120;
 	const short				SHOP_VIP_BUFF		= 121;
+	// A construction speed-up (item group 104, EExpendabilityItem.SPEED_UP_BUILD).
+	const short				SHOP_BUILD_SPEED_UP	= 124;
+	const int				BAG_BUILD_SPEED_UP_CNT = 3;
 	const short				EXPENDABLE_BASE		= 30000;
 	const short				EXPENDABLE_MARCH_SPEED_UP = 30;
 	const short				EXPENDABLE_STUDY_RESET = 21;
@@ -50,10 +53,11 @@ public partial class GameServerStandIn
 	}
 
 	// RES_INVEN_ITEM_INFO (User_Data.LoadBagList): i16 count, (i16 index, i32 count) each: food
-	// packs, a VIP buff, a march speed-up (not used from the bag) and a lord skill reset kit.
+	// packs, a VIP buff, a march speed-up (not used from the bag), a lord skill reset kit and
+	// construction speed-ups.
 	private void Reply_InvenItemInfo(DataParser pReq, DataParser pOut)
 	{
-		pOut.WriteInt16(4);
+		pOut.WriteInt16(5);
 		pOut.WriteInt16(SHOP_FOOD_PACK);
 		pOut.WriteInt32(BAG_FOOD_PACK_CNT);
 		pOut.WriteInt16(SHOP_VIP_BUFF);
@@ -62,6 +66,8 @@ public partial class GameServerStandIn
 		pOut.WriteInt32(1);
 		pOut.WriteInt16(EXPENDABLE_BASE + EXPENDABLE_STUDY_RESET);
 		pOut.WriteInt32(1);
+		pOut.WriteInt16(SHOP_BUILD_SPEED_UP);
+		pOut.WriteInt32(BAG_BUILD_SPEED_UP_CNT);
 	}
 
 	// RES_SHOP_INFO (Tool_Data.Sync_ShopInfo), type 0: the products sold for money with their store

@@ -41,6 +41,7 @@ public static partial class PlayerScenes
 		Add_Prefab(BUILDINGS_INTER + "Inter_Build_Domestic", Buildings_BuildList);
 		Add_Row<Build_LimitInfoList_Item>(BUILDINGS_INTER + "Inter_Build_Domestic", "m_sUI.sLimitInfo.rtfPrefab");
 		Add_Row<Build_LimitInfoList_Item>(BUILDINGS_INTER + "Inter_Upgrade_Domestic", "m_sUI.sLimitInfo.rtfPrefab");
+		Add_Row<SpeedUpMsg_List_Item>(BUILDINGS_MSG + "Msg_Speed_Up_Build", "m_rtfPrefab");
 		// The wall screen's two buttons show their state in their picture.
 		Add_Prefab(BUILDINGS_INTER + "Inter_Castle_Def_Info", objPrefab =>
 		{

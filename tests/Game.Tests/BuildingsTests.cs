@@ -36,6 +36,16 @@ public class BuildingsTests
 		Assert.Contains(m_pCity.Requests(), s => s.StartsWith(string.Format("REQ_BUILD_CONSTRUCT(275) 4 B: {0:x2} 00 10 00", nTile)));
 		// The new building stands on the plot under construction: its menu offers the speed-up.
 		Assert.Contains(SPEED_UP_LABEL, Open_Menu(nTile));
+		// Sped up with cash, its timer is over: a tap collects it, and the plot has the wood mill.
+		Select_Menu(nTile, EBuildBtnMenu.SPEED_UP_CASH);
+		m_pCity.Do("call MsgPopup.YesBtn");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_ACCELERATE));
+		Assert.Contains(m_pCity.Requests(), s => s.StartsWith(string.Format("REQ_BUILD_ACCELERATE(285) 3 B: 01 {0:x2} 00", nTile)));
+		m_pCity.Do("call TileInfo#" + nTile + ".ClickEvent");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_COMPLETE));
+		Assert.Contains(m_pCity.Requests(), s => s.StartsWith(string.Format("REQ_BUILD_COMPLETE(283) 2 B: {0:x2} 00", nTile)));
+		Assert.Contains(UPGRADE_LABEL, Open_Menu(nTile));
+		Assert.Equal((int)EBuildName.PRODUCT_WOOD, Build_On(nTile).m_lImgIdx);
 
 		// The first locked area costs what the player has: it opens, and the next one is the plot.
 		int nBlock = Find_Plot(EBuildPosition.BLOCK);
@@ -65,11 +75,12 @@ public class BuildingsTests
 		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_CONSTRUCT(275) 4 B: 00 00 01 00"));
 		Assert.Equal(EBuildState.UPGRADE, Build_On(0).m_eState);
 
-		Select_Menu(0, EBuildBtnMenu.SPEED_UP_CASH);
-		Assert.Contains("popup: Msg_YN #" + (int)EMsgKind.Msg_Speed_Up_Build_Cash_Free, m_pCity.Do("show"));
-		m_pCity.Do("call MsgPopup.YesBtn");
+		// The speed-up items of the bag (ShopData 124, construction, 3 held): all 3 are used.
+		Select_Menu(0, EBuildBtnMenu.SPEED_UP);
+		Assert.Contains("m_rtfList/Item_0/txtName: 124\n", m_pCity.Do("show"));
+		m_pCity.Do("call Msg_Speed_Up_Build.YesBtn");
 		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_ACCELERATE));
-		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_ACCELERATE(285) 3 B: 01 00 00"));
+		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_ACCELERATE(285) 9 B: 02 00 00 7c 00 03 00 00 00"));
 		// Done: the menu offers the upgrade again.
 		Assert.Contains(UPGRADE_LABEL, Open_Menu(0));
 	}
