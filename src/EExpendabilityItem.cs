@@ -43,5 +43,6 @@ public enum EExpendabilityItem
     ADD_WARCP = 29,
     SPEED_UP_MOVE = 30,
     USER_EXP = 31,
-    VIP_POINT = 32
+    // The VIP-point item group (Inter_VipState.VipPointListBtn lists item index 100).
+    VIP_POINT = 100
 }

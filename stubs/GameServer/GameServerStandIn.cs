@@ -76,6 +76,8 @@ public partial class GameServerStandIn
 	private int				m_nConnCnt;
 	private readonly List<Socket> m_listClient = new List<Socket>();
 	private readonly Dictionary<EProtocol, ReplyBuilder> m_dicReply;
+	// Requests refused with an out code other than 0 (and no payload); each area adds its own.
+	private readonly Dictionary<EProtocol, ushort> m_dicRefuse = new Dictionary<EProtocol, ushort>();
 
 	// Troop records per corps in CORPS_LIST: the used slots of formation 0 (FormationData).
 	private int				m_nFormationTroops;
@@ -315,7 +317,7 @@ public partial class GameServerStandIn
 
 	/// <summary>
 	/// The whole reply frame to request nId: response id nId + 1, out code 0, the payload of its
-	/// builder or DEFAULT_PAYLOAD_SIZE zero bytes.
+	/// builder or DEFAULT_PAYLOAD_SIZE zero bytes; or the out code of a refused request, no payload.
 	/// </summary>
 	private byte[] Make_Reply(int nId, byte[] abyPayload, int nConn)
 	{
@@ -323,11 +325,18 @@ public partial class GameServerStandIn
 		DataParser pOut = new DataParser(abyBuf);
 		pOut.m_nOffset = FRAME_HEAD_SIZE;
 		pOut.WriteUInt16((ushort)(nId + 1));
-		pOut.WriteUInt16((ushort)EOutCode.SUCCESS);
+		ushort ushOutCode;
+		if (!m_dicRefuse.TryGetValue((EProtocol)nId, out ushOutCode))
+			ushOutCode = (ushort)EOutCode.SUCCESS;
+		pOut.WriteUInt16(ushOutCode);
 		int nPayloadStart = pOut.m_nOffset;
 
 		ReplyBuilder fnBuild;
-		if (m_dicReply.TryGetValue((EProtocol)nId, out fnBuild))
+		if (ushOutCode != (ushort)EOutCode.SUCCESS)
+		{
+			// A refusal carries no payload.
+		}
+		else if (m_dicReply.TryGetValue((EProtocol)nId, out fnBuild))
 			fnBuild(new DataParser(abyPayload), pOut);
 		else
 			pOut.m_nOffset += DEFAULT_PAYLOAD_SIZE;
@@ -341,7 +350,7 @@ public partial class GameServerStandIn
 		byte[] abyFrame = new byte[nLen];
 		Array.Copy(abyBuf, abyFrame, nLen);
 
-		Log(string.Format("[{0}] -> {1} out 0, {2} B payload, {3} B frame", nConn, Get_Name(nId + 1), nLen - nPayloadStart, nLen));
+		Log(string.Format("[{0}] -> {1} out {2}, {3} B payload, {4} B frame", nConn, Get_Name(nId + 1), ushOutCode, nLen - nPayloadStart, nLen));
 		return abyFrame;
 	}
 	#endregion

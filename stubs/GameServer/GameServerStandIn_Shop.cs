@@ -3,10 +3,13 @@
 // It keeps no items and no purse: the bag and the offers are the same few rows of the stand-in
 // data (src/Resources/dat, ShopData and PortShopData) on every reply, a purchase answers with the
 // bought row echoed into the bag and the player's unchanged cash, an item use answers the default
-// (none left), and a port sale the login's amount less the amount sold.
+// (none left), a port sale the login's amount less the amount sold, and a port purchase the
+// offer's item and the login's silver less the offer's price.
 // Billing stays outside: a product bought with money gets its transaction id (REQ_TID_SET, the
-// default reply) and then ends in the client's billing stand-in, which answers unpaid.
+// default reply) and then ends in the client's billing stand-in, which answers unpaid. Nothing is
+// ever paid, so the 30-day pack's daily items (REQ_PORT_MCASH_GET) are refused.
 using System;
+using System.IO;
 
 public partial class GameServerStandIn
 {
@@ -31,7 +34,10 @@ public partial class GameServerStandIn
 	const int				PORT_SELL_CNT		= 4;
 	const int				PORT_SELL_AMOUNT	= 1000;
 	const short				PORT_SELL_PRICE		= 10;
-	const int				PORT_SILVER			= 0;
+	// Enough for one offer (each PortShopData row costs 100).
+	const int				PORT_SILVER			= 100;
+	// PortShopData: i32 count, then shop index, count, silver price, cash price (i64 each).
+	const int				PORT_OFFER_SIZE		= 4 * 8;
 	const int				PORT_REFRESH_TIME	= 3600;
 	// Attendance (RES_PORT_ATTEND_INFO): one reward a day for 7 days, the food pack each.
 	const int				ATTEND_DAYS			= 7;
@@ -39,6 +45,8 @@ public partial class GameServerStandIn
 	// plot of its own.
 	const short				PORT_TILE			= 15;
 	const sbyte				PORT_LV				= 1;
+	// The out code of the refused 30-day pack claim: the generic failure.
+	const ushort			OUT_REFUSED			= ushort.MaxValue;
 
 	partial void Add_Replies_Shop()
 	{
@@ -49,6 +57,8 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_SHOP_BATANG]		= Reply_ShopBatang;
 		m_dicReply[EProtocol.REQ_PORT_SHOP_INFO]	= Reply_PortShopInfo;
 		m_dicReply[EProtocol.REQ_PORT_SHOP_SELL]	= Reply_PortShopSell;
+		m_dicReply[EProtocol.REQ_PORT_SHOP_BUY]		= Reply_PortShopBuy;
+		m_dicRefuse[EProtocol.REQ_PORT_MCASH_GET]	= OUT_REFUSED;
 		m_dicReply[EProtocol.REQ_PORT_ATTEND_INFO]	= Reply_PortAttendInfo;
 	}
 
@@ -148,6 +158,24 @@ public partial class GameServerStandIn
 	{
 		pOut.WriteInt32(PORT_SILVER + PORT_SELL_PRICE);
 		pOut.WriteInt64(RESOURCE - PORT_SELL_AMOUNT);
+	}
+
+	// RES_PORT_SHOP_BUY (Port_Shop_List_Item.BuyItem): i32 silver, the bag entry (i16 index, i32
+	// count), cash and bound cash: the offer at the position asked for (PortShopData row of that
+	// number, as RES_PORT_SHOP_INFO sends them) echoed, the login's silver less its price.
+	private void Reply_PortShopBuy(DataParser pReq, DataParser pOut)
+	{
+		string strPath = Find_DatFile("PortShopData.bytes");
+		DataParser pData = new DataParser(File.ReadAllBytes(strPath));
+		pData.m_nOffset = 4 + pReq.ReadInt8() * PORT_OFFER_SIZE;
+		short shItem = (short)pData.ReadInt64();
+		int nCnt = (int)pData.ReadInt64();
+		int nPrice = (int)pData.ReadInt64();
+		pOut.WriteInt32(PORT_SILVER - nPrice);
+		pOut.WriteInt16(shItem);
+		pOut.WriteInt32(nCnt);
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt32(CASH);
 	}
 
 	// RES_PORT_ATTEND_INFO (DayReward.Load_Data): i8 days claimed, bool claimed today, i8 count,

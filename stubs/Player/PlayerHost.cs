@@ -300,10 +300,10 @@ public class PlayerHost
 		if (pUser == null || pUser.m_lUID <= 0 || pUser.m_alRes == null)
 			return null;
 		return string.Format(CultureInfo.InvariantCulture,
-			"{0} (uid {1}) LV {2} VIP {3} power {4} | food {5} wood {6} stone {7} iron {8} | cash {9} bound cash {10} stamina {11}",
+			"{0} (uid {1}) LV {2} VIP {3} power {4} | food {5} wood {6} stone {7} iron {8} | cash {9} bound cash {10} stamina {11} silver {12}",
 			pUser.m_strName, pUser.m_lUID, pUser.m_nLV, pUser.m_nVipLV, pUser.m_lPower,
 			pUser.m_alRes[(int)EResItem.FOOD], pUser.m_alRes[(int)EResItem.WOOD], pUser.m_alRes[(int)EResItem.STONE], pUser.m_alRes[(int)EResItem.IRON],
-			pUser.m_alRes[(int)EResItem.CASHPOINT], pUser.m_alRes[(int)EResItem.REVERT_CASHPOINT], pUser.m_alRes[(int)EResItem.STAMINA]);
+			pUser.m_alRes[(int)EResItem.CASHPOINT], pUser.m_alRes[(int)EResItem.REVERT_CASHPOINT], pUser.m_alRes[(int)EResItem.STAMINA], pUser.m_alRes[(int)EResItem.SILVER]);
 	}
 
 	static List<EInterState> Get_Screens()

@@ -28,17 +28,27 @@ public class ShopTests
 		return m_pCity.Requests().Last(s => s.StartsWith(eRequest + "("));
 	}
 
-	// The port's building menu (Inter_Sub_Base_Domestic selects the building on its plot), then
-	// the menu's button eMenu.
-	void Port_Menu(EBuildBtnMenu eMenu)
+	// The port's (or eBuild's) building menu (Inter_Sub_Base_Domestic selects the building on its
+	// plot), then the menu's button eMenu.
+	void Port_Menu(EBuildBtnMenu eMenu, EBuildName eBuild = EBuildName.PORT)
 	{
-		User_Data pUser = ((GameMgr)UnityEngine.Object.FindObjectOfType(typeof(GameMgr))).m_pUserData;
-		Build_Info pPort = pUser.m_listBuild.Find(b => b.m_lImgIdx == (int)EBuildName.PORT);
-		Assert.True(pPort != null, "no port in the city (RES_BUILD_LIST)");
+		Build_Info pPort = User().m_listBuild.Find(b => b.m_lImgIdx == (int)eBuild);
+		Assert.True(pPort != null, "no " + eBuild + " in the city (RES_BUILD_LIST)");
 		m_pCity.Do("call Inter_Sub_Base_Domestic.Move_Cam_Build " + pPort.m_nTileIdx);
 		object sBtn = PlayerScenes.Get_Field(UnityEngine.Object.FindObjectOfType(typeof(Inter_Sub_Base_Domestic)), "m_sBuildBtn");
 		int nBtn = ((List<EBuildBtnMenu>)PlayerScenes.Get_Field(sBtn, "listBtnMenu")).IndexOf(eMenu);
 		m_pCity.Do("call BuildBtnMenu#" + nBtn + ".SelectBtn");
+	}
+
+	static User_Data User()
+	{
+		return ((GameMgr)UnityEngine.Object.FindObjectOfType(typeof(GameMgr))).m_pUserData;
+	}
+
+	// The bag as "index:count" entries.
+	static string Bag()
+	{
+		return string.Join(" ", User().m_listBagItem.Select(p => p.m_eItemKind + "." + p.m_nIdx + ":" + p.m_nCnt));
 	}
 
 	[Fact]
@@ -101,6 +111,17 @@ public class ShopTests
 		string strShow = m_pCity.Do("show");
 		Assert.Contains("screens: Inter_BaseInter > Inter_VipState\n", strShow);				// the list closes when used
 		Assert.Contains("centre message: 65", strShow);
+		// The VIP points' list has the VIP-point item (ShopData 135).
+		Assert.Contains("Item_0/objActive/txtName: 135\n", m_pCity.Do("call Inter_VipState.VipPointListBtn") + m_pCity.Do("show"));
+
+		// The buff list's row of buff 3 lists its item (125): bought, then used at once.
+		m_pCity.ToCity();
+		Port_Menu(EBuildBtnMenu.BUFF_LIST, EBuildName.MAIN);
+		Assert.Contains("Item_0/objActive/txtName: 125\n", m_pCity.Do("call BuffList_Item#0.View_BuffItemListBtn") + m_pCity.Do("show"));
+		m_pCity.Do("call ItemList_Item.BuyItemBtn");
+		m_pCity.Do("call Msg_ItemBuy.YesBtn");
+		Assert.Contains(" 6 B: 7d 00 01 00 00 00 ", Request(EProtocol.REQ_SHOP_BUY));
+		Assert.Contains(" 6 B: 7d 00 01 00 00 00 ", Request(EProtocol.REQ_INVEN_ITEM_USE));
 	}
 
 	[Fact]
@@ -120,12 +141,23 @@ public class ShopTests
 		Assert.Contains(" 2 B: 37 00 ", Request(EProtocol.REQ_TID_SET));
 		m_pCity.Do("wait 1");
 		Assert.Contains("popup: Msg_ItemPack_30Day_Info", m_pCity.Do("show"));				// not bought: stays open
+
+		// Its daily items are refused (nothing paid): an error, cash and bag as they were.
+		string strBag = Bag();
+		m_pCity.Do("call Msg_ItemPack_30Day_Info.Get_ItemBtn");
+		Request(EProtocol.REQ_PORT_MCASH_GET);
+		m_pCity.Do("wait 0.5");
+		string strShow = m_pCity.Do("show");
+		Assert.Contains("popup: Msg_OK #1", strShow);
+		Assert.Contains("cash 10000 bound cash 10000", strShow);
+		Assert.Equal(strBag, Bag());
+		m_pCity.Do("call Msg_OK.OKBtn");
 		m_pCity.Do("call MsgPopup.NoBtn");
 	}
 
 	// The checks: a bag-shop buy of an item that is not used from the bag (66), a cash pack over
-	// the cash cap EtcValue[6] (26, nothing sent), a port offer dearer than the silver held (101,
-	// nothing sent).
+	// the cash cap EtcValue[6] (26, nothing sent), a port offer dearer than the silver left after
+	// buying one (101, nothing sent).
 	[Fact]
 	public void ShopChecksRefuseWithTheirCentreMessages()
 	{
@@ -148,8 +180,13 @@ public class ShopTests
 		m_pCity.ToCity();
 		Port_Menu(EBuildBtnMenu.PORT_SHOP);
 		Request(EProtocol.REQ_PORT_SHOP_INFO);
-		Assert.Contains("centre message: 101", m_pCity.Do("call Port_Shop_List_Item.SelectBtn") + m_pCity.Do("show"));
-		Assert.DoesNotContain(m_pCity.Requests(), s => s.StartsWith("REQ_PORT_SHOP_BUY("));
+		Assert.Contains(" silver 100\n", m_pCity.Do("call Port_Shop_List_Item.SelectBtn") + m_pCity.Do("show"));
+		m_pCity.Do("call MsgPopup.YesBtn");
+		Assert.Contains(" 1 B: 00 ", Request(EProtocol.REQ_PORT_SHOP_BUY));					// offer 0
+		m_pCity.Do("wait 0.5");
+		Assert.Contains(" silver 0\n", m_pCity.Do("show"));
+		Assert.Contains("centre message: 101", m_pCity.Do("call Port_Shop_List_Item#1.SelectBtn") + m_pCity.Do("show"));
+		Assert.Single(m_pCity.Requests().FindAll(s => s.StartsWith("REQ_PORT_SHOP_BUY(")));
 	}
 
 	// The daily notice: it opens from the HUD (with no banner from the stand-in it closes itself at
