@@ -205,6 +205,8 @@ public class KingTests
 		m_pCity.ToCity();
 		using (KingSession pKing = new KingSession())
 		{
+			// The HUD's Update shows the board in the frames after the city screen opens.
+			m_pCity.Do("wait 0.5");
 			Assert.Contains("m_objSiegeScore/txtTitle: 801\n", m_pCity.Do("show"));
 			Do_Ok("call Inter_Base.WorldMapBtn");
 			Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Do("show").Contains("scene: 3 WORLDMAP\n"), CitySession.TIME_LIMIT));
