@@ -36,10 +36,11 @@ public partial class GameServerStandIn
 	const int				AUTH_NAME_AT		= 2 + 4 + 4;
 	const int				AUTH_COUNTERS_SIZE	= 4 * 4 + 2 * 4;
 
-	// Plot -> building that the connection's REQ_BUILD_CONSTRUCT (or cash build) requests named;
-	// each connection is served on a thread of its own.
-	[ThreadStatic]
-	static Dictionary<short, short>	t_dicBuilt;
+	// Plot -> building that the connection's REQ_BUILD_CONSTRUCT (or cash build) requests named.
+	private partial class ConnState
+	{
+		public readonly Dictionary<short, short>	m_dicBuilt	= new Dictionary<short, short>();
+	}
 
 	partial void Add_Replies_Buildings()
 	{
@@ -81,7 +82,7 @@ public partial class GameServerStandIn
 	{
 		short shTile = pReq.ReadInt16();
 		short shBuild = pReq.ReadInt16();
-		Built()[shTile] = shBuild;
+		t_pConn.m_dicBuilt[shTile] = shBuild;
 		int nNow = Build_Now();
 		Write_BuildTimeState(pOut, shTile, shBuild, nNow, nNow + BUILD_TIME, EBuildState.UPGRADE);
 		Write_BuildResources(pOut);
@@ -99,7 +100,7 @@ public partial class GameServerStandIn
 		short shTile = pReq.ReadInt16();
 		short shBuild = byType == 0 ? pReq.ReadInt16() : (short)0;
 		if (byType == 0)
-			Built()[shTile] = shBuild;
+			t_pConn.m_dicBuilt[shTile] = shBuild;
 		pOut.WriteInt8(byType);
 		if (byType == 1)
 			Write_CityBuild(pOut, shTile, shBuild, EBuildState.UPGRADE, Build_Now());
@@ -204,13 +205,6 @@ public partial class GameServerStandIn
 		Write_BuildRecord(pOut, shTile, shBuild, byLV, nTime, nTime, eState);
 	}
 
-	private static Dictionary<short, short> Built()
-	{
-		if (t_dicBuilt == null)
-			t_dicBuilt = new Dictionary<short, short>();
-		return t_dicBuilt;
-	}
-
 	// The plot's level as RES_BUILD_LIST gives it, and its building: the one the connection built
 	// there, else the list's; both left as they are for a plot that is empty in both.
 	private void Find_CityBuild(short shTile, ref short shBuild, ref sbyte byLV)
@@ -222,7 +216,7 @@ public partial class GameServerStandIn
 			byLV = pRecord.ReadInt8();
 		}
 		short shBuilt;
-		if (Built().TryGetValue(shTile, out shBuilt))
+		if (t_pConn.m_dicBuilt.TryGetValue(shTile, out shBuilt))
 			shBuild = shBuilt;
 	}
 
