@@ -1,6 +1,7 @@
-// Stand-in for UnityEngine.Physics, Ray and RaycastHit (Unity engine).
-// There is no physics scene here: no collider is ever hit, so Raycast returns false and
-// RaycastAll returns an empty array.
+// Stand-in for UnityEngine.Physics, Ray and RaycastHit (Unity engine): plain ray/box geometry. A ray
+// meets the enabled box colliders of the active objects in the loaded scenes (BoxCollider is the only
+// collider the code and the scenes use); hits come nearest first.
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -22,23 +23,48 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		private Vector3 m_Point;
-		private Transform m_Transform;
+		private float m_fDistance;
+		private Collider m_pCollider;
+
+		internal RaycastHit(Vector3 point, float distance, Collider collider)
+		{
+			m_Point = point;
+			m_fDistance = distance;
+			m_pCollider = collider;
+		}
 
 		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-		public Transform transform { get { return m_Transform; } }
+		public float distance { get { return m_fDistance; } }
+		public Collider collider { get { return m_pCollider; } }
+		public Transform transform { get { return m_pCollider == null ? null : m_pCollider.transform; } }
 	}
 
 	public static class Physics
 	{
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
-			hitInfo = default(RaycastHit);
-			return false;
+			RaycastHit[] aHit = RaycastAll(ray, maxDistance);
+			hitInfo = aHit.Length > 0 ? aHit[0] : default(RaycastHit);
+			return aHit.Length > 0;
 		}
 
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
 		{
-			return new RaycastHit[0];
+			List<RaycastHit> listHit = new List<RaycastHit>();
+			foreach (GameObject pObj in EngineLoop.s_listObjects)
+			{
+				if (pObj.m_bDestroyed || !pObj.m_bInScene || !pObj.activeInHierarchy)
+					continue;
+				foreach (Component pComp in pObj.m_listComponents)
+				{
+					BoxCollider pBox = pComp as BoxCollider;
+					float fDistance;
+					if (pBox != null && pBox.enabled && pBox.Intersect(ray, maxDistance, out fDistance))
+						listHit.Add(new RaycastHit(ray.origin + ray.direction * fDistance, fDistance, pBox));
+				}
+			}
+			listHit.Sort((a, b) => a.distance.CompareTo(b.distance));
+			return listHit.ToArray();
 		}
 	}
 }
