@@ -1,6 +1,6 @@
 // Stands in for the Unity player: holds the settings a player build would (version, data folders,
 // Resources, PlayerPrefs, screen size), loads the first scene and runs frames, and turns commands
-// (show, call, set, wait) into what the screen would show and the buttons a person would press.
+// (show, call, set, tap, wait) into what the screen would show and the buttons a person would press.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -191,11 +191,15 @@ public class PlayerHost
 					sb.Append(Set(astrPart));
 					RunFrames((float)AFTER_CMD_FRAMES / FPS);
 					break;
+				case "tap":
+					sb.Append(Tap(astrPart));
+					RunFrames((float)AFTER_CMD_FRAMES / FPS);
+					break;
 				case "quit":
 					sb.Append("bye\n");
 					break;
 				default:
-					sb.Append("unknown command: ").Append(strCmd).Append(" (show, call, set, wait, quit)\n");
+					sb.Append("unknown command: ").Append(strCmd).Append(" (show, call, set, tap, wait, quit)\n");
 					break;
 			}
 		}
@@ -275,6 +279,9 @@ public class PlayerHost
 
 		sb.Append("centre message: ").Append(One_Line(Get_CenterMsg())).Append('\n');
 		if (nScene == (int)EMainState.WAR && Camera.main != null) sb.Append("camera: ").Append(Camera.main.transform.eulerAngles).Append('\n');	// the battle's view (War_BaseInter turns it)
+		string strTaps = Get_TapPoints();
+		if (strTaps != null)
+			sb.Append("on screen: ").Append(strTaps).Append('\n');
 
 		sb.Append("texts:\n");
 		List<GameObject> listRoot = new List<GameObject>();
@@ -304,6 +311,29 @@ public class PlayerHost
 			pUser.m_strName, pUser.m_lUID, pUser.m_nLV, pUser.m_nVipLV, pUser.m_lPower,
 			pUser.m_alRes[(int)EResItem.FOOD], pUser.m_alRes[(int)EResItem.WOOD], pUser.m_alRes[(int)EResItem.STONE], pUser.m_alRes[(int)EResItem.IRON],
 			pUser.m_alRes[(int)EResItem.CASHPOINT], pUser.m_alRes[(int)EResItem.REVERT_CASHPOINT], pUser.m_alRes[(int)EResItem.STAMINA]);
+	}
+
+	// Where the objects a tap can hit are seen (the screen point of each box's centre, for a tap):
+	// "name x,y", nearest first; the ground left out.
+	static string Get_TapPoints()
+	{
+		Camera pCam = Camera.main;
+		if (pCam == null)
+			return null;
+		List<KeyValuePair<float, string>> listPoint = new List<KeyValuePair<float, string>>();
+		foreach (UnityEngine.Object pObj in Resources.FindObjectsOfTypeAll(typeof(BoxCollider)))
+		{
+			BoxCollider pBox = (BoxCollider)pObj;
+			if (!pBox.enabled || !pBox.gameObject.activeInHierarchy || !Is_InScene(pBox.gameObject) || pBox.GetComponent<Terrain>() != null)
+				continue;
+			Transform tf = pBox.transform;
+			Vector3 v3Scale = tf.lossyScale;
+			Vector3 v3Scr = pCam.WorldToScreenPoint(tf.position + tf.rotation * new Vector3(pBox.center.x * v3Scale.x, pBox.center.y * v3Scale.y, pBox.center.z * v3Scale.z));
+			if (v3Scr.z > 0 && v3Scr.x >= 0 && v3Scr.x <= Screen.width && v3Scr.y >= 0 && v3Scr.y <= Screen.height)
+				listPoint.Add(new KeyValuePair<float, string>(v3Scr.z, string.Format(CultureInfo.InvariantCulture, "{0} {1:0},{2:0}", pBox.name, v3Scr.x, v3Scr.y)));
+		}
+		listPoint.Sort((a, b) => a.Key.CompareTo(b.Key));
+		return listPoint.Count == 0 ? null : string.Join(" | ", listPoint.ConvertAll(kv => kv.Value));
 	}
 
 	static List<EInterState> Get_Screens()
@@ -439,6 +469,23 @@ public class PlayerHost
 			Exception pInner = e.InnerException ?? e;
 			return "exception in " + strClass + "." + strMethod + ": " + pInner.GetType().Name + ": " + pInner.Message + "\n" + pInner.StackTrace + "\n";
 		}
+	}
+
+	// tap <x> <y>: a finger on that screen point (pixels from the bottom left) for a frame, lifted the
+	// next; the mouse stays there, as on a phone.
+	string Tap(string[] astrPart)
+	{
+		if (astrPart.Length != 3)
+			return "usage: tap <x> <y>\n";
+		Vector2 v2Pos = new Vector2(float.Parse(astrPart[1], CultureInfo.InvariantCulture), float.Parse(astrPart[2], CultureInfo.InvariantCulture));
+		Input.mousePosition = new Vector3(v2Pos.x, v2Pos.y, 0.0f);
+		foreach (TouchPhase ePhase in new TouchPhase[] { TouchPhase.Began, TouchPhase.Ended })
+		{
+			Input.touches = new Touch[] { new Touch { fingerId = 0, position = v2Pos, phase = ePhase } };
+			Frame();
+		}
+		Input.touches = null;
+		return "tapped " + astrPart[1] + " " + astrPart[2] + "\n";
 	}
 
 	// set <Class>.<field path> <value>

@@ -16,6 +16,13 @@ public static partial class PlayerScenes
 	static readonly string WORLDMAP_TOWER_MODEL	= "3D/Play/Build/b_" + (int)EBuildName.SCOUT_TOWER;
 	// Troop slots of a corps (its formation's 12 positions).
 	const int			WORLDMAP_TROOP_SLOTS	= 12;
+	// A castle's or site's box (what a tap meets): its model in the middle of its 2x2 tiles (10 wide,
+	// GameMgr.m_nTileW), so the corners of the tiles are bare ground.
+	static readonly Vector3 WORLDMAP_OBJ_CENTER	= new Vector3(10.0f, 2.5f, 10.0f);
+	static readonly Vector3 WORLDMAP_OBJ_SIZE	= new Vector3(10.0f, 5.0f, 10.0f);
+	// A marching corps' box: its figures around its point.
+	static readonly Vector3 WORLDMAP_CORPS_CENTER	= new Vector3(0.0f, 1.0f, 0.0f);
+	static readonly Vector3 WORLDMAP_CORPS_SIZE	= new Vector3(3.0f, 2.0f, 3.0f);
 	// Size of a list row (the lists place rows by it).
 	static readonly Vector2 WORLDMAP_ROW_SIZE	= new Vector2(100.0f, 100.0f);
 
@@ -70,11 +77,13 @@ public static partial class PlayerScenes
 				Add<Image>(Get_Path<Button>(pTroop, "btnSelect").gameObject);
 		});
 
-		// The world map's objects the server stand-in sends: castles of level 1
+		// The world map's objects the server stand-in sends, each with its box: castles of level 1
 		// (WorldMap_Object.Loading_User), the food site (Loading_Res: b_<BuildData picture>).
 		s_dicPrefabType["3D/World/User/User_1"] = typeof(WorldObj_User);
 		Add_Prefab("3D/World/User/User_1", objPrefab => WorldMap_Area(objPrefab.GetComponent<WorldObj_User>()));
 		s_dicPrefabType["3D/World/Res/b_22"] = typeof(WorldObj_Res);
+		foreach (string strObj in new string[] { "3D/World/User/User_1", "3D/World/Res/b_22" })
+			Add_Prefab(strObj, objPrefab => Add_Box(objPrefab, WORLDMAP_OBJ_CENTER, WORLDMAP_OBJ_SIZE));
 		Add_Prefab("3D/World/Corps/Corps", WorldMap_Corps);
 		// A scout's figure (WorldObj_Corps.Char_Obj: picture 3) plays its walk.
 		Add_Prefab("2D/char/Army_3", obj => Add<Animator>(obj));
@@ -136,12 +145,18 @@ public static partial class PlayerScenes
 	}
 
 	// A march on the world map (WorldMap_Object.Loading_Corps): the corps below the prefab's root
-	// (it places the root), its box and its route line, a mesh drawn with one material.
+	// (it places the root), moving itself (m_tfCorps: its children are its figures) with its box;
+	// its fight effect and route line under the root, the line a mesh drawn with one material.
 	static void WorldMap_Corps(GameObject objPrefab)
 	{
 		GameObject objCorps = New_AssetChild<WorldObj_Corps>(objPrefab, "Corps");
-		objCorps.AddComponent<BoxCollider>();
-		GameObject objLine = Get_Path<WorldMap_MoveLine>(objCorps.GetComponent<WorldObj_Corps>(), "m_pMoveLine").gameObject;
+		Add_Box(objCorps, WORLDMAP_CORPS_CENTER, WORLDMAP_CORPS_SIZE);
+		WorldObj_Corps pCorps = objCorps.GetComponent<WorldObj_Corps>();
+		UnityEngine.Object.DestroyImmediate(Get_Path<Transform>(pCorps, "m_tfCorps").gameObject, true);
+		Set_Field(pCorps, "m_tfCorps", objCorps.transform);
+		pCorps.m_objFightEff.transform.SetParent(objPrefab.transform);
+		GameObject objLine = Get_Path<WorldMap_MoveLine>(pCorps, "m_pMoveLine").gameObject;
+		objLine.transform.SetParent(objPrefab.transform);
 		objLine.AddComponent<MeshFilter>();
 		objLine.AddComponent<MeshRenderer>().materials = new Material[] { new Material((Shader)null) };
 	}
