@@ -49,6 +49,7 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_BUILD_DEL]					= Reply_BuildDel;
 		m_dicReply[EProtocol.REQ_BUILD_RESOURCE_GET]		= Reply_BuildResourceGet;
 		m_dicReply[EProtocol.REQ_BUILD_RESOURCE_GET_ALL]	= Reply_BuildResourceGetAll;
+		m_dicReply[EProtocol.REQ_BUILD_INFO_CHANGE]			= Reply_BuildInfoChange;
 		m_dicReply[EProtocol.REQ_CASTLE_DEF_INFO]			= Reply_CastleDefInfo;
 		m_dicReply[EProtocol.REQ_CASTLE_DEF_REPAIR]			= Reply_CastleDefRepair;
 		m_dicReply[EProtocol.REQ_CASTLE_DEF_EXTINGUISH]		= Reply_CastleDefExtinguish;
@@ -148,6 +149,20 @@ public partial class GameServerStandIn
 		for (int i = (int)EResItem.FOOD; i <= (int)EResItem.IRON; ++i)
 			pOut.WriteInt32(i == (int)EResItem.FOOD ? HARVEST : 0);
 		pOut.WriteInt32(Build_Now());
+	}
+
+	// RES_BUILD_INFO_CHANGE (Inter_Build_Move.Move, moving the building of one plot to another): the
+	// request's mode sent back (1: bought, then cash; 0: a move ticket used, then the bag item),
+	// build slots. The client swaps the two plots it asked for.
+	private void Reply_BuildInfoChange(DataParser pReq, DataParser pOut)
+	{
+		bool bBought = pReq.ReadInt8() == 1;
+		pOut.WriteBoolean(bBought);
+		if (bBought)
+			Write_BuildCash(pOut);
+		else
+			Write_BuildNoBagItem(pOut);
+		Write_BuildSlots(pOut);
 	}
 
 	// RES_CASTLE_DEF_INFO (Castle_Def.LoadData): the wall lost WALL_LOST and is burning.
