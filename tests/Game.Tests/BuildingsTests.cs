@@ -171,6 +171,45 @@ public class BuildingsTests
 		Assert.Contains("screens: Inter_BaseInter\n", m_pCity.Do("show"));
 	}
 
+	// Moving a building (job 3), by taps on the plots: from the headquarters' info screen, a side
+	// building cannot go to the headquarters' kind of plot (centre message 6); the warehouse goes to
+	// an empty side plot. The run ends after it, since the server stand-in's city stays as it was.
+	[Fact]
+	public void MoveTheWarehouseByTapsButNotOntoAnotherKindOfPlot()
+	{
+		m_pCity.ToCity();
+		try
+		{
+			int nFrom = Find_Build(EBuildName.WAREHOUSE).m_nTileIdx;
+			int nTo = Find_Plot(EBuildPosition.SUB);
+			Select_Menu(0, EBuildBtnMenu.INFO);
+			m_pCity.Do("call Inter_Build_Info_Domestic.EtcBtn");
+			Assert.Contains("Inter_Build_Move(Clone)/m_txtInfo: 41\n", m_pCity.Do("show"));
+
+			m_pCity.Tap(Active<TileInfo>()[0]);
+			m_pCity.Tap(Active<TileInfo>()[nTo]);
+			Assert.Contains("centre message: 6\n", m_pCity.Do("show"));
+			// Tapping the headquarters again lets it go.
+			m_pCity.Tap(Active<TileInfo>()[0]);
+
+			m_pCity.Tap(Active<TileInfo>()[nFrom]);
+			m_pCity.Tap(Active<TileInfo>()[nTo]);
+			Assert.Contains("popup: Msg_Move_Build #7", m_pCity.Do("show"));
+			m_pCity.Do("call Msg_Move_Build.YesBtn");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_INFO_CHANGE));
+			// Bought (1), from the warehouse's plot to the empty one.
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith(string.Format("REQ_BUILD_INFO_CHANGE(277) 5 B: 01 {0:x2} 00 {1:x2} 00", nFrom, nTo)));
+			m_pCity.Do("wait 0.5");
+			Assert.Contains("screens: Inter_BaseInter\n", m_pCity.Do("show"));
+			Assert.Equal((int)EBuildName.WAREHOUSE, Active<TileInfo>()[nTo].m_pBuild.m_lImgIdx);
+			Assert.Null(Active<TileInfo>()[nFrom].m_pBuild);
+		}
+		finally
+		{
+			m_pCity.m_pHost.Stop();
+		}
+	}
+
 	#region 도구
 	static User_Data User_Data()
 	{

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -70,6 +71,24 @@ public class CitySession : IDisposable
 	public string Do(string strLine)
 	{
 		return m_pHost.Execute(strLine);
+	}
+
+	/// <summary>
+	/// Taps the screen point where the centre of the object's box (what a tap's ray meets) is seen.
+	/// </summary>
+	public string Tap(Component pObj)
+	{
+		BoxCollider pBox = pObj.GetComponent<BoxCollider>();
+		return Tap(pObj.transform.position + pObj.transform.rotation * pBox.center);
+	}
+
+	/// <summary>
+	/// Taps the screen point where the world point is seen.
+	/// </summary>
+	public string Tap(Vector3 v3World)
+	{
+		Vector3 v3Screen = Camera.main.WorldToScreenPoint(v3World);
+		return Do(string.Format(CultureInfo.InvariantCulture, "tap {0:0} {1:0}", v3Screen.x, v3Screen.y));
 	}
 
 	/// <summary>

@@ -91,7 +91,7 @@ public class WorldMapTests
 			Assert.Contains("screens: Inter_BaseInter\n", strShow);
 			Assert.Contains(MENU_LABEL + "</M> X:597, Y:603\n", strShow);
 
-			Do_Ok("call Inter_Sub_WorldMap.SelectObj " + Castle(NEIGHBOUR));
+			Tap(Castle(NEIGHBOUR));
 			Do_Ok("call Select_ObjMenu.Set_BookMark");
 			m_pCity.Do("set Msg_Set_BookMark.m_sUI.pInput near");
 			Do_Ok("call Msg_Set_BookMark.YesBtn");
@@ -117,7 +117,7 @@ public class WorldMapTests
 		try
 		{
 			To_WorldMap();
-			Do_Ok("call Inter_Sub_WorldMap.SelectObj " + Castle(NEIGHBOUR));
+			Tap(Castle(NEIGHBOUR));
 			Assert.Contains(MENU_LABEL + "231\n", m_pCity.Do("show"));		// attack, third
 			Do_Ok("call Select_ObjMenu.Select_Menu 2");
 			Set_Up_Corps("Select_CAVALRY");
@@ -131,7 +131,7 @@ public class WorldMapTests
 			Assert.Contains("screens: Inter_BaseInter\n", m_pCity.Do("show"));
 
 			// The march on the map: its menu calls it back.
-			Do_Ok("call Inter_Sub_WorldMap.SelectObj WorldObj_Corps");
+			Tap_March();
 			string strShow = m_pCity.Do("show");
 			Assert.Contains(MENU_LABEL + "389\n", strShow);
 			Assert.Contains(MENU_LABEL + "390 X:604, Y:600\n", strShow);
@@ -142,7 +142,7 @@ public class WorldMapTests
 			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_WAR_MOVE_RETURN(547) 4 B: 01 00 a2 00 "));
 			m_pCity.Do("wait 1");
 			// On its way home: to the castle, called back at once (3-second recall, shop 163).
-			Do_Ok("call Inter_Sub_WorldMap.SelectObj WorldObj_Corps");
+			Tap_March();
 			strShow = m_pCity.Do("show");
 			Assert.Contains(MENU_LABEL + "391 X:600, Y:600\n", strShow);
 			Assert.Contains(MENU_LABEL + "163\n", strShow);
@@ -162,12 +162,12 @@ public class WorldMapTests
 		try
 		{
 			To_WorldMap();
-			Do_Ok("call Inter_Sub_WorldMap.SelectObj " + Castle(NEIGHBOUR));
+			Tap(Castle(NEIGHBOUR));
 			Do_Ok("call Select_ObjMenu.Select_Menu 1");
 			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_WAR_TAR_SCOUT_TO));
 			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_WAR_TAR_SCOUT_TO(509) 5 B: 0a 5c 02 58 02 "));
 
-			Do_Ok("call Inter_Sub_WorldMap.SelectObj WorldObj_Res");
+			Tap(Shown<WorldObj_Res>().First());
 			m_pCity.Do("wait 0.5");
 			Do_Ok("call Select_ObjMenu.Select_Menu 1");
 			Assert.Contains("> Inter_Battle_Corps\n", m_pCity.Do("show"));
@@ -218,7 +218,7 @@ public class WorldMapTests
 			Do_Ok("call Inter_Guild.CloseBtn");
 			To_WorldMap();
 
-			Do_Ok("call Inter_Sub_WorldMap.SelectObj " + Castle(MEMBER));
+			Tap(Castle(MEMBER));
 			string strShow = m_pCity.Do("show");
 			Assert.Contains(MENU_LABEL + "397\n", strShow);		// transport
 			Assert.Contains(MENU_LABEL + "398\n", strShow);		// reinforce
@@ -235,7 +235,7 @@ public class WorldMapTests
 			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_WAR_TAR_TO(") && s.Contains(" 32 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 59 02 5c 02 00 07 |"));
 			m_pCity.Do("wait 1");
 
-			Do_Ok("call Inter_Sub_WorldMap.SelectObj " + Castle(MEMBER));
+			Tap(Castle(MEMBER));
 			Do_Ok("call Select_ObjMenu.Select_Menu 2");
 			Set_Up_Corps("Select_ARCHER");
 			m_pCity.Do(TAP_AGAIN);
@@ -243,7 +243,7 @@ public class WorldMapTests
 			Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Requests().Any(s => s.StartsWith("REQ_WAR_TAR_TO(503) 79 B: 01 ") && s.Contains(" 59 02 5c 02 00 08 |")), 5.0f));
 			m_pCity.Do("wait 1");
 
-			Do_Ok("call Inter_Sub_WorldMap.SelectObj " + Castle(NEIGHBOUR));
+			Tap(Castle(NEIGHBOUR));
 			Assert.Contains(MENU_LABEL + "399\n", m_pCity.Do("show"));		// rally, second
 			Do_Ok("call Select_ObjMenu.Select_Menu 1");
 			Set_Up_Corps("Select_WIZARD");
@@ -265,7 +265,7 @@ public class WorldMapTests
 		{
 			To_WorldMap();
 			// The castle's own tile: centre message 51, nothing sent.
-			Do_Ok("call Inter_Sub_WorldMap.SelectPos " + Tile_Point(600, 600));
+			Tap(Tile_Point(600, 600));
 			Assert.Contains(MENU_LABEL + "159\n", m_pCity.Do("show"));		// move the castle
 			Do_Ok("call Select_ObjMenu.Select_Menu 0");
 			Assert.Contains("> Inter_World_Build\n", m_pCity.Do("show"));
@@ -273,7 +273,7 @@ public class WorldMapTests
 			Assert.Contains("centre message: 51\n", m_pCity.Do("show"));
 			Do_Ok("call Inter_World_Build.CloseBtn");
 
-			Do_Ok("call Inter_Sub_WorldMap.SelectPos " + Tile_Point(610, 610));
+			Tap(Tile_Point(610, 610));
 			Do_Ok("call Select_ObjMenu.Select_Menu 0");
 			Do_Ok("call Inter_World_Build.OKBtn");
 			Assert.Contains("popup: Msg_Item_Use_2 #77", m_pCity.Do("show"));
@@ -351,42 +351,80 @@ public class WorldMapTests
 		Assert.Contains("txtCnt: 50/50\n", m_pCity.Do("show"));
 	}
 
-	// The "Class#n" of the shown castle of player lUID (the order the player's call finds them in).
-	string Castle(long lUID)
+	// The shown castle of player lUID.
+	WorldObj_User Castle(long lUID)
 	{
-		int n = 0;
-		foreach (WorldObj_User pCastle in Shown_Castles())
-		{
-			if (pCastle.m_pData != null && pCastle.m_pData.lUID == lUID)
-				return "WorldObj_User#" + n;
-			++n;
-		}
-		Assert.Fail("no castle of " + lUID + " on the map");
-		return null;
+		WorldObj_User pCastle = Shown<WorldObj_User>().FirstOrDefault(p => p.m_pData != null && p.m_pData.lUID == lUID);
+		Assert.True(pCastle != null, "no castle of " + lUID + " on the map");
+		return pCastle;
 	}
 
 	int Castle_Cnt()
 	{
-		return Shown_Castles().Count(p => p.m_pData != null);
+		return Shown<WorldObj_User>().Count(p => p.m_pData != null);
 	}
 
-	static System.Collections.Generic.IEnumerable<WorldObj_User> Shown_Castles()
+	static System.Collections.Generic.IEnumerable<T> Shown<T>() where T : Component
 	{
 		FieldInfo pInScene = typeof(GameObject).GetField("m_bInScene", BindingFlags.Instance | BindingFlags.NonPublic);
-		foreach (Object pObj in Resources.FindObjectsOfTypeAll(typeof(WorldObj_User)))
+		foreach (Object pObj in Resources.FindObjectsOfTypeAll(typeof(T)))
 		{
-			WorldObj_User pCastle = (WorldObj_User)pObj;
-			if (pCastle.gameObject.activeInHierarchy && (bool)pInScene.GetValue(pCastle.gameObject))
-				yield return pCastle;
+			T pShown = (T)pObj;
+			if (pShown.gameObject.activeInHierarchy && (bool)pInScene.GetValue(pShown.gameObject))
+				yield return pShown;
 		}
 	}
 
-	// A world point on tile (nX, nY) (a tap on the ground there).
-	static string Tile_Point(int nX, int nY)
+	// Taps the object (its box) or the ground point; a place off the screen is first brought to
+	// its centre (WorldMap_Object.ViewDirectPos, as a bookmark does).
+	void Tap(Component pObj)
+	{
+		if (Off_Screen(pObj.transform.position))
+			View(pObj.transform.position);
+		m_pCity.Tap(pObj);
+	}
+
+	void Tap(Vector3 v3Ground)
+	{
+		if (Off_Screen(v3Ground))
+			View(v3Ground);
+		m_pCity.Tap(v3Ground);
+	}
+
+	// Taps the march, which still stands over the castle it set out from: marches come first in
+	// what a tap picks once the option screen's order switch is on (Inter_Option.Order_On).
+	void Tap_March()
+	{
+		if (!GameMgr.Instance.m_abOptionState[3])
+		{
+			Do_Ok("call Inter_Base.Go_UserInfo_Base");
+			Do_Ok("call Inter_UserInfo.OptionBtn");
+			Do_Ok("call Inter_Option.Order_On");
+			Do_Ok("call Inter_Option.CloseBtn");
+			Do_Ok("call Inter_UserInfo.CloseBtn");
+		}
+		Tap(Shown<WorldObj_Corps>().First());
+	}
+
+	static bool Off_Screen(Vector3 v3World)
+	{
+		Vector3 v3Screen = Camera.main.WorldToScreenPoint(v3World);
+		return v3Screen.x < 0 || v3Screen.y < 0 || v3Screen.x > Screen.width || v3Screen.y > Screen.height;
+	}
+
+	void View(Vector3 v3World)
+	{
+		Do_Ok(string.Format(System.Globalization.CultureInfo.InvariantCulture, "call WorldMap_Object.ViewDirectPos {0},0,{1}", v3World.x, v3World.z));
+		m_pCity.Do("wait 0.5");
+	}
+
+	// A point of bare ground on tile (nX, nY), a quarter into it (the middle of a castle's 2x2 tiles
+	// holds its model).
+	static Vector3 Tile_Point(int nX, int nY)
 	{
 		int nTileW = GameMgr.Instance.m_nTileW;
 		int nTileH = GameMgr.Instance.m_nTileH;
-		return string.Format("{0},0,{1}", nX * nTileW + nTileW / 2, nY * nTileH + nTileH / 2);
+		return new Vector3(nX * nTileW + nTileW / 4, 0, nY * nTileH + nTileH / 4);
 	}
 
 	// Taps the building on the plot and the menu's button eMenu.
