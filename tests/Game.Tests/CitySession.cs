@@ -133,3 +133,40 @@ public class CitySession : IDisposable
 		}
 	}
 }
+
+/// <summary>
+/// A server stand-in with settings of its own (fnSet) and a player of its own on a fresh data
+/// folder, not started yet; disposing ends both, so that the shared session starts anew at its next
+/// ToCity. Request lines go through the shared session's (the engine and the server log are one
+/// per process).
+/// </summary>
+public sealed class OwnSession : IDisposable
+{
+	public readonly GameServerStandIn	m_pServer = new GameServerStandIn();
+	public readonly PlayerHost			m_pHost;
+	readonly string						m_strDataDir = Path.Combine(Path.GetTempPath(), "own_session_" + Guid.NewGuid().ToString("N"));
+	readonly TextWriter					m_pOldLog = UnityEngine.Debug.Out;
+
+	public OwnSession(Action<GameServerStandIn> fnSet = null)
+	{
+		if (fnSet != null)
+			fnSet(m_pServer);
+		m_pServer.Start(0);		// the first free port from 20000 up (RES_LOGIN carries it as an i16)
+		Environment.SetEnvironmentVariable("GAME_LOGIN_PORT", m_pServer.Port.ToString());
+		m_pHost = new PlayerHost(m_strDataDir, PlayerHost.Default_ResourcesRoot());
+	}
+
+	public void Dispose()
+	{
+		m_pHost.Stop();
+		m_pServer.Stop();
+		UnityEngine.Debug.Out = m_pOldLog;
+		try
+		{
+			Directory.Delete(m_strDataDir, true);
+		}
+		catch (IOException)
+		{
+		}
+	}
+}

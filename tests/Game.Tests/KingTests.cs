@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Xunit;
 
 // The king castle and ranking jobs as a person does them against the server stand-in: the rankings
@@ -76,7 +74,7 @@ public class KingTests
 	public void TheKingFindsAPlayerAndGivesHimAGrade()
 	{
 		m_pCity.ToCity();
-		using (KingSession pKing = new KingSession())
+		using (OwnSession pKing = King_Session())
 		{
 			Do_Ok("call Inter_Base.Go_EmperorMenu");
 			m_pCity.Do("wait 0.3");
@@ -107,7 +105,7 @@ public class KingTests
 	public void ShortSearchesAndTaxChangesTooSoonAreRefused()
 	{
 		m_pCity.ToCity();
-		using (KingSession pKing = new KingSession())
+		using (OwnSession pKing = King_Session())
 		{
 			Do_Ok("call Inter_Base.Go_EmperorMenu");
 			m_pCity.Do("set Inter_King_Manage.m_sUI.sSearchInfo.pInput ab");
@@ -153,7 +151,7 @@ public class KingTests
 	public void TheKingsSettingsAndGiftsSendWhatIsChosen()
 	{
 		m_pCity.ToCity();
-		using (KingSession pKing = new KingSession())
+		using (OwnSession pKing = King_Session())
 		{
 			Do_Ok("call Inter_Base.Go_EmperorMenu");
 			Do_Ok("call Inter_King_Manage.TabChangeBtn 1");
@@ -203,7 +201,7 @@ public class KingTests
 	public void TheKingCastleOnTheWorldMapOpensThePastKingsTheSiegeAndAppointments()
 	{
 		m_pCity.ToCity();
-		using (KingSession pKing = new KingSession())
+		using (OwnSession pKing = King_Session())
 		{
 			// The HUD's Update shows the board in the frames after the city screen opens.
 			m_pCity.Do("wait 0.5");
@@ -262,42 +260,18 @@ public class KingTests
 	}
 
 	/// <summary>
-	/// A server stand-in whose player is the king and a player of its own, started to the city (the
-	/// shared session's run ends); disposing ends both, so that the shared session starts anew at
-	/// its next ToCity. The commands and request lines go through the shared session's (the engine
-	/// and the server log are one per process).
+	/// A session of its own whose player is the king, started to the city (the shared session's
+	/// run ends); disposing it lets the shared session start anew at its next ToCity.
 	/// </summary>
-	sealed class KingSession : IDisposable
+	static OwnSession King_Session()
 	{
-		readonly GameServerStandIn	m_pServer = new GameServerStandIn();
-		readonly PlayerHost			m_pHost;
-		readonly string				m_strDataDir = Path.Combine(Path.GetTempPath(), "king_session_" + Guid.NewGuid().ToString("N"));
-
-		public KingSession()
+		OwnSession pKing = new OwnSession(pServer => pServer.m_bKing = true);
+		pKing.m_pHost.Start();
+		if (!pKing.m_pHost.RunUntil(pKing.m_pHost.IS_City, CitySession.TIME_LIMIT))
 		{
-			m_pServer.m_bKing = true;
-			m_pServer.Start(0);
-			Environment.SetEnvironmentVariable("GAME_LOGIN_PORT", m_pServer.Port.ToString());
-			m_pHost = new PlayerHost(m_strDataDir, PlayerHost.Default_ResourcesRoot());
-			m_pHost.Start();
-			if (!m_pHost.RunUntil(m_pHost.IS_City, CitySession.TIME_LIMIT))
-			{
-				Dispose();
-				Assert.Fail("no city screen with the king");
-			}
+			pKing.Dispose();
+			Assert.Fail("no city screen with the king");
 		}
-
-		public void Dispose()
-		{
-			m_pHost.Stop();
-			m_pServer.Stop();
-			try
-			{
-				Directory.Delete(m_strDataDir, true);
-			}
-			catch (IOException)
-			{
-			}
-		}
+		return pKing;
 	}
 }

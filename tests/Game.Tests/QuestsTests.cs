@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -167,15 +166,9 @@ public class QuestsTests
 	[Fact]
 	public void TutorialTalksAndBlocksButtonsOutsideItsStep()
 	{
-		string strDataDir = Path.Combine(Path.GetTempPath(), "tutorial_test_" + Guid.NewGuid().ToString("N"));
-		TextWriter pOldLog = UnityEngine.Debug.Out;
-		GameServerStandIn pServer = new GameServerStandIn();
-		pServer.m_bTutorial = true;
-		pServer.Start(0);
-		Environment.SetEnvironmentVariable("GAME_LOGIN_PORT", pServer.Port.ToString());
-		PlayerHost pHost = new PlayerHost(strDataDir, PlayerHost.Default_ResourcesRoot());
-		try
+		using (OwnSession pOwn = new OwnSession(pServer => pServer.m_bTutorial = true))
 		{
+			PlayerHost pHost = pOwn.m_pHost;
 			pHost.Start();
 			Assert.True(pHost.RunUntil(() => pHost.IS_City() && pHost.Execute("show").Contains("TalkBox(Clone)/txtTalk: 0\n"), TIME_LIMIT), pHost.Execute("show"));
 
@@ -187,19 +180,6 @@ public class QuestsTests
 			string strShow = pHost.Execute("show");
 			Assert.Contains("screens: Inter_BaseInter\n", strShow);
 			Assert.Contains("centre message: 1\n", strShow);
-		}
-		finally
-		{
-			pHost.Stop();
-			pServer.Stop();
-			UnityEngine.Debug.Out = pOldLog;
-			try
-			{
-				Directory.Delete(strDataDir, true);
-			}
-			catch (IOException)
-			{
-			}
 		}
 	}
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -200,14 +199,9 @@ public class ShopTests
 		m_pCity.Do("call Inter_Base.Go_Notice");
 		Assert.Equal(EMsgPopup.Msg_Day_PopUp, pMsg.m_pMsgData.m_eType);
 
-		string strDataDir = Path.Combine(Path.GetTempPath(), "shop_tutorial_" + Guid.NewGuid().ToString("N"));
-		GameServerStandIn pServer = new GameServerStandIn();
-		pServer.m_bTutorial = true;
-		pServer.Start(0);
-		Environment.SetEnvironmentVariable("GAME_LOGIN_PORT", pServer.Port.ToString());
-		PlayerHost pHost = new PlayerHost(strDataDir, PlayerHost.Default_ResourcesRoot());
-		try
+		using (OwnSession pOwn = new OwnSession(pServer => pServer.m_bTutorial = true))
 		{
+			PlayerHost pHost = pOwn.m_pHost;
 			pHost.Start();
 			Assert.True(pHost.RunUntil(pHost.IS_City, TIME_LIMIT), "no city screen in the tutorial:\n" + pHost.Execute("show"));
 			GameMgr pMgr = UnityEngine.Object.FindObjectOfType(typeof(GameMgr)) as GameMgr;
@@ -216,18 +210,6 @@ public class ShopTests
 			pMsg.m_pMsgData.m_eType = EMsgPopup.Msg_None;
 			pHost.Execute("call Inter_Base.Go_Notice");
 			Assert.Equal(EMsgPopup.Msg_None, pMsg.m_pMsgData.m_eType);
-		}
-		finally
-		{
-			pHost.Stop();
-			pServer.Stop();
-			try
-			{
-				Directory.Delete(strDataDir, true);
-			}
-			catch (IOException)
-			{
-			}
 		}
 	}
 }

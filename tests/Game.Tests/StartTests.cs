@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -14,20 +13,12 @@ public class StartTests
 	[Fact]
 	public void GuestStartReachesTheCityAndTheNextStartLogsInWithTheSavedUid()
 	{
-		string strDataDir = Path.Combine(Path.GetTempPath(), "start_test_" + Guid.NewGuid().ToString("N"));
-		TextWriter pLog = TextWriter.Synchronized(new StringWriter());
-		TextWriter pOldLog = UnityEngine.Debug.Out;
-		UnityEngine.Debug.Out = pLog;
-
-		string strResources = PlayerHost.Default_ResourcesRoot();
-		Environment.SetEnvironmentVariable("GAME_DAT_DIR", Path.Combine(strResources, "dat"));
-		GameServerStandIn pServer = new GameServerStandIn();
-		pServer.Start(0);		// the first free port from 20000 up (RES_LOGIN carries it as an i16)
-		Environment.SetEnvironmentVariable("GAME_LOGIN_PORT", pServer.Port.ToString());
-
-		PlayerHost pHost = new PlayerHost(strDataDir, strResources);
-		try
+		using (OwnSession pOwn = new OwnSession())
 		{
+			GameServerStandIn pServer = pOwn.m_pServer;
+			PlayerHost pHost = pOwn.m_pHost;
+			StringWriter pLog = new StringWriter();
+			UnityEngine.Debug.Out = TextWriter.Synchronized(pLog);
 			int nFirstUID = pServer.m_nUID;
 			pHost.Start();
 			if (!pHost.RunUntil(pHost.IS_City, TIME_LIMIT))
@@ -44,19 +35,6 @@ public class StartTests
 			if (!pHost.RunUntil(pHost.IS_City, TIME_LIMIT))
 				Assert.Fail("no city screen on the second start:\n" + pHost.Execute("show") + pLog);
 			Assert.Contains("user: Player" + nFirstUID + " (uid " + nFirstUID + ")", pHost.Execute("show"));
-		}
-		finally
-		{
-			pHost.Stop();
-			pServer.Stop();
-			UnityEngine.Debug.Out = pOldLog;
-			try
-			{
-				Directory.Delete(strDataDir, true);
-			}
-			catch (IOException)
-			{
-			}
 		}
 	}
 }
