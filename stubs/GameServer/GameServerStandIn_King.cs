@@ -101,12 +101,18 @@ public partial class GameServerStandIn
 		pOut.WriteInt16((short)EBuildName.WORLD_KING_CASTLE);
 		pOut.WriteInt16(CASTLE_X);
 		pOut.WriteInt16(CASTLE_Y);
+		Write_KingHolder(pOut);
+		pOut.WriteInt16(0);								// rebels
+	}
+
+	// The king castle's holder in the map replies: no alliance, name or tag, idle.
+	private void Write_KingHolder(DataParser pOut)
+	{
 		pOut.WriteInt32(0);								// holding alliance
 		Write_Fixed(pOut, string.Empty, KING_NAME_FIELD);
 		Write_Fixed(pOut, string.Empty, KING_TAG_FIELD);
 		pOut.WriteInt32(0);
 		pOut.WriteInt8((sbyte)EMapObjState.IDLE);
-		pOut.WriteInt16(0);								// rebels
 	}
 
 	// RES_MAP_CLICK_INFO: for the king castle (WC_KingTower.Load_Click_Info), out code 3 and its
@@ -126,11 +132,7 @@ public partial class GameServerStandIn
 		}
 		pOut.m_nOffset -= 2;
 		pOut.WriteUInt16(KING_CLICK_DATA);
-		pOut.WriteInt32(0);								// holding alliance
-		Write_Fixed(pOut, string.Empty, KING_NAME_FIELD);
-		Write_Fixed(pOut, string.Empty, KING_TAG_FIELD);
-		pOut.WriteInt32(0);
-		pOut.WriteInt8((sbyte)EMapObjState.IDLE);
+		Write_KingHolder(pOut);
 	}
 
 	// RES_ATK_CASTLE_INFO (AtkCastleInfo.Load_AtkCastleInfo): siege times, holding alliance, castle
