@@ -9,6 +9,7 @@
 // default reply) and then ends in the client's billing stand-in, which answers unpaid. Nothing is
 // ever paid, so the 30-day pack's daily items (REQ_PORT_MCASH_GET) are refused.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 public partial class GameServerStandIn
@@ -62,22 +63,50 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_PORT_ATTEND_INFO]	= Reply_PortAttendInfo;
 	}
 
-	// RES_INVEN_ITEM_INFO (User_Data.LoadBagList): i16 count, (i16 index, i32 count) each: food
-	// packs, a VIP buff, a march speed-up (not used from the bag), a lord skill reset kit and
-	// construction speed-ups.
+	private partial class ConnState
+	{
+		// The bag: item index as the client sends it (expendables as 30000 + index) and the count
+		// held. At first food packs, a VIP buff, a march speed-up (not used from the bag), a lord
+		// skill reset kit and construction speed-ups.
+		public readonly Dictionary<short, int> m_dicBag = new Dictionary<short, int>()
+		{
+			{ SHOP_FOOD_PACK, BAG_FOOD_PACK_CNT },
+			{ SHOP_VIP_BUFF, 1 },
+			{ EXPENDABLE_BASE + EXPENDABLE_MARCH_SPEED_UP, 1 },
+			{ EXPENDABLE_BASE + EXPENDABLE_STUDY_RESET, 1 },
+			{ SHOP_BUILD_SPEED_UP, BAG_BUILD_SPEED_UP_CNT },
+		};
+	}
+
+	// Adds nCnt of the item to the connection's bag (a negative count takes them) and returns the
+	// count now held.
+	private static int Bag_Add(short shIdx, int nCnt)
+	{
+		int nHeld;
+		t_pConn.m_dicBag.TryGetValue(shIdx, out nHeld);
+		nHeld = Math.Max(0, nHeld + nCnt);
+		t_pConn.m_dicBag[shIdx] = nHeld;
+		return nHeld;
+	}
+
+	// A bag entry as User_Data.Set_Bag_Item_Data reads it: i16 index, i32 count held after nCnt is
+	// added.
+	private static void Write_BagItem(DataParser pOut, short shIdx, int nCnt)
+	{
+		pOut.WriteInt16(shIdx);
+		pOut.WriteInt32(Bag_Add(shIdx, nCnt));
+	}
+
+	// RES_INVEN_ITEM_INFO (User_Data.LoadBagList): i16 count, (i16 index, i32 count) each: the
+	// connection's bag.
 	private void Reply_InvenItemInfo(DataParser pReq, DataParser pOut)
 	{
-		pOut.WriteInt16(5);
-		pOut.WriteInt16(SHOP_FOOD_PACK);
-		pOut.WriteInt32(BAG_FOOD_PACK_CNT);
-		pOut.WriteInt16(SHOP_VIP_BUFF);
-		pOut.WriteInt32(1);
-		pOut.WriteInt16(EXPENDABLE_BASE + EXPENDABLE_MARCH_SPEED_UP);
-		pOut.WriteInt32(1);
-		pOut.WriteInt16(EXPENDABLE_BASE + EXPENDABLE_STUDY_RESET);
-		pOut.WriteInt32(1);
-		pOut.WriteInt16(SHOP_BUILD_SPEED_UP);
-		pOut.WriteInt32(BAG_BUILD_SPEED_UP_CNT);
+		pOut.WriteInt16((short)t_pConn.m_dicBag.Count);
+		foreach (KeyValuePair<short, int> pItem in t_pConn.m_dicBag)
+		{
+			pOut.WriteInt16(pItem.Key);
+			pOut.WriteInt32(pItem.Value);
+		}
 	}
 
 	// RES_SHOP_INFO (Tool_Data.Sync_ShopInfo), type 0: the products sold for money with their store
@@ -105,7 +134,7 @@ public partial class GameServerStandIn
 	}
 
 	// RES_SHOP_BUY (TShopData.BuyCB, out 0): cash, bound cash, i8 bag entries (i16 index, i32 count):
-	// the row and count asked for; i8 bonus count.
+	// the row asked for with the count held plus the count bought; i8 bonus count.
 	private void Reply_ShopBuy(DataParser pReq, DataParser pOut)
 	{
 		short shIdx = pReq.ReadInt16();
@@ -113,8 +142,7 @@ public partial class GameServerStandIn
 		pOut.WriteInt32(CASH);
 		pOut.WriteInt32(CASH);
 		pOut.WriteInt8(1);
-		pOut.WriteInt16(shIdx);
-		pOut.WriteInt32(nCnt);
+		Write_BagItem(pOut, shIdx, nCnt);
 		pOut.WriteInt8(0);
 	}
 
