@@ -1,8 +1,12 @@
 // Stand-in for the game server's replies to the daily-quest and event requests (part of
 // GameServerStandIn): the affairs building that opens the daily quests and the events, the day's
 // attendance (so a point reward is reached), a list of running events, the slot machine's info and
-// result. Kept plain: fixed rows, echoes, no state.
+// result; the quest and daily-quest rewards (the rows of QuestData and DayQuestRewardData) and the
+// tutorial's steps. Kept plain: fixed rows, echoes; per connection the rewards received, the daily
+// rewards claimed and the tutorial steps cleared.
 using System;
+using System.Collections.Generic;
+using System.IO;
 
 public partial class GameServerStandIn
 {
@@ -48,17 +52,40 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_EVENT_INFO_DETAIL]	= Reply_EventInfoDetail;
 		m_dicReply[EProtocol.REQ_EVENT_LUCK_INFO]	= Reply_EventLuckInfo;
 		m_dicReply[EProtocol.REQ_EVENT_LUCK_START]	= Reply_EventLuckStart;
+		m_dicReply[EProtocol.REQ_QUEST_REWARD_GET]	= Reply_QuestRewardGet;
+		m_dicReply[EProtocol.REQ_QDAILY_REWARD_GET]	= Reply_QDailyRewardGet;
+		m_dicReply[EProtocol.REQ_TUTO_CLEAR]		= Reply_TutoClear;
 	}
 
-	// RES_QDAILY_INFO (Day_Quest_Data.Load_Check_Data): day, the counts (one login today), the
-	// point rewards not taken, explore count, building LV, emperor gifts.
+	private partial class ConnState
+	{
+		// The daily-quest counts (RES_QDAILY_INFO order; one login today) and the point rewards
+		// claimed.
+		public readonly int[]	m_anDayCnt		= Login_DayCnt();
+		public readonly bool[]	m_abDayReward	= new bool[QUESTS_DAY_REWARDS];
+		// What the quest rewards added to the login's resources, cash and bound cash (EResItem).
+		public readonly long[]	m_alResGot		= new long[(int)EResItem.MAX];
+		// The tutorial step of each kind (ETutoKind) once cleared.
+		public readonly Dictionary<sbyte, short> m_dicTuto = new Dictionary<sbyte, short>();
+	}
+
+	// The daily-quest counts of the login: one login today.
+	private static int[] Login_DayCnt()
+	{
+		int[] anCnt = new int[QUESTS_DAY_COUNTS];
+		anCnt[QUESTS_DAY_ATTEND_AT] = 1;
+		return anCnt;
+	}
+
+	// RES_QDAILY_INFO (Day_Quest_Data.Load_Check_Data): day, the connection's counts and point
+	// rewards claimed, explore count, building LV, emperor gifts.
 	private void Reply_QDailyInfo(DataParser pReq, DataParser pOut)
 	{
 		pOut.WriteInt32(0);								// day
 		for (int i = 0; i < QUESTS_DAY_COUNTS; ++i)
-			pOut.WriteInt32(i == QUESTS_DAY_ATTEND_AT ? 1 : 0);
+			pOut.WriteInt32(t_pConn.m_anDayCnt[i]);
 		for (int i = 0; i < QUESTS_DAY_REWARDS; ++i)
-			pOut.WriteBoolean(false);
+			pOut.WriteBoolean(t_pConn.m_abDayReward[i]);
 		pOut.WriteInt8(0);								// explore count
 		pOut.WriteInt8(HQ_LV);							// building LV
 		pOut.WriteInt32(0);								// emperor gifts
@@ -136,6 +163,84 @@ public partial class GameServerStandIn
 		pOut.WriteInt16(QUESTS_LUCK_ITEM);
 		pOut.WriteInt8(QUESTS_LUCK_CNT);
 		pOut.WriteInt32(0);								// money won
+	}
+
+	// RES_QUEST_REWARD_GET (Quest_Data.Get_Item): the quest asked for's rewards (QuestData row).
+	private void Reply_QuestRewardGet(DataParser pReq, DataParser pOut)
+	{
+		Write_QuestsReward(pOut, "QuestData.bytes", pReq.ReadInt16());
+	}
+
+	// RES_QDAILY_REWARD_GET (Day_Quest_Data.Get_Item): the point reward asked for's rewards
+	// (DayQuestRewardData row), kept as claimed.
+	private void Reply_QDailyRewardGet(DataParser pReq, DataParser pOut)
+	{
+		sbyte byPos = pReq.ReadInt8();
+		t_pConn.m_abDayReward[byPos] = true;
+		Write_QuestsReward(pOut, "DayQuestRewardData.bytes", byPos);
+	}
+
+	// RES_TUTO_CLEAR (TutoData.EndTuto): i16 the next step of the kind sent, from the login's step
+	// (0 with GAME_TUTORIAL=1, else the end step).
+	private void Reply_TutoClear(DataParser pReq, DataParser pOut)
+	{
+		sbyte byKind = pReq.ReadInt8();
+		short shStep;
+		if (!t_pConn.m_dicTuto.TryGetValue(byKind, out shStep))
+			shStep = m_bTutorial ? (short)0 : new TutoData().m_ashTutoEndIdx[byKind];
+		t_pConn.m_dicTuto[byKind] = ++shStep;
+		pOut.WriteInt16(shStep);
+	}
+
+	// User_Data.Load_Post_Get_Item with the rewards of row nRow of the table (TQuestData): i8 flag
+	// + 4 x i64 resources, i8 flag + i32 cash, i8 flag + i32 bound cash (the login's plus what
+	// the rewards added), no guild points or LV, i16 bag entries (items into the connection's bag),
+	// no generals or treasures, i16 rows for the popup (the rewards as Post_Item).
+	private static void Write_QuestsReward(DataParser pOut, string strFile, int nRow)
+	{
+		DataParser pData = new DataParser(File.ReadAllBytes(Find_DatFile(strFile)));
+		TQuestData pRow = null;
+		for (int i = pData.ReadInt32(); nRow >= 0 && i > 0; --i, --nRow)
+			pRow = new TQuestData(pData);
+		bool bRes = false, bCash = false, bBound = false;
+		List<QuestReward> listBag = new List<QuestReward>();
+		foreach (QuestReward pRwd in pRow.apReward)
+		{
+			if (pRwd.eKind == EItemKind.RESITEM)
+			{
+				t_pConn.m_alResGot[pRwd.shIdx] += pRwd.nCnt;
+				bRes |= pRwd.shIdx <= (short)EResItem.IRON;
+				bCash |= pRwd.shIdx == (short)EResItem.CASHPOINT;
+				bBound |= pRwd.shIdx == (short)EResItem.REVERT_CASHPOINT;
+			}
+			else if (pRwd.eKind == EItemKind.EXPENDABILITYITEM || pRwd.eKind == EItemKind.SHOP)
+				listBag.Add(pRwd);
+		}
+		pOut.WriteInt8((sbyte)(bRes ? 1 : 0));
+		for (int i = 0; bRes && i <= (int)EResItem.IRON; ++i)
+			pOut.WriteInt64(RESOURCE + t_pConn.m_alResGot[i]);
+		pOut.WriteInt8((sbyte)(bCash ? 1 : 0));
+		if (bCash)
+			pOut.WriteInt32(CASH + (int)t_pConn.m_alResGot[(int)EResItem.CASHPOINT]);
+		pOut.WriteInt8((sbyte)(bBound ? 1 : 0));
+		if (bBound)
+			pOut.WriteInt32(CASH + (int)t_pConn.m_alResGot[(int)EResItem.REVERT_CASHPOINT]);
+		pOut.WriteInt8(0);								// guild points
+		pOut.WriteInt8(0);								// my guild points
+		pOut.WriteInt8(0);								// LV
+		pOut.WriteInt16((short)listBag.Count);
+		foreach (QuestReward pRwd in listBag)
+			Write_BagItem(pOut, (short)(pRwd.eKind == EItemKind.SHOP ? pRwd.shIdx : EXPENDABLE_BASE + pRwd.shIdx), pRwd.nCnt);
+		pOut.WriteInt16(0);								// generals
+		pOut.WriteInt16(0);								// treasures
+		pOut.WriteInt16((short)pRow.apReward.Count);
+		foreach (QuestReward pRwd in pRow.apReward)
+		{
+			pOut.WriteInt8((sbyte)pRwd.eKind);
+			pOut.WriteInt16(pRwd.shIdx);
+			pOut.WriteInt32(pRwd.nVale);
+			pOut.WriteInt32(pRwd.nCnt);
+		}
 	}
 
 	// Post_Item.DataLoad of an empty slot: kind NONE.

@@ -61,6 +61,13 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_PORT_SHOP_BUY]		= Reply_PortShopBuy;
 		m_dicRefuse[EProtocol.REQ_PORT_MCASH_GET]	= OUT_REFUSED;
 		m_dicReply[EProtocol.REQ_PORT_ATTEND_INFO]	= Reply_PortAttendInfo;
+		m_dicReply[EProtocol.REQ_PORT_ATTEND_GET]	= Reply_PortAttendGet;
+	}
+
+	private partial class ConnState
+	{
+		// The attendance days claimed (RES_PORT_ATTEND_INFO sends none).
+		public sbyte			m_byAttendCnt;
 	}
 
 	private partial class ConnState
@@ -218,5 +225,15 @@ public partial class GameServerStandIn
 			pOut.WriteInt16(SHOP_FOOD_PACK);
 			pOut.WriteInt32(i + 1);
 		}
+	}
+
+	// RES_PORT_ATTEND_GET (DayReward.Get_Item): i8 the days claimed with this one, the bag entry
+	// (i16 index, i32 count held) of this day's reward as RES_PORT_ATTEND_INFO lists it. The day
+	// also counts in the daily quests' logins, as the client counts it (DAY_ATTEND).
+	private void Reply_PortAttendGet(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt8(++t_pConn.m_byAttendCnt);
+		Write_BagItem(pOut, SHOP_FOOD_PACK, t_pConn.m_byAttendCnt);
+		t_pConn.m_anDayCnt[QUESTS_DAY_ATTEND_AT]++;
 	}
 }
