@@ -25,12 +25,14 @@ public class QuestsTests
 		return m_pCity.Requests().Where(s => s.StartsWith(eRequest + "(")).ToList();
 	}
 
-	// Job 18: the tip quest is done (HQ at LV 1), so its button claims the reward; the next one is
-	// not, so the same button leads to its building (the HQ's menu) and claims nothing.
+	// Job 18: the tip quest is done (HQ at LV 1), so its button claims the reward (QuestData row 1:
+	// 100 food); the next one is not, so the same button leads to its building (the HQ's menu) and
+	// claims nothing.
 	[Fact]
 	public void QuestRewardIsClaimedOnlyWhenDoneOtherwiseTheQuestLeadsToItsBuilding()
 	{
 		m_pCity.ToCity();
+		long lFood = GameMgr.Instance.m_pUserData.m_alRes[(int)EResItem.FOOD];
 		m_pCity.Do("call Inter_Base.Go_Quest");
 		string strShow = m_pCity.Do("show");
 		Assert.Contains("screens: Inter_BaseInter > Inter_Quest\n", strShow);
@@ -44,6 +46,9 @@ public class QuestsTests
 		strShow = m_pCity.Do("show");
 		Assert.Contains("Inter_Quest(Clone)/txtInfo: 2\n", strShow);
 		Assert.Contains("Inter_Quest(Clone)/txtBtnLabel: 340\n", strShow);
+		Assert.Contains("popup: Msg_Item_List #0: 345 / 1 / X 100 /", strShow);
+		Assert.Equal(lFood + 100, GameMgr.Instance.m_pUserData.m_alRes[(int)EResItem.FOOD]);
+		m_pCity.Do("call MsgPopup.NoBtn");
 
 		m_pCity.Do("call Inter_Quest.Get_Item_Btn");
 		Assert.Contains("screens: Inter_BaseInter\n", m_pCity.Do("show"));
@@ -53,7 +58,8 @@ public class QuestsTests
 	}
 
 	// Job 19: the affairs building's DAY_QUEST button opens the daily quests; a reward beyond the
-	// day's points is not claimed, the one reached is.
+	// day's points is not claimed, the one reached is (DayQuestRewardData row 0: 100 food), and stays
+	// claimed when the daily quests are asked again.
 	[Fact]
 	public void DailyRewardNotReachedIsNotClaimableTheReachedOneIs()
 	{
@@ -73,14 +79,25 @@ public class QuestsTests
 		m_pCity.Do("wait 0.5");
 		Assert.Empty(Requests(EProtocol.REQ_QDAILY_REWARD_GET));
 
+		long lFood = GameMgr.Instance.m_pUserData.m_alRes[(int)EResItem.FOOD];
 		m_pCity.Do("call Day_Quest_Reward#0.Select");
 		m_pCity.Do("call Msg_Reward_Item_Get.YesBtn");
 		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_QDAILY_REWARD_GET), m_pCity.Do("show"));
 		Assert.Contains(" 1 B: 00 ", Requests(EProtocol.REQ_QDAILY_REWARD_GET).Single());
 		m_pCity.Do("wait 0.5");
-		Assert.True(GameMgr.Instance.m_pUserData.m_pDayQuest.m_abReward[0]);
-		Assert.False(GameMgr.Instance.m_pUserData.m_pDayQuest.IS_RewardItem());
-		Assert.Contains("popup: (none)\n", m_pCity.Do("show"));
+		Day_Quest_Data pDay = GameMgr.Instance.m_pUserData.m_pDayQuest;
+		Assert.True(pDay.m_abReward[0]);
+		Assert.False(pDay.IS_RewardItem());
+		Assert.Contains("popup: Msg_Item_List #0: 345 / 1 / X 100 /", m_pCity.Do("show"));
+		Assert.Equal(lFood + 100, GameMgr.Instance.m_pUserData.m_alRes[(int)EResItem.FOOD]);
+		m_pCity.Do("call MsgPopup.NoBtn");
+
+		// Asked again mid-session (as when a transport comes home): still claimed.
+		pDay.Load_Check_Data(null);
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_QDAILY_INFO));
+		m_pCity.Do("wait 0.5");
+		Assert.True(pDay.m_abReward[0]);
+		Assert.Equal(10, pDay.m_nPoint);
 	}
 
 	// Job 21: the affairs building's EVENT button lists the events; the slot machine spins for cash
@@ -162,7 +179,8 @@ public class QuestsTests
 
 	// Job 44: with the tutorial unfinished in the login, the city starts the first lesson: its talk
 	// shows, a tap goes on to the next talk, and a button outside the step is refused with the
-	// step's hint. Runs its own session and ends it, so the shared one starts anew.
+	// step's hint; the step's building (a wood mill) clears the step once and the next step's talk
+	// shows. Runs its own session and ends it, so the shared one starts anew.
 	[Fact]
 	public void TutorialTalksAndBlocksButtonsOutsideItsStep()
 	{
@@ -180,6 +198,17 @@ public class QuestsTests
 			string strShow = pHost.Execute("show");
 			Assert.Contains("screens: Inter_BaseInter\n", strShow);
 			Assert.Contains("centre message: 1\n", strShow);
+
+			pHost.Execute("call TalkBox.OnClick");
+			TileInfo pPlot = GameMgr.Instance.m_pPlayMgr.m_atfTile.Select(t => t.GetComponent<TileInfo>()).First(p => p.m_pBuild == null && p.m_ePos == EBuildPosition.SUB);
+			pPlot.ClickEvent();
+			pHost.Execute("call Inter_Build_Domestic.Select_Pos PRODUCT_WOOD");
+			pHost.Execute("call Inter_Build_Domestic.BuildBtn");
+			Assert.True(pHost.RunUntil(() => Requests(EProtocol.REQ_TUTO_CLEAR).Count > 0, TIME_LIMIT), pHost.Execute("show"));
+			pHost.Execute("wait 1");
+			Assert.Contains(" 1 B: 00 ", Requests(EProtocol.REQ_TUTO_CLEAR).Single());
+			strShow = pHost.Execute("show");
+			Assert.True(strShow.Contains("TalkBox(Clone)/txtTalk: 2\n"), strShow);
 		}
 	}
 
