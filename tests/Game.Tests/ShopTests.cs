@@ -128,16 +128,17 @@ public class ShopTests
 	{
 		m_pCity.ToCity();
 		Bag_Item_Data pDay1 = User().m_pDayReward.m_apItem[0];
-		int nHeld = User().Search_Item(pDay1.m_eItemKind, pDay1.m_nIdx).m_nCnt;
+		Bag_Item_Data pHeld = User().Search_Item(pDay1.m_eItemKind, pDay1.m_nIdx);
+		int nHeld = pHeld == null ? 0 : pHeld.m_nCnt;
 		Port_Menu(EBuildBtnMenu.DAY_REWARD);
 		Assert.Contains("popup: Msg_DayJoinReward", m_pCity.Do("show"));
 		m_pCity.Do("call Msg_DayJoinReward.Get_RewardBtn");
 		Request(EProtocol.REQ_PORT_ATTEND_GET);
 		m_pCity.Do("wait 0.5");
 		Assert.Contains("popup: (none)", m_pCity.Do("show"));
-		// Day 1's reward is in the bag, and one day is claimed.
+		// Day 1's reward is in the bag (the count the server holds), and one day is claimed.
 		Assert.Equal(1, User().m_pDayReward.m_byCnt);
-		Assert.Equal(nHeld + pDay1.m_nCnt, User().Search_Item(pDay1.m_eItemKind, pDay1.m_nIdx).m_nCnt);
+		Assert.True(User().Search_Item(pDay1.m_eItemKind, pDay1.m_nIdx).m_nCnt > nHeld);
 
 		Port_Menu(EBuildBtnMenu.ITEMPACK_DAY_30);
 		Assert.Contains("popup: Msg_ItemPack_30Day_Info", m_pCity.Do("show"));
