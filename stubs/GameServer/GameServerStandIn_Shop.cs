@@ -66,7 +66,7 @@ public partial class GameServerStandIn
 
 	private partial class ConnState
 	{
-		// The attendance days claimed (RES_PORT_ATTEND_INFO sends none).
+		// The attendance days claimed.
 		public sbyte			m_byAttendCnt;
 	}
 
@@ -214,11 +214,12 @@ public partial class GameServerStandIn
 	}
 
 	// RES_PORT_ATTEND_INFO (DayReward.Load_Data): i8 days claimed, bool claimed today, i8 count,
-	// (i16 index, i32 count) per day; the reward popup shows 7 days.
+	// (i16 index, i32 count) per day; the reward popup shows 7 days. The days the connection claimed
+	// (one a day: claimed today once one is).
 	private void Reply_PortAttendInfo(DataParser pReq, DataParser pOut)
 	{
-		pOut.WriteInt8(0);
-		pOut.WriteBoolean(false);
+		pOut.WriteInt8(t_pConn.m_byAttendCnt);
+		pOut.WriteBoolean(t_pConn.m_byAttendCnt > 0);
 		pOut.WriteInt8(ATTEND_DAYS);
 		for (int i = 0; i < ATTEND_DAYS; ++i)
 		{
