@@ -85,6 +85,7 @@ public partial class GameServerStandIn
 		short shBuild = pReq.ReadInt16();
 		t_pConn.m_dicBuilt[shTile] = shBuild;
 		int nNow = Build_Now();
+		t_pConn.m_dicWork[shTile] = new int[] { nNow, nNow + BUILD_TIME };
 		Write_BuildTimeState(pOut, shTile, shBuild, nNow, nNow + BUILD_TIME, EBuildState.UPGRADE);
 		Write_BuildResources(pOut);
 		Write_BuildNoBagItem(pOut);
@@ -94,21 +95,32 @@ public partial class GameServerStandIn
 	// RES_BUILD_ACCELERATE (Build_Info.Load_Accelerate): the speed-up kind asked for, the plot's
 	// building idle (kind 0, building at once with cash, names the building; kind 2, an item) or
 	// its upgrade's timer run to its end (kind 1, with cash: a tap collects it, REQ_BUILD_COMPLETE),
-	// cash or bag item, build slots.
+	// cash or the item used (i16 item, i32 count in the request) with the count held less the count
+	// used, build slots. The item moves the upgrade's end earlier (Work_SpeedUp): still upgrading
+	// until it reaches now.
 	private void Reply_BuildAccelerate(DataParser pReq, DataParser pOut)
 	{
 		sbyte byType = pReq.ReadInt8();
 		short shTile = pReq.ReadInt16();
 		short shBuild = byType == 0 ? pReq.ReadInt16() : (short)0;
+		short shItem = byType == 2 ? pReq.ReadInt16() : (short)0;
+		int nCnt = byType == 2 ? pReq.ReadInt32() : 0;
+		int[] anWork = byType == 2 ? Work_SpeedUp(shTile, shItem, nCnt) : null;
 		if (byType == 0)
 			t_pConn.m_dicBuilt[shTile] = shBuild;
 		pOut.WriteInt8(byType);
 		if (byType == 1)
 			Write_CityBuild(pOut, shTile, shBuild, EBuildState.UPGRADE, Build_Now());
+		else if (anWork != null && anWork[1] > Build_Now())
+		{
+			sbyte byLV = CITY_BUILD_LV;
+			Find_CityBuild(shTile, ref shBuild, ref byLV);
+			Write_BuildRecord(pOut, shTile, shBuild, byLV, anWork[0], anWork[1], EBuildState.UPGRADE);
+		}
 		else
 			Write_CityBuild(pOut, shTile, shBuild, EBuildState.NORMAL);
 		if (byType == 2)
-			Write_BuildNoBagItem(pOut);
+			Write_BagItem(pOut, shItem, -nCnt);
 		else
 			Write_BuildCash(pOut);
 		pOut.WriteInt64(0);

@@ -1,7 +1,7 @@
 // Stand-in for the game server's replies to the daily-quest and event requests (part of
 // GameServerStandIn): the affairs building that opens the daily quests and the events, the day's
 // attendance (so a point reward is reached), a list of running events, the slot machine's info and
-// result. Kept plain: fixed rows, echoes, no state.
+// result. Kept plain: fixed rows, echoes, no state but the slot's win added to the bag.
 using System;
 
 public partial class GameServerStandIn
@@ -32,9 +32,11 @@ public partial class GameServerStandIn
 		{ (short)EEventKind.BINGO, (short)EEventIdx.LORD_REBEL },
 		{ (short)EEventKind.STAGE, (short)EEventKind.STAGE },
 	};
-	// RES_EVENT_LUCK_START: the slot's result, three reels alike on a shop item, no money.
+	// RES_EVENT_LUCK_START: the slot's result, three reels alike on a shop item, no money; three
+	// alike win one of the item (the win popup's count, Inter_Event_Slot).
 	const short				QUESTS_LUCK_ITEM		= 1;
 	const sbyte				QUESTS_LUCK_CNT			= 3;
+	const int				QUESTS_LUCK_WIN			= 1;
 	// The slot machine's ranking: the jackpot line and three ranks.
 	const int				QUESTS_LUCK_RANKS		= 4;
 	const int				QUESTS_TAG_LENGTH		= 3;
@@ -126,13 +128,13 @@ public partial class GameServerStandIn
 		}
 	}
 
-	// RES_EVENT_LUCK_START (Inter_Event_Slot.StartSlot, out code 0): the spin kind asked for, no bag
-	// changes, the result.
+	// RES_EVENT_LUCK_START (Inter_Event_Slot.StartSlot, out code 0): the spin kind asked for, no
+	// coupon used, the item won with the count held plus the win, the result.
 	private void Reply_EventLuckStart(DataParser pReq, DataParser pOut)
 	{
 		pOut.WriteInt8(pReq.ReadInt8());				// spin kind (1: cash)
 		Write_QuestsNoBagItem(pOut);
-		Write_QuestsNoBagItem(pOut);
+		Write_BagItem(pOut, QUESTS_LUCK_ITEM, QUESTS_LUCK_WIN);
 		pOut.WriteInt16(QUESTS_LUCK_ITEM);
 		pOut.WriteInt8(QUESTS_LUCK_CNT);
 		pOut.WriteInt32(0);								// money won

@@ -83,6 +83,7 @@ public partial class GameServerStandIn
 
 		t_pConn.m_dicStudy[shTile] = new sbyte[] { byKind, byTwins, byLV };
 		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		t_pConn.m_dicWork[shTile] = new int[] { nNow, nNow + RESEARCH_TIME };
 		pOut.WriteInt16(shTile);
 		pOut.WriteInt16((short)EBuildName.STUDY_BUILD);
 		pOut.WriteInt8(RESEARCH_BUILD_LV);
@@ -100,10 +101,11 @@ public partial class GameServerStandIn
 	}
 
 	// RES_RESEARCH_ACCELERATE (Build_Info.Load_Study_Accelerate). Request: mode, tile, then for
-	// mode 0 (a study at once for cash) kind, study, level. Mode 0/1: cash; 2: the item left
-	// (none); then kind, study, level (echoed for mode 0; mode 1, finishing the running research
-	// for cash, names only the tile: the study REQ_RESEARCH_SET started there), and for mode 2 (an
-	// item) the end: now.
+	// mode 0 (a study at once for cash) kind, study, level, for mode 2 (an item) i16 item, i32
+	// count. Mode 0/1: cash; 2: the item with the count held less the count used; then kind,
+	// study, level (echoed for mode 0; modes 1 and 2, on the running research, name only the tile:
+	// the study REQ_RESEARCH_SET started there), and for mode 2 the research's end moved earlier by
+	// the item (Work_SpeedUp).
 	private void Reply_ResearchAccelerate(DataParser pReq, DataParser pOut)
 	{
 		sbyte byMode = pReq.ReadInt8();
@@ -115,11 +117,10 @@ public partial class GameServerStandIn
 			abyStudy = new sbyte[3];
 
 		pOut.WriteInt8(byMode);
+		short shItem = byMode == 2 ? pReq.ReadInt16() : (short)0;
+		int nCnt = byMode == 2 ? pReq.ReadInt32() : 0;
 		if (byMode == 2)
-		{
-			pOut.WriteInt16(-1);						// no item entry
-			pOut.WriteInt32(0);
-		}
+			Write_BagItem(pOut, shItem, -nCnt);
 		else
 		{
 			pOut.WriteInt32(CASH);
@@ -129,7 +130,7 @@ public partial class GameServerStandIn
 			pOut.WriteInt8(byValue);
 		pOut.WriteInt64(0);
 		if (byMode == 2)
-			pOut.WriteInt32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+			pOut.WriteInt32(Work_SpeedUp(shTile, shItem, nCnt)[1]);
 	}
 
 	// RES_RESEARCH_ACTIVE_USE (User_Data.Use_UserSkill). Request: the skill (ESkill). Effect and

@@ -1,10 +1,11 @@
 // Stand-in for the game server's item and shop replies, part of GameServerStandIn: the bag, the
 // shop's product list, buying, the port (added to the city) with its shop and attendance reward.
-// It keeps no items and no purse: the bag and the offers are the same few rows of the stand-in
-// data (src/Resources/dat, ShopData and PortShopData) on every reply, a purchase answers with the
-// bought row echoed into the bag and the player's unchanged cash, an item use answers the default
-// (none left), a port sale the login's amount less the amount sold, and a port purchase the
-// offer's item and the login's silver less the offer's price.
+// It keeps the bag and the port's silver per connection and no purse: the offers are the same few
+// rows of the stand-in data (src/Resources/dat, ShopData and PortShopData) on every reply, a
+// purchase answers with the bought count added to the bag and the player's unchanged cash, an item
+// use with the count left, a port sale with the login's amount less the amount sold and the silver
+// plus its price, and a port purchase with the offer's item added and the silver less its price.
+// Item speed-ups move the end of the work on a plot (m_dicWork) earlier by the item's time.
 // Billing stays outside: a product bought with money gets its transaction id (REQ_TID_SET, the
 // default reply) and then ends in the client's billing stand-in, which answers unpaid. Nothing is
 // ever paid, so the 30-day pack's daily items (REQ_PORT_MCASH_GET) are refused.
@@ -20,6 +21,9 @@ public partial class GameServerStandIn
 	// A construction speed-up (item group 104, EExpendabilityItem.SPEED_UP_BUILD).
 	const short				SHOP_BUILD_SPEED_UP	= 124;
 	const int				BAG_BUILD_SPEED_UP_CNT = 3;
+	// A speed-up of any work (item group 103, EExpendabilityItem.SPEED_UP_ALL).
+	const short				SHOP_SPEED_UP_ALL	= 136;
+	const int				BAG_SPEED_UP_ALL_CNT = 3;
 	const short				EXPENDABLE_BASE		= 30000;
 	const short				EXPENDABLE_MARCH_SPEED_UP = 30;
 	const short				EXPENDABLE_STUDY_RESET = 21;
@@ -53,6 +57,7 @@ public partial class GameServerStandIn
 	{
 		m_listCityBuild.Add(new CityBuild(PORT_TILE, (short)EBuildName.PORT, PORT_LV, EBuildState.IDLE));
 		m_dicReply[EProtocol.REQ_INVEN_ITEM_INFO]	= Reply_InvenItemInfo;
+		m_dicReply[EProtocol.REQ_INVEN_ITEM_USE]	= Reply_InvenItemUse;
 		m_dicReply[EProtocol.REQ_SHOP_INFO]			= Reply_ShopInfo;
 		m_dicReply[EProtocol.REQ_SHOP_BUY]			= Reply_ShopBuy;
 		m_dicReply[EProtocol.REQ_SHOP_BATANG]		= Reply_ShopBatang;
@@ -67,7 +72,7 @@ public partial class GameServerStandIn
 	{
 		// The bag: item index as the client sends it (expendables as 30000 + index) and the count
 		// held. At first food packs, a VIP buff, a march speed-up (not used from the bag), a lord
-		// skill reset kit and construction speed-ups.
+		// skill reset kit, construction speed-ups and speed-ups of any work.
 		public readonly Dictionary<short, int> m_dicBag = new Dictionary<short, int>()
 		{
 			{ SHOP_FOOD_PACK, BAG_FOOD_PACK_CNT },
@@ -75,7 +80,13 @@ public partial class GameServerStandIn
 			{ EXPENDABLE_BASE + EXPENDABLE_MARCH_SPEED_UP, 1 },
 			{ EXPENDABLE_BASE + EXPENDABLE_STUDY_RESET, 1 },
 			{ SHOP_BUILD_SPEED_UP, BAG_BUILD_SPEED_UP_CNT },
+			{ SHOP_SPEED_UP_ALL, BAG_SPEED_UP_ALL_CNT },
 		};
+		// The port's silver: what the sales and purchases left.
+		public int m_nSilver = PORT_SILVER;
+		// The start and end of the work running on a plot (construction, upgrade, research), by
+		// plot, as the request that started it set them and item speed-ups moved them.
+		public readonly Dictionary<short, int[]> m_dicWork = new Dictionary<short, int[]>();
 	}
 
 	// Adds nCnt of the item to the connection's bag (a negative count takes them) and returns the
@@ -95,6 +106,38 @@ public partial class GameServerStandIn
 	{
 		pOut.WriteInt16(shIdx);
 		pOut.WriteInt32(Bag_Add(shIdx, nCnt));
+	}
+
+	// The work on the plot (start, end; now and now when none was started) with its end moved
+	// earlier by an item speed-up: the item's time (its ShopData row's count) times nCnt used.
+	private static int[] Work_SpeedUp(short shTile, short shItem, int nCnt)
+	{
+		int[] anWork;
+		if (!t_pConn.m_dicWork.TryGetValue(shTile, out anWork))
+		{
+			int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			anWork = t_pConn.m_dicWork[shTile] = new int[] { nNow, nNow };
+		}
+		DataParser pData = new DataParser(File.ReadAllBytes(Find_DatFile("ShopData.bytes")));
+		int nRows = pData.ReadInt32();
+		for (int i = 0; i < nRows && i <= shItem; ++i)
+		{
+			TShopData pShop = new TShopData(i, pData);
+			if (i == shItem)
+				anWork[1] -= pShop.nCnt * nCnt;
+		}
+		return anWork;
+	}
+
+	// RES_INVEN_ITEM_USE (Bag_Item_Data.Use_Item): i8 kind given, i16 its index, i32 count of the
+	// item held less the count used; kind NONE: nothing else given.
+	private void Reply_InvenItemUse(DataParser pReq, DataParser pOut)
+	{
+		short shIdx = pReq.ReadInt16();
+		int nCnt = pReq.ReadInt32();
+		pOut.WriteInt8((sbyte)EItemKind.NONE);
+		pOut.WriteInt16(0);
+		pOut.WriteInt32(Bag_Add(shIdx, -nCnt));
 	}
 
 	// RES_INVEN_ITEM_INFO (User_Data.LoadBagList): i16 count, (i16 index, i32 count) each: the
@@ -159,7 +202,8 @@ public partial class GameServerStandIn
 
 	// RES_PORT_SHOP_INFO (Inter_Port_Shop.Load_Data): cash, bound cash, 6 offers (bool cash, i16
 	// PortShopData row, i8 bought), 4 sell rows (i32 amount, i16 price, i8 sold), i32 silver,
-	// i32 time of the next free refresh (now or past would ask again every frame).
+	// i32 time of the next free refresh (now or past would ask again every frame). The silver is
+	// the connection's.
 	private void Reply_PortShopInfo(DataParser pReq, DataParser pOut)
 	{
 		pOut.WriteInt32(CASH);
@@ -176,21 +220,23 @@ public partial class GameServerStandIn
 			pOut.WriteInt16(PORT_SELL_PRICE);
 			pOut.WriteInt8(0);
 		}
-		pOut.WriteInt32(PORT_SILVER);
+		pOut.WriteInt32(t_pConn.m_nSilver);
 		pOut.WriteInt32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + PORT_REFRESH_TIME);
 	}
 
 	// RES_PORT_SHOP_SELL (Port_Shop_List_Item.SellItem): i32 silver, i64 total of the resource sold:
-	// the silver and the resource sent at login after this one sale.
+	// the connection's silver plus the sale's price, the resource sent at login less this sale.
 	private void Reply_PortShopSell(DataParser pReq, DataParser pOut)
 	{
-		pOut.WriteInt32(PORT_SILVER + PORT_SELL_PRICE);
+		t_pConn.m_nSilver += PORT_SELL_PRICE;
+		pOut.WriteInt32(t_pConn.m_nSilver);
 		pOut.WriteInt64(RESOURCE - PORT_SELL_AMOUNT);
 	}
 
 	// RES_PORT_SHOP_BUY (Port_Shop_List_Item.BuyItem): i32 silver, the bag entry (i16 index, i32
 	// count), cash and bound cash: the offer at the position asked for (PortShopData row of that
-	// number, as RES_PORT_SHOP_INFO sends them) echoed, the login's silver less its price.
+	// number, as RES_PORT_SHOP_INFO sends them) with the count held plus the offer's count, the
+	// connection's silver less its price.
 	private void Reply_PortShopBuy(DataParser pReq, DataParser pOut)
 	{
 		string strPath = Find_DatFile("PortShopData.bytes");
@@ -199,9 +245,9 @@ public partial class GameServerStandIn
 		short shItem = (short)pData.ReadInt64();
 		int nCnt = (int)pData.ReadInt64();
 		int nPrice = (int)pData.ReadInt64();
-		pOut.WriteInt32(PORT_SILVER - nPrice);
-		pOut.WriteInt16(shItem);
-		pOut.WriteInt32(nCnt);
+		t_pConn.m_nSilver -= nPrice;
+		pOut.WriteInt32(t_pConn.m_nSilver);
+		Write_BagItem(pOut, shItem, nCnt);
 		pOut.WriteInt32(CASH);
 		pOut.WriteInt32(CASH);
 	}
