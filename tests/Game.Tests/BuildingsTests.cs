@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -75,13 +76,27 @@ public class BuildingsTests
 		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_CONSTRUCT(275) 4 B: 00 00 01 00"));
 		Assert.Equal(EBuildState.UPGRADE, Build_On(0).m_eState);
 
-		// The speed-up items of the bag (ShopData 124, construction, 3 held): all 3 are used.
+		// One speed-up item of the bag (ShopData 124, construction, 300 s) takes 300 s off the
+		// hour: still upgrading, one item fewer.
+		int nHeld = User_Data().Search_Item(EItemKind.SHOP, 124).m_nCnt;
 		Select_Menu(0, EBuildBtnMenu.SPEED_UP);
 		Assert.Contains("m_rtfList/Item_0/txtName: 124\n", m_pCity.Do("show"));
+		m_pCity.Do("set Msg_Speed_Up_Build.m_sUI.pInput 1");
+		m_pCity.Do("call Msg_Speed_Up_Build.Value_ChangeEnd");
 		m_pCity.Do("call Msg_Speed_Up_Build.YesBtn");
 		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_ACCELERATE));
-		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_ACCELERATE(285) 9 B: 02 00 00 7c 00 03 00 00 00"));
-		// Done: the menu offers the upgrade again.
+		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_ACCELERATE(285) 9 B: 02 00 00 7c 00 01 00 00 00"));
+		m_pCity.Do("wait 0.3");
+		Assert.Equal(EBuildState.UPGRADE, Build_On(0).m_eState);
+		Assert.InRange(Build_On(0).m_pETime.Get_Time(), 3300 - 10, 3300);
+		Assert.Equal(nHeld - 1, User_Data().Search_Item(EItemKind.SHOP, 124).m_nCnt);
+		// The rest with cash (the picker's other button); a tap collects it: the menu offers the
+		// upgrade again.
+		m_pCity.Do("call Msg_Speed_Up_Build.EtcBtn");
+		m_pCity.Do("call MsgPopup.YesBtn");
+		Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Requests().Any(s => s.StartsWith("REQ_BUILD_ACCELERATE(285) 3 B: 01 00 00")), 10.0f));
+		m_pCity.Do("call TileInfo#0.ClickEvent");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_COMPLETE));
 		Assert.Contains(UPGRADE_LABEL, Open_Menu(0));
 	}
 

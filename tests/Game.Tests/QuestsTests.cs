@@ -93,10 +93,14 @@ public class QuestsTests
 		Assert.Contains("screens: Inter_BaseInter > Inter_Event_List > Inter_Event_Detail_Base > Inter_Event_Slot\n", m_pCity.Do("show"));
 		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_EVENT_LUCK_INFO));
 
+		Bag_Item_Data pWon = GameMgr.Instance.m_pUserData.Search_Item(EItemKind.SHOP, 1);
+		int nHeld = pWon == null ? 0 : pWon.m_nCnt;
 		m_pCity.Do("call Inter_Event_Slot.StartSlot");
 		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_EVENT_LUCK_START));
 		Assert.Contains(" 1 B: 01 ", Requests(EProtocol.REQ_EVENT_LUCK_START).Single());
 		Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Do("show").Contains("popup: Msg_Luck_Win #0: 890 "), SPIN_TIME), m_pCity.Do("show"));
+		// The item won (ShopData 1, one for three alike) is in the bag.
+		Assert.Equal(nHeld + 1, GameMgr.Instance.m_pUserData.Search_Item(EItemKind.SHOP, 1).m_nCnt);
 		m_pCity.Do("call MsgPopup.NoBtn");
 	}
 

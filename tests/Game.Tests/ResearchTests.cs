@@ -31,6 +31,22 @@ public class ResearchTests
 		Assert.Contains("screens: Inter_BaseInter\n", strShow);
 		Assert.Contains("centre message: 64\n", strShow);
 
+		// The item speed-up is offered (ShopData 136, any work, 600 s): one takes 600 s off the
+		// hour, one item fewer.
+		Build_Info pBuild = User_Data().m_listBuild.Find(b => b.m_nTileIdx == nTile);
+		int nHeld = User_Data().Search_Item(EItemKind.SHOP, 136).m_nCnt;
+		Menu(nTile, EBuildBtnMenu.SPEED_UP);
+		Assert.Contains("m_rtfList/Item_0/txtName: 136\n", m_pCity.Do("show"));
+		m_pCity.Do("set Msg_Speed_Up_Build.m_sUI.pInput 1");
+		m_pCity.Do("call Msg_Speed_Up_Build.Value_ChangeEnd");
+		m_pCity.Do("call Msg_Speed_Up_Build.YesBtn");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RESEARCH_ACCELERATE));
+		Assert.Contains(m_pCity.Requests(), s => s.StartsWith(string.Format("REQ_RESEARCH_ACCELERATE(345) 9 B: 02 {0:x2} 00 88 00 01 00 00 00", nTile)));
+		m_pCity.Do("wait 0.3");
+		Assert.InRange(pBuild.m_pETime.Get_Time(), 3000 - 10, 3000);
+		Assert.Equal(nHeld - 1, User_Data().Search_Item(EItemKind.SHOP, 136).m_nCnt);
+		m_pCity.Do("call Msg_Speed_Up_Build.NoBtn");
+
 		// The research runs past the free time: the building's menu speeds it up for cash.
 		Speed_Up(nTile);
 		Assert.Contains(m_pCity.Requests(), s => s.StartsWith(string.Format("REQ_RESEARCH_ACCELERATE(345) 3 B: 01 {0:x2} 00", nTile)));
@@ -145,9 +161,10 @@ public class ResearchTests
 	// The running study finished for cash: the menu's speed-up button, yes.
 	void Speed_Up(int nTile)
 	{
+		int nSent = m_pCity.Requests().Count(s => s.StartsWith("REQ_RESEARCH_ACCELERATE("));
 		Menu(nTile, EBuildBtnMenu.SPEED_UP_CASH);
 		m_pCity.Do("call MsgPopup.YesBtn");
-		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RESEARCH_ACCELERATE));
+		Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Requests().Count(s => s.StartsWith("REQ_RESEARCH_ACCELERATE(")) > nSent, 10.0f));
 		m_pCity.Do("wait 0.3");
 	}
 

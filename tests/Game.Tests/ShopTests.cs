@@ -44,6 +44,19 @@ public class ShopTests
 		return ((GameMgr)UnityEngine.Object.FindObjectOfType(typeof(GameMgr))).m_pUserData;
 	}
 
+	// The count of the shop item held in the bag.
+	static int Held(int nIdx)
+	{
+		Bag_Item_Data pBag = User().Search_Item(EItemKind.SHOP, nIdx);
+		return pBag == null ? 0 : pBag.m_nCnt;
+	}
+
+	// The silver held.
+	static long Silver()
+	{
+		return User().m_alRes[(int)EResItem.SILVER];
+	}
+
 	// The bag as "index:count" entries.
 	static string Bag()
 	{
@@ -54,7 +67,8 @@ public class ShopTests
 	public void BagUseSendsTheItemAndCountAndShowsTheCountTheServerAnswers()
 	{
 		m_pCity.ToCity();
-		Assert.Contains("objActive/txtCnt: x3", m_pCity.Do("call Inter_Base.Go_Bag") + m_pCity.Do("show"));
+		int nHeld = Held(120);
+		Assert.Contains("objActive/txtCnt: x" + nHeld, m_pCity.Do("call Inter_Base.Go_Bag") + m_pCity.Do("show"));
 		Assert.Contains("popup: Msg_Item_Use", m_pCity.Do("call ItemList_Item.UseItemBtn") + m_pCity.Do("show"));
 		m_pCity.Do("set Msg_ItemUse.m_sUI.sSelectCnt.pInput 2");
 		m_pCity.Do("call Msg_ItemUse.Value_ChangeEnd");
@@ -64,7 +78,7 @@ public class ShopTests
 		m_pCity.Do("wait 0.5");
 		string strShow = m_pCity.Do("show");
 		Assert.Contains("centre message: 65", strShow);
-		Assert.DoesNotContain("txtCnt: x3", strShow);		// the stand-in answers none left
+		Assert.Equal(nHeld - 2, Held(120));					// the count held less the count used
 	}
 
 	[Fact]
@@ -88,12 +102,24 @@ public class ShopTests
 		m_pCity.ToCity();
 		Port_Menu(EBuildBtnMenu.PORT_SHOP);
 		Request(EProtocol.REQ_PORT_SHOP_INFO);
+		long lSilver = Silver();
 		m_pCity.Do("call Inter_Port_Shop.ChangeList 1");
 		m_pCity.Do("call Port_Shop_List_Item.SelectBtn");
 
 		Assert.Contains(" 1 B: 00 ", Request(EProtocol.REQ_PORT_SHOP_SELL));					// sell row 0: food
 		m_pCity.Do("wait 0.5");
 		Assert.Contains("| food 4000 wood", m_pCity.Do("show"));
+		// A second sale (wood) adds its price to the silver the first left, and the paid reset
+		// sends that silver back.
+		m_pCity.Do("call Port_Shop_List_Item#1.SelectBtn");
+		Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Requests().Any(s => s.StartsWith("REQ_PORT_SHOP_SELL(533) 1 B: 01 ")), 10.0f));
+		m_pCity.Do("wait 0.5");
+		Assert.Equal(lSilver + 20, Silver());
+		m_pCity.Do("call Inter_Port_Shop.Data_ReSetBtn");
+		m_pCity.Do("call MsgPopup.YesBtn");
+		Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Requests().Any(s => s.StartsWith("REQ_PORT_SHOP_INFO(529) 1 B: 01 ")), 10.0f));
+		m_pCity.Do("wait 0.5");
+		Assert.Equal(lSilver + 20, Silver());
 	}
 
 	[Fact]
@@ -179,11 +205,15 @@ public class ShopTests
 		m_pCity.ToCity();
 		Port_Menu(EBuildBtnMenu.PORT_SHOP);
 		Request(EProtocol.REQ_PORT_SHOP_INFO);
-		Assert.Contains(" silver 100\n", m_pCity.Do("call Port_Shop_List_Item.SelectBtn") + m_pCity.Do("show"));
-		m_pCity.Do("call MsgPopup.YesBtn");
-		Assert.Contains(" 1 B: 00 ", Request(EProtocol.REQ_PORT_SHOP_BUY));					// offer 0
 		m_pCity.Do("wait 0.5");
-		Assert.Contains(" silver 0\n", m_pCity.Do("show"));
+		long lSilver = Silver();
+		int nHeld = Held(120);
+		m_pCity.Do("call Port_Shop_List_Item.SelectBtn");
+		m_pCity.Do("call MsgPopup.YesBtn");
+		Assert.Contains(" 1 B: 00 ", Request(EProtocol.REQ_PORT_SHOP_BUY));					// offer 0: 1 food pack
+		m_pCity.Do("wait 0.5");
+		Assert.Equal(lSilver - 100, Silver());
+		Assert.Equal(nHeld + 1, Held(120));
 		Assert.Contains("centre message: 101", m_pCity.Do("call Port_Shop_List_Item#1.SelectBtn") + m_pCity.Do("show"));
 		Assert.Single(m_pCity.Requests().FindAll(s => s.StartsWith("REQ_PORT_SHOP_BUY(")));
 	}
