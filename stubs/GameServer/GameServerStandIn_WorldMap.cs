@@ -114,11 +114,13 @@ public partial class GameServerStandIn
 	}
 
 	// RES_INVEN_ITEM_USE (Bag_Item_Data.Use_Item) of the VIP buff item: the buff VIP running from
-	// now, none left in the bag. Other items as the other replies answer them.
+	// now, the count held less the count used left in the bag. Other items as the other replies
+	// answer them.
 	private void Reply_ItemUse_WorldMap(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
 	{
 		int nStart = pReq.m_nOffset;
 		short shItem = pReq.ReadInt16();
+		int nCnt = pReq.ReadInt32();
 		pReq.m_nOffset = nStart;
 		if (shItem != WORLDMAP_VIP_ITEM)
 		{
@@ -130,7 +132,7 @@ public partial class GameServerStandIn
 		}
 		pOut.WriteInt8((sbyte)EItemKind.BUFF);
 		pOut.WriteInt16((short)EBuffKind.VIP);
-		pOut.WriteInt32(0);								// left in the bag
+		pOut.WriteInt32(Bag_Add(shItem, -nCnt));		// left in the bag
 		pOut.WriteInt32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + WORLDMAP_VIP_TIME);
 		pOut.WriteInt32(0);								// buff value
 	}

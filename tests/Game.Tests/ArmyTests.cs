@@ -37,9 +37,10 @@ public class ArmyTests
 			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_RECRUIT(") && s.Contains("B: 13 00 01 01 0a 00 00 00 "));
 			m_pCity.Do("wait 1");
 			Assert.Contains("screens: Inter_BaseInter\n", m_pCity.Do("show"));
-			// Training: the menu offers to speed it up (127) instead of training (148).
+			// Training: the menu offers to speed it up for cash (127) and with an item (128) instead of
+			// training (148).
 			m_pCity.Do("call Inter_Sub_Base_Domestic.Move_Cam_Build " + BARRACKS_TILE);
-			Assert.Contains("Menu_2/Btn_1/txtName: 127\n", m_pCity.Do("show"));
+			Assert.Matches("(?s)Menu_3/Btn_1/txtName: 127\n.*Menu_3/Btn_2/txtName: 128\n", m_pCity.Do("show"));
 		}
 		finally
 		{
@@ -103,9 +104,10 @@ public class ArmyTests
 				&& s.Contains("B: 14 00 04 01 01 2c 01 00 00 02 01 32 00 00 00 03 01 2c 01 00 00 04 01 2c 01 00 00 "));
 			m_pCity.Do("wait 1");
 			Assert.Contains("screens: Inter_BaseInter\n", m_pCity.Do("show"));
-			// Healing: the menu offers to speed it up (127) instead of healing (159).
+			// Healing: the menu offers to speed it up for cash (127) and with an item (128) instead of
+			// healing (159).
 			m_pCity.Do("call Inter_Sub_Base_Domestic.Move_Cam_Build " + HOSPITAL_TILE);
-			Assert.Contains("Menu_2/Btn_1/txtName: 127\n", m_pCity.Do("show"));
+			Assert.Matches("(?s)Menu_3/Btn_1/txtName: 127\n.*Menu_3/Btn_2/txtName: 128\n", m_pCity.Do("show"));
 		}
 		finally
 		{
