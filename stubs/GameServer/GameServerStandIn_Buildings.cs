@@ -1,8 +1,8 @@
 // Stand-in for the game server's city building replies, part of GameServerStandIn. The city is the
-// list RES_BUILD_LIST sends (with a warehouse, a farm and the castle wall added) and what the
-// connection's REQ_BUILD_CONSTRUCT requests put on which plot; a reply about one plot sends that
-// plot's building back in the state the reply stands for (building, idle, being demolished),
-// resources and cash stay as the login sent them, and no build slot is left busy.
+// list RES_BUILD_LIST sends (with a warehouse, a farm and the castle wall added) as the
+// connection's requests changed it (built, upgraded, moved, demolished); a reply about one plot
+// sends that plot's building and level back in the state the reply stands for (building, idle,
+// being demolished), resources and cash stay as the login sent them, and no build slot is left busy.
 using System;
 using System.Collections.Generic;
 
@@ -27,19 +27,37 @@ public partial class GameServerStandIn
 	const int				WALL_LOST			= 500;
 	const int				WALL_MAX			= 1000;
 	const int				FIRE_TIME			= 3600;
-	// One Build_Info record (Build_Info.DataLoad).
-	const int				BUILD_RECORD_SIZE	= 32;
-	const short				WHOLE_CITY			= -1;
 	const short				NO_SLOT				= -1;
 	// RES_AUTH (User_Data.LoadUserInfo): the name comes after server version, time and UID, the
 	// city area flags after the name and eight counters (cash ... add treasure max).
 	const int				AUTH_NAME_AT		= 2 + 4 + 4;
 	const int				AUTH_COUNTERS_SIZE	= 4 * 4 + 2 * 4;
 
-	// Plot -> building that the connection's REQ_BUILD_CONSTRUCT (or cash build) requests named.
+	// A plot's building as the connection's requests left it: building, level, the work it was
+	// given (UPGRADE: built or upgraded, REMOVE: demolished, else none) and the city list's entry it
+	// came from (its state and timer), if any.
+	private partial class KeptBuild
+	{
+		public short		m_shBuild;
+		public sbyte		m_byLV;
+		public EBuildState	m_eWork;
+		public CityBuild	m_pFrom;
+
+		public KeptBuild(short shBuild, sbyte byLV, CityBuild pFrom)
+		{
+			m_shBuild = shBuild;
+			m_byLV = byLV;
+			m_pFrom = pFrom;
+		}
+	}
+
+	// Plot -> its building, from the city list at the connection's first use; the wall's loss and
+	// the end of its fire (0: not asked yet).
 	private partial class ConnState
 	{
-		public readonly Dictionary<short, short>	m_dicBuilt	= new Dictionary<short, short>();
+		public Dictionary<short, KeptBuild>	m_dicPlot;
+		public int							m_nWallLost	= WALL_LOST;
+		public int							m_nFireEnd;
 	}
 
 	partial void Add_Replies_Buildings()
@@ -49,6 +67,7 @@ public partial class GameServerStandIn
 		m_listCityBuild.Add(new CityBuild(WAREHOUSE_TILE, (short)EBuildName.WAREHOUSE, CITY_BUILD_LV, EBuildState.NORMAL));
 		m_listCityBuild.Add(new CityBuild(FARM_TILE, (short)EBuildName.PRODUCT_FOOD, FARM_LV, EBuildState.PLAY, FARM_AGE, PRODUCE_TIME));
 		m_listCityBuild.Add(new CityBuild(WALL_TILE, (short)EBuildName.CASTLE_GATE, CITY_BUILD_LV, EBuildState.NORMAL));
+		m_dicReply[EProtocol.REQ_BUILD_LIST]				= Reply_BuildList_Kept;
 		m_dicReply[EProtocol.REQ_BUILD_CONSTRUCT]			= Reply_BuildConstruct;
 		m_dicReply[EProtocol.REQ_BUILD_ACCELERATE]			= Reply_BuildAccelerate;
 		m_dicReply[EProtocol.REQ_BUILD_COMPLETE]			= Reply_BuildComplete;
@@ -77,13 +96,32 @@ public partial class GameServerStandIn
 		pOut.m_nOffset = nEnd;
 	}
 
-	// RES_BUILD_CONSTRUCT (Build_Info.Set_Upgrade): the plot and building asked for, building for
-	// BUILD_TIME; resources, no bag item, build slots.
+	// RES_BUILD_LIST (Build_Info.DataLoad): the whole city (plot -1) as the connection's requests
+	// left it, each plot's building and level with its list entry's state and timer (idle for one
+	// the connection built); asked for one plot, the HQ alone.
+	private void Reply_BuildList_Kept(DataParser pReq, DataParser pOut)
+	{
+		bool bWhole = pReq.ReadInt16() < 0;
+		Dictionary<short, KeptBuild> dicPlot = City_Plots();
+		int nNow = Build_Now();
+		pOut.WriteInt16((short)(bWhole ? dicPlot.Count : 1));
+		foreach (KeyValuePair<short, KeptBuild> pPlot in dicPlot)
+		{
+			if (!bWhole && pPlot.Key != HQ_TILE)
+				continue;
+			CityBuild pFrom = pPlot.Value.m_pFrom ?? new CityBuild(pPlot.Key, 0, 0, EBuildState.NORMAL);
+			int nStart = pFrom.m_nTime > 0 ? nNow - pFrom.m_nAge : 0;
+			Write_BuildRecord(pOut, pPlot.Key, pPlot.Value.m_shBuild, pPlot.Value.m_byLV, nStart, pFrom.m_nTime > 0 ? nStart + pFrom.m_nTime : 0, pFrom.m_eState);
+		}
+	}
+
+	// RES_BUILD_CONSTRUCT (Build_Info.Set_Upgrade): the plot and building asked for (kept at level 0
+	// on an empty plot), building for BUILD_TIME; resources, no bag item, build slots.
 	private void Reply_BuildConstruct(DataParser pReq, DataParser pOut)
 	{
 		short shTile = pReq.ReadInt16();
 		short shBuild = pReq.ReadInt16();
-		t_pConn.m_dicBuilt[shTile] = shBuild;
+		Keep_Build(shTile, shBuild).m_eWork = EBuildState.UPGRADE;
 		int nNow = Build_Now();
 		Write_BuildTimeState(pOut, shTile, shBuild, nNow, nNow + BUILD_TIME, EBuildState.UPGRADE);
 		Write_BuildResources(pOut);
@@ -92,16 +130,16 @@ public partial class GameServerStandIn
 	}
 
 	// RES_BUILD_ACCELERATE (Build_Info.Load_Accelerate): the speed-up kind asked for, the plot's
-	// building idle (kind 0, building at once with cash, names the building; kind 2, an item) or
-	// its upgrade's timer run to its end (kind 1, with cash: a tap collects it, REQ_BUILD_COMPLETE),
-	// cash or bag item, build slots.
+	// building idle one level up (kind 0, building or upgrading at once with cash, names the
+	// building; kind 2, an item) or its upgrade's timer run to its end (kind 1, with cash: a tap
+	// collects it, REQ_BUILD_COMPLETE), cash or bag item, build slots.
 	private void Reply_BuildAccelerate(DataParser pReq, DataParser pOut)
 	{
 		sbyte byType = pReq.ReadInt8();
 		short shTile = pReq.ReadInt16();
 		short shBuild = byType == 0 ? pReq.ReadInt16() : (short)0;
-		if (byType == 0)
-			t_pConn.m_dicBuilt[shTile] = shBuild;
+		if (byType != 1)
+			Keep_Upgraded(shTile, shBuild);
 		pOut.WriteInt8(byType);
 		if (byType == 1)
 			Write_CityBuild(pOut, shTile, shBuild, EBuildState.UPGRADE, Build_Now());
@@ -116,11 +154,18 @@ public partial class GameServerStandIn
 			Write_BuildSlots(pOut);
 	}
 
-	// RES_BUILD_COMPLETE (Build_Info.Set_UpgradeComplate): the plot's building idle, resources, no
-	// bag item, an unused i64, build slots.
+	// RES_BUILD_COMPLETE (Build_Info.Set_UpgradeComplate): the plot's building idle (one level up
+	// after a construction or upgrade; a demolished one leaves the plot after this record),
+	// resources, no bag item, an unused i64, build slots.
 	private void Reply_BuildComplete(DataParser pReq, DataParser pOut)
 	{
-		Write_CityBuild(pOut, pReq.ReadInt16(), 0, EBuildState.NORMAL);
+		short shTile = pReq.ReadInt16();
+		KeptBuild pPlot = City_Plot(shTile);
+		if (pPlot != null && pPlot.m_eWork == EBuildState.UPGRADE)
+			Keep_Upgraded(shTile, 0);
+		Write_CityBuild(pOut, shTile, 0, EBuildState.NORMAL);
+		if (pPlot != null && pPlot.m_eWork == EBuildState.REMOVE)
+			City_Plots().Remove(shTile);
 		Write_BuildResources(pOut);
 		Write_BuildNoBagItem(pOut);
 		pOut.WriteInt64(0);
@@ -145,6 +190,8 @@ public partial class GameServerStandIn
 		short shBuild = 0;
 		sbyte byLV = 0;
 		Find_CityBuild(shTile, ref shBuild, ref byLV);
+		if (City_Plot(shTile) != null)
+			City_Plot(shTile).m_eWork = EBuildState.REMOVE;
 		Write_BuildTimeState(pOut, shTile, shBuild, nNow, nNow, EBuildState.REMOVE);
 		Write_BuildSlots(pOut);
 	}
@@ -169,10 +216,20 @@ public partial class GameServerStandIn
 
 	// RES_BUILD_INFO_CHANGE (Inter_Build_Move.Move, moving the building of one plot to another): the
 	// request's mode sent back (1: bought, then cash; 0: a move ticket used, then the bag item),
-	// build slots. The client swaps the two plots it asked for.
+	// build slots. The client swaps the two plots it asked for, and so does the connection's city.
 	private void Reply_BuildInfoChange(DataParser pReq, DataParser pOut)
 	{
 		bool bBought = pReq.ReadInt8() == 1;
+		short shFrom = pReq.ReadInt16();
+		short shTo = pReq.ReadInt16();
+		KeptBuild pFrom = City_Plot(shFrom);
+		KeptBuild pTo = City_Plot(shTo);
+		City_Plots().Remove(shFrom);
+		City_Plots().Remove(shTo);
+		if (pFrom != null)
+			City_Plots()[shTo] = pFrom;
+		if (pTo != null)
+			City_Plots()[shFrom] = pTo;
 		pOut.WriteBoolean(bBought);
 		if (bBought)
 			Write_BuildCash(pOut);
@@ -181,27 +238,33 @@ public partial class GameServerStandIn
 		Write_BuildSlots(pOut);
 	}
 
-	// RES_CASTLE_DEF_INFO (Castle_Def.LoadData): the wall lost WALL_LOST and is burning.
+	// RES_CASTLE_DEF_INFO (Castle_Def.LoadData): the wall as the connection left it; at first it
+	// lost WALL_LOST and burns for FIRE_TIME.
 	private void Reply_CastleDefInfo(DataParser pReq, DataParser pOut)
 	{
 		int nNow = Build_Now();
-		Write_BuildWallDef(pOut, WALL_LOST, nNow, nNow + FIRE_TIME);
+		if (t_pConn.m_nFireEnd == 0)
+			t_pConn.m_nFireEnd = nNow + FIRE_TIME;
+		Write_BuildWallDef(pOut, t_pConn.m_nWallLost, Math.Min(nNow, t_pConn.m_nFireEnd), t_pConn.m_nFireEnd);
 	}
 
-	// RES_CASTLE_DEF_REPAIR (User_Data.Cure_CastleDef): the wall whole, no fire; cash.
+	// RES_CASTLE_DEF_REPAIR (User_Data.Cure_CastleDef): the wall whole, no fire (kept); cash.
 	private void Reply_CastleDefRepair(DataParser pReq, DataParser pOut)
 	{
 		int nNow = Build_Now();
+		t_pConn.m_nWallLost = 0;
+		t_pConn.m_nFireEnd = nNow;
 		Write_BuildWallDef(pOut, 0, nNow, nNow);
 		Write_BuildCash(pOut);
 	}
 
-	// RES_CASTLE_DEF_EXTINGUISH (User_Data.Extinguish_Fire): the fire out, the loss still there;
-	// cash.
+	// RES_CASTLE_DEF_EXTINGUISH (User_Data.Extinguish_Fire): the fire out, the loss still there
+	// (kept); cash.
 	private void Reply_CastleDefExtinguish(DataParser pReq, DataParser pOut)
 	{
 		int nNow = Build_Now();
-		Write_BuildWallDef(pOut, WALL_LOST, nNow, nNow);
+		t_pConn.m_nFireEnd = nNow;
+		Write_BuildWallDef(pOut, t_pConn.m_nWallLost, nNow, nNow);
 		Write_BuildCash(pOut);
 	}
 
@@ -220,40 +283,53 @@ public partial class GameServerStandIn
 		Write_BuildRecord(pOut, shTile, shBuild, byLV, nTime, nTime, eState);
 	}
 
-	// The plot's level as RES_BUILD_LIST gives it, and its building: the one the connection built
-	// there, else the list's; both left as they are for a plot that is empty in both.
+	// The plot's building and level as the connection keeps them; both left as they are for an
+	// empty plot.
 	private void Find_CityBuild(short shTile, ref short shBuild, ref sbyte byLV)
 	{
-		DataParser pRecord = Find_CityRecord(shTile);
-		if (pRecord != null)
+		KeptBuild pPlot = City_Plot(shTile);
+		if (pPlot != null)
 		{
-			shBuild = pRecord.ReadInt16();
-			byLV = pRecord.ReadInt8();
+			shBuild = pPlot.m_shBuild;
+			byLV = pPlot.m_byLV;
 		}
-		short shBuilt;
-		if (t_pConn.m_dicBuilt.TryGetValue(shTile, out shBuilt))
-			shBuild = shBuilt;
 	}
 
-	// The plot's record in RES_BUILD_LIST of the whole city, read up to its building type; null
-	// when the list leaves the plot empty.
-	private DataParser Find_CityRecord(short shTile)
+	// The connection's city: plot -> building, at first the city list (m_listCityBuild).
+	private Dictionary<short, KeptBuild> City_Plots()
 	{
-		DataParser pReq = new DataParser(new byte[2]);
-		pReq.WriteInt16(WHOLE_CITY);
-		pReq.m_nOffset = 0;
-		DataParser pList = new DataParser(new byte[TNet.MAX_RPCK_SIZE]);
-		m_dicReply[EProtocol.REQ_BUILD_LIST](pReq, pList);
-		pList.m_nOffset = 0;
-		short shCnt = pList.ReadInt16();
-		for (int i = 0; i < shCnt; ++i)
+		if (t_pConn.m_dicPlot == null)
 		{
-			int nRecord = pList.m_nOffset;
-			if (pList.ReadInt16() == shTile)
-				return pList;
-			pList.m_nOffset = nRecord + BUILD_RECORD_SIZE;
+			t_pConn.m_dicPlot = new Dictionary<short, KeptBuild>();
+			foreach (CityBuild pBuild in m_listCityBuild)
+				t_pConn.m_dicPlot[pBuild.m_shTile] = new KeptBuild(pBuild.m_shBuild, pBuild.m_byLV, pBuild);
 		}
-		return null;
+		return t_pConn.m_dicPlot;
+	}
+
+	// The plot's kept building; null for an empty plot.
+	private KeptBuild City_Plot(short shTile)
+	{
+		KeptBuild pPlot;
+		City_Plots().TryGetValue(shTile, out pPlot);
+		return pPlot;
+	}
+
+	// The plot's kept building, shBuild at level 0 on an empty plot.
+	private KeptBuild Keep_Build(short shTile, short shBuild)
+	{
+		KeptBuild pPlot = City_Plot(shTile);
+		if (pPlot == null)
+			City_Plots()[shTile] = pPlot = new KeptBuild(shBuild, 0, null);
+		return pPlot;
+	}
+
+	// A construction or upgrade done: the plot's building (shBuild on an empty plot) one level up.
+	private void Keep_Upgraded(short shTile, short shBuild)
+	{
+		KeptBuild pPlot = Keep_Build(shTile, shBuild);
+		++pPlot.m_byLV;
+		pPlot.m_eWork = EBuildState.NORMAL;
 	}
 
 	// Build_Info.Load_BuildTimeState: plot, building, start, end, state.

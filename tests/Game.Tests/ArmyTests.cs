@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 // The army jobs as a person does them from the city against the server stand-in: train and dismiss
-// troops at the barracks (plot 19), heal the wounded at the hospital (plot 20), set up a corps from
+// troops at the barracks (plot 3), heal the wounded at the hospital (plot 19), set up a corps from
 // the war square (plot 18), each opened through its building's menu. Training, dismissing, healing
 // and a corps setting stay with the client after the server's answer, so those tests end the run
 // and the next test starts anew.
@@ -11,8 +11,8 @@ using Xunit;
 public class ArmyTests
 {
 	const int			WAR_SQUARE_TILE		= 18;
-	const int			BARRACKS_TILE		= 19;
-	const int			HOSPITAL_TILE		= 20;
+	const int			BARRACKS_TILE		= 3;
+	const int			HOSPITAL_TILE		= 19;
 
 	readonly CitySession m_pCity;
 
@@ -32,9 +32,9 @@ public class ArmyTests
 			m_pCity.Do("call Inter_Make_Army.Value_ChangeEnd");
 			m_pCity.Do("call Inter_Make_Army.MakeStartBtn");
 
-			// Plot 19, army type 1, LV 1, 10 troops.
+			// Plot 3, army type 1, LV 1, 10 troops.
 			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_RECRUIT), string.Join("\n", m_pCity.Requests()));
-			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_RECRUIT(") && s.Contains("B: 13 00 01 01 0a 00 00 00 "));
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_RECRUIT(") && s.Contains("B: 03 00 01 01 0a 00 00 00 "));
 			m_pCity.Do("wait 1");
 			Assert.Contains("screens: Inter_BaseInter\n", m_pCity.Do("show"));
 			// Training: the menu offers to speed it up (127) instead of training (148).
@@ -97,10 +97,10 @@ public class ArmyTests
 			m_pCity.Do("call Cure_Injury_List_Item#1.Value_ChangeEnd");
 			m_pCity.Do("call Inter_Cure_Injury.CureBtn");
 
-			// Plot 20, 4 kinds: (type, LV 1, count) 300, 50, 300, 300.
+			// Plot 19, 4 kinds: (type, LV 1, count) 300, 50, 300, 300.
 			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_HEAL), string.Join("\n", m_pCity.Requests()));
 			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_HEAL(")
-				&& s.Contains("B: 14 00 04 01 01 2c 01 00 00 02 01 32 00 00 00 03 01 2c 01 00 00 04 01 2c 01 00 00 "));
+				&& s.Contains("B: 13 00 04 01 01 2c 01 00 00 02 01 32 00 00 00 03 01 2c 01 00 00 04 01 2c 01 00 00 "));
 			m_pCity.Do("wait 1");
 			Assert.Contains("screens: Inter_BaseInter\n", m_pCity.Do("show"));
 			// Healing: the menu offers to speed it up (127) instead of healing (159).
