@@ -19,6 +19,18 @@ public static partial class PlayerScenes
 
 	static partial void Prefabs_Army()
 	{
+		// The trained troops' march on the city (PlayMap.Start_ArmyMove).
+		// The trained troops' march on the city (PlayMap.Start_ArmyMove): soldiers of the army
+		// figures (2D/char/Army_<ArmyData picture>, as many as the city's crowds) that play a walk.
+		s_dicPrefabType["Map/Play/ArmyMove"] = typeof(MakeArmyMove);
+		for (int i = 0; i < ARMY_DRAW_CNT; ++i)
+		{
+			Add_Prefab("2D/char/Army_" + i, obj =>
+			{
+				if (obj.GetComponent<Animator>() == null)
+					Add<Animator>(obj);
+			});
+		}
 		Army_Row<ArmyIllust_Item_List>(ARMY_INTER + "Inter_Make_Army", "m_sUI.sArmy.rtfPrefab");
 		Army_Row<MakeArmyPriceList_Item>(ARMY_INTER + "Inter_Make_Army", "m_sUI.sPrice.sPrice.rtfPrefab");
 		Add_Prefab(ARMY_INTER + "Inter_Make_Army", objPrefab =>
