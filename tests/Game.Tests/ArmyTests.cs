@@ -40,6 +40,22 @@ public class ArmyTests
 			// Training: the menu offers to speed it up (127) instead of training (148).
 			m_pCity.Do("call Inter_Sub_Base_Domestic.Move_Cam_Build " + BARRACKS_TILE);
 			Assert.Contains("Menu_2/Btn_1/txtName: 127\n", m_pCity.Do("show"));
+
+			// Sped up with cash (mode 1, plot 3): cash as it was; a tap collects the 10 troops
+			// (REQ_BUILD_RECRUIT_GET), who march off the barracks' plot.
+			int nLog = m_pCity.Log().Length;
+			m_pCity.Do("call BuildBtnMenu#1.SelectBtn");
+			m_pCity.Do("call MsgPopup.YesBtn");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_RECRUIT_ACCELERATE), string.Join("\n", m_pCity.Requests()));
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_RECRUIT_ACCELERATE(") && s.Contains("B: 01 03 00 "));
+			m_pCity.Do("wait 0.5");
+			Assert.Contains("cash 10000 bound cash 10000", m_pCity.Do("show"));
+			m_pCity.Tap(Build_On(BARRACKS_TILE).m_pTile);
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_RECRUIT_GET), string.Join("\n", m_pCity.Requests()));
+			m_pCity.Do("wait 0.5");
+			Assert.Equal(110, User_Data().m_apArmyCnt[(int)EArmyType.NORMAL][1].m_lTotalCnt);
+			Assert.Equal(EBuildState.IDLE, Build_On(BARRACKS_TILE).m_eState);
+			Assert.DoesNotContain("Exception", m_pCity.Log().Substring(nLog));
 		}
 		finally
 		{
@@ -59,16 +75,37 @@ public class ArmyTests
 			Assert.Contains("popup: Msg_Move_ResBuy #6", strShow);
 			m_pCity.Do("call Msg_Move_ResBuy.NoBtn");
 
+			// 10 trained at once for cash (mode 0): the screen closes, 110 of them. (The start buttons
+			// ignore a press within 1.5 s of the last.)
+			m_pCity.Do("wait 2");
+			m_pCity.Do("set Inter_Make_Army.m_sUI.sPrice.sCnt.pInput 10");
+			m_pCity.Do("call Inter_Make_Army.Value_ChangeEnd");
+			m_pCity.Do("call Inter_Make_Army.MakeStartBtn_Cash");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_RECRUIT_ACCELERATE), string.Join("\n", m_pCity.Requests()));
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_RECRUIT_ACCELERATE(") && s.Contains("B: 00 03 00 01 01 0a 00 00 00 "));
+			m_pCity.Do("wait 0.5");
+			Assert.Contains("screens: Inter_BaseInter\n", m_pCity.Do("show"));
+			Assert.Equal(110, User_Data().m_apArmyCnt[(int)EArmyType.NORMAL][1].m_lTotalCnt);
+
+			Open_Building(BARRACKS_TILE, 2);
 			m_pCity.Do("call Inter_Make_Army.RetireBtn");
 			Assert.Contains("popup: Msg_Army_Retire #0", m_pCity.Do("show"));
 			m_pCity.Do("set Msg_Army_Retire.m_sUI.sArmy.pInput 30");
 			m_pCity.Do("call Msg_Army_Retire.Value_ChangeEnd");
 			m_pCity.Do("call Msg_Army_Retire.YesBtn");
-			// Army type 1, LV 1, 30 troops; 70 of the 100 are left.
+			// Army type 1, LV 1, 30 troops; 80 of the 110 are left.
 			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_TROOP_DEL), string.Join("\n", m_pCity.Requests()));
 			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_TROOP_DEL(") && s.Contains("B: 01 01 1e 00 00 00 "));
 			m_pCity.Do("wait 1");
-			Assert.Contains("txtArmyCnt: 70\n", m_pCity.Do("show"));
+			Assert.Contains("txtArmyCnt: 80\n", m_pCity.Do("show"));
+			// 20 more: 60 left.
+			m_pCity.Do("call Inter_Make_Army.RetireBtn");
+			m_pCity.Do("set Msg_Army_Retire.m_sUI.sArmy.pInput 20");
+			m_pCity.Do("call Msg_Army_Retire.Value_ChangeEnd");
+			m_pCity.Do("call Msg_Army_Retire.YesBtn");
+			Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Requests().Count(s => s.StartsWith("REQ_BUILD_TROOP_DEL(")) == 2, 10.0f));
+			m_pCity.Do("wait 1");
+			Assert.Contains("txtArmyCnt: 60\n", m_pCity.Do("show"));
 
 			// Level 2: nobody to dismiss.
 			m_pCity.Do("call Inter_Make_Army.Move_ArmyPos 1");
@@ -78,7 +115,7 @@ public class ArmyTests
 			Assert.Contains("centre message: 119\n", strShow);
 			Assert.Contains("popup: (none)\n", strShow);
 			Assert.DoesNotContain(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_RECRUIT("));
-			Assert.Single(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_TROOP_DEL("));
+			Assert.Equal(2, m_pCity.Requests().Count(s => s.StartsWith("REQ_BUILD_TROOP_DEL(")));
 		}
 		finally
 		{
@@ -106,6 +143,21 @@ public class ArmyTests
 			// Healing: the menu offers to speed it up (127) instead of healing (159).
 			m_pCity.Do("call Inter_Sub_Base_Domestic.Move_Cam_Build " + HOSPITAL_TILE);
 			Assert.Contains("Menu_2/Btn_1/txtName: 127\n", m_pCity.Do("show"));
+
+			// Sped up with cash (mode 1, plot 19): cash as it was; a tap ends the healing
+			// (REQ_BUILD_HEAL_GET): the 300 infantry healed join the 100, the menu offers healing.
+			m_pCity.Do("call BuildBtnMenu#1.SelectBtn");
+			m_pCity.Do("call MsgPopup.YesBtn");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_HEAL_ACCELERATE), string.Join("\n", m_pCity.Requests()));
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_HEAL_ACCELERATE(") && s.Contains("B: 01 13 00 "));
+			m_pCity.Do("wait 0.5");
+			Assert.Contains("cash 10000 bound cash 10000", m_pCity.Do("show"));
+			m_pCity.Tap(Build_On(HOSPITAL_TILE).m_pTile);
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_HEAL_GET), string.Join("\n", m_pCity.Requests()));
+			m_pCity.Do("wait 0.5");
+			Assert.Equal(400, User_Data().m_apArmyCnt[(int)EArmyType.NORMAL][1].m_lTotalCnt);
+			m_pCity.Do("call Inter_Sub_Base_Domestic.Move_Cam_Build " + HOSPITAL_TILE);
+			Assert.Contains("Menu_2/Btn_1/txtName: 159\n", m_pCity.Do("show"));
 		}
 		finally
 		{
@@ -160,6 +212,20 @@ public class ArmyTests
 			string strShow = m_pCity.Do("show");
 			Assert.Contains("screens: Inter_BaseInter > Inter_Corps_List\n", strShow);
 			Assert.Contains("centre message: 73\n", strShow);
+
+			// Set as the defence corps (1, corps 0), then released (0) from the list.
+			m_pCity.Do("call Inter_Corps_List.State_ChangeBtn");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_CORPS_STATE_DEF), string.Join("\n", m_pCity.Requests()));
+			m_pCity.Do("wait 0.5");
+			Assert.Contains("centre message: 123\n", m_pCity.Do("show"));
+			Assert.Equal(ECorpsState.DEF, User_Data().m_apCorps[0].m_eState);
+			m_pCity.Do("call Inter_Corps_List.State_ChangeBtn");
+			m_pCity.Do("wait 0.5");
+			strShow = m_pCity.Do("show");
+			Assert.Contains("screens: Inter_BaseInter > Inter_Corps_List\n", strShow);
+			Assert.Contains("centre message: 503\n", strShow);
+			Assert.Equal(ECorpsState.IDLE, User_Data().m_apCorps[0].m_eState);
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_CORPS_STATE_DEF(") && s.Contains("B: 00 00 "));
 		}
 		finally
 		{
@@ -178,6 +244,16 @@ public class ArmyTests
 		Assert.Contains("centre message: 14\n", strShow);
 		Assert.Contains("> Inter_Corps_List > Inter_Troop_Setting\n", strShow);
 		Assert.DoesNotContain(m_pCity.Requests(), s => s.StartsWith("REQ_CORPS_SET("));
+	}
+
+	static User_Data User_Data()
+	{
+		return GameMgr.Instance.m_pUserData;
+	}
+
+	static Build_Info Build_On(int nTile)
+	{
+		return User_Data().m_listBuild.Find(b => b.m_nTileIdx == nTile);
 	}
 
 	// Taps the building on plot nTile, then button nButton of its menu; what the screen shows.
