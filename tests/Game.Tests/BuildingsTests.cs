@@ -46,6 +46,25 @@ public class BuildingsTests
 		Assert.Contains(m_pCity.Requests(), s => s.StartsWith(string.Format("REQ_BUILD_COMPLETE(283) 2 B: {0:x2} 00", nTile)));
 		Assert.Contains(UPGRADE_LABEL, Open_Menu(nTile));
 		Assert.Equal((int)EBuildName.PRODUCT_WOOD, Build_On(nTile).m_lImgIdx);
+		Assert.Equal(1, Build_On(nTile).m_nLV);
+
+		// Upgraded, sped up with cash and collected: level 2; then upgraded at once with cash
+		// (REQ_BUILD_ACCELERATE 0): level 3.
+		Select_Menu(nTile, EBuildBtnMenu.UPGRADE);
+		m_pCity.Do("wait 2");
+		m_pCity.Do("call Inter_Upgrade_Domestic.UpgradeBtn");
+		Assert.True(m_pCity.m_pHost.RunUntil(() => Build_On(nTile).m_eState == EBuildState.UPGRADE, 10.0f));
+		Select_Menu(nTile, EBuildBtnMenu.SPEED_UP_CASH);
+		m_pCity.Do("call MsgPopup.YesBtn");
+		m_pCity.Do("wait 0.5");
+		m_pCity.Do("call TileInfo#" + nTile + ".ClickEvent");
+		Assert.True(m_pCity.m_pHost.RunUntil(() => Build_On(nTile).m_nLV == 2, 10.0f), string.Join("\n", m_pCity.Requests()));
+		Select_Menu(nTile, EBuildBtnMenu.UPGRADE);
+		m_pCity.Do("wait 2");
+		m_pCity.Do("call Inter_Upgrade_Domestic.CashUpgradeBtn");
+		Assert.True(m_pCity.m_pHost.RunUntil(() => Build_On(nTile).m_nLV == 3, 10.0f), string.Join("\n", m_pCity.Requests()));
+		Assert.Contains(m_pCity.Requests(), s => s.StartsWith(string.Format("REQ_BUILD_ACCELERATE(285) 5 B: 00 {0:x2} 00", nTile)));
+		m_pCity.Do("call Inter_Upgrade_Domestic.CloseBtn");
 
 		// The first locked area costs what the player has: it opens, and the next one is the plot.
 		int nBlock = Find_Plot(EBuildPosition.BLOCK);
@@ -170,6 +189,13 @@ public class BuildingsTests
 		string strShow = m_pCity.Do("show");
 		Assert.Contains("centre message: 82\n", strShow);
 		Assert.Contains("txtDefValue: 118 1,000 / 1,000\n", strShow);
+
+		// Opened again, the wall stays repaired.
+		m_pCity.Do("call Inter_Castle_Def_Info.CloseBtn");
+		Select_Menu(Find_Build(EBuildName.CASTLE_GATE).m_nTileIdx, EBuildBtnMenu.CASTLE_DEF);
+		Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Requests().FindAll(s => s.StartsWith("REQ_CASTLE_DEF_INFO(")).Count == 2, 10.0f));
+		m_pCity.Do("wait 0.5");
+		Assert.Contains("txtDefValue: 118 1,000 / 1,000\n", m_pCity.Do("show"));
 	}
 
 	[Fact]
@@ -214,6 +240,12 @@ public class BuildingsTests
 			Assert.Contains("screens: Inter_BaseInter\n", m_pCity.Do("show"));
 			Assert.Equal((int)EBuildName.WAREHOUSE, Active<TileInfo>()[nTo].m_pBuild.m_lImgIdx);
 			Assert.Null(Active<TileInfo>()[nFrom].m_pBuild);
+
+			// On its new plot, upgraded at once, it is the warehouse one level up.
+			Select_Menu(nTo, EBuildBtnMenu.UPGRADE);
+			m_pCity.Do("call Inter_Upgrade_Domestic.CashUpgradeBtn");
+			Assert.True(m_pCity.m_pHost.RunUntil(() => Build_On(nTo).m_nLV == 2, 10.0f), string.Join("\n", m_pCity.Requests()));
+			Assert.Equal((int)EBuildName.WAREHOUSE, Build_On(nTo).m_lImgIdx);
 		}
 		finally
 		{
