@@ -172,11 +172,17 @@ public partial class GameServerStandIn
 		Write_BuildSlots(pOut);
 	}
 
-	// RES_BUILD_CANCEL (Build_Info.Set_StateCancel): the plot's building idle, resources, no bag
-	// item, build slots.
+	// RES_BUILD_CANCEL (Build_Info.Set_StateCancel): the plot's building idle (a new one not kept),
+	// resources, no bag item, build slots.
 	private void Reply_BuildCancel(DataParser pReq, DataParser pOut)
 	{
-		Write_CityBuild(pOut, pReq.ReadInt16(), 0, EBuildState.NORMAL);
+		short shTile = pReq.ReadInt16();
+		Write_CityBuild(pOut, shTile, 0, EBuildState.NORMAL);
+		KeptBuild pPlot = City_Plot(shTile);
+		if (pPlot != null && pPlot.m_byLV == 0)
+			City_Plots().Remove(shTile);
+		else if (pPlot != null)
+			pPlot.m_eWork = EBuildState.NORMAL;
 		Write_BuildResources(pOut);
 		Write_BuildNoBagItem(pOut);
 		Write_BuildSlots(pOut);
