@@ -125,15 +125,26 @@ public partial class GameServerStandIn
 			int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			anWork = t_pConn.m_dicWork[shTile] = new int[] { nNow, nNow };
 		}
-		DataParser pData = new DataParser(File.ReadAllBytes(Find_DatFile("ShopData.bytes")));
-		int nRows = pData.ReadInt32();
-		for (int i = 0; i < nRows && i <= shItem; ++i)
-		{
-			TShopData pShop = new TShopData(i, pData);
-			if (i == shItem)
-				anWork[1] -= pShop.nCnt * nCnt;
-		}
+		anWork[1] -= Item_Time(shItem) * nCnt;
 		return anWork;
+	}
+
+	// The seconds one item of bag index shIdx takes off a work: its ShopData row's count, as
+	// Build_Info.Build_SpeedUpItemMsgCB reckons it (0 for an expendable or no such row).
+	private static int Item_Time(short shIdx)
+	{
+		string strPath = Find_DatFile("ShopData.bytes");
+		if (strPath == null || shIdx < 0 || shIdx >= EXPENDABLE_BASE)
+			return 0;
+		DataParser pData = new DataParser(File.ReadAllBytes(strPath));
+		int nRows = pData.ReadInt32();
+		for (int i = 0; i < nRows; ++i)
+		{
+			TShopData pRow = new TShopData(i, pData);
+			if (i == shIdx)
+				return pRow.nCnt;
+		}
+		return 0;
 	}
 
 	// RES_INVEN_ITEM_USE (Bag_Item_Data.Use_Item): i8 kind given, i16 its index, i32 count of the
