@@ -3,6 +3,7 @@
 // rules: it adds the army buildings to the city and some injured troops to the troop list so that
 // the screens have something to act on, and answers each request by echoing what it was sent.
 using System;
+using System.Collections.Generic;
 
 public partial class GameServerStandIn
 {
@@ -112,17 +113,22 @@ public partial class GameServerStandIn
 	}
 
 	// RES_CORPS_SET (CorpsData.Set_Corps, DataLoad_Simple): a byte, the request's formation, name
-	// and troops (general UID, army type per used slot), state idle, then code 0.
+	// and troops (general UID, army type per used slot), state idle, then code 0. The generals are
+	// kept posted to the corps.
 	private void Reply_CorpsSet(DataParser pReq, DataParser pOut)
 	{
-		pOut.WriteInt8(pReq.ReadInt8());
+		sbyte byPos = pReq.ReadInt8();
+		pOut.WriteInt8(byPos);
 		pOut.WriteInt8(pReq.ReadInt8());
 		Write_Fixed(pOut, pReq.ReadNameString(), GameDefine.MAX_NAME_LENGTH);
+		List<long> listGen = new List<long>();
 		for (int i = 0; i < m_nFormationTroops; ++i)
 		{
-			pOut.WriteInt64(pReq.ReadInt64());
+			listGen.Add(pReq.ReadInt64());
+			pOut.WriteInt64(listGen[i]);
 			pOut.WriteInt8(pReq.ReadInt8());
 		}
+		Gen_PostCorps(byPos, listGen);
 		pOut.WriteInt8((sbyte)ECorpsState.IDLE);
 		pOut.WriteInt32(0);
 	}

@@ -2,7 +2,9 @@
 // hold a few fixed rows (GEN_ROWS, TR_ROWS, MARKET_ROWS), the city gets the general buildings next
 // to the other buildings, and a reply about a general or treasure sends that row back (found by the
 // UID the request names). A level up, limit break or enhance sends back the result it asked for
-// (the level up's by the game's own General.VirtualLvUp), kept per connection (GenSent).
+// (the level up's by the game's own General.VirtualLvUp); each general a request names is kept per
+// connection with what the requests set on it (treasure, beads, posting, market), and every reply
+// that lists it sends it as kept.
 using System;
 using System.Collections.Generic;
 
@@ -53,13 +55,16 @@ public partial class GameServerStandIn
 	const int					MARKET_TIME			= 24 * 3600;
 	const sbyte					BEAD_VALUE			= 1;
 
-	// What the replies of one connection sent back: the generals it trained or broke the limit of
-	// (by UID), the generals used up on them, the treasures' levels it enhanced to (by UID).
+	// What the requests of one connection set: the generals they named (by UID), the generals used
+	// up, the treasures' levels enhanced to (by UID), the market rows bought, the general posted on
+	// each building's plot.
 	private partial class ConnState
 	{
 		public readonly Dictionary<long, General>	m_dicGen	= new Dictionary<long, General>();
 		public readonly HashSet<long>				m_setUsed	= new HashSet<long>();
 		public readonly Dictionary<long, sbyte>		m_dicTrLV	= new Dictionary<long, sbyte>();
+		public readonly HashSet<long>				m_setBought	= new HashSet<long>();
+		public readonly Dictionary<int, long>		m_dicGenTile	= new Dictionary<int, long>();
 	}
 
 	partial void Add_Replies_Generals()
@@ -72,6 +77,9 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_GEN_EXP_UP]		= Reply_GenExpUp;
 		m_dicReply[EProtocol.REQ_GEN_LIMIT_UP]		= Reply_GenLimitUp;
 		m_dicReply[EProtocol.REQ_GEN_BEAD]			= Reply_GenBead;
+		m_dicReply[EProtocol.REQ_GEN_EQUIP]			= Reply_GenEquip;
+		m_dicReply[EProtocol.REQ_GEN_SET]			= Reply_GenSet;
+		m_dicReply[EProtocol.REQ_GEN_OUT]			= Reply_GenOut;
 		m_dicReply[EProtocol.REQ_GEN_MIX]			= Reply_GenMix;
 		m_dicReply[EProtocol.REQ_GEN_MARKET_LIST]	= Reply_GenMarketList;
 		m_dicReply[EProtocol.REQ_GEN_MARKET_MYLIST]	= Reply_GenMarketMyList;
@@ -82,18 +90,22 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_TREASURE_BREAK]	= Reply_TreasureBreak;
 	}
 
-	// RES_GEN_LIST: i16 count, General.DataLoad each.
+	// RES_GEN_LIST: i16 count, General.DataLoad each: the GEN_ROWS and the generals bought or
+	// composed, less those used up.
 	private void Reply_GenList(DataParser pReq, DataParser pOut)
 	{
-		List<long[]> listRow = new List<long[]>();
+		List<long> listUID = new List<long>();
 		foreach (long[] alRow in GEN_ROWS)
+			listUID.Add(alRow[0]);
+		foreach (long lUID in t_pConn.m_dicGen.Keys)
 		{
-			if (!t_pConn.m_setUsed.Contains(alRow[0]))
-				listRow.Add(alRow);
+			if (!listUID.Contains(lUID))
+				listUID.Add(lUID);
 		}
-		pOut.WriteInt16((short)listRow.Count);
-		foreach (long[] alRow in listRow)
-			Write_Gen(pOut, alRow[0]);
+		listUID.RemoveAll(l => t_pConn.m_setUsed.Contains(l));
+		pOut.WriteInt16((short)listUID.Count);
+		foreach (long lUID in listUID)
+			Write_Gen(pOut, lUID);
 	}
 
 	// RES_TREASURE_LIST: i16 count, Treasure.DataLoad each.
@@ -135,7 +147,6 @@ public partial class GameServerStandIn
 		}
 		pGen.m_nLV = anOut[(int)CUTE.Stg.EContent.LV];
 		pGen.m_nExp = anOut[(int)CUTE.Stg.EContent.CUR_EXP];
-		t_pConn.m_dicGen[pGen.m_lUID] = pGen;
 		foreach (General pUse in listUse)
 			t_pConn.m_setUsed.Add(pUse.m_lUID);
 		Write_Gen(pOut, pGen.m_lUID);
@@ -147,24 +158,81 @@ public partial class GameServerStandIn
 	{
 		General pGen = Sent_Gen(pReq.ReadInt64());
 		++pGen.m_byUpCnt;
-		t_pConn.m_dicGen[pGen.m_lUID] = pGen;
 		t_pConn.m_setUsed.Add(pReq.ReadInt64());
 		pOut.WriteInt8((sbyte)pGen.m_byUpCnt);
 	}
 
-	// RES_GEN_BEAD (General.Set_Bead): one bag item count (none), i8 the bead's value.
+	// RES_GEN_BEAD (General.Set_Bead): one bag item count (none), i8 the bead's value, kept in the
+	// general's slot the request names (UID, stat, slot).
 	private void Reply_GenBead(DataParser pReq, DataParser pOut)
 	{
+		General pGen = Sent_Gen(pReq.ReadInt64());
+		sbyte byStat = pReq.ReadInt8();
+		pGen.m_abyBead[byStat][pReq.ReadInt8()] = BEAD_VALUE;
 		Write_NoBagItem(pOut);
 		pOut.WriteInt8(BEAD_VALUE);
 	}
 
-	// RES_GEN_MIX (Inter_Gen_Compose.ComposeBtn): the new general.
+	// RES_GEN_EQUIP (General.Set_Tr, nothing read): the treasure (the second UID) kept on the
+	// general (the first).
+	private void Reply_GenEquip(DataParser pReq, DataParser pOut)
+	{
+		General pGen = Sent_Gen(pReq.ReadInt64());
+		pGen.m_lTrUID = pReq.ReadInt64();
+	}
+
+	// RES_GEN_SET (Build_Info.Gen_Set: i64, i64, i32 skipped, zeros): the general (the request's
+	// UID) posted on the building of the plot, the one posted there before idle.
+	private void Reply_GenSet(DataParser pReq, DataParser pOut)
+	{
+		int nTile = pReq.ReadInt16();
+		long lUID;
+		if (t_pConn.m_dicGenTile.TryGetValue(nTile, out lUID))
+			Sent_Gen(lUID).m_eState = EGenState.IDLE;
+		lUID = pReq.ReadInt64();
+		Sent_Gen(lUID).m_eState = EGenState.BUILD;
+		t_pConn.m_dicGenTile[nTile] = lUID;
+		pOut.m_nOffset += 8 + 8 + 4;
+	}
+
+	// RES_GEN_OUT (Build_Info.Gen_Cancel: i64, i32 skipped, zeros): the general posted on the
+	// request's plot idle.
+	private void Reply_GenOut(DataParser pReq, DataParser pOut)
+	{
+		long lUID;
+		if (t_pConn.m_dicGenTile.Remove(pReq.ReadInt32(), out lUID))
+			Sent_Gen(lUID).m_eState = EGenState.IDLE;
+		pOut.m_nOffset += 8 + 4;
+	}
+
+	// A corps set up (REQ_CORPS_SET, corps byPos): the generals it names posted to it, those it
+	// held before and no longer names idle.
+	private static void Gen_PostCorps(sbyte byPos, List<long> listUID)
+	{
+		EGenState eCorps = (EGenState)((int)EGenState.CORPS0 + byPos);
+		foreach (General pGen in t_pConn.m_dicGen.Values)
+		{
+			if (pGen.m_eState == eCorps)
+				pGen.m_eState = EGenState.IDLE;
+		}
+		foreach (long lUID in listUID)
+		{
+			if (lUID > 0)
+				Sent_Gen(lUID).m_eState = eCorps;
+		}
+	}
+
+	// RES_GEN_MIX (Inter_Gen_Compose.ComposeBtn): the new general, kept; the materials (i8 count,
+	// UIDs) are used up.
 	private void Reply_GenMix(DataParser pReq, DataParser pOut)
 	{
-		pReq.ReadInt8();								// material count
-		long lUID = pReq.ReadInt64() + MIX_UID_ADD;
-		Write_GenRecord(pOut, lUID, 0, 1, MIX_GEN_IDX, EGenState.IDLE);
+		List<long> listUse = new List<long>();
+		for (int i = pReq.ReadInt8(); i > 0; --i)
+			listUse.Add(pReq.ReadInt64());
+		General pGen = Sent_Gen(listUse[0] + MIX_UID_ADD);
+		pGen.m_nIdx = MIX_GEN_IDX;
+		t_pConn.m_setUsed.UnionWith(listUse);
+		Write_GenRecord(pOut, pGen);
 	}
 
 	// RES_GEN_MARKET_LIST (Inter_Gen_Market.Search_Gen): i32 page count, i16 count, Gen_MarketInfo
@@ -177,18 +245,29 @@ public partial class GameServerStandIn
 		List<long[]> listRow = new List<long[]>();
 		foreach (long[] alRow in MARKET_ROWS)
 		{
-			if (nPage == 0 && alRow[3] == byGrade)
+			if (nPage == 0 && alRow[3] == byGrade && !t_pConn.m_setBought.Contains(alRow[0]))
 				listRow.Add(alRow);
 		}
 		pOut.WriteInt32(1);
 		pOut.WriteInt16((short)listRow.Count);
 		foreach (long[] alRow in listRow)
-			Write_MarketInfo(pOut, alRow[0], 0, (int)alRow[1], (short)alRow[2]);
+			Write_MarketInfo(pOut, alRow[0], 0, (int)alRow[1], Market_Gen(alRow[0]));
 	}
 
-	// The player's generals on the market: general UID (the market row's UID too), price, GenData
-	// row; at first the GEN_ROWS on the market at MY_MARKET_PRICE, then what REQ_GEN_MARKET_UP put
-	// up, less what REQ_GEN_MARKET_DOWN took back.
+	// The general of another player's market row: its GenData row at LV 1.
+	private static General Market_Gen(long lMarketUID)
+	{
+		long[] alRow = Find_Row(MARKET_ROWS, lMarketUID);
+		General pGen = new General();
+		pGen.m_lUID = lMarketUID;
+		pGen.m_nIdx = alRow == null ? 1 : (int)alRow[2];
+		pGen.m_nExp = 0;
+		return pGen;
+	}
+
+	// The player's generals on the market: general UID (the market row's UID too), price; at first
+	// the GEN_ROWS on the market at MY_MARKET_PRICE, then what REQ_GEN_MARKET_UP put up, less what
+	// REQ_GEN_MARKET_DOWN took back.
 	private partial class ConnState
 	{
 		public readonly List<long[]> m_listMyMarket = My_MarketRows();
@@ -200,53 +279,52 @@ public partial class GameServerStandIn
 		foreach (long[] alRow in GEN_ROWS)
 		{
 			if (alRow[4] == (long)EGenState.MARKET)
-				listRow.Add(new long[] { alRow[0], MY_MARKET_PRICE, alRow[3] });
+				listRow.Add(new long[] { alRow[0], MY_MARKET_PRICE });
 		}
 		return listRow;
 	}
 
 	// RES_GEN_MARKET_MYLIST (Inter_Gen_Market.TabBtn 1): i16 count, Gen_MarketInfo each: the
-	// connection's m_listMyMarket.
+	// connection's m_listMyMarket, each general as kept.
 	private void Reply_GenMarketMyList(DataParser pReq, DataParser pOut)
 	{
 		pOut.WriteInt16((short)t_pConn.m_listMyMarket.Count);
 		foreach (long[] alRow in t_pConn.m_listMyMarket)
-			Write_MarketInfo(pOut, alRow[0], alRow[0], (int)alRow[1], (short)alRow[2]);
+			Write_MarketInfo(pOut, alRow[0], alRow[0], (int)alRow[1], Sent_Gen(alRow[0]));
 	}
 
-	// RES_GEN_MARKET_BUY: cash and bound cash (unchanged), the bought general (the market row's).
+	// RES_GEN_MARKET_BUY: cash and bound cash (unchanged), the bought general (the market row's),
+	// kept; the row leaves the market.
 	private void Reply_GenMarketBuy(DataParser pReq, DataParser pOut)
 	{
 		long lMarketUID = pReq.ReadInt64();
 		pOut.WriteInt32(CASH);
 		pOut.WriteInt32(CASH);
-		short shIdx = 1;
-		foreach (long[] alRow in MARKET_ROWS)
-		{
-			if (alRow[0] == lMarketUID)
-				shIdx = (short)alRow[2];
-		}
-		Write_GenRecord(pOut, lMarketUID, 0, 1, shIdx, EGenState.IDLE);
+		General pGen = Market_Gen(lMarketUID);
+		t_pConn.m_dicGen[lMarketUID] = pGen;
+		t_pConn.m_setBought.Add(lMarketUID);
+		Write_GenRecord(pOut, pGen);
 	}
 
-	// RES_GEN_MARKET_UP (Inter_Gen_Market.SellBtn): the new market row of the general and price
-	// asked for, kept in the player's list.
+	// RES_GEN_MARKET_UP (Inter_Gen_Market.SellBtn): the new market row of the general (as kept,
+	// now on the market) and price asked for, kept in the player's list.
 	private void Reply_GenMarketUp(DataParser pReq, DataParser pOut)
 	{
 		long lGenUID = pReq.ReadInt64();
 		int nPrice = pReq.ReadInt32();
-		long[] alGen = Find_Row(GEN_ROWS, lGenUID);
-		short shIdx = alGen == null ? (short)1 : (short)alGen[3];
-		t_pConn.m_listMyMarket.Add(new long[] { lGenUID, nPrice, shIdx });
-		Write_MarketInfo(pOut, lGenUID, lGenUID, nPrice, shIdx);
+		General pGen = Sent_Gen(lGenUID);
+		pGen.m_eState = EGenState.MARKET;
+		t_pConn.m_listMyMarket.Add(new long[] { lGenUID, nPrice });
+		Write_MarketInfo(pOut, lGenUID, lGenUID, nPrice, pGen);
 	}
 
 	// RES_GEN_MARKET_DOWN (Inter_Gen_Market.Sell_Cancel, nothing read): the market row named leaves
-	// the player's list.
+	// the player's list, its general idle.
 	private void Reply_GenMarketDown(DataParser pReq, DataParser pOut)
 	{
 		long lUID = pReq.ReadInt64();
 		t_pConn.m_listMyMarket.RemoveAll(alRow => alRow[0] == lUID);
+		Sent_Gen(lUID).m_eState = EGenState.IDLE;
 	}
 
 	// RES_TREASURE_ENCHANT (Treasure.Enchant): i8 LV (the treasure's + 1), one bag item count, i64
@@ -268,15 +346,14 @@ public partial class GameServerStandIn
 		pOut.WriteInt64(RESOURCE);
 	}
 
-	// A general by UID as this connection's replies sent it back, else as GEN_ROWS has it (another
-	// UID: GenData row 1 at LV 1).
+	// A general by UID as this connection keeps it (Sent_Gen).
 	private static void Write_Gen(DataParser pOut, long lUID)
 	{
-		General pGen = Sent_Gen(lUID);
-		Write_GenRecord(pOut, lUID, pGen.m_lTrUID, (short)pGen.m_nLV, (short)pGen.m_nIdx, pGen.m_eState, pGen.m_nExp, (sbyte)pGen.m_byUpCnt);
+		Write_GenRecord(pOut, Sent_Gen(lUID));
 	}
 
-	// The general lUID as Write_Gen sends it: the one a reply sent back, else a new one of its row.
+	// The general lUID as this connection keeps it: from the first request naming it, a new one of
+	// its GEN_ROWS row (another UID: GenData row 1 at LV 1), then what the requests set on it.
 	private static General Sent_Gen(long lUID)
 	{
 		General pGen;
@@ -290,6 +367,7 @@ public partial class GameServerStandIn
 		pGen.m_nIdx = (int)alRow[3];
 		pGen.m_nExp = 0;
 		pGen.m_eState = (EGenState)alRow[4];
+		t_pConn.m_dicGen[lUID] = pGen;
 		return pGen;
 	}
 
@@ -304,33 +382,40 @@ public partial class GameServerStandIn
 	}
 
 	// General.DataLoad: UID, treasure UID, exp, LV, index, limit breaks, 3 x 5 beads, state.
-	private static void Write_GenRecord(DataParser pOut, long lUID, long lTrUID, short shLV, short shIdx, EGenState eState, int nExp = 0, sbyte byUpCnt = 0)
+	private static void Write_GenRecord(DataParser pOut, General pGen)
 	{
-		pOut.WriteInt64(lUID);
-		pOut.WriteInt64(lTrUID);
-		pOut.WriteInt32(nExp);
-		pOut.WriteInt16(shLV);
-		pOut.WriteInt16(shIdx);
-		pOut.WriteInt8(byUpCnt);
-		for (int i = 0; i < 15; ++i)
-			pOut.WriteInt8(0);
-		pOut.WriteInt8((sbyte)eState);
+		pOut.WriteInt64(pGen.m_lUID);
+		pOut.WriteInt64(pGen.m_lTrUID);
+		pOut.WriteInt32(pGen.m_nExp);
+		pOut.WriteInt16((short)pGen.m_nLV);
+		pOut.WriteInt16((short)pGen.m_nIdx);
+		Write_GenBeads(pOut, pGen);
+		pOut.WriteInt8((sbyte)pGen.m_eState);
 	}
 
 	// Gen_MarketInfo.DataLoad: market UID, general UID, price, end time, LV, index, limit breaks,
-	// 3 x 5 beads, market state.
-	private static void Write_MarketInfo(DataParser pOut, long lUID, long lGenUID, int nPrice, short shIdx)
+	// 3 x 5 beads (the general's), market state.
+	private static void Write_MarketInfo(DataParser pOut, long lUID, long lGenUID, int nPrice, General pGen)
 	{
 		pOut.WriteInt64(lUID);
 		pOut.WriteInt64(lGenUID);
 		pOut.WriteInt32(nPrice);
 		pOut.WriteInt32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + MARKET_TIME);
-		pOut.WriteInt16(1);
-		pOut.WriteInt16(shIdx);
-		pOut.WriteInt8(0);
-		for (int i = 0; i < 15; ++i)
-			pOut.WriteInt8(0);
+		pOut.WriteInt16((short)pGen.m_nLV);
+		pOut.WriteInt16((short)pGen.m_nIdx);
+		Write_GenBeads(pOut, pGen);
 		pOut.WriteInt8((sbyte)EMarketState.SELL);
+	}
+
+	// i8 limit breaks, then the 3 x 5 beads.
+	private static void Write_GenBeads(DataParser pOut, General pGen)
+	{
+		pOut.WriteInt8((sbyte)pGen.m_byUpCnt);
+		foreach (sbyte[] abyBead in pGen.m_abyBead)
+		{
+			foreach (sbyte byBead in abyBead)
+				pOut.WriteInt8(byBead);
+		}
 	}
 
 	// User_Data.Set_Bag_Item_Data with no item (index -1).
