@@ -38,10 +38,14 @@ public partial class GameServerStandIn
 	// The research building's plot.
 	const short				RESEARCH_BUILD_TILE		= 2;
 
-	// The study (kind, study, level) REQ_RESEARCH_SET started, by the research building's plot.
+	// The study (kind, study, level) REQ_RESEARCH_SET started, by the research building's plot; the
+	// lord's skill points (REQ_RESEARCH_SPOINT_INIT's, less the levels learned since) and the lord
+	// skills' levels learned since (by kind and study).
 	private partial class ConnState
 	{
 		public readonly Dictionary<short, sbyte[]> m_dicStudy = new Dictionary<short, sbyte[]>();
+		public short								m_shSkillPoint;
+		public readonly Dictionary<int, sbyte>		m_dicLordLV = new Dictionary<int, sbyte>();
 	}
 
 	// RES_RESEARCH_INFO (User_Data.Load_StudyLV): levels per kind USER_DOMESTIC..STUDY_BUILD_WAR,
@@ -62,7 +66,8 @@ public partial class GameServerStandIn
 	}
 
 	// RES_RESEARCH_SET. Request: kind, study, level, tile (NetProtocol.RequestMsg_Research_Set).
-	// A lord skill (User_Data.Study_Start): kind, study, level, skill points left (0). A building
+	// A lord skill (User_Data.Study_Start): kind, study, level, skill points left (those kept less
+	// the levels above the skill's last, as RES_RESEARCH_INFO or a learning sent it). A building
 	// research (Build_Info.Study_Start): kind, the research building on the tile researching it
 	// for RESEARCH_TIME (Build_Info.DataLoad), resources.
 	private void Reply_ResearchSet(DataParser pReq, DataParser pOut)
@@ -75,9 +80,15 @@ public partial class GameServerStandIn
 		pOut.WriteInt8(byKind);
 		if (byKind <= (sbyte)EStudyKind.USER_WAR)
 		{
+			int nKey = byKind * 256 + byTwins;
+			sbyte byLast;
+			if (!t_pConn.m_dicLordLV.TryGetValue(nKey, out byLast))
+				byLast = byKind == (sbyte)EStudyKind.USER_DOMESTIC && byTwins < RESEARCH_USER_DOMESTIC_LV.Length ? RESEARCH_USER_DOMESTIC_LV[byTwins] : (sbyte)0;
+			t_pConn.m_dicLordLV[nKey] = byLV;
+			t_pConn.m_shSkillPoint = (short)Math.Max(0, t_pConn.m_shSkillPoint - (byLV - byLast));
 			pOut.WriteInt8(byTwins);
 			pOut.WriteInt8(byLV);
-			pOut.WriteInt16(0);
+			pOut.WriteInt16(t_pConn.m_shSkillPoint);
 			return;
 		}
 
@@ -158,7 +169,8 @@ public partial class GameServerStandIn
 	}
 
 	// RES_RESEARCH_SPOINT_INIT (User_Data.Study_Init). Request: paid with cash (no reset item).
-	// Cash, or the reset item left (none); then the lord's skill points.
+	// Cash, or the reset item left (none); then the lord's skill points, kept (the lord skills are
+	// back at 0).
 	private void Reply_ResearchSPointInit(DataParser pReq, DataParser pOut)
 	{
 		bool bCash = pReq.ReadBoolean();
@@ -173,6 +185,10 @@ public partial class GameServerStandIn
 			pOut.WriteInt16(-1);						// no item entry
 			pOut.WriteInt32(0);
 		}
+		t_pConn.m_shSkillPoint = RESEARCH_RESET_POINT;
+		t_pConn.m_dicLordLV.Clear();
+		for (int i = 0; i < RESEARCH_USER_DOMESTIC_LV.Length; ++i)
+			t_pConn.m_dicLordLV[(int)EStudyKind.USER_DOMESTIC * 256 + i] = 0;
 		pOut.WriteInt16(RESEARCH_RESET_POINT);
 	}
 }
