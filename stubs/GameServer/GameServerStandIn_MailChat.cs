@@ -1,10 +1,13 @@
 // Stand-in for the game server's mail and chat replies (jobs 22 Mail, 23 Chat): the mail list and
 // the world chat carry a few rows so their screens have something to show and act on, collecting
 // a mail's attachment shows it, and a chat line sent (world, guild or group) comes back as the
-// server's copy of it, sent to every player online. No rule is kept: every other mail and chat
+// server's copy of it, sent to every player online; the world lines a connection sent are kept in
+// its world chat, and its lines and rooms carry its player's name (as renamed). No rule is kept:
+// every other mail and chat
 // request gets the default reply (out code 0, zeros: no mail kept back, nothing gained, empty
 // lists).
 using System;
+using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Threading;
 
@@ -28,6 +31,12 @@ public partial class GameServerStandIn
 	const int				MAILCHAT_POST_ITEM_SLOTS		= 6;
 	const int				MAILCHAT_ARMY_SLOTS				= 8;
 	// A line sent goes to the players online this long after its request's reply.
+
+	// The world lines the connection sent (Chat_Data.Load_AllChat records, as RES_CHAT_SEND sent).
+	private partial class ConnState
+	{
+		public readonly List<byte[]> m_listWorldLine = new List<byte[]>();
+	}
 
 	partial void Add_Replies_MailChat()
 	{
@@ -242,48 +251,61 @@ public partial class GameServerStandIn
 		return "Player" + MAILCHAT_OTHER_UID;
 	}
 
-	// RES_CHAT_REALM (User_Data.Chat_List_All): two lines of world chat from another player.
+	// RES_CHAT_REALM (User_Data.Chat_List_All): i8 count, Chat_Data.Load_AllChat each: two lines of
+	// world chat from another player, then the world lines the connection sent.
 	private void Reply_ChatRealm(DataParser pReq, DataParser pOut)
 	{
 		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-		pOut.WriteInt8(2);
+		pOut.WriteInt8((sbyte)(2 + t_pConn.m_listWorldLine.Count));
 		for (int i = 1; i <= 2; ++i)
 			MailChat_WriteChat(pOut, i, MAILCHAT_OTHER_UID, MailChat_OtherName(), "world line " + i, nNow);
+		foreach (byte[] abyLine in t_pConn.m_listWorldLine)
+			pOut.WriteBytes(abyLine);
 	}
 
 	// RES_CHAT_SEND (Inter_Chatting.SendBtn): the request's channel and text under the client's
-	// name, as the line the server keeps; it also goes to every open connection, as the server
-	// sends each line to the players online (the sender's client already has it).
+	// name, as the line the server keeps (a world line in the connection's world chat); it also
+	// goes to every open connection, as the server sends each line to the players online (the
+	// sender's client already has it).
 	private void Reply_ChatSend(DataParser pReq, DataParser pOut)
 	{
 		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		byte[] abyLine = new byte[TNet.MAX_RPCK_SIZE];
 		DataParser pLine = new DataParser(abyLine);
-		pLine.WriteInt8(pReq.ReadInt8());
-		MailChat_WriteChat(pLine, MailChat_LineIdx(), m_nUID, "Player" + m_nUID, pReq.ReadInfoString(), nNow);
+		sbyte byPos = pReq.ReadInt8();
+		pLine.WriteInt8(byPos);
+		MailChat_WriteChat(pLine, MailChat_LineIdx(), Own_UID(), Own_Name(), pReq.ReadInfoString(), nNow);
 		Array.Resize(ref abyLine, pLine.m_nOffset);
+		if (byPos == (sbyte)EChattingPos.ALL)
+			t_pConn.m_listWorldLine.Add(abyLine[1..]);
 		Push(EProtocol.RES_CHAT_SEND, abyLine);
 		pOut.WriteBytes(abyLine);
 	}
 
 	// RES_POST_GROUP_CHAT_CREATE (Inter_Post_Chatting.SendBtn, a new room): the group as created,
-	// with a new UID (the time), the request's type and member count and the client as its
-	// master (Post_Chatting_Group.DataLoad); its first line is sent as Reply_PostGroupChat sends.
+	// with a new UID (the time), the request's type and member count, the client as its master
+	// and, in a one-to-one room, the other member's name (Post_Chatting_Group.DataLoad); its first
+	// line is sent as Reply_PostGroupChat sends.
 	private void Reply_PostGroupChatCreate(DataParser pReq, DataParser pOut)
 	{
 		long lGroup = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 		sbyte byType = pReq.ReadInt8();
 		int nCnt = pReq.ReadInt8();
+		string strUser = string.Empty;
 		for (int i = 0; i < nCnt; ++i)
-			pReq.ReadInt32();
+		{
+			int nUID = pReq.ReadInt32();
+			if (byType == (sbyte)EPostMsgGroupType.ONE && nUID != Own_UID())
+				strUser = "Player" + nUID;
+		}
 		pOut.WriteInt64(lGroup);
 		pOut.WriteInt8(byType);
 		pOut.WriteInt32(0);								// idx
-		pOut.WriteInt32(m_nUID);						// master
+		pOut.WriteInt32(Own_UID());						// master
 		pOut.WriteInt64(0);
 		pOut.WriteInt64(0);
-		Write_Fixed(pOut, "Player" + m_nUID, GameDefine.MAX_CHR_NAME_LENGTH);
-		Write_Fixed(pOut, string.Empty, GameDefine.MAX_CHR_NAME_LENGTH);
+		Write_Fixed(pOut, Own_Name(), GameDefine.MAX_CHR_NAME_LENGTH);
+		Write_Fixed(pOut, strUser, GameDefine.MAX_CHR_NAME_LENGTH);
 		pOut.WriteInt16((short)nCnt);
 		Write_Fixed(pOut, string.Empty, GameDefine.MAX_TAG_LENGTH);
 		MailChat_PushGroupLine(lGroup, pReq.ReadInfoString());
@@ -306,9 +328,9 @@ public partial class GameServerStandIn
 		pSync.WriteInt16(1);							// Post_Chatting.DataLoad
 		pSync.WriteInt32(MailChat_LineIdx());
 		pSync.WriteInt64(lGroup);
-		pSync.WriteInt32(m_nUID);
+		pSync.WriteInt32(Own_UID());
 		Write_Fixed(pSync, string.Empty, GameDefine.MAX_TAG_LENGTH);
-		Write_Fixed(pSync, "Player" + m_nUID, GameDefine.MAX_CHR_NAME_LENGTH);
+		Write_Fixed(pSync, Own_Name(), GameDefine.MAX_CHR_NAME_LENGTH);
 		Write_Info(pSync, strMsg);
 		pSync.WriteInt32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds());
 		for (int i = 0; i < 7; ++i)
