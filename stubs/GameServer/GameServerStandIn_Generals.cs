@@ -307,13 +307,15 @@ public partial class GameServerStandIn
 	}
 
 	// RES_GEN_MARKET_UP (Inter_Gen_Market.SellBtn): the new market row of the general (as kept,
-	// now on the market) and price asked for, kept in the player's list.
+	// now on the market without its treasure, as the client takes it off) and price asked for,
+	// kept in the player's list.
 	private void Reply_GenMarketUp(DataParser pReq, DataParser pOut)
 	{
 		long lGenUID = pReq.ReadInt64();
 		int nPrice = pReq.ReadInt32();
 		General pGen = Sent_Gen(lGenUID);
 		pGen.m_eState = EGenState.MARKET;
+		pGen.m_lTrUID = 0;
 		t_pConn.m_listMyMarket.Add(new long[] { lGenUID, nPrice });
 		Write_MarketInfo(pOut, lGenUID, lGenUID, nPrice, pGen);
 	}
