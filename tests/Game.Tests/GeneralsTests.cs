@@ -44,8 +44,12 @@ public class GeneralsTests
 		Assert.Null(Gen(102));
 		Assert.Equal(1, Gen(101).m_byUpCnt);
 
-		// Training feeds 104 and 105 to 103, then 106: each ends at the LV and exp it previewed.
+		// Training feeds 104 and 105 to 103, then 106: each ends at the LV and exp it previewed, and
+		// 103 keeps the treasure it was given.
 		Select_Card(103);
+		m_pCity.Do("call Inter_Gen_Manage.TrChangeBtn");
+		m_pCity.Do("call TrList_Item#" + Index_Of<TrList_Item>(t => t.m_pTr != null && t.m_pTr.m_lUID == 203 && t.transform.parent.name == "rtfList") + ".SelectBtn");
+		m_pCity.Do("call Inter_Tr_Set.SettingBtn");
 		m_pCity.Do("call Inter_Gen_Manage.LvUpBtn");
 		Select_Card(104);
 		Select_Card(105);
@@ -57,6 +61,7 @@ public class GeneralsTests
 		Assert.Equal(strPreview, LvUp_Preview());
 		Assert.Null(Gen(105));
 		Assert.Equal(2, Gen(103).m_nLV);
+		Assert.Equal(203, Gen(103).m_lTrUID);
 
 		m_pCity.Do("wait 1.5");
 		Select_Card(106);
@@ -130,38 +135,46 @@ public class GeneralsTests
 		Assert.StartsWith("REQ_GEN_MARKET_BUY(395) 9 B: 2d 01 00 00 00 00 00 00 00", Request(EProtocol.REQ_GEN_MARKET_BUY));
 		Assert.Contains("centre message: 66\n", m_pCity.Do("show"));
 		Assert.NotNull(Gen(301));
+		// Bought, it is gone from the market searched again.
+		m_pCity.Do("call Inter_Gen_Market.SelectGrade 0");
+		m_pCity.Do("call Inter_Gen_Market.SearchBtn");
+		m_pCity.Do("wait 1");
+		Assert.ThrowsAny<Exception>(() => Index_Of<GenCard_Market>(c => c.m_pGen.m_lUID == 301));
 
 		m_pCity.Do("set Inter_Gen_Market.m_sUI.sBuy.pInputName Player7");
 		m_pCity.Do("call Inter_Gen_Market.SelectGrade 1");
 		m_pCity.Do("call Inter_Gen_Market.SearchBtn");
 		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_GEN_MARKET_LIST(391) 17 B: 00 00 00 00 07 50 6c 61 79 65 72 37 01"));
 
-		// Sell: choosing nothing says so; then one general at 500.
+		// Sell: choosing nothing says so; then 101 (LV 10) at 500.
 		m_pCity.Do("call Inter_Gen_Market.TabBtn 1");
 		m_pCity.Do("call Inter_Gen_Market.View_GenList");
 		m_pCity.Do("call Inter_Market_GenSet.Select_SellGenBtn");
 		Assert.Contains("centre message: 8\n", m_pCity.Do("show"));
-		m_pCity.Do("call GenCard#0.Select_Btn");
-		long lSell = (long)PlayerScenes.Get_Field(UnityEngine.Object.FindObjectOfType(typeof(Inter_Market_GenSet)), "m_lSelectGenUID");
+		Select_Card(101);
+		long lSell = 101;
 		m_pCity.Do("call Inter_Market_GenSet.Select_SellGenBtn");
 		m_pCity.Do("set Inter_Gen_Market.m_sUI.sSell.pInputPrice 500");
 		m_pCity.Do("call Inter_Gen_Market.SellBtn");
 		Assert.StartsWith(string.Format("REQ_GEN_MARKET_UP(397) 12 B: {0:x2} 00 00 00 00 00 00 00 f4 01 00 00", lSell), Request(EProtocol.REQ_GEN_MARKET_UP));
 		Assert.Equal(EGenState.MARKET, Gen(lSell).m_eState);
-		// The seller's list, reloaded after the sale, holds it at that price.
+		// The seller's list, reloaded after the sale, holds it at that price and its LV.
 		m_pCity.Do("wait 1");
 		Index_Of<GenCard_Market>(c => c.m_pGen.m_lUID == lSell && c.m_pGen.m_nPrice == 500);
+		Assert.Equal(10, Gen(lSell).m_nLV);
 
-		// Take back the one the player has on the market (107): gone from the list reloaded.
-		m_pCity.Do("call GenCard_Market#" + Index_Of<GenCard_Market>(c => c.m_pGen.m_lUID == 107) + ".SelectBtn");
+		// Take it back: gone from the list reloaded, at its LV; 107 (on the market from the
+		// start) stays.
+		m_pCity.Do("call GenCard_Market#" + Index_Of<GenCard_Market>(c => c.m_pGen.m_lUID == lSell) + ".SelectBtn");
 		m_pCity.Do("call Msg_Market_Sell_Cancel.YesBtn");
-		Assert.StartsWith("REQ_GEN_MARKET_DOWN(399) 16 B: 6b 00", Request(EProtocol.REQ_GEN_MARKET_DOWN));
+		Assert.StartsWith("REQ_GEN_MARKET_DOWN(399) 16 B: 65 00", Request(EProtocol.REQ_GEN_MARKET_DOWN));
 		Assert.Contains("centre message: 92\n", m_pCity.Do("show"));
-		Assert.Equal(EGenState.IDLE, Gen(107).m_eState);
+		Assert.Equal(EGenState.IDLE, Gen(lSell).m_eState);
 		m_pCity.Do("call Inter_Gen_Market.TabBtn 1");
 		m_pCity.Do("wait 1");
-		Index_Of<GenCard_Market>(c => c.m_pGen.m_lUID == lSell);
-		Assert.ThrowsAny<Exception>(() => Index_Of<GenCard_Market>(c => c.m_pGen.m_lUID == 107));
+		Index_Of<GenCard_Market>(c => c.m_pGen.m_lUID == 107);
+		Assert.ThrowsAny<Exception>(() => Index_Of<GenCard_Market>(c => c.m_pGen.m_lUID == lSell));
+		Assert.Equal(10, Gen(lSell).m_nLV);
 	}
 
 	[Fact]

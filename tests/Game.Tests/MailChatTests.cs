@@ -91,6 +91,11 @@ public class MailChatTests
 		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_CHAT_SEND(885) 16 B: 00 0b 00 00 00") && s.EndsWith("|.....hello world|"));
 		m_pCity.Do("wait 0.5");
 		Assert.Contains("/ptxtMsg: hello world\n", m_pCity.Do("show"));
+		// The chat opened again still has it.
+		m_pCity.Do("call Inter_Chatting.CloseBtn");
+		m_pCity.Do("call Inter_Base.Go_Chatting");
+		m_pCity.Do("wait 0.5");
+		Assert.Contains("/ptxtMsg: hello world\n", m_pCity.Do("show"));
 	}
 
 	[Fact]
@@ -120,6 +125,23 @@ public class MailChatTests
 		string strShow = m_pCity.Do("show");
 		Assert.Contains("/ptxtMsg: group hello\n", strShow);
 		Assert.DoesNotContain("m_inputText", strShow);
+
+		// A one-to-one room with a player found (Player2001) is listed under that player's name.
+		m_pCity.ToCity();
+		m_pCity.Do("call Inter_Base.Go_UserInfo_Base");
+		m_pCity.Do("call Inter_UserInfo.SearchUserBtn");
+		m_pCity.Do("set Inter_SearchUser.m_sUI.pInput Player");
+		m_pCity.Do("call Inter_SearchUser.SearchBtn");
+		m_pCity.Do("wait 0.5");
+		m_pCity.Do("call UserList_Item#0.DetailInfoBtn");
+		m_pCity.Do("wait 0.5");
+		m_pCity.Do("call Inter_User_DetailInfo.Chat");
+		m_pCity.Do("set Inter_Post_Chatting.m_inputText \"one to one\"");
+		m_pCity.Do("call Inter_Post_Chatting.SendBtn");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_POST_GROUP_CHAT_CREATE));
+		m_pCity.ToCity();
+		Open_Mail((int)EPostKind.USER);
+		Assert.Contains("Item_0/objActive/txtName: Player2001\n", m_pCity.Do("show"));
 
 		// A line another player sends reaches the open world chat as the server's push.
 		m_pCity.ToCity();

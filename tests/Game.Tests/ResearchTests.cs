@@ -81,7 +81,18 @@ public class ResearchTests
 		m_pCity.Do("call Msg_Study_Info.EtcBtn");
 		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_RESEARCH_SET));
 		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_RESEARCH_SET(343) 5 B: 01 00 01 00 00"));
-		Assert.Contains("Study_1(Clone)/IconList/Study_0/m_txtLV: 1/2\n", m_pCity.Do("show"));
+		strShow = m_pCity.Do("show");
+		Assert.Contains("Study_1(Clone)/IconList/Study_0/m_txtLV: 1/2\n", strShow);
+		Assert.Contains("Inter_UserStudyList(Clone)/m_txtLV: 459 : " + (RESET_SKILL_POINT - 1) + "\n", strShow);
+
+		// A second skill is learned from the points left.
+		m_pCity.Do("call Study_List_Item#1.Select");
+		m_pCity.Do("call Msg_Study_Info.EtcBtn");
+		Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Requests().Any(s => s.StartsWith("REQ_RESEARCH_SET(343) 5 B: 01 01 01 00 00")), 5.0f));
+		m_pCity.Do("wait 0.5");
+		Assert.Contains("Study_1(Clone)/IconList/Study_1/m_txtLV: 1/2\n", m_pCity.Do("show"));
+		// The next start has the login's points again (none).
+		m_pCity.m_pHost.Stop();
 	}
 
 	[Fact]
