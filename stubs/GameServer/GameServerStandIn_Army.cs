@@ -4,7 +4,7 @@
 // the screens have something to act on, and answers each request by echoing what it was sent; it
 // keeps per connection the troop totals, injured and healing, and each barracks' training.
 using System;
-using System.IO;
+using System.Collections.Generic;
 
 public partial class GameServerStandIn
 {
@@ -251,17 +251,22 @@ public partial class GameServerStandIn
 	}
 
 	// RES_CORPS_SET (CorpsData.Set_Corps, DataLoad_Simple): a byte, the request's formation, name
-	// and troops (general UID, army type per used slot), state idle, then code 0.
+	// and troops (general UID, army type per used slot), state idle, then code 0. The generals are
+	// kept posted to the corps.
 	private void Reply_CorpsSet(DataParser pReq, DataParser pOut)
 	{
-		pOut.WriteInt8(pReq.ReadInt8());
+		sbyte byPos = pReq.ReadInt8();
+		pOut.WriteInt8(byPos);
 		pOut.WriteInt8(pReq.ReadInt8());
 		Write_Fixed(pOut, pReq.ReadNameString(), GameDefine.MAX_NAME_LENGTH);
+		List<long> listGen = new List<long>();
 		for (int i = 0; i < m_nFormationTroops; ++i)
 		{
-			pOut.WriteInt64(pReq.ReadInt64());
+			listGen.Add(pReq.ReadInt64());
+			pOut.WriteInt64(listGen[i]);
 			pOut.WriteInt8(pReq.ReadInt8());
 		}
+		Gen_PostCorps(byPos, listGen);
 		pOut.WriteInt8((sbyte)ECorpsState.IDLE);
 		pOut.WriteInt32(0);
 	}
