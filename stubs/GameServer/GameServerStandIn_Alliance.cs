@@ -31,6 +31,18 @@ public partial class GameServerStandIn
 	const long				ALLIANCE_MY_POINT	= 1000;
 	const short				ALLIANCE_SHOP_ITEM	= 120;
 	const int				ALLIANCE_SHOP_CNT	= 5;
+	// The alliance's points at first: one stocking of the shop's row (GuildShopData row 0, item
+	// ALLIANCE_SHOP_ITEM at ALLIANCE_SHOP_PRICE points), and what a stocking adds to the stock.
+	const long				ALLIANCE_POINT		= 100;
+	const long				ALLIANCE_SHOP_PRICE	= 100;
+	const int				ALLIANCE_SHOP_ADD	= 1;
+	// A donation puts the donation count's refill time this much later (EtcValue
+	// GUILD_STUDY_RES_CNT_TIME / _CASH_CNT_TIME: one donation of the count).
+	const int				ALLIANCE_STUDY_SHARE = 3600;
+	// Defence a placed building is sent with lost (of 3500 for the main building).
+	const int				ALLIANCE_BUILD_LOST	= 1750;
+	// The id of the flag made from a picture (RES_ALLIANCE_FLAG_CUSTOM_SET).
+	const long				ALLIANCE_CUSTOM_FLAG = 200;
 	// The alliance's rally: the first other member gathers troops (for ALLIANCE_RALLY_TIME seconds) to
 	// attack a player of another alliance; corps slots on each side.
 	const int				ALLIANCE_RALLY_IDX	= 1;
@@ -57,7 +69,8 @@ public partial class GameServerStandIn
 		public string		m_strAllianceName;
 		public string		m_strAllianceTag;
 		public string		m_strAllianceNotice;
-		// REQ_ALLIANCE_BUILD_CREATE: id, building, x, y, time placed; less those deleted.
+		// REQ_ALLIANCE_BUILD_CREATE: id, building, x, y, time placed, defence lost (none once
+		// repaired); less those deleted.
 		public readonly List<int[]> m_listAllianceBuild = new List<int[]>();
 		public int			m_nAllianceBuildId	= ALLIANCE_BUILD_ID;
 		// Guild index and relation (EFriendshipGrade): what REQ_ALLIANCE_RELATIONSHIP_SET set and
@@ -66,6 +79,14 @@ public partial class GameServerStandIn
 		{
 			new int[] { ALLIANCE_ASK_IDX, (int)EFriendshipGrade.ALLIANCE_RES },
 		};
+		// REQ_ALLIANCE_HELP_SUPPORT: the requests helped (the help list's one each time).
+		public int			m_nAllianceHelpCnt;
+		// The refill times of the donation counts (domestic, military): later by each donation,
+		// now again after REQ_ALLIANCE_TECHNOLOGY_CNT_INIT.
+		public readonly int[] m_anAllianceStudyTime = new int[2];
+		// The alliance's points less the stockings; the shop's stock with those stocked.
+		public long			m_lAlliancePoint	= ALLIANCE_POINT;
+		public int			m_nAllianceShopCnt	= ALLIANCE_SHOP_CNT;
 	}
 
 	partial void Add_Replies_Alliance()
@@ -99,6 +120,61 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_ALLIANCE_DONATION_RANK] = Reply_AllianceDonationRank;
 		m_dicReply[EProtocol.REQ_ALLIANCE_STATE_RECORD]	= Reply_AllianceStateRecord;
 		m_dicReply[EProtocol.REQ_ALLIANCE_DEPOT_RECORD]	= Reply_AllianceDepotRecord;
+		m_dicReply[EProtocol.REQ_ALLIANCE_COUNT]		= Reply_AllianceCount;
+		m_dicReply[EProtocol.REQ_ALLIANCE_FLAG_CUSTOM_SET] = Reply_AllianceFlagCustomSet;
+		m_dicReply[EProtocol.REQ_ALLIANCE_HELP_SUPPORT]	= Reply_AllianceHelpSupport;
+		m_dicReply[EProtocol.REQ_ALLIANCE_TECHNOLOGY_CNT_INIT] = Reply_AllianceTechnologyCntInit;
+		m_dicReply[EProtocol.REQ_ALLIANCE_SHOP_ITEM_SET] = Reply_AllianceShopItemSet;
+	}
+
+	// RES_ALLIANCE_COUNT (NetProtocol.ResponseMsg_Alliance_Count_Sync): three i32 counts, as the
+	// manage screen's badges read them: the players asking to join (the verify list's), the
+	// relation requests held (ALLIANCE_RES), none more.
+	private void Reply_AllianceCount(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt32(ALLIANCE_MEMBER_CNT);
+		pOut.WriteInt32(t_pConn.m_listRelation.FindAll(an => an[1] == (int)EFriendshipGrade.ALLIANCE_RES).Count);
+		pOut.WriteInt32(0);
+	}
+
+	// RES_ALLIANCE_FLAG_CUSTOM_SET (Inter_MakeProfile_Img.ImageSet): cash, bound cash, the new
+	// flag's id. Request: i32 size, the picture.
+	private void Reply_AllianceFlagCustomSet(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt64(ALLIANCE_CUSTOM_FLAG);
+	}
+
+	// RES_ALLIANCE_HELP_SUPPORT (Guild_Data.HelpAll): the help daily quest's count, raised by the
+	// request helped.
+	private void Reply_AllianceHelpSupport(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt32(++t_pConn.m_nAllianceHelpCnt);
+	}
+
+	// RES_ALLIANCE_TECHNOLOGY_CNT_INIT (Guild_Data.GiveCntInit): cash, bound cash, the refill time
+	// of the count named (i8: 0 domestic, 1 military), now: the count full again.
+	private void Reply_AllianceTechnologyCntInit(DataParser pReq, DataParser pOut)
+	{
+		int nMode = pReq.ReadInt8();
+		t_pConn.m_anAllianceStudyTime[nMode] = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt32(CASH);
+		pOut.WriteInt32(t_pConn.m_anAllianceStudyTime[nMode]);
+	}
+
+	// RES_ALLIANCE_SHOP_ITEM_SET (Inter_Guild_Shop.BuyItem, stocking): the alliance's points less
+	// the price, Guild_Shop_Item: the row's item (i16 row sent: the table's one row) with the
+	// stock's new count.
+	private void Reply_AllianceShopItemSet(DataParser pReq, DataParser pOut)
+	{
+		pReq.ReadInt16();				// GuildShopData row
+		t_pConn.m_lAlliancePoint -= ALLIANCE_SHOP_PRICE;
+		t_pConn.m_nAllianceShopCnt += ALLIANCE_SHOP_ADD;
+		pOut.WriteInt64(t_pConn.m_lAlliancePoint);
+		pOut.WriteInt16(ALLIANCE_SHOP_ITEM);
+		pOut.WriteInt32(t_pConn.m_nAllianceShopCnt);
 	}
 
 	// RES_ALLIANCE_SEARCH (Inter_JoinGuild.Search_Guild): i16 count, Guild_Data.Load_GuildInfo
@@ -256,33 +332,34 @@ public partial class GameServerStandIn
 	}
 
 	// RES_ALLIANCE_TECHNOLOGY_INFO (Guild_Data.Sync_GuildStudy): no research progress of either
-	// kind, donation counts full (refill times 0), the time the player joined: now (every start
+	// kind, the refill times of the donation counts kept, the time the player joined: now (every start
 	// has no alliance, so it was joined in this session), no priority research (EStudyKind.NONE).
 	private void Reply_AllianceTechnologyInfo(DataParser pReq, DataParser pOut)
 	{
 		pOut.WriteInt8(0);
 		pOut.WriteInt8(0);
-		pOut.WriteInt32(0);
-		pOut.WriteInt32(0);
+		pOut.WriteInt32(t_pConn.m_anAllianceStudyTime[0]);
+		pOut.WriteInt32(t_pConn.m_anAllianceStudyTime[1]);
 		pOut.WriteInt32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds());
 		pOut.WriteInt8((sbyte)EStudyKind.NONE);
 		pOut.WriteInt8(0);
 	}
 
 	// RES_ALLIANCE_TECHNOLOGY_CON (Guild_Data.Give, code 0): the resource spent (food, left as it
-	// was), the research donated to (the one asked for) at level 0 with ALLIANCE_STUDY_EXP, refill
-	// time 0.
+	// was), the research donated to (the one asked for) at level 0 with ALLIANCE_STUDY_EXP, the
+	// domestic count's refill time, ALLIANCE_STUDY_SHARE later (from now at the latest).
 	private void Reply_AllianceTechnologyCon(DataParser pReq, DataParser pOut)
 	{
 		pReq.ReadInt8();				// 0: resources, 1: cash
 		pReq.ReadInt8();				// research kind
 		sbyte byTwins = pReq.ReadInt8();
+		t_pConn.m_anAllianceStudyTime[0] = Math.Max(t_pConn.m_anAllianceStudyTime[0], (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds()) + ALLIANCE_STUDY_SHARE;
 		pOut.WriteInt8((sbyte)EResItem.FOOD);
 		pOut.WriteInt64(RESOURCE);
 		pOut.WriteInt8(byTwins);
 		pOut.WriteInt8(0);
 		pOut.WriteInt32(ALLIANCE_STUDY_EXP);
-		pOut.WriteInt32(0);
+		pOut.WriteInt32(t_pConn.m_anAllianceStudyTime[0]);
 	}
 
 	// RES_ALLIANCE_BUILD_CREATE (Guild_Data.Build_Create): alliance points, cash, bound cash, then
@@ -292,7 +369,7 @@ public partial class GameServerStandIn
 	{
 		pReq.ReadInt8();				// price type
 		int[] anBuild = { t_pConn.m_nAllianceBuildId++, pReq.ReadInt16(), pReq.ReadInt16(), pReq.ReadInt16(),
-			(int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
+			(int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ALLIANCE_BUILD_LOST };
 		t_pConn.m_listAllianceBuild.Add(anBuild);
 		pOut.WriteInt64(0);
 		pOut.WriteInt32(CASH);
@@ -313,17 +390,18 @@ public partial class GameServerStandIn
 			pOut.WriteInt32(0);
 	}
 
-	// RES_ALLIANCE_BUILD_RECOVERY (WC_GuildBuild.Cure). Request: mode, building id. Alliance points
-	// (none), cash, bound cash, the building as placed.
+	// RES_ALLIANCE_BUILD_RECOVERY (WC_GuildBuild.Cure). Request: mode, building id. The alliance's
+	// points, cash, bound cash, the building as placed, its defence restored (none lost).
 	private void Reply_AllianceBuildRecovery(DataParser pReq, DataParser pOut)
 	{
 		pReq.ReadInt8();				// mode
 		int nId = pReq.ReadInt32();
-		pOut.WriteInt64(0);
+		pOut.WriteInt64(t_pConn.m_lAlliancePoint);
 		pOut.WriteInt32(CASH);
 		pOut.WriteInt32(CASH);
-		int[] anBuild = t_pConn.m_listAllianceBuild.Find(an => an[0] == nId);
-		Write_AllianceBuild(pOut, anBuild ?? new int[] { nId, 0, 0, 0, 0 });
+		int[] anBuild = t_pConn.m_listAllianceBuild.Find(an => an[0] == nId) ?? new int[] { nId, 0, 0, 0, 0, 0 };
+		anBuild[5] = 0;
+		Write_AllianceBuild(pOut, anBuild);
 	}
 
 	// RES_ALLIANCE_BUILD_DELETE (Guild_Data.Build_Destroy): the building named is taken off; -1: no
@@ -352,15 +430,15 @@ public partial class GameServerStandIn
 		}
 	}
 
-	// WC_GuildBuild.Load_GuildBuild: id, building, x, y, defence lost, start, end (built: no time
-	// left), dot.
+	// WC_GuildBuild.Load_GuildBuild: id, building, x, y, defence lost (kept), start, end (built: no
+	// time left), dot.
 	private static void Write_AllianceBuild(DataParser pOut, int[] anBuild)
 	{
 		pOut.WriteInt32(anBuild[0]);
 		pOut.WriteInt16((short)anBuild[1]);
 		pOut.WriteInt16((short)anBuild[2]);
 		pOut.WriteInt16((short)anBuild[3]);
-		pOut.WriteInt32(0);
+		pOut.WriteInt32(anBuild[5]);
 		pOut.WriteInt32(anBuild[4]);
 		pOut.WriteInt32(anBuild[4]);
 		pOut.WriteBoolean(false);
@@ -431,14 +509,14 @@ public partial class GameServerStandIn
 	}
 
 	// RES_ALLIANCE_SHOP_INFO (Inter_Guild_Shop.Load_Info): the player's points, the alliance's
-	// points (none), i16 count, Guild_Shop_Item each: one item in stock.
+	// points, i16 count, Guild_Shop_Item each: one item in stock.
 	private void Reply_AllianceShopInfo(DataParser pReq, DataParser pOut)
 	{
 		pOut.WriteInt64(ALLIANCE_MY_POINT);
-		pOut.WriteInt64(0);
+		pOut.WriteInt64(t_pConn.m_lAlliancePoint);
 		pOut.WriteInt16(1);
 		pOut.WriteInt16(ALLIANCE_SHOP_ITEM);
-		pOut.WriteInt32(ALLIANCE_SHOP_CNT);
+		pOut.WriteInt32(t_pConn.m_nAllianceShopCnt);
 	}
 
 	// RES_ALLIANCE_SHOP_BUY (Inter_Guild_Shop.BuyItem): User_Data.Set_Bag_Item_Data (-1: no bag
