@@ -5,6 +5,7 @@
 // request gets the default reply (out code 0, zeros: no mail kept back, nothing gained, empty
 // lists).
 using System;
+using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Threading;
 
@@ -29,6 +30,12 @@ public partial class GameServerStandIn
 	const int				MAILCHAT_ARMY_SLOTS				= 8;
 	// A line sent goes to the players online this long after its request's reply.
 
+	private partial class ConnState
+	{
+		// REQ_POST_GROUP_CHAT_INVITE: the players invited into each chat room, by the room's UID.
+		public readonly Dictionary<long, List<int>> m_dicChatRoomUser = new Dictionary<long, List<int>>();
+	}
+
 	partial void Add_Replies_MailChat()
 	{
 		m_dicReply[EProtocol.REQ_POST_LIST]					= Reply_PostList;
@@ -37,6 +44,33 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_CHAT_SEND]					= Reply_ChatSend;
 		m_dicReply[EProtocol.REQ_POST_GROUP_CHAT]			= Reply_PostGroupChat;
 		m_dicReply[EProtocol.REQ_POST_GROUP_CHAT_CREATE]	= Reply_PostGroupChatCreate;
+		m_dicReply[EProtocol.REQ_POST_GROUP_CHAT_INVITE]	= Reply_PostGroupChatInvite;
+		m_dicReply[EProtocol.REQ_POST_GROUP_CHAT_INVITE_LIST] = Reply_PostGroupChatInviteList;
+	}
+
+	// RES_POST_GROUP_CHAT_INVITE (Inter_Post_Chatting, nothing read). Request: the room's UID, i8
+	// count, the players' UIDs: kept as the room's members.
+	private void Reply_PostGroupChatInvite(DataParser pReq, DataParser pOut)
+	{
+		long lGroup = pReq.ReadInt64();
+		List<int> listUser;
+		if (!t_pConn.m_dicChatRoomUser.TryGetValue(lGroup, out listUser))
+			t_pConn.m_dicChatRoomUser[lGroup] = listUser = new List<int>();
+		int nCnt = pReq.ReadInt8();
+		for (int i = 0; i < nCnt; ++i)
+			listUser.Add(pReq.ReadInt32());
+	}
+
+	// RES_POST_GROUP_CHAT_INVITE_LIST (Post_Chatting_Group.UserList): i8 count, the UIDs of the
+	// players invited into the room asked for.
+	private void Reply_PostGroupChatInviteList(DataParser pReq, DataParser pOut)
+	{
+		List<int> listUser;
+		if (!t_pConn.m_dicChatRoomUser.TryGetValue(pReq.ReadInt64(), out listUser))
+			listUser = new List<int>();
+		pOut.WriteInt8((sbyte)listUser.Count);
+		foreach (int nUID in listUser)
+			pOut.WriteInt32(nUID);
 	}
 
 	// RES_POST_LIST (User_Data.LoadPostList): chat groups, chat lines, system, guild, war,

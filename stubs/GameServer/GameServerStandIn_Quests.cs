@@ -39,6 +39,20 @@ public partial class GameServerStandIn
 	const int				QUESTS_LUCK_RANKS		= 4;
 	const int				QUESTS_TAG_LENGTH		= 3;
 	const int				QUESTS_NICK_LENGTH		= 48;
+	// The lord-rebel event: lord corps the alliance may call, how long the event runs once started
+	// (the client's timer window), corps slots.
+	const short				QUESTS_LORD_REBEL_CNT	= 3;
+	const int				QUESTS_LORD_REBEL_TIME	= 1800;
+	const sbyte				QUESTS_LORD_REBEL_MAX	= 5;
+
+	private partial class ConnState
+	{
+		// REQ_EVENT_LORDREBEL_START: the count asked for and the event's end (0: not started).
+		public short		m_shLordRebelCnt;
+		public int			m_nLordRebelEnd;
+		// REQ_EVENT_SHAKE_SET: the shake event's joins.
+		public int			m_nShakeJoinCnt;
+	}
 
 	partial void Add_Replies_Quests()
 	{
@@ -48,6 +62,47 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_EVENT_INFO_DETAIL]	= Reply_EventInfoDetail;
 		m_dicReply[EProtocol.REQ_EVENT_LUCK_INFO]	= Reply_EventLuckInfo;
 		m_dicReply[EProtocol.REQ_EVENT_LUCK_START]	= Reply_EventLuckStart;
+		m_dicReply[EProtocol.REQ_EVENT_LORDREBEL_CHECK] = Reply_EventLordRebelCheck;
+		m_dicReply[EProtocol.REQ_EVENT_LORDREBEL_START] = Reply_EventLordRebelStart;
+		m_dicReply[EProtocol.REQ_EVENT_LORDREBEL_CURSTATE] = Reply_EventLordRebelCurState;
+		m_dicReply[EProtocol.REQ_EVENT_SHAKE_SET]	= Reply_EventShakeSet;
+	}
+
+	// RES_EVENT_LORDREBEL_CHECK (Inter_Event_Detail_Base.Check_LordRebel_PrevData): i16 lord corps
+	// count available, i8 the player is the emperor (m_bKing).
+	private void Reply_EventLordRebelCheck(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt16(QUESTS_LORD_REBEL_CNT);
+		pOut.WriteInt8((sbyte)(m_bKing ? 1 : 0));
+	}
+
+	// RES_EVENT_LORDREBEL_START (AllianceEventInfo.Load_AllianceEventInfo): the alliance's event
+	// state, LORD_REBEL, and its two record bytes (none). Request: i16 count, kept with the end.
+	private void Reply_EventLordRebelStart(DataParser pReq, DataParser pOut)
+	{
+		t_pConn.m_shLordRebelCnt = pReq.ReadInt16();
+		t_pConn.m_nLordRebelEnd = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + QUESTS_LORD_REBEL_TIME;
+		pOut.WriteInt8((sbyte)EAllianceEventState.LORD_REBEL);
+		pOut.WriteInt8(0);
+		pOut.WriteInt8(0);
+	}
+
+	// RES_EVENT_LORDREBEL_CURSTATE (LordRebelState_Data.Load_LordRebelState_Data): the count
+	// started with, the end, state IDLE, corps slots, no corps in.
+	private void Reply_EventLordRebelCurState(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt16(t_pConn.m_shLordRebelCnt);
+		pOut.WriteInt32(t_pConn.m_nLordRebelEnd);
+		pOut.WriteInt8((sbyte)ECorpsState.IDLE);
+		pOut.WriteInt8(QUESTS_LORD_REBEL_MAX);
+		pOut.WriteInt8(0);
+	}
+
+	// RES_EVENT_SHAKE_SET (ShakeEvent.Set_ShakeEvnetInfo): i32 joins with this one, i8 joined.
+	private void Reply_EventShakeSet(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt32(++t_pConn.m_nShakeJoinCnt);
+		pOut.WriteInt8(1);
 	}
 
 	// RES_QDAILY_INFO (Day_Quest_Data.Load_Check_Data): day, the counts (one login today), the
