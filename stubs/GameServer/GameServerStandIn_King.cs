@@ -32,6 +32,12 @@ public partial class GameServerStandIn
 	// The king castle on the world map (with the king): its number (one no other map object of the
 	// stand-in has); it stands at the middle of the map (Inter_Base.Go_KingTower).
 	const int				KING_CASTLE_ID		= 9000;
+	// The emperor's flag beside the king castle: its map id, at the tile the client's own jumps to
+	// it name (Day_PopUp GO_ROYAL_FLAG_EMPEROR_GIFT, Quest_Data), a king tower of building 36
+	// (WorldObj_KingTower: EMPEROR_FLAG).
+	const int				KING_FLAG_ID		= 9001;
+	const short				KING_FLAG_X			= 599;
+	const short				KING_FLAG_Y			= 597;
 	// RES_MAP_CLICK_INFO's out code when the king castle's click data follows.
 	const ushort			KING_CLICK_DATA		= 3;
 	// The stand-in's players are named this and their UID (as in the other replies).
@@ -58,6 +64,7 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_ATK_CASTLE_TAX_SET]		= Reply_AtkCastleChange;
 		m_dicReply[EProtocol.REQ_ATK_CASTLE_REWARD_SET]		= Reply_AtkCastleChange;
 		m_dicReply[EProtocol.REQ_ATK_CASTLE_EMPEROR_RECORD]	= Reply_AtkCastleEmperorRecord;
+		m_dicReply[EProtocol.REQ_ATK_CASTLE_REWARD_GET]		= Reply_AtkCastleRewardGet;
 		m_dicReply[EProtocol.REQ_USER_SEARCH]				= Reply_UserSearch;
 		m_dicReply[EProtocol.REQ_RANKING_INFO]				= Reply_RankingInfo;
 		m_dicReply[EProtocol.REQ_RANKING_LORD_TOP]			= Reply_RankingLordTop;
@@ -85,8 +92,9 @@ public partial class GameServerStandIn
 		pOut.WriteBoolean(true);
 	}
 
-	// RES_MAP_TILE_INFO of the other replies; with the king, the king castle stands among the map's
-	// objects (in place of the other replies' empty king tower list, before the empty rebel list).
+	// RES_MAP_TILE_INFO of the other replies; with the king, the king castle and the emperor's flag
+	// stand among the map's objects (in place of the other replies' empty king tower list, before
+	// the empty rebel list).
 	private void Reply_MapTileInfo_King(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
 	{
 		fnPrev(pReq, pOut);
@@ -96,11 +104,16 @@ public partial class GameServerStandIn
 		if (pOut.ReadInt32() != 0)
 			return;
 		pOut.m_nOffset -= 4;
-		pOut.WriteInt16(1);
+		pOut.WriteInt16(2);
 		pOut.WriteInt32(KING_CASTLE_ID);
 		pOut.WriteInt16((short)EBuildName.WORLD_KING_CASTLE);
 		pOut.WriteInt16(CASTLE_X);
 		pOut.WriteInt16(CASTLE_Y);
+		Write_KingHolder(pOut);
+		pOut.WriteInt32(KING_FLAG_ID);
+		pOut.WriteInt16((short)EBuildName.WORLD_GUILD_ADD_SIZE);
+		pOut.WriteInt16(KING_FLAG_X);
+		pOut.WriteInt16(KING_FLAG_Y);
 		Write_KingHolder(pOut);
 		pOut.WriteInt16(0);								// rebels
 	}
@@ -115,14 +128,15 @@ public partial class GameServerStandIn
 		pOut.WriteInt8((sbyte)EMapObjState.IDLE);
 	}
 
-	// RES_MAP_CLICK_INFO: for the king castle (WC_KingTower.Load_Click_Info), out code 3 and its
-	// holder, none; for any other object that of the other replies (or the default).
+	// RES_MAP_CLICK_INFO: for the king castle and the emperor's flag (WC_KingTower.Load_Click_Info),
+	// out code 3 and the holder, none; for any other object that of the other replies (or the
+	// default).
 	private void Reply_MapClickInfo_King(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
 	{
 		pReq.ReadInt16();								// server
 		int nMapUID = pReq.ReadInt32();
 		pReq.m_nOffset = 0;
-		if (!m_bKing || nMapUID != KING_CASTLE_ID)
+		if (!m_bKing || (nMapUID != KING_CASTLE_ID && nMapUID != KING_FLAG_ID))
 		{
 			if (fnPrev != null)
 				fnPrev(pReq, pOut);
@@ -218,6 +232,24 @@ public partial class GameServerStandIn
 		int nPack = pReq.ReadInt32();
 		for (int i = 0; i < KING_PACK_CNT; ++i)
 			pOut.WriteInt8((sbyte)(i == nPack ? KING_PACK_MAX - 1 : KING_PACK_MAX));
+	}
+
+	// RES_ATK_CASTLE_REWARD_GET (User_Data.GetEmperorGift: Load_Post_Get_Item): no resource, cash,
+	// point or level change; the bag entry and the item received of the royal gift set (the first,
+	// as RES_ATK_CASTLE_OTHER_INFO sends it), one; no generals or treasures.
+	private void Reply_AtkCastleRewardGet(DataParser pReq, DataParser pOut)
+	{
+		for (int i = 0; i < 6; ++i)
+			pOut.WriteInt8(0);
+		pOut.WriteInt16(1);
+		Write_BagItem(pOut, s_ashKingGift[0], 1);
+		pOut.WriteInt16(0);
+		pOut.WriteInt16(0);
+		pOut.WriteInt16(1);
+		pOut.WriteInt8((sbyte)EItemKind.SHOP);
+		pOut.WriteInt16(s_ashKingGift[0]);
+		pOut.WriteInt32(0);
+		pOut.WriteInt32(1);
 	}
 
 	// RES_ATK_CASTLE_EMPEROR_RECORD (Inter_King_History.Load_History): the past kings.

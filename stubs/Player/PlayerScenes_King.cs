@@ -64,6 +64,9 @@ public static partial class PlayerScenes
 		// The world map with the king (GAME_KING): the king castle, and the player's castle as the
 		// king's (WorldMap_Object.Loading_User: Grade_0), its area pulsing under it.
 		s_dicPrefabType["3D/World/King/King"] = typeof(WorldObj_KingTower);
+		// The emperor's flag: its model (WorldObj_KingTower.Set_Flag_Mark takes child 0).
+		s_dicPrefabType["3D/World/King/Flag"] = typeof(WorldObj_KingTower);
+		Add_Prefab("3D/World/King/Flag", objPrefab => new GameObject("Flag").transform.SetParent(objPrefab.transform));
 		s_dicPrefabType["3D/World/User/Grade/Grade_0"] = typeof(WorldObj_User);
 		Add_Prefab("3D/World/User/Grade/Grade_0", objPrefab =>
 		{
