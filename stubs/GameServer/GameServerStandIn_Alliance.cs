@@ -84,6 +84,8 @@ public partial class GameServerStandIn
 		// The refill times of the donation counts (domestic, military): later by each donation,
 		// now again after REQ_ALLIANCE_TECHNOLOGY_CNT_INIT.
 		public readonly int[] m_anAllianceStudyTime = new int[2];
+		// The time the player joined: that of the first REQ_ALLIANCE_TECHNOLOGY_INFO.
+		public int			m_nAllianceJoinTime;
 		// The alliance's points less the stockings; the shop's stock with those stocked.
 		public long			m_lAlliancePoint	= ALLIANCE_POINT;
 		public int			m_nAllianceShopCnt	= ALLIANCE_SHOP_CNT;
@@ -332,15 +334,18 @@ public partial class GameServerStandIn
 	}
 
 	// RES_ALLIANCE_TECHNOLOGY_INFO (Guild_Data.Sync_GuildStudy): no research progress of either
-	// kind, the refill times of the donation counts kept, the time the player joined: now (every start
-	// has no alliance, so it was joined in this session), no priority research (EStudyKind.NONE).
+	// kind, the refill times of the donation counts kept, the time the player joined: that of the
+	// first ask (every start has no alliance, so it was joined in this session), no priority
+	// research (EStudyKind.NONE).
 	private void Reply_AllianceTechnologyInfo(DataParser pReq, DataParser pOut)
 	{
 		pOut.WriteInt8(0);
 		pOut.WriteInt8(0);
 		pOut.WriteInt32(t_pConn.m_anAllianceStudyTime[0]);
 		pOut.WriteInt32(t_pConn.m_anAllianceStudyTime[1]);
-		pOut.WriteInt32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+		if (t_pConn.m_nAllianceJoinTime == 0)
+			t_pConn.m_nAllianceJoinTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		pOut.WriteInt32(t_pConn.m_nAllianceJoinTime);
 		pOut.WriteInt8((sbyte)EStudyKind.NONE);
 		pOut.WriteInt8(0);
 	}
