@@ -14,6 +14,8 @@ public class AllianceTests
 	const float			DONATE_WAIT			= 5.5f;
 	// A tile of the world map where the main building may stand (outside the royal area).
 	const int			BUILD_TILE			= 560;
+	// The stand-in's other members: 2001, 2002.
+	const int			ALLIANCE_MEMBER_UID	= 2001;
 
 	readonly CitySession m_pCity;
 
@@ -92,8 +94,10 @@ public class AllianceTests
 		}
 	}
 
+	// Helping counts for the help daily quest; a member invited into the mail's chat room is then
+	// among its members (job 23), counted with the player, and not offered again.
 	[Fact]
-	public void HelpingSendsHelpToTheRequestsShown()
+	public void HelpingSendsHelpToTheRequestsShownAndAnInvitedMemberJoinsTheChatRoom()
 	{
 		m_pCity.ToCity();
 		try
@@ -107,6 +111,26 @@ public class AllianceTests
 			string strShow = m_pCity.Do("show");
 			Assert.Contains("screens: Inter_BaseInter > Inter_Guild\n", strShow);
 			Assert.Contains("centre message: 61\n", strShow);
+			Assert.Equal(1, GameMgr.Instance.m_pUserData.m_pDayQuest.Search_Quest(EQuestKind.GUILD_HELP).nCnt);
+
+			Do_Ok("call Inter_Guild.CloseBtn");
+			Do_Ok("call Inter_Base.Go_Post");
+			if (m_pCity.Do("show").Contains("popup: Msg_OK #"))
+				Do_Ok("call Msg_OK.OKBtn");
+			Do_Ok("call Inter_Post_List.ChangeList 0");
+			m_pCity.Do("wait 0.2");
+			Do_Ok("call Post_List_Item.View_DetailInfo");
+			Do_Sent("call Inter_Post_Chatting.InviteBtn", EProtocol.REQ_POST_GROUP_CHAT_INVITE_LIST);
+			Do_Ok("call Msg_ChatRoom_Invite.ViewListBtn 1");
+			Assert.Contains("Item_0/txtName: Player2002\n", m_pCity.Do("show"));
+			Do_Ok("call ChatRoom_Invite_Member_List_Item.Set_Select");
+			Do_Sent("call Msg_ChatRoom_Invite.InviteBtn", EProtocol.REQ_POST_GROUP_CHAT_INVITE);
+			// Room 1, one player: 2002.
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_POST_GROUP_CHAT_INVITE(") && s.Contains("B: 01 00 00 00 00 00 00 00 01 d2 07 00 00 "));
+			Do_Ok("call Inter_Post_Chatting.InviteBtn");
+			m_pCity.Do("wait 0.3");
+			Assert.Contains("Msg_ChatRoom_Invite(Clone)/txtCnt: 304 2/0\n", m_pCity.Do("show"));
+			Assert.True(((Msg_ChatRoom_Invite)UnityEngine.Object.FindObjectOfType(typeof(Msg_ChatRoom_Invite))).Check_User(ALLIANCE_MEMBER_UID + 1));
 		}
 		finally
 		{
@@ -129,7 +153,22 @@ public class AllianceTests
 			// Resources (0), alliance domestic research (4), research 0.
 			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_ALLIANCE_TECHNOLOGY_CON(") && s.Contains("B: 00 04 00 "));
 			m_pCity.Do("wait 0.3");
-			Assert.Contains("Item_0/txtExp: 100 / 600\n", m_pCity.Do("show"));
+			string strShow = m_pCity.Do("show");
+			Assert.Contains("Item_0/txtExp: 100 / 600\n", strShow);
+			Assert.Contains("Item_0/txtCnt: 4 / 5\n", strShow);
+
+			// The count runs out after five: the reset (cash) is offered and done.
+			for (int i = 0; i < 4; ++i)
+			{
+				Do_Ok("call Guild_Study_List_Item.Give_ResBtn");
+				m_pCity.Do("wait 0.3");
+			}
+			Assert.Contains("Item_0/txtCnt: 0 / 5\n", m_pCity.Do("show"));
+			Do_Ok("call Guild_Study_List_Item.Give_ResBtn");
+			Assert.Contains("popup: Msg_Guild_Study_Cnt_Init #32", m_pCity.Do("show"));
+			strShow = Do_Sent("call MsgPopup.YesBtn", EProtocol.REQ_ALLIANCE_TECHNOLOGY_CNT_INIT);
+			Assert.Contains("Item_0/txtCnt: 5 / 5\n", strShow);
+			Assert.Contains("cash 10000 bound cash 10000", strShow);
 		}
 		finally
 		{
@@ -162,23 +201,47 @@ public class AllianceTests
 			Assert.Contains("screens: Inter_BaseInter\n", strShow);
 			Assert.Contains("cash 10000 bound cash 10000", strShow);
 
-			// In view it shows on the map; its menu's info entry (1) opens its info screen, where a
-			// repair with alliance points (none) is refused and one with cash is sent.
-			Do_Ok("call Inter_Sub_WorldMap.WorldMap_MovePosBtn");
-			m_pCity.Do("set Msg_WorldMap_MovePos.m_sUI.paInput[0] " + (BUILD_TILE - 2));
-			m_pCity.Do("set Msg_WorldMap_MovePos.m_sUI.paInput[1] " + (BUILD_TILE - 2));
-			Do_Ok("call Msg_WorldMap_MovePos.YesBtn");
-			m_pCity.Do("wait 1");
+			// In view it shows on the map, half its defence lost; its menu's info entry (1) opens its
+			// info screen, where a repair with alliance points (none) is refused and one with cash
+			// restores it.
+			Move_To(BUILD_TILE - 2, BUILD_TILE - 2);
 			Do_Ok("call Inter_Sub_WorldMap.SelectObj WorldObj_Guild");
 			Assert.Contains("m_pSelectMenu/objActive/txtLabel: [WLF]30\n", m_pCity.Do("show"));
 			Do_Ok("call Select_ObjMenu.Select_Menu 1");
+			strShow = m_pCity.Do("show");
+			Assert.Contains("Inter_World_Build_Info_Guild(Clone)/txtInfo: 405 1750/3500", strShow);
+			Assert.Contains("txtPrice: </AC> 10\n", strShow);
 			Do_Ok("call Inter_World_Build_Info_Guild.Cure_Point");
 			strShow = m_pCity.Do("show");
 			Assert.Contains("screens: Inter_BaseInter > Inter_World_Build_Info_Guild\n", strShow);
 			Assert.Contains("centre message: 31\n", strShow);
 			Assert.Contains("cash 10000 bound cash 10000", Do_Sent("call Inter_World_Build_Info_Guild.Cure_Cash", EProtocol.REQ_ALLIANCE_BUILD_RECOVERY));
+			Do_Ok("call Inter_Sub_WorldMap.SelectObj WorldObj_Guild");
+			Do_Ok("call Select_ObjMenu.Select_Menu 1");
+			Assert.Contains("Inter_World_Build_Info_Guild(Clone)/txtInfo: 405 3500/3500\n", m_pCity.Do("show"));
+			Do_Ok("call Inter_World_Build_Info_Guild.CloseBtn");
+
+			// With the main building the head starts the lord-rebel event (job 21) from the events
+			// of the city's affairs building, with two lord corps of the three available: it runs.
+			Do_Ok("call Inter_Base.DomesticBtn");
+			Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Do("call Inter_Base.Move_Cam_Build 14").StartsWith("called")
+				&& UnityEngine.Object.FindObjectOfType(typeof(BuildBtnMenu)) != null, CitySession.TIME_LIMIT), m_pCity.Do("show"));
+			Do_Sent("call BuildBtnMenu#1.SelectBtn", EProtocol.REQ_EVENT_INFO);
+			Do_Sent("call Event_List_Item#3.DetailInfo", EProtocol.REQ_EVENT_LORDREBEL_CHECK);
+			Do_Ok("call Inter_Event_Detail_Base.Click_RightButton");
+			Do_Ok("call Msg_Select_LordRebel_Count.UpBtn");
+			Assert.Contains("popup: Msg_Select_LordRebel_Count #75: 879 / 874 / 873 / 2\n", m_pCity.Do("show"));
+			strShow = Do_Sent("call Msg_Select_LordRebel_Count.EtcBtn", EProtocol.REQ_EVENT_LORDREBEL_CURSTATE);
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_EVENT_LORDREBEL_START(") && s.Contains("B: 02 00 "));
+			Assert.Contains("screens: Inter_BaseInter\n", strShow);
+			Assert.Contains("centre message: 135\n", strShow);
+			Assert.Contains("Domestic/ptxtTimer: 0:29:5", strShow);
+			Assert.Equal(2, GameMgr.Instance.m_pAllianceEventInfo.m_pLordRebelStateData.nLordCorpsCount);
 
 			// Taken down, it stays off the map the client reloads.
+			Do_Ok("call Inter_Base.WorldMapBtn");
+			Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Do("show").Contains("scene: 3 WORLDMAP\n"), CitySession.TIME_LIMIT));
+			Move_To(BUILD_TILE - 2, BUILD_TILE - 2);
 			Do_Ok("call Inter_Sub_WorldMap.SelectObj WorldObj_Guild");
 			Do_Ok("call Select_ObjMenu.Select_Menu 1");
 			Do_Ok("call Inter_World_Build_Info_Guild.DestroyBuild");
@@ -192,14 +255,28 @@ public class AllianceTests
 		}
 	}
 
+	// The manage screen's badges count the join requests (2) and the relation request (1); the
+	// alliance's flag is made from a device picture (the flag screen's gallery).
 	[Fact]
 	public void TheWarehouseDividesAResourceTheShopSellsAStockedItemAndTheRecordsHaveRows()
 	{
+		string strDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "alliance_pictures_" + Guid.NewGuid().ToString("N"));
+		System.IO.Directory.CreateDirectory(strDir);
+		System.IO.File.WriteAllBytes(System.IO.Path.Combine(strDir, "a.png"), new UnityEngine.Texture2D(64, 48).EncodeToPNG());
 		m_pCity.ToCity();
 		try
 		{
 			Create_Alliance();
-			Do_Ok("call Inter_Guild.ViewManage");
+			string strShow = Do_Sent("call Inter_Guild.ViewManage", EProtocol.REQ_ALLIANCE_COUNT);
+			Assert.Contains("Inter_Guild_Manage(Clone)/pCnt/m_txtValue: 2\n", strShow);
+			Assert.Contains("Inter_Guild_Manage(Clone)/pCnt/m_txtValue: 1\n", strShow);
+			UnityEngine.AndroidJavaObject.PicturesFolder = strDir;
+			Do_Ok("call Inter_Guild_Manage.Click_Btn 3");
+			Do_Ok("call Inter_Guild_Flag_Change.Set_CustomMark");
+			Do_Ok("call Inter_Gallery_list.Select_Pos 0");
+			Do_Ok("call Inter_MakeProfile_Img.ImageSet");
+			Assert.Contains("screens: Inter_BaseInter > Inter_Guild > Inter_Guild_Manage\n", Do_Sent("call MsgPopup.YesBtn", EProtocol.REQ_ALLIANCE_FLAG_CUSTOM_SET));
+			Assert.Equal(200, GameMgr.Instance.m_pUserData.m_pGuild.m_lMark);
 			Do_Ok("call Inter_Guild_Manage.Click_Btn 4");
 			Assert.Contains("Inter_Guild_WareHouse(Clone)/txtCnt: 1,000\n", m_pCity.Do("show"));
 			Do_Ok("call Inter_Guild_WareHouse.DisperseBtn 1");
@@ -235,7 +312,7 @@ public class AllianceTests
 			Do_Ok("call Inter_Guild_Friendship_State.CloseBtn");
 			Do_Ok("call Inter_Guild_Manage.Click_Btn 6");
 			m_pCity.Do("wait 0.3");
-			string strShow = m_pCity.Do("show");
+			strShow = m_pCity.Do("show");
 			Assert.Contains("Item_0/txtGuildName: Alliance2\n", strShow);
 			Assert.Contains("txtCnt: 1/2\n", strShow);
 			Assert.DoesNotContain("Alliance3", strShow);
@@ -258,7 +335,9 @@ public class AllianceTests
 		}
 		finally
 		{
+			UnityEngine.AndroidJavaObject.PicturesFolder = null;
 			m_pCity.m_pHost.Stop();
+			System.IO.Directory.Delete(strDir, true);
 		}
 	}
 
@@ -288,8 +367,8 @@ public class AllianceTests
 	}
 
 	// The checks: a search or an invite search under 3 characters (centre message 1), a donation
-	// right after joining (27), a flag with no main building (56), stocking the shop with too few
-	// alliance points (31), help with nobody asking (nothing sent); and creating.
+	// right after joining (27), a flag with no main building (56), stocking the shop beyond the
+	// alliance points (enough for one: 31), help with nobody asking (nothing sent); and creating.
 	[Fact]
 	public void ShortSearchesEarlyDonationsMissingBuildingsAndPointsAreRefused()
 	{
@@ -325,6 +404,14 @@ public class AllianceTests
 			Do_Ok("call Inter_Guild_Build.CloseBtn");
 
 			Do_Ok("call Inter_Guild.ViewShop");
+			Do_Ok("call Inter_Guild_Shop.ChangeList 1");
+			Do_Ok("call Guild_Shop_List_Item.BuyBtn");
+			Do_Sent("call MsgPopup.YesBtn", EProtocol.REQ_ALLIANCE_SHOP_ITEM_SET);
+			// Row 0; in stock one more.
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_ALLIANCE_SHOP_ITEM_SET(") && s.Contains("B: 00 00 "));
+			Assert.Contains("Item_0/ptxtPrice: </GP> <color=#ff0000>100</color>\n", m_pCity.Do("show"));
+			Do_Ok("call Inter_Guild_Shop.ChangeList 0");
+			Assert.Contains("Item_0/txtCnt: x 6\n", m_pCity.Do("show"));
 			Do_Ok("call Inter_Guild_Shop.ChangeList 1");
 			Do_Ok("call Guild_Shop_List_Item.BuyBtn");
 			string strShow = m_pCity.Do("show");
@@ -375,6 +462,16 @@ public class AllianceTests
 		Assert.Contains("screens: Inter_BaseInter > Inter_Guild\n", strShow);
 		Assert.Contains("Inter_Guild(Clone)/txtName: [ WLF ] | Wolves\n", strShow);
 		Assert.Contains("Inter_Guild(Clone)/txtNotice: Hello\n", strShow);
+	}
+
+	// The world map's move button to tile (nX, nY).
+	void Move_To(int nX, int nY)
+	{
+		Do_Ok("call Inter_Sub_WorldMap.WorldMap_MovePosBtn");
+		m_pCity.Do("set Msg_WorldMap_MovePos.m_sUI.paInput[0] " + nX);
+		m_pCity.Do("set Msg_WorldMap_MovePos.m_sUI.paInput[1] " + nY);
+		Do_Ok("call Msg_WorldMap_MovePos.YesBtn");
+		m_pCity.Do("wait 1");
 	}
 
 	// A player command that sent eRequest, and the screen once its reply is taken in.

@@ -196,7 +196,8 @@ public class KingTests
 	}
 
 	// The siege board on the HUD; on the world map the king castle's menu opens the past kings and
-	// the siege information, and another player's castle the appointment of that player.
+	// the siege information, another player's castle the appointment of that player, and the
+	// emperor's flag its gift.
 	[Fact]
 	public void TheKingCastleOnTheWorldMapOpensThePastKingsTheSiegeAndAppointments()
 	{
@@ -239,6 +240,30 @@ public class KingTests
 			strShow = m_pCity.Do("show");
 			Assert.Contains("screens: Inter_BaseInter > Inter_King_Manage\n", strShow);
 			Assert.Contains("ptxtSelectUserInfo: 811\n", strShow);
+
+			// The emperor's flag beside the castle: its gift (menu 1) gives the royal gift's item
+			// (ShopData row 120); a second claim is refused (centre message SEND_EMPEROR_ERR).
+			Do_Ok("call Inter_King_Manage.CloseBtn");
+			Do_Ok("call Inter_Sub_WorldMap.WorldMap_MovePosBtn");
+			m_pCity.Do("set Msg_WorldMap_MovePos.m_sUI.paInput[0] 598");
+			m_pCity.Do("set Msg_WorldMap_MovePos.m_sUI.paInput[1] 596");
+			Do_Ok("call Msg_WorldMap_MovePos.YesBtn");
+			m_pCity.Do("wait 1");
+			Do_Ok("call Inter_Base.World_Select_Object WorldObj_KingTower#1");
+			m_pCity.Do("wait 0.5");
+			Assert.Contains("m_pSelectMenu/objActive/txtLabel: 799\n", m_pCity.Do("show"));
+			Do_Ok("call Select_ObjMenu.Select_Menu 1");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_ATK_CASTLE_REWARD_GET));
+			m_pCity.Do("wait 0.3");
+			strShow = m_pCity.Do("show");
+			Assert.Contains("popup: Msg_Item_List #0: 799 / 120 / X 1", strShow);
+			Do_Ok("call MsgPopup.YesBtn");
+			Do_Ok("call Inter_Base.World_Select_Object WorldObj_KingTower#1");
+			m_pCity.Do("wait 0.5");
+			Do_Ok("call Select_ObjMenu.Select_Menu 1");
+			m_pCity.Do("wait 0.3");
+			Assert.Contains("centre message: " + ECenterMsg.SEND_EMPEROR_ERR + "\n", m_pCity.Do("show"));
+			Assert.Single(m_pCity.Requests(), s => s.StartsWith("REQ_ATK_CASTLE_REWARD_GET("));
 		}
 	}
 

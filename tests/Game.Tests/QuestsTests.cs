@@ -129,7 +129,7 @@ public class QuestsTests
 	}
 
 	// Job 21's other events: a stage event asks for its details, the lottery for its cards, the
-	// rebel events need an alliance (centre message 0), a shake joins the shake event.
+	// rebel events need an alliance (centre message 0), a shake joins the shake event once.
 	[Fact]
 	public void StageLotteryRebelAndShakeEvents()
 	{
@@ -158,6 +158,10 @@ public class QuestsTests
 		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_EVENT_SHAKE_SET));
 		m_pCity.Do("wait 0.5");
 		Assert.Contains("centre message: 138\n", m_pCity.Do("show"));
+		// Joined: the next collect does not join again.
+		m_pCity.Do("call Inter_Base.GetAll");
+		m_pCity.Do("wait 0.3");
+		Assert.Single(Requests(EProtocol.REQ_EVENT_SHAKE_SET));
 	}
 
 	// Job 44: with the tutorial unfinished in the login, the city starts the first lesson: its talk
