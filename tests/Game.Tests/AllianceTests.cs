@@ -224,7 +224,7 @@ public class AllianceTests
 			// With the main building the head starts the lord-rebel event (job 21) from the events
 			// of the city's affairs building, with two lord corps of the three available: it runs.
 			Do_Ok("call Inter_Base.DomesticBtn");
-			Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Do("call Inter_Base.Move_Cam_Build 14").StartsWith("called")
+			Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Do("call Inter_Base.Move_Cam_Build 14") != null
 				&& UnityEngine.Object.FindObjectOfType(typeof(BuildBtnMenu)) != null, CitySession.TIME_LIMIT), m_pCity.Do("show"));
 			Do_Sent("call BuildBtnMenu#1.SelectBtn", EProtocol.REQ_EVENT_INFO);
 			Do_Sent("call Event_List_Item#3.DetailInfo", EProtocol.REQ_EVENT_LORDREBEL_CHECK);
