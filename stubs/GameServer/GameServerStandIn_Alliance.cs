@@ -50,6 +50,8 @@ public partial class GameServerStandIn
 	const int				ALLIANCE_DONATION	= 100;
 	const int				ALLIANCE_TAX		= 100;
 	const int				ALLIANCE_RECORD_AGE	= 3600;
+	// The head of a guild not created by the player: this UID plus the guild's index.
+	const int				ALLIANCE_LEADER_UID	= 5000;
 
 	private partial class ConnState
 	{
@@ -66,6 +68,27 @@ public partial class GameServerStandIn
 		{
 			new int[] { ALLIANCE_ASK_IDX, (int)EFriendshipGrade.ALLIANCE_RES },
 		};
+		// The guild the player is in (REQ_ALLIANCE_CREATE: ALLIANCE_IDX, _JOIN: the one joined; 0:
+		// none), since when; its flag (REQ_ALLIANCE_FLAG_ICON_SET).
+		public int			m_nAllianceIdx;
+		public int			m_nAllianceJoinTime;
+		public long			m_lAllianceMark;
+		// Its members (UID, EGuildMemberGrade), set at a create or join; _INCREASE sets a grade,
+		// _KICKOUT takes one out, an accepted _MEMBER_VERIFY adds one.
+		public readonly List<int[]> m_listAllianceMember = new List<int[]>();
+		// Players invited (REQ_ALLIANCE_INVITE_SEND) and join requests answered (_MEMBER_VERIFY).
+		public readonly List<int> m_listAllianceInvited = new List<int>();
+		public readonly List<int> m_listAllianceVerified = new List<int>();
+		// REQ_ALLIANCE_TECHNOLOGY_CON: points donated to each research (kind << 8 | index);
+		// _PRIORITY_SET: the priority research (kind, index).
+		public readonly Dictionary<int, int> m_dicAllianceStudy = new Dictionary<int, int>();
+		public sbyte		m_byStudyPriority	= (sbyte)EStudyKind.NONE;
+		public sbyte		m_byStudyPriorityIdx;
+		// The warehouse (less what REQ_ALLIANCE_DEPOT_DIVIDE divided), the shop's stock (less what
+		// _SHOP_BUY bought), the corps that joined the rally (REQ_WAR_TAR_TO RALLY_MOVE; -1: none).
+		public readonly long[] m_alAllianceDepot = { ALLIANCE_DEPOT_RES, ALLIANCE_DEPOT_RES, ALLIANCE_DEPOT_RES, ALLIANCE_DEPOT_RES, ALLIANCE_DEPOT_RES };
+		public int			m_nAllianceShopCnt	= ALLIANCE_SHOP_CNT;
+		public sbyte		m_byAllianceRallyCorps = -1;
 	}
 
 	partial void Add_Replies_Alliance()
@@ -99,6 +122,13 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_ALLIANCE_DONATION_RANK] = Reply_AllianceDonationRank;
 		m_dicReply[EProtocol.REQ_ALLIANCE_STATE_RECORD]	= Reply_AllianceStateRecord;
 		m_dicReply[EProtocol.REQ_ALLIANCE_DEPOT_RECORD]	= Reply_AllianceDepotRecord;
+		m_dicReply[EProtocol.REQ_ALLIANCE_NOTICE_SET]	= Reply_AllianceNoticeSet;
+		m_dicReply[EProtocol.REQ_ALLIANCE_INCREASE]		= Reply_AllianceIncrease;
+		m_dicReply[EProtocol.REQ_ALLIANCE_KICKOUT]		= Reply_AllianceKickout;
+		m_dicReply[EProtocol.REQ_ALLIANCE_INVITE_SEND]	= Reply_AllianceInviteSend;
+		m_dicReply[EProtocol.REQ_ALLIANCE_MEMBER_VERIFY] = Reply_AllianceMemberVerify;
+		m_dicReply[EProtocol.REQ_ALLIANCE_TECHNOLOGY_PRIORITY_SET] = Reply_AllianceTechnologyPrioritySet;
+		m_dicReply[EProtocol.REQ_ALLIANCE_DEPOT_DIVIDE]	= Reply_AllianceDepotDivide;
 	}
 
 	// RES_ALLIANCE_SEARCH (Inter_JoinGuild.Search_Guild): i16 count, Guild_Data.Load_GuildInfo
@@ -136,27 +166,107 @@ public partial class GameServerStandIn
 		t_pConn.m_strAllianceName = pReq.ReadNameString();
 		t_pConn.m_strAllianceTag = pReq.ReadString(GameDefine.MAX_TAG_LENGTH);
 		t_pConn.m_strAllianceNotice = pReq.ReadInfoString();
+		Set_AllianceJoined(ALLIANCE_IDX);
 		pOut.WriteInt32(CASH);
 		pOut.WriteInt32(CASH);
 		pOut.WriteInt32(ALLIANCE_IDX);
 	}
 
-	// RES_ALLIANCE_JOIN (User_Data.Guild_Join): the index of the guild joined (the one asked for).
+	// RES_ALLIANCE_JOIN (User_Data.Guild_Join): the index of the guild joined (the one asked for),
+	// where the player is a plain member.
 	private void Reply_AllianceJoin(DataParser pReq, DataParser pOut)
 	{
 		pReq.ReadInt64();				// invitation mail UID
-		pOut.WriteInt32(pReq.ReadInt32());
+		int nIdx = pReq.ReadInt32();
+		t_pConn.m_strAllianceName = null;
+		t_pConn.m_strAllianceNotice = null;
+		Set_AllianceJoined(nIdx);
+		pOut.WriteInt32(nIdx);
+	}
+
+	// The player is in guild nIdx from now: its members as Alliance_Members gives them.
+	private void Set_AllianceJoined(int nIdx)
+	{
+		t_pConn.m_nAllianceIdx = nIdx;
+		t_pConn.m_nAllianceJoinTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		t_pConn.m_listAllianceMember.Clear();
+		t_pConn.m_listAllianceMember.AddRange(Alliance_Members(nIdx));
+	}
+
+	// The members of guild nIdx: the player's guild's as kept; another's: its head and the two
+	// plain members (the player too, as the head of the guild it created or a member of one
+	// joined, when nIdx is the player's).
+	private List<int[]> Alliance_Members(int nIdx)
+	{
+		if (nIdx == t_pConn.m_nAllianceIdx && t_pConn.m_listAllianceMember.Count > 0)
+			return t_pConn.m_listAllianceMember;
+		List<int[]> listMember = new List<int[]>();
+		int nHead = Alliance_Head(nIdx);
+		listMember.Add(new int[] { nHead, (int)EGuildMemberGrade.HEAD_MASTER });
+		if (nIdx == t_pConn.m_nAllianceIdx && nHead != m_nUID)
+			listMember.Add(new int[] { m_nUID, (int)EGuildMemberGrade.MEMBER });
+		for (int i = 0; i < ALLIANCE_MEMBER_CNT; ++i)
+			listMember.Add(new int[] { ALLIANCE_MEMBER_UID + i, (int)EGuildMemberGrade.MEMBER });
+		return listMember;
+	}
+
+	// The head of guild nIdx: the player of the guild it created, else ALLIANCE_LEADER_UID + nIdx.
+	private int Alliance_Head(int nIdx)
+	{
+		return nIdx == ALLIANCE_IDX && t_pConn.m_nAllianceIdx == ALLIANCE_IDX ? m_nUID : ALLIANCE_LEADER_UID + nIdx;
 	}
 
 	// RES_ALLIANCE_MEMBER_LIST (Guild_Data.Load_MemberList): i16 count, Load_MemberInfo each, i8
-	// member-cap study level. The player heads the guild; the others are plain members.
+	// member-cap study level: the members of the guild asked for.
 	private void Reply_AllianceMemberList(DataParser pReq, DataParser pOut)
 	{
-		pOut.WriteInt16((short)(1 + ALLIANCE_MEMBER_CNT));
-		Write_AllianceMember(pOut, m_nUID, EGuildMemberGrade.HEAD_MASTER);
-		for (int i = 0; i < ALLIANCE_MEMBER_CNT; ++i)
-			Write_AllianceMember(pOut, ALLIANCE_MEMBER_UID + i, EGuildMemberGrade.MEMBER);
+		List<int[]> listMember = Alliance_Members(pReq.ReadInt32());
+		pOut.WriteInt16((short)listMember.Count);
+		foreach (int[] anMember in listMember)
+			Write_AllianceMember(pOut, anMember[0], (EGuildMemberGrade)anMember[1]);
 		pOut.WriteInt8(0);
+	}
+
+	// RES_ALLIANCE_INCREASE (Default_User_Data grade change, nothing read): the member named gets
+	// the grade sent.
+	private void Reply_AllianceIncrease(DataParser pReq, DataParser pOut)
+	{
+		int nUID = pReq.ReadInt32();
+		sbyte byGrade = pReq.ReadInt8();
+		foreach (int[] anMember in t_pConn.m_listAllianceMember)
+			if (anMember[0] == nUID)
+				anMember[1] = byGrade;
+	}
+
+	// RES_ALLIANCE_KICKOUT (Guild_Data.KickOut, nothing read): the member named is out.
+	private void Reply_AllianceKickout(DataParser pReq, DataParser pOut)
+	{
+		int nUID = pReq.ReadInt32();
+		t_pConn.m_listAllianceMember.RemoveAll(anMember => anMember[0] == nUID);
+	}
+
+	// RES_ALLIANCE_INVITE_SEND (Invite_UserList_Item.InviteBtn, code 0, nothing read): the player
+	// named is invited.
+	private void Reply_AllianceInviteSend(DataParser pReq, DataParser pOut)
+	{
+		t_pConn.m_listAllianceInvited.Add(pReq.ReadInt32());
+	}
+
+	// RES_ALLIANCE_MEMBER_VERIFY (Guild_Application_List_Item.Verify, nothing read). Request: 0
+	// refused, 1 accepted; the player asking: answered, a member if accepted.
+	private void Reply_AllianceMemberVerify(DataParser pReq, DataParser pOut)
+	{
+		sbyte byAccept = pReq.ReadInt8();
+		int nUID = pReq.ReadInt32();
+		t_pConn.m_listAllianceVerified.Add(nUID);
+		if (byAccept == 1)
+			t_pConn.m_listAllianceMember.Add(new int[] { nUID, (int)EGuildMemberGrade.MEMBER });
+	}
+
+	// RES_ALLIANCE_NOTICE_SET (Guild_Data.NoticeChange, nothing read): the notice sent is kept.
+	private void Reply_AllianceNoticeSet(DataParser pReq, DataParser pOut)
+	{
+		t_pConn.m_strAllianceNotice = pReq.ReadInfoString();
 	}
 
 	// RES_ALLIANCE_RELATIONSHIP_SET (GuildList_Item.SetUPBtn): the guild asked for with the
@@ -208,35 +318,43 @@ public partial class GameServerStandIn
 		pOut.WriteInt16(pReq.ReadInt16());
 	}
 
-	// RES_ALLIANCE_NAME_CHANGE (Guild_Data.NameChange): the change type sent, cash, bound cash.
+	// RES_ALLIANCE_NAME_CHANGE (Guild_Data.NameChange): the change type sent, cash, bound cash. The
+	// name and tag sent are kept.
 	private void Reply_AllianceNameChange(DataParser pReq, DataParser pOut)
 	{
 		pOut.WriteInt8(pReq.ReadInt8());
+		t_pConn.m_strAllianceName = pReq.ReadNameString();
+		t_pConn.m_strAllianceTag = pReq.ReadString(GameDefine.MAX_TAG_LENGTH);
 		pOut.WriteInt32(CASH);
 		pOut.WriteInt32(CASH);
 	}
 
-	// RES_ALLIANCE_FLAG_ICON_SET (Inter_Guild_Flag_Change.Set_Mark): cash, bound cash, the flag sent.
+	// RES_ALLIANCE_FLAG_ICON_SET (Inter_Guild_Flag_Change.Set_Mark): cash, bound cash, the flag sent
+	// (kept).
 	private void Reply_AllianceFlagIconSet(DataParser pReq, DataParser pOut)
 	{
+		t_pConn.m_lAllianceMark = pReq.ReadInt64();
 		pOut.WriteInt32(CASH);
 		pOut.WriteInt32(CASH);
-		pOut.WriteInt64(pReq.ReadInt64());
+		pOut.WriteInt64(t_pConn.m_lAllianceMark);
 	}
 
-	// RES_ALLIANCE_INVITE_USER_LIST (Inter_Guild_Invite.Recommend_List): players to invite on the
-	// first page (offset 0), none on later ones; then an i16 count of players already invited
-	// (none).
+	// RES_ALLIANCE_INVITE_USER_LIST (Inter_Guild_Invite.Recommend_List): players to invite (not
+	// members) on the first page (offset 0), none on later ones; then an i16 count and the UIDs of
+	// the players already invited.
 	private void Reply_AllianceInviteUserList(DataParser pReq, DataParser pOut)
 	{
-		Write_AlliancePlayers(pOut, pReq.ReadInt32() == 0 ? ALLIANCE_MEMBER_CNT : 0);
-		pOut.WriteInt16(0);
+		Write_AlliancePlayers(pOut, pReq.ReadInt32() == 0, null);
+		pOut.WriteInt16((short)t_pConn.m_listAllianceInvited.Count);
+		foreach (int nUID in t_pConn.m_listAllianceInvited)
+			pOut.WriteInt32(nUID);
 	}
 
-	// RES_ALLIANCE_MEMBER_VERIFY_LIST (Inter_Guild_Join_List.Set_User): players asking to join.
+	// RES_ALLIANCE_MEMBER_VERIFY_LIST (Inter_Guild_Join_List.Set_User): players asking to join, less
+	// those answered.
 	private void Reply_AllianceVerifyList(DataParser pReq, DataParser pOut)
 	{
-		Write_AlliancePlayers(pOut, ALLIANCE_MEMBER_CNT);
+		Write_AlliancePlayers(pOut, true, t_pConn.m_listAllianceVerified);
 	}
 
 	// RES_ALLIANCE_HELP_LIST (Guild_Data.Load_HelpList): i16 count, Guild_Help.Load each: the first
@@ -255,34 +373,56 @@ public partial class GameServerStandIn
 		pOut.WriteInt32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ALLIANCE_HELP_TIME);
 	}
 
-	// RES_ALLIANCE_TECHNOLOGY_INFO (Guild_Data.Sync_GuildStudy): no research progress of either
-	// kind, donation counts full (refill times 0), the time the player joined: now (every start
-	// has no alliance, so it was joined in this session), no priority research (EStudyKind.NONE).
+	// RES_ALLIANCE_TECHNOLOGY_INFO (Guild_Data.Sync_GuildStudy): for each kind (domestic, war) i8
+	// count, (i8 index, GuildStudyData.Load_Data) each: the researches donated to, at level 0 with
+	// the points donated; donation counts full (refill times 0), the time the player joined (now if
+	// none), the priority research (EStudyKind.NONE: none).
 	private void Reply_AllianceTechnologyInfo(DataParser pReq, DataParser pOut)
 	{
-		pOut.WriteInt8(0);
-		pOut.WriteInt8(0);
+		for (int nKind = (int)EStudyKind.GUILD_DOMESTIC; nKind <= (int)EStudyKind.GUILD_WAR; ++nKind)
+		{
+			List<int> listKey = new List<int>(t_pConn.m_dicAllianceStudy.Keys).FindAll(n => n >> 8 == nKind);
+			pOut.WriteInt8((sbyte)listKey.Count);
+			foreach (int nKey in listKey)
+			{
+				pOut.WriteInt8((sbyte)(nKey & 0xff));
+				pOut.WriteInt8(0);
+				pOut.WriteInt32(t_pConn.m_dicAllianceStudy[nKey]);
+			}
+		}
 		pOut.WriteInt32(0);
 		pOut.WriteInt32(0);
-		pOut.WriteInt32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds());
-		pOut.WriteInt8((sbyte)EStudyKind.NONE);
-		pOut.WriteInt8(0);
+		pOut.WriteInt32(t_pConn.m_nAllianceJoinTime != 0 ? t_pConn.m_nAllianceJoinTime : (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+		pOut.WriteInt8(t_pConn.m_byStudyPriority);
+		pOut.WriteInt8(t_pConn.m_byStudyPriorityIdx);
 	}
 
 	// RES_ALLIANCE_TECHNOLOGY_CON (Guild_Data.Give, code 0): the resource spent (food, left as it
-	// was), the research donated to (the one asked for) at level 0 with ALLIANCE_STUDY_EXP, refill
-	// time 0.
+	// was), the research donated to (the one asked for) at level 0 with ALLIANCE_STUDY_EXP more than
+	// it had, refill time 0.
 	private void Reply_AllianceTechnologyCon(DataParser pReq, DataParser pOut)
 	{
 		pReq.ReadInt8();				// 0: resources, 1: cash
-		pReq.ReadInt8();				// research kind
+		sbyte byKind = pReq.ReadInt8();
 		sbyte byTwins = pReq.ReadInt8();
+		int nKey = byKind << 8 | byTwins;
+		int nExp;
+		t_pConn.m_dicAllianceStudy.TryGetValue(nKey, out nExp);
+		t_pConn.m_dicAllianceStudy[nKey] = nExp + ALLIANCE_STUDY_EXP;
 		pOut.WriteInt8((sbyte)EResItem.FOOD);
 		pOut.WriteInt64(RESOURCE);
 		pOut.WriteInt8(byTwins);
 		pOut.WriteInt8(0);
-		pOut.WriteInt32(ALLIANCE_STUDY_EXP);
+		pOut.WriteInt32(t_pConn.m_dicAllianceStudy[nKey]);
 		pOut.WriteInt32(0);
+	}
+
+	// RES_ALLIANCE_TECHNOLOGY_PRIORITY_SET (Guild_Study_List_Item.Set_Priority, nothing read): the
+	// research sent (kind, index) is the priority.
+	private void Reply_AllianceTechnologyPrioritySet(DataParser pReq, DataParser pOut)
+	{
+		t_pConn.m_byStudyPriority = pReq.ReadInt8();
+		t_pConn.m_byStudyPriorityIdx = pReq.ReadInt8();
 	}
 
 	// RES_ALLIANCE_BUILD_CREATE (Guild_Data.Build_Create): alliance points, cash, bound cash, then
@@ -427,7 +567,14 @@ public partial class GameServerStandIn
 	private void Reply_AllianceDepotInfo(DataParser pReq, DataParser pOut)
 	{
 		for (int i = 0; i < 5; ++i)
-			pOut.WriteInt64(ALLIANCE_DEPOT_RES);
+			pOut.WriteInt64(t_pConn.m_alAllianceDepot[i]);
+	}
+
+	// RES_ALLIANCE_DEPOT_DIVIDE (Inter_Guild_WareHouse.DisperseBtn, nothing read): the resource sent
+	// is divided out of the warehouse.
+	private void Reply_AllianceDepotDivide(DataParser pReq, DataParser pOut)
+	{
+		t_pConn.m_alAllianceDepot[pReq.ReadInt8()] = 0;
 	}
 
 	// RES_ALLIANCE_SHOP_INFO (Inter_Guild_Shop.Load_Info): the player's points, the alliance's
@@ -438,24 +585,27 @@ public partial class GameServerStandIn
 		pOut.WriteInt64(0);
 		pOut.WriteInt16(1);
 		pOut.WriteInt16(ALLIANCE_SHOP_ITEM);
-		pOut.WriteInt32(ALLIANCE_SHOP_CNT);
+		pOut.WriteInt32(t_pConn.m_nAllianceShopCnt);
 	}
 
-	// RES_ALLIANCE_SHOP_BUY (Inter_Guild_Shop.BuyItem): User_Data.Set_Bag_Item_Data (-1: no bag
-	// entry sent), the player's points.
+	// RES_ALLIANCE_SHOP_BUY (Inter_Guild_Shop.BuyItem): User_Data.Set_Bag_Item_Data (the item in
+	// stock, the count bought added to the bag), the player's points. The stock is less the count.
 	private void Reply_AllianceShopBuy(DataParser pReq, DataParser pOut)
 	{
-		pOut.WriteInt16(-1);
-		pOut.WriteInt32(0);
+		pReq.ReadInt16();				// shop row (the one item in stock)
+		int nCnt = pReq.ReadInt32();
+		t_pConn.m_nAllianceShopCnt -= nCnt;
+		Write_BagItem(pOut, ALLIANCE_SHOP_ITEM, nCnt);
 		pOut.WriteInt64(ALLIANCE_MY_POINT);
 	}
 
 	// RES_ALLIANCE_WAR_DO_LIST (Guild_Data.Load_War_Data): i16 count, Guild_WarData.Load_Data each,
 	// then i16 defence and i16 attack counts. Wars going on (mode 0): the rally, gathering (IDLE),
-	// the player not in it; the record (mode 1): none.
+	// the player's corps in it once it joined; the record (mode 1): none.
 	private void Reply_AllianceWarDoList(DataParser pReq, DataParser pOut)
 	{
 		int nCnt = pReq.ReadInt32() == 0 ? 1 : 0;
+		bool bJoined = t_pConn.m_byAllianceRallyCorps >= 0;
 		pOut.WriteInt16((short)nCnt);
 		for (int i = 0; i < nCnt; ++i)
 		{
@@ -465,9 +615,14 @@ public partial class GameServerStandIn
 			pOut.WriteInt8((sbyte)EWarData_MyState.RALLY_ATK);
 			pOut.WriteInt8((sbyte)ERallyState.IDLE);
 			pOut.WriteInt8(ALLIANCE_RALLY_MAX);
-			pOut.WriteInt8(1);							// attackers: the leader's corps 0
+			pOut.WriteInt8((sbyte)(bJoined ? 2 : 1));	// attackers: the leader's corps 0 (and the player's)
 			pOut.WriteInt32(ALLIANCE_MEMBER_UID);
 			pOut.WriteInt8(0);
+			if (bJoined)
+			{
+				pOut.WriteInt32(m_nUID);
+				pOut.WriteInt8(t_pConn.m_byAllianceRallyCorps);
+			}
 			pOut.WriteInt8(1);							// defenders: the target's castle
 			pOut.WriteInt32(ALLIANCE_ENEMY_UID);
 			pOut.WriteInt8(0);
@@ -508,15 +663,16 @@ public partial class GameServerStandIn
 		}
 	}
 
-	// Guild_Data.Load_GuildInfo1: the guild of index nIdx, headed by the player.
+	// Guild_Data.Load_GuildInfo1: the guild of index nIdx, its flag (the player's: as set, others
+	// the built-in one), its head.
 	private void Write_AllianceInfo1(DataParser pOut, int nIdx)
 	{
 		pOut.WriteInt32(nIdx);
-		pOut.WriteInt64(0);								// mark (built-in)
+		pOut.WriteInt64(nIdx == t_pConn.m_nAllianceIdx ? t_pConn.m_lAllianceMark : 0);
 		Write_Fixed(pOut, Alliance_Tag(nIdx), 3);
 		Write_Name(pOut, Alliance_Name(nIdx));
-		pOut.WriteInt32(m_nUID);						// head
-		Write_Name(pOut, "Player" + m_nUID);
+		pOut.WriteInt32(Alliance_Head(nIdx));
+		Write_Name(pOut, "Player" + Alliance_Head(nIdx));
 		pOut.WriteInt64(ALLIANCE_POWER);
 		pOut.WriteInt64(0);								// kills
 		pOut.WriteInt16(1);								// size
@@ -524,25 +680,26 @@ public partial class GameServerStandIn
 	}
 
 	// Guild_Data.Load_GuildInfo2: member count and cap, ranks, notice, points.
-	private static void Write_AllianceInfo2(DataParser pOut, int nIdx)
+	private void Write_AllianceInfo2(DataParser pOut, int nIdx)
 	{
-		pOut.WriteInt8((sbyte)(1 + ALLIANCE_MEMBER_CNT));
+		pOut.WriteInt8((sbyte)Alliance_Members(nIdx).Count);
 		pOut.WriteInt8(ALLIANCE_MEMBER_MAX);
 		for (int i = 0; i < 3; ++i)
 			pOut.WriteInt32(1);							// power, kill and size rank
-		Write_Info(pOut, nIdx == ALLIANCE_IDX && t_pConn.m_strAllianceNotice != null ? t_pConn.m_strAllianceNotice : string.Empty);
+		Write_Info(pOut, nIdx == t_pConn.m_nAllianceIdx && t_pConn.m_strAllianceNotice != null ? t_pConn.m_strAllianceNotice : string.Empty);
 		pOut.WriteInt64(0);								// points
 	}
 
-	// The tag and name of guild nIdx: the ones typed for the guild created, else made from nIdx.
+	// The tag and name of guild nIdx: the ones typed (at its creation or a rename) for the player's
+	// guild, else made from nIdx.
 	private static string Alliance_Tag(int nIdx)
 	{
-		return nIdx == ALLIANCE_IDX && t_pConn.m_strAllianceName != null ? t_pConn.m_strAllianceTag : "G" + nIdx.ToString("00");
+		return nIdx == t_pConn.m_nAllianceIdx && t_pConn.m_strAllianceName != null ? t_pConn.m_strAllianceTag : "G" + nIdx.ToString("00");
 	}
 
 	private static string Alliance_Name(int nIdx)
 	{
-		return nIdx == ALLIANCE_IDX && t_pConn.m_strAllianceName != null ? t_pConn.m_strAllianceName : "Alliance" + nIdx;
+		return nIdx == t_pConn.m_nAllianceIdx && t_pConn.m_strAllianceName != null ? t_pConn.m_strAllianceName : "Alliance" + nIdx;
 	}
 
 	// Guild_Data.Load_RelationInfo: relation, then the guild of index nIdx with 48-byte names.
@@ -553,8 +710,8 @@ public partial class GameServerStandIn
 		pOut.WriteInt64(0);
 		Write_Fixed(pOut, Alliance_Tag(nIdx), 3);
 		Write_Fixed(pOut, Alliance_Name(nIdx), 48);
-		pOut.WriteInt32(m_nUID);
-		Write_Fixed(pOut, "Player" + m_nUID, 48);
+		pOut.WriteInt32(Alliance_Head(nIdx));
+		Write_Fixed(pOut, "Player" + Alliance_Head(nIdx), 48);
 		pOut.WriteInt8((sbyte)(1 + ALLIANCE_MEMBER_CNT));
 		pOut.WriteInt8(ALLIANCE_MEMBER_MAX);
 		pOut.WriteInt64(ALLIANCE_POWER);
@@ -573,15 +730,23 @@ public partial class GameServerStandIn
 		pOut.WriteInt8((sbyte)eGrade);
 	}
 
-	// i16 count, Default_User_Data.Load_Invite_UserInfo each: players out of the guild.
-	private static void Write_AlliancePlayers(DataParser pOut, int nCnt)
+	// i16 count, Default_User_Data.Load_Invite_UserInfo each: players out of the guild (none if
+	// !bAny), less the members and those in listLess.
+	private static void Write_AlliancePlayers(DataParser pOut, bool bAny, List<int> listLess)
 	{
-		pOut.WriteInt16((short)nCnt);
-		for (int i = 0; i < nCnt; ++i)
+		List<int> listUID = new List<int>();
+		for (int i = 0; bAny && i < ALLIANCE_MEMBER_CNT; ++i)
 		{
-			pOut.WriteInt32(ALLIANCE_PLAYER_UID + i);
+			int nUID = ALLIANCE_PLAYER_UID + i;
+			if (!t_pConn.m_listAllianceMember.Exists(anMember => anMember[0] == nUID) && (listLess == null || !listLess.Contains(nUID)))
+				listUID.Add(nUID);
+		}
+		pOut.WriteInt16((short)listUID.Count);
+		foreach (int nUID in listUID)
+		{
+			pOut.WriteInt32(nUID);
 			pOut.WriteInt64(0);
-			Write_Fixed(pOut, "Player" + (ALLIANCE_PLAYER_UID + i), 48);
+			Write_Fixed(pOut, "Player" + nUID, 48);
 			pOut.WriteInt64(ALLIANCE_POWER);
 			pOut.WriteInt16(0);
 		}

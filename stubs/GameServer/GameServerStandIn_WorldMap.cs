@@ -4,6 +4,7 @@
 // member's castle, a food site), so that there is something to select; the other replies echo
 // what the request names.
 using System;
+using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Threading;
 
@@ -53,6 +54,35 @@ public partial class GameServerStandIn
 	// Fixed-size text fields of the map records.
 	const int				WORLDMAP_NAME_FIELD			= 48;
 	const int				WORLDMAP_TAG_FIELD			= 3;
+	// The march speed-ups (ShopData rows) and the share of the time left each takes off (%); the
+	// recall items (ShopData rows, in the bag as 30000 + EExpendabilityItem) and the way home
+	// after the 3-second one (seconds).
+	const short				WORLDMAP_SPEED_UP_25		= 164;
+	const short				WORLDMAP_SPEED_UP_50		= 165;
+	const short				WORLDMAP_RETURN_ITEM		= 162;
+	const short				WORLDMAP_RETURN_3SEC		= 163;
+	const int				WORLDMAP_RETURN_3SEC_TIME	= 3;
+
+	// A march sent (REQ_WAR_TAR_TO): its state, target, troops, start and end.
+	private class WorldMapMarch
+	{
+		public ECorpsState	m_eState;
+		public short		m_shX;
+		public short		m_shY;
+		public sbyte[]		m_abyLV;
+		public int[]		m_anCnt;
+		public int			m_nStart;
+		public int			m_nEnd;
+	}
+
+	private partial class ConnState
+	{
+		// REQ_CASTLE_AREA_MOVE: the castle's tile.
+		public short		m_shCastleX			= CASTLE_X;
+		public short		m_shCastleY			= CASTLE_Y;
+		// The marches sent, by corps.
+		public readonly Dictionary<sbyte, WorldMapMarch> m_dicMarch = new Dictionary<sbyte, WorldMapMarch>();
+	}
 
 	partial void Add_Replies_WorldMap()
 	{
@@ -78,7 +108,7 @@ public partial class GameServerStandIn
 	private void Reply_MapTileInfo(DataParser pReq, DataParser pOut)
 	{
 		pOut.WriteInt16(3);
-		WorldMap_WriteCastle(pOut, m_nUID, 0, CASTLE_X, CASTLE_Y);
+		WorldMap_WriteCastle(pOut, m_nUID, t_pConn.m_nAllianceIdx, t_pConn.m_shCastleX, t_pConn.m_shCastleY);
 		WorldMap_WriteCastle(pOut, WORLDMAP_NEIGHBOUR_UID, 0, WORLDMAP_NEIGHBOUR_X, WORLDMAP_NEIGHBOUR_Y);
 		WorldMap_WriteCastle(pOut, WORLDMAP_MEMBER_UID, WORLDMAP_MEMBER_ALLIANCE, WORLDMAP_MEMBER_X, WORLDMAP_MEMBER_Y);
 		Write_AllianceMapBuilds(pOut);
@@ -157,6 +187,11 @@ public partial class GameServerStandIn
 
 		for (int i = 0; i < 4; ++i)
 			pOut.WriteInt64(RESOURCE);
+		if (eType == ETarToType.RALLY_MOVE)
+			t_pConn.m_byAllianceRallyCorps = byPos;
+		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		t_pConn.m_dicMarch[byPos] = new WorldMapMarch { m_eState = WorldMap_MarchState(eType), m_shX = shX, m_shY = shY,
+			m_abyLV = abyLV, m_anCnt = anCnt, m_nStart = nNow, m_nEnd = nNow + WORLDMAP_MARCH_TIME };
 		byte[] abyCorps = WorldMap_Corps(byPos, WorldMap_MarchState(eType), shX, shY, abyLV, anCnt);
 		pOut.WriteBytes(abyCorps);
 		WorldMap_PushCorps(abyCorps);
@@ -171,28 +206,55 @@ public partial class GameServerStandIn
 		pOut.WriteBytes(WorldMap_Corps(byPos, ECorpsState.SCOUT_MOVE, shX, shY, new sbyte[WORLDMAP_MARCH_TROOPS], new int[WORLDMAP_MARCH_TROOPS]));
 	}
 
-	// RES_WAR_MOVE_RETURN (CorpsData.Return): cash as the login sent it, no bag item, the corps
-	// asked for on its way home (a scout, a gatherer called back (mode 2) or an army); the map is
-	// told as for a march.
+	// RES_WAR_MOVE_RETURN (CorpsData.Return): cash as the login sent it, the recall item used from
+	// the bag (mode 0: one less; else no bag item), the corps asked for on its way home (a scout, a
+	// gatherer called back (mode 2) or an army; WORLDMAP_RETURN_3SEC_TIME long after the 3-second
+	// item); the map is told as for a march.
 	private void Reply_WarMoveReturn(DataParser pReq, DataParser pOut)
 	{
 		sbyte byMode = pReq.ReadInt8();
 		sbyte byPos = pReq.ReadInt8();
+		short shItem = pReq.ReadInt16();
 		ECorpsState eState = byPos >= WORLDMAP_EXTRA_CORPS ? ECorpsState.SCOUT_RETURN : byMode == 2 ? ECorpsState.COLLECT_RETURN : ECorpsState.ATK_RETURN;
 		pOut.WriteInt32(CASH);
 		pOut.WriteInt32(CASH);
-		pOut.WriteInt16(-1);							// no bag item
-		pOut.WriteInt32(0);
-		WorldMap_WriteMarchTime(pOut, eState, CASTLE_X, CASTLE_Y);
-		WorldMap_PushCorps(WorldMap_Corps(byPos, eState, CASTLE_X, CASTLE_Y, new sbyte[WORLDMAP_MARCH_TROOPS], new int[WORLDMAP_MARCH_TROOPS]));
+		if (byMode == 0 && (shItem == WORLDMAP_RETURN_ITEM || shItem == WORLDMAP_RETURN_3SEC))
+			Write_BagItem(pOut, (short)(EXPENDABLE_BASE + (shItem == WORLDMAP_RETURN_3SEC ? (int)EExpendabilityItem.CORPS_RETURN_3SEC : (int)EExpendabilityItem.CORPS_RETURN)), -1);
+		else
+		{
+			pOut.WriteInt16(-1);						// no bag item
+			pOut.WriteInt32(0);
+		}
+		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		int nEnd = nNow + (shItem == WORLDMAP_RETURN_3SEC ? WORLDMAP_RETURN_3SEC_TIME : WORLDMAP_MARCH_TIME);
+		t_pConn.m_dicMarch.Remove(byPos);
+		WorldMap_WriteMarchTime(pOut, eState, CASTLE_X, CASTLE_Y, nNow, nEnd);
+		WorldMap_PushCorps(WorldMap_Corps(byPos, eState, CASTLE_X, CASTLE_Y, new sbyte[WORLDMAP_MARCH_TROOPS], new int[WORLDMAP_MARCH_TROOPS], nNow, nEnd));
 	}
 
-	// RES_WAR_MOVE_ACCEL (CorpsData.SpeedUP): a byte, no bag item.
+	// RES_WAR_MOVE_ACCEL (CorpsData.SpeedUP): a byte, the speed-up used from the bag (mode 0: one
+	// less; else no bag item). The march's end comes the item's share of its time left sooner,
+	// told the map (RES_MAP_SYNC_INFO).
 	private void Reply_WarMoveAccel(DataParser pReq, DataParser pOut)
 	{
+		sbyte byMode = pReq.ReadInt8();
+		sbyte byPos = pReq.ReadInt8();
+		short shItem = pReq.ReadInt16();
 		pOut.WriteInt8(0);
-		pOut.WriteInt16(-1);
-		pOut.WriteInt32(0);
+		if (byMode == 0)
+			Write_BagItem(pOut, shItem, -1);
+		else
+		{
+			pOut.WriteInt16(-1);
+			pOut.WriteInt32(0);
+		}
+		WorldMapMarch pMarch;
+		if (!t_pConn.m_dicMarch.TryGetValue(byPos, out pMarch))
+			return;
+		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		int nShare = shItem == WORLDMAP_SPEED_UP_50 ? 50 : shItem == WORLDMAP_SPEED_UP_25 ? 25 : 0;
+		pMarch.m_nEnd -= Math.Max(0, pMarch.m_nEnd - nNow) * nShare / 100;
+		WorldMap_PushCorps(WorldMap_Corps(byPos, pMarch.m_eState, pMarch.m_shX, pMarch.m_shY, pMarch.m_abyLV, pMarch.m_anCnt, pMarch.m_nStart, pMarch.m_nEnd));
 	}
 
 	// RES_CASTLE_AREA_MOVE (User_Data.CastleMove): no bag item, the castle on the tile asked for.
@@ -203,6 +265,8 @@ public partial class GameServerStandIn
 		pReq.ReadInt16();								// server
 		short shX = pReq.ReadInt16();
 		short shY = pReq.ReadInt16();
+		t_pConn.m_shCastleX = shX;
+		t_pConn.m_shCastleY = shY;
 		pOut.WriteInt16(-1);
 		pOut.WriteInt32(0);
 		pOut.WriteInt16(shX);
@@ -316,8 +380,9 @@ public partial class GameServerStandIn
 
 	#region 쓰기
 	// WC_Corps.Data_Load: the player's corps nPos marching in state eState between the castle and
-	// (shX, shY), with its troops (army types as the client holds them).
-	private byte[] WorldMap_Corps(sbyte byPos, ECorpsState eState, short shX, short shY, sbyte[] abyLV, int[] anCnt)
+	// (shX, shY), with its troops (army types as the client holds them), from nStart to nEnd (0:
+	// from now for WORLDMAP_MARCH_TIME).
+	private byte[] WorldMap_Corps(sbyte byPos, ECorpsState eState, short shX, short shY, sbyte[] abyLV, int[] anCnt, int nStart = 0, int nEnd = 0)
 	{
 		byte[] abyBuf = new byte[TNet.MAX_RPCK_SIZE];
 		DataParser pOut = new DataParser(abyBuf);
@@ -328,7 +393,7 @@ public partial class GameServerStandIn
 		pOut.WriteInt16(CASTLE_Y);
 		pOut.WriteInt16(shX);
 		pOut.WriteInt16(shY);
-		WorldMap_WriteMarchTime(pOut, eState, shX, shY);
+		WorldMap_WriteMarchTime(pOut, eState, shX, shY, nStart, nEnd);
 		for (int i = 0; i < WORLDMAP_MARCH_TROOPS; ++i)
 			pOut.WriteInt8((sbyte)EArmyType.NONE);
 		for (int i = 0; i < WORLDMAP_MARCH_TROOPS; ++i)
@@ -343,17 +408,22 @@ public partial class GameServerStandIn
 		return abyCorps;
 	}
 
-	// Corps_State_Data.LoadTime: from now for WORLDMAP_MARCH_TIME, one leg to (shX, shY).
-	private static void WorldMap_WriteMarchTime(DataParser pOut, ECorpsState eState, short shX, short shY)
+	// Corps_State_Data.LoadTime: from nStart to nEnd (0: from now for WORLDMAP_MARCH_TIME), one leg
+	// to (shX, shY).
+	private static void WorldMap_WriteMarchTime(DataParser pOut, ECorpsState eState, short shX, short shY, int nStart = 0, int nEnd = 0)
 	{
-		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-		pOut.WriteInt32(nNow);
-		pOut.WriteInt32(nNow + WORLDMAP_MARCH_TIME);
+		if (nEnd == 0)
+		{
+			nStart = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			nEnd = nStart + WORLDMAP_MARCH_TIME;
+		}
+		pOut.WriteInt32(nStart);
+		pOut.WriteInt32(nEnd);
 		pOut.WriteInt16(shX);
 		pOut.WriteInt16(shY);
 		pOut.WriteInt16(shX);
 		pOut.WriteInt16(shY);
-		pOut.WriteInt32(WORLDMAP_MARCH_TIME);
+		pOut.WriteInt32(nEnd - nStart);
 		pOut.WriteInt32(0);
 		pOut.WriteInt8((sbyte)eState);
 		pOut.WriteInt8((sbyte)ERallyState.IDLE);
