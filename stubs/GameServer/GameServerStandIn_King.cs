@@ -7,6 +7,7 @@
 // rankings hold the same three players (the stand-in's player last) and two alliances, for the
 // client to sort.
 using System;
+using System.Collections.Generic;
 
 public partial class GameServerStandIn
 {
@@ -44,6 +45,24 @@ public partial class GameServerStandIn
 	// (the siege has ended).
 	public bool				m_bKing;
 
+	private partial class ConnState
+	{
+		// REQ_ATK_CASTLE_GRADE_SET: grade, holder, time of the next change (one holder a grade).
+		public readonly List<int[]> m_listKingGrade = new List<int[]>();
+		// _NAME_SET, _NATION_SET, _RES_SET (and the time of its next change).
+		public string		m_strKingWorldName	= string.Empty;
+		public short		m_shKingNation;
+		public sbyte		m_byKingRes			= (sbyte)EResItem.NONE;
+		public int			m_nKingResTime;
+		// _TAX_SET and _REWARD_SET (the gift chosen), each with the time of its next change.
+		public sbyte		m_byKingTax;
+		public int			m_nKingTaxTime;
+		public sbyte		m_byKingGift;
+		public int			m_nKingGiftTime;
+		// _PACKAGE_SET: the packages left of each.
+		public readonly sbyte[] m_abyKingPack	= { KING_PACK_MAX, KING_PACK_MAX, KING_PACK_MAX };
+	}
+
 	partial void Add_Replies_King()
 	{
 		m_bKing = Environment.GetEnvironmentVariable("GAME_KING") == "1";
@@ -52,11 +71,13 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_ATK_CASTLE_GRADE_INFO]		= Reply_AtkCastleGradeInfo;
 		m_dicReply[EProtocol.REQ_ATK_CASTLE_GRADE_SET]		= Reply_AtkCastleGradeSet;
 		m_dicReply[EProtocol.REQ_ATK_CASTLE_BASE_INFO]		= Reply_AtkCastleBaseInfo;
-		m_dicReply[EProtocol.REQ_ATK_CASTLE_RES_SET]		= Reply_AtkCastleChange;
+		m_dicReply[EProtocol.REQ_ATK_CASTLE_RES_SET]		= Reply_AtkCastleResSet;
+		m_dicReply[EProtocol.REQ_ATK_CASTLE_NAME_SET]		= Reply_AtkCastleNameSet;
+		m_dicReply[EProtocol.REQ_ATK_CASTLE_NATION_SET]		= Reply_AtkCastleNationSet;
 		m_dicReply[EProtocol.REQ_ATK_CASTLE_OTHER_INFO]		= Reply_AtkCastleOtherInfo;
 		m_dicReply[EProtocol.REQ_ATK_CASTLE_PACKAGE_SET]	= Reply_AtkCastlePackageSet;
-		m_dicReply[EProtocol.REQ_ATK_CASTLE_TAX_SET]		= Reply_AtkCastleChange;
-		m_dicReply[EProtocol.REQ_ATK_CASTLE_REWARD_SET]		= Reply_AtkCastleChange;
+		m_dicReply[EProtocol.REQ_ATK_CASTLE_TAX_SET]		= Reply_AtkCastleTaxSet;
+		m_dicReply[EProtocol.REQ_ATK_CASTLE_REWARD_SET]		= Reply_AtkCastleRewardSet;
 		m_dicReply[EProtocol.REQ_ATK_CASTLE_EMPEROR_RECORD]	= Reply_AtkCastleEmperorRecord;
 		m_dicReply[EProtocol.REQ_USER_SEARCH]				= Reply_UserSearch;
 		m_dicReply[EProtocol.REQ_RANKING_INFO]				= Reply_RankingInfo;
@@ -153,44 +174,81 @@ public partial class GameServerStandIn
 	}
 
 	// RES_ATK_CASTLE_GRADE_INFO (User_Data.Load_AtkCastleGrade, Inter_King_Manage.Load_UserData):
-	// the grade holders, whichever player is asked about: the king, if any.
+	// the grade holders: the king, if any, and for the whole list (mode 0) the grades given.
 	private void Reply_AtkCastleGradeInfo(DataParser pReq, DataParser pOut)
 	{
-		pOut.WriteInt8((sbyte)(m_bKing ? 1 : 0));
+		bool bAll = pReq.ReadInt32() == 0;
+		pOut.WriteInt8((sbyte)((m_bKing ? 1 : 0) + (bAll ? t_pConn.m_listKingGrade.Count : 0)));
 		if (m_bKing)
 			King_WriteGrade(pOut, (sbyte)EAtkCastleUserGrade.EMPEROR, m_nUID, 0);
+		if (bAll)
+			foreach (int[] anGrade in t_pConn.m_listKingGrade)
+				King_WriteGrade(pOut, (sbyte)anGrade[0], anGrade[1], anGrade[2]);
 	}
 
 	// RES_ATK_CASTLE_GRADE_SET (ACUserGrade_List_Item.DetailInfoBtn): the grade given, then the
-	// player who holds it now.
+	// player who holds it now (kept).
 	private void Reply_AtkCastleGradeSet(DataParser pReq, DataParser pOut)
 	{
 		int nUID = pReq.ReadInt32();
 		sbyte byGrade = (sbyte)pReq.ReadInt32();
+		int nNext = King_NextChange();
+		t_pConn.m_listKingGrade.RemoveAll(anGrade => anGrade[0] == byGrade);
+		t_pConn.m_listKingGrade.Add(new int[] { byGrade, nUID, nNext });
 		pOut.WriteInt8(byGrade);
-		King_WriteGrade(pOut, byGrade, nUID, King_NextChange());
+		King_WriteGrade(pOut, byGrade, nUID, nNext);
 	}
 
 	// RES_ATK_CASTLE_BASE_INFO (Inter_King_Manage.Load_WorldData): world name, nation, chosen
-	// resource (none), when it may change.
+	// resource, when it may change: as set.
 	private void Reply_AtkCastleBaseInfo(DataParser pReq, DataParser pOut)
 	{
-		Write_Fixed(pOut, string.Empty, KING_NAME_FIELD);
-		pOut.WriteInt16(0);
-		pOut.WriteInt8((sbyte)EResItem.NONE);
-		pOut.WriteInt32(0);
+		Write_Fixed(pOut, t_pConn.m_strKingWorldName, KING_NAME_FIELD);
+		pOut.WriteInt16(t_pConn.m_shKingNation);
+		pOut.WriteInt8(t_pConn.m_byKingRes);
+		pOut.WriteInt32(t_pConn.m_nKingResTime);
 	}
 
-	// RES_ATK_CASTLE_RES_SET / _TAX_SET / _REWARD_SET: the value sent (one byte), when the next
-	// change is allowed.
-	private void Reply_AtkCastleChange(DataParser pReq, DataParser pOut)
+	// RES_ATK_CASTLE_NAME_SET / _NATION_SET (Inter_King_Manage.WorldNameChange /
+	// WorldNationChange, nothing read): the name or nation sent is kept.
+	private void Reply_AtkCastleNameSet(DataParser pReq, DataParser pOut)
 	{
-		pOut.WriteInt8(pReq.ReadInt8());
-		pOut.WriteInt32(King_NextChange());
+		t_pConn.m_strKingWorldName = pReq.ReadNameString();
 	}
 
-	// RES_ATK_CASTLE_OTHER_INFO (Inter_King_Manage.Load_ItemData): the three packages, the royal
-	// gifts, tax 0 and gift 0, both free to change.
+	private void Reply_AtkCastleNationSet(DataParser pReq, DataParser pOut)
+	{
+		t_pConn.m_shKingNation = pReq.ReadInt16();
+	}
+
+	// RES_ATK_CASTLE_RES_SET / _TAX_SET / _REWARD_SET: the value sent (one byte, kept), when the
+	// next change is allowed.
+	private void Reply_AtkCastleResSet(DataParser pReq, DataParser pOut)
+	{
+		t_pConn.m_byKingRes = pReq.ReadInt8();
+		t_pConn.m_nKingResTime = King_NextChange();
+		pOut.WriteInt8(t_pConn.m_byKingRes);
+		pOut.WriteInt32(t_pConn.m_nKingResTime);
+	}
+
+	private void Reply_AtkCastleTaxSet(DataParser pReq, DataParser pOut)
+	{
+		t_pConn.m_byKingTax = pReq.ReadInt8();
+		t_pConn.m_nKingTaxTime = King_NextChange();
+		pOut.WriteInt8(t_pConn.m_byKingTax);
+		pOut.WriteInt32(t_pConn.m_nKingTaxTime);
+	}
+
+	private void Reply_AtkCastleRewardSet(DataParser pReq, DataParser pOut)
+	{
+		t_pConn.m_byKingGift = pReq.ReadInt8();
+		t_pConn.m_nKingGiftTime = King_NextChange();
+		pOut.WriteInt8(t_pConn.m_byKingGift);
+		pOut.WriteInt32(t_pConn.m_nKingGiftTime);
+	}
+
+	// RES_ATK_CASTLE_OTHER_INFO (Inter_King_Manage.Load_ItemData): the three packages (most, left),
+	// the royal gifts, the tax and the gift chosen with the times of their next changes.
 	private void Reply_AtkCastleOtherInfo(DataParser pReq, DataParser pOut)
 	{
 		for (int i = 0; i < KING_PACK_CNT; ++i)
@@ -199,25 +257,27 @@ public partial class GameServerStandIn
 			pOut.WriteInt8(1);
 			King_WritePackItem(pOut, KING_PACK_ITEM);
 			pOut.WriteInt8(KING_PACK_MAX);
-			pOut.WriteInt8(KING_PACK_MAX);
+			pOut.WriteInt8(t_pConn.m_abyKingPack[i]);
 		}
 		pOut.WriteInt8((sbyte)s_ashKingGift.Length);
 		foreach (short shItem in s_ashKingGift)
 			King_WritePackItem(pOut, shItem);
-		pOut.WriteInt8(0);								// tax
-		pOut.WriteInt32(0);
-		pOut.WriteInt8(0);								// royal gift
-		pOut.WriteInt32(0);
+		pOut.WriteInt8(t_pConn.m_byKingTax);
+		pOut.WriteInt32(t_pConn.m_nKingTaxTime);
+		pOut.WriteInt8(t_pConn.m_byKingGift);
+		pOut.WriteInt32(t_pConn.m_nKingGiftTime);
 	}
 
 	// RES_ATK_CASTLE_PACKAGE_SET (King_Manage_Package_Item.GiveBtn): the packages left, the one
-	// given one fewer.
+	// given one fewer (kept).
 	private void Reply_AtkCastlePackageSet(DataParser pReq, DataParser pOut)
 	{
 		pReq.ReadInt32();								// to whom
 		int nPack = pReq.ReadInt32();
+		if (nPack >= 0 && nPack < KING_PACK_CNT)
+			--t_pConn.m_abyKingPack[nPack];
 		for (int i = 0; i < KING_PACK_CNT; ++i)
-			pOut.WriteInt8((sbyte)(i == nPack ? KING_PACK_MAX - 1 : KING_PACK_MAX));
+			pOut.WriteInt8(t_pConn.m_abyKingPack[i]);
 	}
 
 	// RES_ATK_CASTLE_EMPEROR_RECORD (Inter_King_History.Load_History): the past kings.
