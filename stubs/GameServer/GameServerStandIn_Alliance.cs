@@ -253,13 +253,13 @@ public partial class GameServerStandIn
 	}
 
 	// RES_ALLIANCE_MEMBER_VERIFY (Guild_Application_List_Item.Verify, nothing read). Request: 0
-	// refused, 1 accepted; the player asking: answered, a member if accepted.
+	// accepted (OKBtn), 1 refused; the player asking: answered, a member if accepted.
 	private void Reply_AllianceMemberVerify(DataParser pReq, DataParser pOut)
 	{
-		sbyte byAccept = pReq.ReadInt8();
+		sbyte byMode = pReq.ReadInt8();
 		int nUID = pReq.ReadInt32();
 		t_pConn.m_listAllianceVerified.Add(nUID);
-		if (byAccept == 1)
+		if (byMode == 0)
 			t_pConn.m_listAllianceMember.Add(new int[] { nUID, (int)EGuildMemberGrade.MEMBER });
 	}
 
