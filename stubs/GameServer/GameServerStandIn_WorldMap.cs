@@ -234,7 +234,8 @@ public partial class GameServerStandIn
 
 	// RES_WAR_MOVE_ACCEL (CorpsData.SpeedUP): a byte, the speed-up used from the bag (mode 0: one
 	// less; else no bag item). The march's end comes the item's share of its time left sooner,
-	// told the map (RES_MAP_SYNC_INFO).
+	// told the corps (RES_CORPS_SYNC, User_Data.Load_CorpsSync: i8 corps, its times) and the map
+	// (RES_MAP_SYNC_INFO, read on the world map only).
 	private void Reply_WarMoveAccel(DataParser pReq, DataParser pOut)
 	{
 		sbyte byMode = pReq.ReadInt8();
@@ -254,6 +255,12 @@ public partial class GameServerStandIn
 		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		int nShare = shItem == WORLDMAP_SPEED_UP_50 ? 50 : shItem == WORLDMAP_SPEED_UP_25 ? 25 : 0;
 		pMarch.m_nEnd -= Math.Max(0, pMarch.m_nEnd - nNow) * nShare / 100;
+		byte[] abySync = new byte[1 + 26];
+		DataParser pSync = new DataParser(abySync);
+		pSync.WriteInt8(byPos);
+		WorldMap_WriteMarchTime(pSync, pMarch.m_eState, pMarch.m_shX, pMarch.m_shY, pMarch.m_nStart, pMarch.m_nEnd);
+		if (byPos < WORLDMAP_EXTRA_CORPS)
+			Push(EProtocol.RES_CORPS_SYNC, abySync);
 		WorldMap_PushCorps(WorldMap_Corps(byPos, pMarch.m_eState, pMarch.m_shX, pMarch.m_shY, pMarch.m_abyLV, pMarch.m_anCnt, pMarch.m_nStart, pMarch.m_nEnd));
 	}
 
