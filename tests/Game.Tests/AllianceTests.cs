@@ -28,12 +28,17 @@ public class AllianceTests
 		m_pCity.ToCity();
 		try
 		{
+			string strShow;
 			Assert.Contains("screens: Inter_BaseInter > Inter_JoinGuild\n", Do_Ok("call Inter_Base.Go_GuildInfo") + m_pCity.Do("show"));
 			m_pCity.Do("set Inter_JoinGuild.m_sUI.pInput abc");
 			Do_Ok("call Inter_JoinGuild.SearchBtn");
 			// Search by name (1), "abc", from the first result.
 			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_ALLIANCE_SEARCH(") && s.Contains("B: 01 03 61 62 63 00 00 00 00 "));
-			Assert.Contains("Item_0/txtGuildName: Alliance2\n", m_pCity.Do("show"));
+			// Each found alliance has a leader of its own.
+			strShow = m_pCity.Do("show");
+			Assert.Contains("Item_0/txtGuildName: Alliance2\n", strShow);
+			Assert.Contains("Item_0/txtName: Player5002\n", strShow);
+			Assert.Contains("Item_1/txtName: Player5003\n", strShow);
 
 			Do_Ok("call GuildList_Item.DetailInfoBtn");
 			Assert.Contains("screens: Inter_BaseInter > Inter_JoinGuild > Inter_GuildDetailInfo\n", m_pCity.Do("show"));
@@ -44,10 +49,11 @@ public class AllianceTests
 			m_pCity.Do("wait 0.5");
 			Assert.Contains("centre message: [G02]Alliance2 32\n", m_pCity.Do("show"));
 
-			// The alliance button now opens the player's alliance.
-			string strShow = Do_Ok("call Inter_Base.Go_GuildInfo") + m_pCity.Do("show");
+			// The alliance button now opens the player's alliance, led by its leader, not the player.
+			strShow = Do_Ok("call Inter_Base.Go_GuildInfo") + m_pCity.Do("show");
 			Assert.Contains("screens: Inter_BaseInter > Inter_Guild\n", strShow);
 			Assert.Contains("Inter_Guild(Clone)/txtName: [ G02 ] | Alliance2\n", strShow);
+			Assert.Contains("Inter_Guild(Clone)/txtMasterLabel: 530 : Player5002\n", strShow);
 		}
 		finally
 		{
@@ -85,6 +91,44 @@ public class AllianceTests
 			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_ALLIANCE_KICKOUT));
 			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_ALLIANCE_KICKOUT(") && s.Contains("B: d1 07 00 00 "));
 			Assert.DoesNotContain("Player2001", m_pCity.Do("show"));
+
+			// The join request of 3001 accepted (OKBtn); reopened, the list (plain members, elders)
+			// holds 3001 and elder 2002, not 2001.
+			Do_Ok("call Inter_Guild_MemberInfo.CloseBtn");
+			Do_Ok("call Inter_Guild.ViewManage");
+			Do_Ok("call Inter_Guild_Manage.Click_Btn 2");
+			Do_Sent("call Guild_Application_List_Item.OKBtn", EProtocol.REQ_ALLIANCE_MEMBER_VERIFY);
+			Do_Ok("call Inter_Guild_Join_List.CloseBtn");
+			Do_Ok("call Inter_Guild_Manage.CloseBtn");
+			Do_Ok("call Inter_Guild.ViewMemberList");
+			Do_Ok("call Inter_Guild_MemberInfo.ViewListBtn 1");
+			strShow = m_pCity.Do("show");
+			Assert.Contains("Item_0/txtName: Player3001\n", strShow);
+			Assert.Contains("txtCnt: 1/5\n", strShow);
+			Assert.DoesNotContain("Player2001", strShow);
+			Do_Ok("call Inter_Guild_MemberInfo.CloseBtn");
+
+			// Renamed, a new notice and flag (colour 2, background 3, mark 4): the screen reopened
+			// shows them, and the same flag again is no change (centre message 29).
+			Do_Ok("call Inter_Guild.ViewManage");
+			Do_Ok("call Inter_Guild_Manage.Click_Btn 0");
+			m_pCity.Do("set Inter_Guild_Option.m_sUI.sName.pInput Bears");
+			m_pCity.Do("set Inter_Guild_Option.m_sUI.sTag.pInput BRS");
+			m_pCity.Do("set Inter_Guild_Option.m_sUI.sNotice.pInput Welcome");
+			Do_Ok("call Inter_Guild_Option.Edit_End_Btn");
+			Do_Sent("call MsgPopup.YesBtn", EProtocol.REQ_ALLIANCE_NOTICE_SET);
+			Do_Ok("call Inter_Guild_Manage.Click_Btn 3");
+			Set_Flag();
+			Do_Sent("call MsgPopup.YesBtn", EProtocol.REQ_ALLIANCE_FLAG_ICON_SET);
+			Do_Ok("call Inter_Guild_Manage.CloseBtn");
+			Do_Ok("call Inter_Guild.CloseBtn");
+			strShow = Do_Sent("call Inter_Base.Go_GuildInfo", EProtocol.REQ_ALLIANCE_INFO);
+			Assert.Contains("Inter_Guild(Clone)/txtName: [ BRS ] | Bears\n", strShow);
+			Assert.Contains("Inter_Guild(Clone)/txtNotice: Welcome\n", strShow);
+			Do_Ok("call Inter_Guild.ViewManage");
+			Do_Ok("call Inter_Guild_Manage.Click_Btn 3");
+			Set_Flag();
+			Assert.Contains("centre message: 29\n", m_pCity.Do("show"));
 		}
 		finally
 		{
@@ -130,6 +174,15 @@ public class AllianceTests
 			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_ALLIANCE_TECHNOLOGY_CON(") && s.Contains("B: 00 04 00 "));
 			m_pCity.Do("wait 0.3");
 			Assert.Contains("Item_0/txtExp: 100 / 600\n", m_pCity.Do("show"));
+
+			// Made the priority, a second donation adds up and the priority stays; so when reopened.
+			Do_Ok("call Guild_Study_List_Item.Set_Priority");
+			Do_Sent("call MsgPopup.YesBtn", EProtocol.REQ_ALLIANCE_TECHNOLOGY_PRIORITY_SET);
+			Do_Sent("call Guild_Study_List_Item.Give_ResBtn", EProtocol.REQ_ALLIANCE_TECHNOLOGY_INFO);
+			Assert.Equal(EStudyKind.GUILD_DOMESTIC, GameMgr.Instance.m_pUserData.m_pGuild.m_ePriorityKind);
+			Do_Ok("call Inter_Guild_StudyList.CloseBtn");
+			Do_Ok("call Inter_Guild.ViewStudyList");
+			Assert.Contains("Item_0/txtExp: 200 / 600\n", m_pCity.Do("show"));
 		}
 		finally
 		{
@@ -198,6 +251,7 @@ public class AllianceTests
 		m_pCity.ToCity();
 		try
 		{
+			string strShow;
 			Create_Alliance();
 			Do_Ok("call Inter_Guild.ViewManage");
 			Do_Ok("call Inter_Guild_Manage.Click_Btn 4");
@@ -207,7 +261,9 @@ public class AllianceTests
 			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_ALLIANCE_DEPOT_DIVIDE));
 			// Wood (1).
 			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_ALLIANCE_DEPOT_DIVIDE(") && s.Contains("B: 01 "));
-			Assert.Contains("centre message: 36\n", m_pCity.Do("show"));
+			strShow = m_pCity.Do("show");
+			Assert.Contains("centre message: 36\n", strShow);
+			Assert.Contains("Inter_Guild_WareHouse(Clone)/txtCnt: 0\n", strShow);
 
 			// The records: the warehouse's, the donation rank, the alliance's history.
 			Assert.Contains("m_rtfList/Item_0/txtName: Player2001\n", Do_Sent("call Inter_Guild_WareHouse.HistoryBtn", EProtocol.REQ_ALLIANCE_DEPOT_RECORD));
@@ -235,7 +291,7 @@ public class AllianceTests
 			Do_Ok("call Inter_Guild_Friendship_State.CloseBtn");
 			Do_Ok("call Inter_Guild_Manage.Click_Btn 6");
 			m_pCity.Do("wait 0.3");
-			string strShow = m_pCity.Do("show");
+			strShow = m_pCity.Do("show");
 			Assert.Contains("Item_0/txtGuildName: Alliance2\n", strShow);
 			Assert.Contains("txtCnt: 1/2\n", strShow);
 			Assert.DoesNotContain("Alliance3", strShow);
@@ -255,6 +311,10 @@ public class AllianceTests
 			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_ALLIANCE_SHOP_BUY(") && s.Contains("B: 00 00 01 00 00 00 "));
 			m_pCity.Do("wait 0.3");
 			Assert.Contains("Item_0/txtCnt: x 4\n", m_pCity.Do("show"));
+			// The food pack (shop row 120) in the bag: 3 held, one bought; the stock as bought.
+			Assert.Equal(4, GameMgr.Instance.m_pUserData.Search_Item(EItemKind.SHOP, 120).m_nCnt);
+			Do_Ok("call Inter_Guild_Shop.CloseBtn");
+			Assert.Contains("Item_0/txtCnt: x 4\n", Do_Sent("call Inter_Guild.ViewShop", EProtocol.REQ_ALLIANCE_SHOP_INFO));
 		}
 		finally
 		{
@@ -277,9 +337,24 @@ public class AllianceTests
 			string strShow = m_pCity.Do("show");
 			Assert.Contains("txtCaptainValue: Player2001\n", strShow);
 			Assert.Contains("txtBtn: 422\n", strShow);
-			// The join button opens the march to the leader's castle.
+			// The join button opens the march to the leader's castle; once joined, the rally
+			// reopened holds the player's corps.
 			m_pCity.Do("call Inter_Guild_War_DetatilInfo.Cancel");
 			Assert.Contains("> Inter_Guild_War_DetatilInfo > Inter_Battle_Corps\n", m_pCity.Do("show"));
+			Do_Ok("call Inter_Battle_Corps.Edit_CorpsBtn");
+			Do_Ok("call Inter_Troop_Setting.Select_Troop 2");
+			Do_Ok("call Inter_Troop_Setting.Set_ArmyBtn");
+			Do_Ok("call Msg_Select_Troop_Type.Select_CAVALRY");
+			Do_Ok("call Inter_Troop_Setting.Set_OKBtn");
+			m_pCity.Do("wait 1");
+			Do_Sent("call Inter_Battle_Corps.GotoWarBtn", EProtocol.REQ_WAR_TAR_TO);
+			Do_Ok("call Inter_Base.Go_GuildInfo");
+			Do_Ok("call Inter_Guild.ViewWarList");
+			m_pCity.Do("wait 0.5");
+			Do_Ok("call Guild_War_List_Item.View_DetailInfoBtn");
+			strShow = m_pCity.Do("show");
+			Assert.Contains("rtfList/Item_1/txtName: Player1001\n", strShow);
+			Assert.Contains("txtCorpsCountValue: 2/5\n", strShow);
 		}
 		finally
 		{
@@ -359,6 +434,15 @@ public class AllianceTests
 		}
 	}
 
+	// The flag screen's colour 2, background 3, mark 4, set.
+	void Set_Flag()
+	{
+		Do_Ok("call Inter_Guild_Flag_Change.ColorChangeBtn 2");
+		Do_Ok("call Inter_Guild_Flag_Change.BgChangeBtn 3");
+		Do_Ok("call Inter_Guild_Flag_Change.MarkChangeBtn 4");
+		Do_Ok("call Inter_Guild_Flag_Change.Set_Mark");
+	}
+
 	// From the city: the alliance button, create, the create form's button; the alliance screen
 	// opens once the client has loaded its new alliance.
 	void Create_Alliance()
@@ -377,11 +461,13 @@ public class AllianceTests
 		Assert.Contains("Inter_Guild(Clone)/txtNotice: Hello\n", strShow);
 	}
 
-	// A player command that sent eRequest, and the screen once its reply is taken in.
+	// A player command that sent eRequest (once more), and the screen once its reply is taken in.
 	string Do_Sent(string strCmd, EProtocol eRequest)
 	{
+		int nSent = m_pCity.Requests().Count(s => s.StartsWith(eRequest + "("));
 		Do_Ok(strCmd);
-		Assert.True(m_pCity.WaitRequest(eRequest), eRequest + " not sent:\n" + string.Join("\n", m_pCity.Requests()));
+		Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Requests().Count(s => s.StartsWith(eRequest + "(")) > nSent, 10.0f),
+			eRequest + " not sent:\n" + string.Join("\n", m_pCity.Requests()));
 		m_pCity.Do("wait 0.3");
 		return m_pCity.Do("show");
 	}
