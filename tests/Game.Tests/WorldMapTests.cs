@@ -132,11 +132,18 @@ public class WorldMapTests
 			m_pCity.Do("wait 1");
 			Assert.Contains("screens: Inter_BaseInter\n", m_pCity.Do("show"));
 
-			// The march on the map: its menu calls it back.
+			// The march on the map: its menu speeds it up (the fourth entry: shop 165, half the time
+			// left off, told by the server) and calls it back.
 			Tap_March();
 			string strShow = m_pCity.Do("show");
 			Assert.Contains(MENU_LABEL + "389\n", strShow);
 			Assert.Contains(MENU_LABEL + "390 X:604, Y:600\n", strShow);
+			Assert.Contains(MENU_LABEL + "</T>0:09:5", strShow);
+			Do_Ok("call Select_ObjMenu.Select_Menu 3");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_WAR_MOVE_ACCEL));
+			m_pCity.Do("wait 0.5");
+			Tap_March();
+			Assert.Contains(MENU_LABEL + "</T>0:04:5", m_pCity.Do("show"));
 			Do_Ok("call Select_ObjMenu.Select_Menu 1");
 			Assert.Contains("popup: Msg_Corps_Return_ItemUse", m_pCity.Do("show"));
 			Do_Ok("call Msg_Corps_Return_ItemUse.ItemUse_Normal");
@@ -148,6 +155,12 @@ public class WorldMapTests
 			strShow = m_pCity.Do("show");
 			Assert.Contains(MENU_LABEL + "391 X:600, Y:600\n", strShow);
 			Assert.Contains(MENU_LABEL + "163\n", strShow);
+			// The 3-second recall (the second entry): home in 3 seconds.
+			Do_Ok("call Select_ObjMenu.Select_Menu 1");
+			Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Requests().Count(s => s.StartsWith("REQ_WAR_MOVE_RETURN(")) > 1, 5.0f));
+			m_pCity.Do("wait 0.3");
+			Tap_March();
+			Assert.Contains(MENU_LABEL + "</T>0:00:0", m_pCity.Do("show"));
 		}
 		finally
 		{
@@ -219,6 +232,8 @@ public class WorldMapTests
 			m_pCity.Do("wait 1");
 			Do_Ok("call Inter_Guild.CloseBtn");
 			To_WorldMap();
+			// The player's castle with the alliance's tag.
+			Assert.Equal("WLF", Castle(GameMgr.Instance.m_pUserData.m_lUID).m_pData.strTag);
 
 			Tap(Castle(MEMBER));
 			string strShow = m_pCity.Do("show");
@@ -290,6 +305,10 @@ public class WorldMapTests
 			Do_Ok("call Inter_Sub_WorldMap.Move_MyPos");
 			m_pCity.Do("wait 0.5");
 			Assert.Contains("WorldMap/txtCamPos: X : 611, Y : 611\n", m_pCity.Do("show"));
+			// The map reloaded there holds the castle at its new tile only.
+			Assert.True(m_pCity.m_pHost.RunUntil(() => Shown<WorldObj_User>().Any(p => p.m_pData != null && p.m_pData.nTileX == 610), 5.0f));
+			Assert.All(Shown<WorldObj_User>().Where(p => p.m_pData != null && p.m_pData.lUID == GameMgr.Instance.m_pUserData.m_lUID),
+				p => Assert.Equal(610, p.m_pData.nTileY));
 		}
 		finally
 		{
