@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 // The king castle and ranking jobs as a person does them against the server stand-in: the rankings
@@ -96,6 +97,7 @@ public class KingTests
 			string strShow = m_pCity.Do("show");
 			Assert.Contains("centre message: 110\n", strShow);
 			Assert.Contains("rtfList/Item_1/txtName: Player2001\n", strShow);
+			Assert.Contains("rtfList/Item_1/txtName: Player2001\n", Reopen());
 		}
 	}
 
@@ -126,6 +128,9 @@ public class KingTests
 			Assert.Contains("popup: (none)\n", strShow);
 			Assert.Contains("centre message: 108\n", strShow);
 			Assert.Single(m_pCity.Requests(), s => s.StartsWith("REQ_ATK_CASTLE_TAX_SET("));
+			Reopen();
+			Do_Ok("call Inter_King_Manage.TabChangeBtn 3");
+			Assert.Contains("txtTaxValue: 3%\n", m_pCity.Do("show"));
 		}
 	}
 
@@ -192,6 +197,14 @@ public class KingTests
 			Do_Ok("call MsgPopup.YesBtn");
 			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_ATK_CASTLE_REWARD_SET));
 			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_ATK_CASTLE_REWARD_SET(") && s.Contains("B: 01 "));
+
+			// Reopened: the name, the package given, the gift chosen.
+			Reopen();
+			Do_Ok("call Inter_King_Manage.TabChangeBtn 1");
+			Assert.Contains("pInput [input]: Avalon\n", m_pCity.Do("show"));
+			Do_Ok("call Inter_King_Manage.TabChangeBtn 2");
+			Assert.Contains("Item_1/ptxtInfo: <color=#ffe400>2/3</color>\n", m_pCity.Do("show"));
+			Assert.Equal(1, (int)PlayerScenes.Get_Field(UnityEngine.Object.FindObjectOfType(typeof(Inter_King_Manage)), "m_nResItem"));
 		}
 	}
 
@@ -240,6 +253,17 @@ public class KingTests
 			Assert.Contains("screens: Inter_BaseInter > Inter_King_Manage\n", strShow);
 			Assert.Contains("ptxtSelectUserInfo: 811\n", strShow);
 		}
+	}
+
+	// The king's screen closed and opened again, once its reply (the packages, tax and gift) is in.
+	string Reopen()
+	{
+		int nSent = m_pCity.Requests().Count(s => s.StartsWith("REQ_ATK_CASTLE_OTHER_INFO("));
+		Do_Ok("call Inter_King_Manage.CloseBtn");
+		Do_Ok("call Inter_Base.Go_EmperorMenu");
+		Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Requests().Count(s => s.StartsWith("REQ_ATK_CASTLE_OTHER_INFO(")) > nSent, 5.0f));
+		m_pCity.Do("wait 0.3");
+		return m_pCity.Do("show");
 	}
 
 	// The tax tab's field as typed, then its set button.
