@@ -515,6 +515,8 @@ public class GameMgr : Mgr
 		Update_HourTimer();
 		Update_AtkCastleInfo();
 		Update_PopUpTalk();
+		if( IS_Inter() )
+			m_pUserData.Check_Time();
 	}
 
 	/// <summary>
