@@ -32,11 +32,12 @@ public partial class GameServerStandIn
 	const short				ALLIANCE_SHOP_ITEM	= 120;
 	const int				ALLIANCE_SHOP_CNT	= 5;
 	// The alliance's rally: the first other member gathers troops (for ALLIANCE_RALLY_TIME seconds) to
-	// attack a player of another alliance; corps slots on each side.
+	// attack a player of another alliance (short, so that a run sees the rally detail's refresh at
+	// its end); corps slots on each side.
 	const int				ALLIANCE_RALLY_IDX	= 1;
 	const int				ALLIANCE_ENEMY_UID	= 4001;
 	const sbyte				ALLIANCE_RALLY_MAX	= 5;
-	const int				ALLIANCE_RALLY_TIME	= 600;
+	const int				ALLIANCE_RALLY_TIME	= 15;
 	// Castle tiles of the rally leader and of its target.
 	const short				ALLIANCE_RALLY_X	= 560;
 	const short				ALLIANCE_RALLY_Y	= 600;
@@ -90,6 +91,7 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_ALLIANCE_SHOP_BUY]		= Reply_AllianceShopBuy;
 		m_dicReply[EProtocol.REQ_ALLIANCE_WAR_DO_LIST]	= Reply_AllianceWarDoList;
 		m_dicReply[EProtocol.REQ_ALLIANCE_WAR_OBJ_INFO]	= Reply_AllianceWarObjInfo;
+		m_dicReply[EProtocol.REQ_WAR_RALLY_INFO]		= Reply_WarRallyInfo;
 		m_dicReply[EProtocol.REQ_ALLIANCE_BUILD_INFO]	= Reply_AllianceBuildInfo;
 		m_dicReply[EProtocol.REQ_ALLIANCE_BUILD_RECOVERY] = Reply_AllianceBuildRecovery;
 		m_dicReply[EProtocol.REQ_ALLIANCE_BUILD_DELETE]	= Reply_AllianceBuildDelete;
@@ -458,23 +460,34 @@ public partial class GameServerStandIn
 		int nCnt = pReq.ReadInt32() == 0 ? 1 : 0;
 		pOut.WriteInt16((short)nCnt);
 		for (int i = 0; i < nCnt; ++i)
-		{
-			pOut.WriteInt32(ALLIANCE_RALLY_IDX);
-			pOut.WriteInt8(0);							// attack scout LV
-			pOut.WriteInt8(0);							// defence scout LV
-			pOut.WriteInt8((sbyte)EWarData_MyState.RALLY_ATK);
-			pOut.WriteInt8((sbyte)ERallyState.IDLE);
-			pOut.WriteInt8(ALLIANCE_RALLY_MAX);
-			pOut.WriteInt8(1);							// attackers: the leader's corps 0
-			pOut.WriteInt32(ALLIANCE_MEMBER_UID);
-			pOut.WriteInt8(0);
-			pOut.WriteInt8(1);							// defenders: the target's castle
-			pOut.WriteInt32(ALLIANCE_ENEMY_UID);
-			pOut.WriteInt8(0);
-			pOut.WriteInt8(ALLIANCE_RALLY_MAX);
-		}
+			Write_AllianceRally(pOut);
 		pOut.WriteInt16(0);
 		pOut.WriteInt16((short)nCnt);
+	}
+
+	// RES_WAR_RALLY_INFO (Guild_WarData.Reset_Data, the rally detail's refresh): the rally's record
+	// as the war list sends it.
+	private void Reply_WarRallyInfo(DataParser pReq, DataParser pOut)
+	{
+		Write_AllianceRally(pOut);
+	}
+
+	// Guild_WarData.Load_Data: the rally, gathering (IDLE), the player not in it.
+	private static void Write_AllianceRally(DataParser pOut)
+	{
+		pOut.WriteInt32(ALLIANCE_RALLY_IDX);
+		pOut.WriteInt8(0);							// attack scout LV
+		pOut.WriteInt8(0);							// defence scout LV
+		pOut.WriteInt8((sbyte)EWarData_MyState.RALLY_ATK);
+		pOut.WriteInt8((sbyte)ERallyState.IDLE);
+		pOut.WriteInt8(ALLIANCE_RALLY_MAX);
+		pOut.WriteInt8(1);							// attackers: the leader's corps 0
+		pOut.WriteInt32(ALLIANCE_MEMBER_UID);
+		pOut.WriteInt8(0);
+		pOut.WriteInt8(1);							// defenders: the target's castle
+		pOut.WriteInt32(ALLIANCE_ENEMY_UID);
+		pOut.WriteInt8(0);
+		pOut.WriteInt8(ALLIANCE_RALLY_MAX);
 	}
 
 	// RES_ALLIANCE_WAR_OBJ_INFO (Guild_Data.Load_War_User_Data): i16 count, GuildWar_UserData.Load_Data

@@ -4,6 +4,7 @@
 // member's castle, a food site), so that there is something to select; the other replies echo
 // what the request names.
 using System;
+using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Threading;
 
@@ -31,8 +32,24 @@ public partial class GameServerStandIn
 	// search needs an active VIP buff.
 	const short				WORLDMAP_VIP_ITEM			= 121;
 	const int				WORLDMAP_VIP_TIME			= 86400;
-	// A march (or its way back) takes this long (seconds).
-	const int				WORLDMAP_MARCH_TIME			= 600;
+	// A march (or its way back) takes this long (seconds): long enough to speed it up or call it
+	// back, short enough that a run sees the whole trip; a gatherer gathers this long and brings
+	// this much food home.
+	const int				WORLDMAP_MARCH_TIME			= 15;
+	const int				WORLDMAP_GATHER_TIME		= 5;
+	const long				WORLDMAP_GATHER_AMOUNT		= 1000;
+	// RES_MAP_POP_DETAIL's out code when the site's records follow (WC_Res.Load_Detail_Info);
+	// the alliance slots and gatherer slots of the records; a gatherer's speed is per ten hours.
+	const ushort			WORLDMAP_DETAIL_DATA		= 1;
+	const int				WORLDMAP_DETAIL_ALLIANCES	= 4;
+	const int				WORLDMAP_DETAIL_GATHERERS	= 5;
+	const int				WORLDMAP_GATHER_SPEED_TIME	= 36000;
+	// RES_WAR_TAR_ARRIVE's out code for a march the stand-in did not send (none: the client asks
+	// for the corps list).
+	const ushort			WORLDMAP_NO_MARCH			= 1;
+	// RES_WAR_TAR_ARRIVE's kinds of object at the march's tile (Corps_State_Data.Sync_CheckState).
+	const sbyte				WORLDMAP_TARGET_CASTLE		= 0;
+	const sbyte				WORLDMAP_TARGET_RES			= 5;
 	// Troop slots of a march record (WC_Corps.listTroop).
 	const int				WORLDMAP_MARCH_TROOPS		= 8;
 	// The extra corps (scouts) are numbered from 10 on the wire.
@@ -54,6 +71,26 @@ public partial class GameServerStandIn
 	const int				WORLDMAP_NAME_FIELD			= 48;
 	const int				WORLDMAP_TAG_FIELD			= 3;
 
+	// A march the player sent (REQ_WAR_TAR_TO, _SCOUT_TO): the tile it went to, its troops (level,
+	// count per slot), the leg it is on (state, start, end) and the food it gathered.
+	private class WorldMap_March
+	{
+		public short		m_shX;
+		public short		m_shY;
+		public sbyte[]		m_abyLV;
+		public int[]		m_anCnt;
+		public ECorpsState	m_eState;
+		public int			m_nStart;
+		public int			m_nEnd;
+		public long			m_lGather;
+	}
+
+	private partial class ConnState
+	{
+		// The marches sent, by corps number, until they are home (REQ_WAR_TAR_RETURN_HOME).
+		public readonly Dictionary<sbyte, WorldMap_March> m_dicMarch = new Dictionary<sbyte, WorldMap_March>();
+	}
+
 	partial void Add_Replies_WorldMap()
 	{
 		m_dicReply[EProtocol.REQ_MAP_TILE_INFO]		= Reply_MapTileInfo;
@@ -63,6 +100,11 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_WAR_TAR_SCOUT_TO]	= Reply_WarTarScoutTo;
 		m_dicReply[EProtocol.REQ_WAR_MOVE_RETURN]	= Reply_WarMoveReturn;
 		m_dicReply[EProtocol.REQ_WAR_MOVE_ACCEL]	= Reply_WarMoveAccel;
+		m_dicReply[EProtocol.REQ_WAR_TAR_ARRIVE]	= Reply_WarTarArrive;
+		m_dicReply[EProtocol.REQ_WAR_TAR_RETURN_HOME] = Reply_WarTarReturnHome;
+		m_dicReply[EProtocol.REQ_WAR_RALLY_ARROW_INFO] = Reply_WarRallyArrowInfo;
+		m_dicReply[EProtocol.REQ_MAP_POP_DETAIL]	= Reply_MapPopDetail;
+		m_dicReply[EProtocol.REQ_MAP_REALM_INFO]	= Reply_MapRealmInfo;
 		m_dicReply[EProtocol.REQ_CASTLE_AREA_MOVE]	= Reply_CastleAreaMove;
 		m_dicReply[EProtocol.REQ_CASTLE_SCOUT_LIST]	= Reply_CastleScoutList;
 		m_dicReply[EProtocol.REQ_CASTLE_SCOUT_OBJ_INFO] = Reply_CastleScoutObjInfo;
@@ -159,6 +201,7 @@ public partial class GameServerStandIn
 			pOut.WriteInt64(RESOURCE);
 		byte[] abyCorps = WorldMap_Corps(byPos, WorldMap_MarchState(eType), shX, shY, abyLV, anCnt);
 		pOut.WriteBytes(abyCorps);
+		WorldMap_Keep(byPos, WorldMap_MarchState(eType), shX, shY, abyLV, anCnt);
 		WorldMap_PushCorps(abyCorps);
 	}
 
@@ -169,6 +212,7 @@ public partial class GameServerStandIn
 		short shX = pReq.ReadInt16();
 		short shY = pReq.ReadInt16();
 		pOut.WriteBytes(WorldMap_Corps(byPos, ECorpsState.SCOUT_MOVE, shX, shY, new sbyte[WORLDMAP_MARCH_TROOPS], new int[WORLDMAP_MARCH_TROOPS]));
+		WorldMap_Keep(byPos, ECorpsState.SCOUT_MOVE, shX, shY, new sbyte[WORLDMAP_MARCH_TROOPS], new int[WORLDMAP_MARCH_TROOPS]);
 	}
 
 	// RES_WAR_MOVE_RETURN (CorpsData.Return): cash as the login sent it, no bag item, the corps
@@ -184,7 +228,136 @@ public partial class GameServerStandIn
 		pOut.WriteInt16(-1);							// no bag item
 		pOut.WriteInt32(0);
 		WorldMap_WriteMarchTime(pOut, eState, CASTLE_X, CASTLE_Y);
+		WorldMap_KeepLeg(byPos, eState);
 		WorldMap_PushCorps(WorldMap_Corps(byPos, eState, CASTLE_X, CASTLE_Y, new sbyte[WORLDMAP_MARCH_TROOPS], new int[WORLDMAP_MARCH_TROOPS]));
+	}
+
+	// RES_WAR_TAR_ARRIVE (Corps_State_Data.Sync_CheckState, at the end of a leg): the march asked
+	// for (by its corps number) on its next leg once its leg has ended (WorldMap_NextLeg), else on
+	// the leg it is on: the kind asked for, the leg, the object at its tile (the food site or a
+	// castle), one corps record (the march). A march the stand-in did not send: none (out code 1).
+	private void Reply_WarTarArrive(DataParser pReq, DataParser pOut)
+	{
+		pReq.ReadInt16();								// server
+		sbyte byKind = pReq.ReadInt8();
+		pReq.ReadInt32();								// UID
+		sbyte byPos = pReq.ReadInt8();
+		WorldMap_March pMarch;
+		if (!t_pConn.m_dicMarch.TryGetValue(byPos, out pMarch))
+		{
+			pOut.m_nOffset -= 2;
+			pOut.WriteUInt16(WORLDMAP_NO_MARCH);
+			return;
+		}
+		ECorpsState eNext = WorldMap_NextLeg(pMarch.m_eState);
+		if (eNext != pMarch.m_eState && DateTimeOffset.UtcNow.ToUnixTimeSeconds() >= pMarch.m_nEnd)
+		{
+			if (pMarch.m_eState == ECorpsState.COLLECT)
+				pMarch.m_lGather = WORLDMAP_GATHER_AMOUNT;
+			WorldMap_KeepLeg(byPos, eNext);
+		}
+		pOut.WriteInt8(byKind);
+		WorldMap_WriteLeg(pOut, pMarch);
+		if (pMarch.m_shX == WORLDMAP_FOOD_X && pMarch.m_shY == WORLDMAP_FOOD_Y)
+		{
+			pOut.WriteInt8(WORLDMAP_TARGET_RES);
+			WorldMap_WriteRes(pOut);
+		}
+		else
+		{
+			bool bMember = pMarch.m_shX == WORLDMAP_MEMBER_X && pMarch.m_shY == WORLDMAP_MEMBER_Y;
+			pOut.WriteInt8(WORLDMAP_TARGET_CASTLE);
+			WorldMap_WriteCastle(pOut, bMember ? WORLDMAP_MEMBER_UID : WORLDMAP_NEIGHBOUR_UID, bMember ? WORLDMAP_MEMBER_ALLIANCE : 0, pMarch.m_shX, pMarch.m_shY);
+		}
+		pOut.WriteInt8(1);
+		WorldMap_WriteMarch(pOut, byPos, pMarch);
+	}
+
+	// RES_WAR_TAR_RETURN_HOME (Corps_State_Data.Sync_Return): the march is home (the stand-in
+	// forgets it): the resources as the login sent them and the food it gathered, the troops as
+	// the login sent them (all home: User_Data.Load_ArmyCnt), bound cash, power (counted by the client).
+	private void Reply_WarTarReturnHome(DataParser pReq, DataParser pOut)
+	{
+		sbyte byPos = pReq.ReadInt8();
+		WorldMap_March pMarch;
+		long lGather = t_pConn.m_dicMarch.TryGetValue(byPos, out pMarch) ? pMarch.m_lGather : 0;
+		t_pConn.m_dicMarch.Remove(byPos);
+		pOut.WriteInt64(RESOURCE + lGather);
+		for (int i = 1; i < 4; ++i)
+			pOut.WriteInt64(RESOURCE);
+		for (int i = (int)EArmyType.NEAR_ARMY; i < (int)EArmyType.MAX; ++i)
+		{
+			for (int j = 1; j < (int)EArmyKind.MAX; ++j)
+			{
+				pOut.WriteInt64(j == 1 ? TROOP_CNT : 0);
+				pOut.WriteInt32(0);						// injured
+				pOut.WriteInt32(0);						// curing
+			}
+		}
+		pOut.WriteInt32(CASH);							// bound cash
+		pOut.WriteInt64(0);								// power: the client counts it (Calc_UserPower)
+	}
+
+	// RES_WAR_RALLY_ARROW_INFO (WorldSelectObj.Set_Select_Corps, the march's "go to"): the asked
+	// corps' march (WC_Corps.Data_Load); a corps at home: idle at the castle.
+	private void Reply_WarRallyArrowInfo(DataParser pReq, DataParser pOut)
+	{
+		sbyte byPos = pReq.ReadInt8();
+		WorldMap_March pMarch;
+		if (!t_pConn.m_dicMarch.TryGetValue(byPos, out pMarch))
+			pMarch = new WorldMap_March() { m_shX = CASTLE_X, m_shY = CASTLE_Y, m_abyLV = new sbyte[WORLDMAP_MARCH_TROOPS], m_anCnt = new int[WORLDMAP_MARCH_TROOPS], m_eState = ECorpsState.IDLE };
+		WorldMap_WriteMarch(pOut, byPos, pMarch);
+	}
+
+	// RES_MAP_POP_DETAIL (WC_Res.Load_Detail_Info), out code 1: the site's records: alliance slots
+	// (none holds the area), tax 0, gatherer slots: the player's march while it gathers there.
+	private void Reply_MapPopDetail(DataParser pReq, DataParser pOut)
+	{
+		pOut.m_nOffset -= 2;
+		pOut.WriteUInt16(WORLDMAP_DETAIL_DATA);
+		for (int i = 0; i < WORLDMAP_DETAIL_ALLIANCES; ++i)
+		{
+			pOut.WriteInt32(0);
+			Write_Fixed(pOut, string.Empty, WORLDMAP_NAME_FIELD);
+			Write_Fixed(pOut, string.Empty, WORLDMAP_TAG_FIELD);
+		}
+		pOut.WriteInt32(0);								// tax
+		WorldMap_March pMarch = WorldMap_Gatherer();
+		for (int i = 0; i < WORLDMAP_DETAIL_GATHERERS; ++i)
+		{
+			bool bMarch = i == 0 && pMarch != null;
+			int nCnt = 0;
+			if (bMarch)
+			{
+				foreach (int nTroop in pMarch.m_anCnt)
+					nCnt += nTroop;
+			}
+			pOut.WriteInt32(bMarch ? m_nUID : 0);
+			pOut.WriteInt64(0);							// picture
+			Write_Fixed(pOut, bMarch ? "Player" + m_nUID : string.Empty, WORLDMAP_NAME_FIELD);
+			pOut.WriteInt32(nCnt);
+			pOut.WriteInt32(bMarch ? (int)WORLDMAP_GATHER_AMOUNT : 0);	// load
+			pOut.WriteInt32(bMarch ? pMarch.m_nStart : 0);
+			pOut.WriteInt32(bMarch ? (int)(WORLDMAP_GATHER_AMOUNT * WORLDMAP_GATHER_SPEED_TIME / WORLDMAP_GATHER_TIME) : 0);
+		}
+	}
+
+	// RES_MAP_REALM_INFO (MiniMapMgr, the minimap's markers): the member castle the world map
+	// holds, the player's castle, the alliance's buildings placed (building, x, y).
+	private void Reply_MapRealmInfo(DataParser pReq, DataParser pOut)
+	{
+		pOut.WriteInt16(1);
+		pOut.WriteInt16(WORLDMAP_MEMBER_X);
+		pOut.WriteInt16(WORLDMAP_MEMBER_Y);
+		pOut.WriteInt16(CASTLE_X);
+		pOut.WriteInt16(CASTLE_Y);
+		pOut.WriteInt16((short)t_pConn.m_listAllianceBuild.Count);
+		foreach (int[] anBuild in t_pConn.m_listAllianceBuild)
+		{
+			pOut.WriteInt16((short)anBuild[1]);
+			pOut.WriteInt16((short)anBuild[2]);
+			pOut.WriteInt16((short)anBuild[3]);
+		}
 	}
 
 	// RES_WAR_MOVE_ACCEL (CorpsData.SpeedUP): a byte, no bag item.
@@ -301,6 +474,55 @@ public partial class GameServerStandIn
 		return ECorpsState.ATK_MOVE;
 	}
 
+	// The leg after eState: a gatherer gathers, then goes home; the other marches go home. A march
+	// on its way home stays so (its end is REQ_WAR_TAR_RETURN_HOME).
+	private static ECorpsState WorldMap_NextLeg(ECorpsState eState)
+	{
+		switch (eState)
+		{
+			case ECorpsState.COLLECT_MOVE:			return ECorpsState.COLLECT;
+			case ECorpsState.COLLECT:				return ECorpsState.COLLECT_RETURN;
+			case ECorpsState.SCOUT_MOVE:			return ECorpsState.SCOUT_RETURN;
+			case ECorpsState.TRANSPORT_MOVE:		return ECorpsState.TRANSPORT_RETURN;
+			case ECorpsState.CONGRUENCE_DEF_MOVE:	return ECorpsState.CONGRUENCE_DEF_RETURN;
+			case ECorpsState.RALLY_MOVE:
+			case ECorpsState.RALLY_PLAY:			return ECorpsState.RALLY_RETURN;
+			case ECorpsState.ATK_MOVE:
+			case ECorpsState.ATK_IDLE:
+			case ECorpsState.ATK:					return ECorpsState.ATK_RETURN;
+		}
+		return eState;
+	}
+
+	// Keeps the march sent (its first leg from now).
+	private void WorldMap_Keep(sbyte byPos, ECorpsState eState, short shX, short shY, sbyte[] abyLV, int[] anCnt)
+	{
+		t_pConn.m_dicMarch[byPos] = new WorldMap_March() { m_shX = shX, m_shY = shY, m_abyLV = abyLV, m_anCnt = anCnt };
+		WorldMap_KeepLeg(byPos, eState);
+	}
+
+	// The kept march on leg eState from now (gathering WORLDMAP_GATHER_TIME, else marching).
+	private void WorldMap_KeepLeg(sbyte byPos, ECorpsState eState)
+	{
+		WorldMap_March pMarch;
+		if (!t_pConn.m_dicMarch.TryGetValue(byPos, out pMarch))
+			return;
+		pMarch.m_eState = eState;
+		pMarch.m_nStart = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		pMarch.m_nEnd = pMarch.m_nStart + (eState == ECorpsState.COLLECT ? WORLDMAP_GATHER_TIME : WORLDMAP_MARCH_TIME);
+	}
+
+	// The kept march gathering at the food site, if any.
+	private static WorldMap_March WorldMap_Gatherer()
+	{
+		foreach (WorldMap_March pMarch in t_pConn.m_dicMarch.Values)
+		{
+			if (pMarch.m_eState == ECorpsState.COLLECT && pMarch.m_shX == WORLDMAP_FOOD_X && pMarch.m_shY == WORLDMAP_FOOD_Y)
+				return pMarch;
+		}
+		return null;
+	}
+
 	// RES_MAP_SYNC_INFO to the client: the corps record, no other object, no castle, no reload.
 	private void WorldMap_PushCorps(byte[] abyCorps)
 	{
@@ -343,6 +565,42 @@ public partial class GameServerStandIn
 		return abyCorps;
 	}
 
+	// WC_Corps.Data_Load: the player's kept march byPos between the castle and its tile.
+	private void WorldMap_WriteMarch(DataParser pOut, sbyte byPos, WorldMap_March pMarch)
+	{
+		pOut.WriteInt8(0);								// a player's corps
+		pOut.WriteInt32(m_nUID);
+		pOut.WriteInt8(byPos);
+		pOut.WriteInt16(CASTLE_X);
+		pOut.WriteInt16(CASTLE_Y);
+		pOut.WriteInt16(pMarch.m_shX);
+		pOut.WriteInt16(pMarch.m_shY);
+		WorldMap_WriteLeg(pOut, pMarch);
+		for (int i = 0; i < WORLDMAP_MARCH_TROOPS; ++i)
+			pOut.WriteInt8((sbyte)EArmyType.NONE);
+		for (int i = 0; i < WORLDMAP_MARCH_TROOPS; ++i)
+		{
+			pOut.WriteInt8(pMarch.m_abyLV[i]);
+			pOut.WriteInt32(pMarch.m_anCnt[i]);
+		}
+		pOut.WriteInt32(0);
+		pOut.WriteInt8(1);								// size
+	}
+
+	// Corps_State_Data.LoadTime of the kept march's leg: no waypoints, no leg times (the straight
+	// way between the castle and the tile, out or back).
+	private static void WorldMap_WriteLeg(DataParser pOut, WorldMap_March pMarch)
+	{
+		pOut.WriteInt32(pMarch.m_nStart);
+		pOut.WriteInt32(pMarch.m_nEnd);
+		for (int i = 0; i < 4; ++i)
+			pOut.WriteInt16(0);
+		pOut.WriteInt32(0);
+		pOut.WriteInt32(0);
+		pOut.WriteInt8((sbyte)pMarch.m_eState);
+		pOut.WriteInt8((sbyte)ERallyState.IDLE);
+	}
+
 	// Corps_State_Data.LoadTime: from now for WORLDMAP_MARCH_TIME, one leg to (shX, shY).
 	private static void WorldMap_WriteMarchTime(DataParser pOut, ECorpsState eState, short shX, short shY)
 	{
@@ -377,7 +635,7 @@ public partial class GameServerStandIn
 		pOut.WriteInt32(0);								// scout shield end
 	}
 
-	// WC_Res.Data_Load: the food site, nobody gathering.
+	// WC_Res.Data_Load: the food site, the player's march gathering there if a kept one does.
 	private static void WorldMap_WriteRes(DataParser pOut)
 	{
 		pOut.WriteInt32(WORLDMAP_FOOD_IDX);
@@ -386,7 +644,7 @@ public partial class GameServerStandIn
 		pOut.WriteInt16(WORLDMAP_FOOD_Y);
 		pOut.WriteInt8(WORLDMAP_FOOD_LV);
 		pOut.WriteInt32(WORLDMAP_FOOD_AMOUNT);
-		pOut.WriteInt8(0);								// corps gathering
+		pOut.WriteInt8((sbyte)(WorldMap_Gatherer() != null ? 1 : 0));	// corps gathering
 		pOut.WriteInt8((sbyte)EMapObjState.IDLE);
 	}
 	#endregion
