@@ -277,6 +277,15 @@ public class AllianceTests
 			string strShow = m_pCity.Do("show");
 			Assert.Contains("txtCaptainValue: Player2001\n", strShow);
 			Assert.Contains("txtBtn: 422\n", strShow);
+			// At the end of the rally's countdown the detail asks for the rally anew and stays open
+			// with its attacker.
+			int nLog = m_pCity.Log().Length;
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_WAR_RALLY_INFO, 30.0f));
+			m_pCity.Do("wait 1");
+			strShow = m_pCity.Do("show");
+			Assert.Contains("> Inter_Guild_War_DetatilInfo\n", strShow);
+			Assert.Contains("rtfList/Item_0/txtName: Player2001\n", strShow);
+			Assert.DoesNotMatch("(?m)^Exception: ", m_pCity.Log().Substring(nLog));
 			// The join button opens the march to the leader's castle.
 			m_pCity.Do("call Inter_Guild_War_DetatilInfo.Cancel");
 			Assert.Contains("> Inter_Guild_War_DetatilInfo > Inter_Battle_Corps\n", m_pCity.Do("show"));
