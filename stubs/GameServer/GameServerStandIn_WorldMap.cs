@@ -275,7 +275,8 @@ public partial class GameServerStandIn
 
 	// RES_WAR_TAR_RETURN_HOME (Corps_State_Data.Sync_Return): the march is home (the stand-in
 	// forgets it): the resources as the login sent them and the food it gathered, the troops as
-	// the login sent them (all home: User_Data.Load_ArmyCnt), bound cash, power (counted by the client).
+	// the login sent them (all home: User_Data.Load_ArmyCnt), bound cash, power (0: the client
+	// counts it).
 	private void Reply_WarTarReturnHome(DataParser pReq, DataParser pOut)
 	{
 		sbyte byPos = pReq.ReadInt8();
