@@ -38,12 +38,15 @@ public partial class GameServerStandIn
 	const int				WORLDMAP_MARCH_TIME			= 15;
 	const int				WORLDMAP_GATHER_TIME		= 5;
 	const long				WORLDMAP_GATHER_AMOUNT		= 1000;
+	// RES_MAP_CLICK_INFO's out code when the site's click record follows (WC_Res.Load_Click_Info).
+	const ushort			WORLDMAP_CLICK_DATA			= 1;
 	// RES_MAP_POP_DETAIL's out code when the site's records follow (WC_Res.Load_Detail_Info);
-	// the alliance slots and gatherer slots of the records; a gatherer's speed is per ten hours.
+	// the alliance slots and gatherer slots of the records; a gatherer's speed (per ten hours:
+	// the amount in the gathering time).
 	const ushort			WORLDMAP_DETAIL_DATA		= 1;
 	const int				WORLDMAP_DETAIL_ALLIANCES	= 4;
 	const int				WORLDMAP_DETAIL_GATHERERS	= 5;
-	const int				WORLDMAP_GATHER_SPEED_TIME	= 36000;
+	const int				WORLDMAP_GATHER_SPEED		= (int)(WORLDMAP_GATHER_AMOUNT * 36000 / WORLDMAP_GATHER_TIME);
 	// RES_WAR_TAR_ARRIVE's out code for a march the stand-in did not send (none: the client asks
 	// for the corps list).
 	const ushort			WORLDMAP_NO_MARCH			= 1;
@@ -104,6 +107,7 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_WAR_TAR_RETURN_HOME] = Reply_WarTarReturnHome;
 		m_dicReply[EProtocol.REQ_WAR_RALLY_ARROW_INFO] = Reply_WarRallyArrowInfo;
 		m_dicReply[EProtocol.REQ_MAP_POP_DETAIL]	= Reply_MapPopDetail;
+		m_dicReply[EProtocol.REQ_MAP_CLICK_INFO]	= Reply_MapClickInfo;
 		m_dicReply[EProtocol.REQ_MAP_REALM_INFO]	= Reply_MapRealmInfo;
 		m_dicReply[EProtocol.REQ_CASTLE_AREA_MOVE]	= Reply_CastleAreaMove;
 		m_dicReply[EProtocol.REQ_CASTLE_SCOUT_LIST]	= Reply_CastleScoutList;
@@ -310,6 +314,29 @@ public partial class GameServerStandIn
 		WorldMap_WriteMarch(pOut, byPos, pMarch);
 	}
 
+	// RES_MAP_CLICK_INFO: for the food site (WC_Res_Click.Data_Load), out code 1: its amount, the
+	// player's march while it gathers there (speed, UID, name, tag, start), its state; for any
+	// other object the default.
+	private void Reply_MapClickInfo(DataParser pReq, DataParser pOut)
+	{
+		pReq.ReadInt16();								// server
+		if (pReq.ReadInt32() != WORLDMAP_FOOD_IDX)
+		{
+			pOut.m_nOffset += DEFAULT_PAYLOAD_SIZE;
+			return;
+		}
+		WorldMap_March pMarch = WorldMap_Gatherer();
+		pOut.m_nOffset -= 2;
+		pOut.WriteUInt16(WORLDMAP_CLICK_DATA);
+		pOut.WriteInt32(WORLDMAP_FOOD_AMOUNT);
+		pOut.WriteInt32(pMarch != null ? WORLDMAP_GATHER_SPEED : 0);
+		pOut.WriteInt32(pMarch != null ? m_nUID : 0);
+		Write_Fixed(pOut, pMarch != null ? "Player" + m_nUID : string.Empty, WORLDMAP_NAME_FIELD);
+		Write_Fixed(pOut, string.Empty, WORLDMAP_TAG_FIELD);
+		pOut.WriteInt32(pMarch != null ? pMarch.m_nStart : 0);
+		pOut.WriteInt8((sbyte)EMapObjState.IDLE);
+	}
+
 	// RES_MAP_POP_DETAIL (WC_Res.Load_Detail_Info), out code 1: the site's records: alliance slots
 	// (none holds the area), tax 0, gatherer slots: the player's march while it gathers there.
 	private void Reply_MapPopDetail(DataParser pReq, DataParser pOut)
@@ -339,7 +366,7 @@ public partial class GameServerStandIn
 			pOut.WriteInt32(nCnt);
 			pOut.WriteInt32(bMarch ? (int)WORLDMAP_GATHER_AMOUNT : 0);	// load
 			pOut.WriteInt32(bMarch ? pMarch.m_nStart : 0);
-			pOut.WriteInt32(bMarch ? (int)(WORLDMAP_GATHER_AMOUNT * WORLDMAP_GATHER_SPEED_TIME / WORLDMAP_GATHER_TIME) : 0);
+			pOut.WriteInt32(bMarch ? WORLDMAP_GATHER_SPEED : 0);
 		}
 	}
 

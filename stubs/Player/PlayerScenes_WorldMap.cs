@@ -35,6 +35,9 @@ public static partial class PlayerScenes
 		s_dicPrefabType["Map/Server/Sun"] = typeof(Earth);
 		Add_Prefab("Map/Server/Sun", WorldMap_Globe);
 
+		// The site info's rows of gatherers.
+		WorldMap_Row<World_Res_Info_User_ListItem>(WORLDMAP_INTER + "Inter_World_Res_Info", "m_sUI.rtfPrefab");
+
 		// The bookmark list's rows.
 		WorldMap_Row<BookMarkList_Item>(WORLDMAP_INTER + "Inter_BookMarkList", "m_rtfPrefab");
 

@@ -285,7 +285,7 @@ public class AllianceTests
 			strShow = m_pCity.Do("show");
 			Assert.Contains("> Inter_Guild_War_DetatilInfo\n", strShow);
 			Assert.Contains("rtfList/Item_0/txtName: Player2001\n", strShow);
-			Assert.DoesNotMatch("(?m)^Exception: ", m_pCity.Log().Substring(nLog));
+			Assert.DoesNotContain("Exception", m_pCity.Log().Substring(nLog));
 			// The join button opens the march to the leader's castle.
 			m_pCity.Do("call Inter_Guild_War_DetatilInfo.Cancel");
 			Assert.Contains("> Inter_Guild_War_DetatilInfo > Inter_Battle_Corps\n", m_pCity.Do("show"));

@@ -22,6 +22,8 @@ public class WorldMapTests
 	// A tap taking longer than this after another on the march button is taken as a new one
 	// (Inter_Battle_Corps.GotoWarBtn blocks taps for 1.5 s).
 	const string		TAP_AGAIN		= "wait 1.6";
+	// The end of a leg of the gatherer (corps 1) of player 1001 told the stand-in.
+	const string		GATHER_ARRIVE	= "REQ_WAR_TAR_ARRIVE(505) 8 B: 01 00 00 e9 03 00 00 01 ";
 
 	readonly CitySession m_pCity;
 
@@ -197,7 +199,7 @@ public class WorldMapTests
 			Assert.Contains("popup: (none)\n", m_pCity.Do("show"));
 
 			// While it marches: the minimap marks the castle and the member's, and the member's
-			// marker moves the map to that castle; the site's menu opens its info.
+			// marker moves the map to that castle.
 			int nLog = m_pCity.Log().Length;
 			Do_Ok("call Inter_City_Info.CloseBtn");
 			To_Scene("call Inter_Base.MiniMapBtn", EMainState.MINIMAP);
@@ -207,6 +209,8 @@ public class WorldMapTests
 			int nMark = Shown<MinimapObj>().ToList().FindIndex(p => (Vector3)PlayerScenes.Get_Field(p, "m_v3Pos") == new Vector3(601, 0, 604));
 			To_Scene("call MinimapObj#" + nMark + ".Select", EMainState.WORLDMAP);
 			Assert.Contains("WorldMap/txtCamPos: X : 602, Y : 605\n", m_pCity.Do("show"));
+			// At the site it gathers (its leg's end told the stand-in): the site's info lists it.
+			Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Requests().Any(s => s.StartsWith(GATHER_ARRIVE)), 30.0f));
 			View(Tile_Point(597, 603));
 			Assert.True(m_pCity.m_pHost.RunUntil(() => Shown<WorldObj_Res>().Any(), CitySession.TIME_LIMIT));
 			Tap(Shown<WorldObj_Res>().First());
@@ -214,18 +218,19 @@ public class WorldMapTests
 			Do_Ok("call Select_ObjMenu.Select_Menu 0");
 			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_MAP_POP_DETAIL));
 			m_pCity.Do("wait 0.5");
-			Assert.Contains("> Inter_World_Res_Info\n", m_pCity.Do("show"));
-			Do_Ok("call Inter_World_Res_Info.CloseBtn");
-			// The gatherer's whole trip: at the site it gathers, then it comes home with the food
-			// it brought and is idle.
-			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_WAR_TAR_RETURN_HOME, 40.0f));
-			Assert.True(m_pCity.Requests().Count(s => s.StartsWith("REQ_WAR_TAR_ARRIVE(505) 8 B: 01 00 00 e9 03 00 00 01 ")) >= 2);
-			m_pCity.Do("wait 0.5");
 			string strShow = m_pCity.Do("show");
+			Assert.Contains("> Inter_World_Res_Info\n", strShow);
+			Assert.Contains("Inter_World_Res_Info(Clone)/rtfList/Item_0/", strShow);
+			Do_Ok("call Inter_World_Res_Info.CloseBtn");
+			// Then it comes home with the food it brought and is idle.
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_WAR_TAR_RETURN_HOME, 40.0f));
+			Assert.True(m_pCity.Requests().Count(s => s.StartsWith(GATHER_ARRIVE)) >= 2);
+			m_pCity.Do("wait 0.5");
+			strShow = m_pCity.Do("show");
 			Assert.Contains(" food 6000 ", strShow);
 			Assert.Contains("centre message: 505\n", strShow);
 			Assert.Equal(ECorpsState.IDLE, GameMgr.Instance.m_pUserData.m_apCorps[1].m_eState);
-			Assert.DoesNotMatch("(?m)^Exception: ", m_pCity.Log().Substring(nLog));
+			Assert.DoesNotContain("Exception", m_pCity.Log().Substring(nLog));
 		}
 		finally
 		{
