@@ -41,12 +41,10 @@ public partial class GameServerStandIn
 	// RES_MAP_CLICK_INFO's out code when the site's click record follows (WC_Res.Load_Click_Info).
 	const ushort			WORLDMAP_CLICK_DATA			= 1;
 	// RES_MAP_POP_DETAIL's out code when the site's records follow (WC_Res.Load_Detail_Info);
-	// the alliance slots and gatherer slots of the records; a gatherer's speed (per ten hours:
-	// the amount in the gathering time).
+	// the alliance slots and gatherer slots of the records.
 	const ushort			WORLDMAP_DETAIL_DATA		= 1;
 	const int				WORLDMAP_DETAIL_ALLIANCES	= 4;
 	const int				WORLDMAP_DETAIL_GATHERERS	= 5;
-	const int				WORLDMAP_GATHER_SPEED		= (int)(WORLDMAP_GATHER_AMOUNT * 36000 / WORLDMAP_GATHER_TIME);
 	// RES_WAR_TAR_ARRIVE's out code for a march the stand-in did not send (none: the client asks
 	// for the corps list).
 	const ushort			WORLDMAP_NO_MARCH			= 1;
@@ -315,8 +313,8 @@ public partial class GameServerStandIn
 	}
 
 	// RES_MAP_CLICK_INFO: for the food site (WC_Res_Click.Data_Load), out code 1: its amount, the
-	// player's march while it gathers there (speed, UID, name, tag, start), its state; for any
-	// other object the default.
+	// player's march while it gathers there (no speed bonus, UID, name, tag, start), its state;
+	// for any other object the default.
 	private void Reply_MapClickInfo(DataParser pReq, DataParser pOut)
 	{
 		pReq.ReadInt16();								// server
@@ -329,7 +327,7 @@ public partial class GameServerStandIn
 		pOut.m_nOffset -= 2;
 		pOut.WriteUInt16(WORLDMAP_CLICK_DATA);
 		pOut.WriteInt32(WORLDMAP_FOOD_AMOUNT);
-		pOut.WriteInt32(pMarch != null ? WORLDMAP_GATHER_SPEED : 0);
+		pOut.WriteInt32(0);								// speed bonus
 		pOut.WriteInt32(pMarch != null ? m_nUID : 0);
 		Write_Fixed(pOut, pMarch != null ? "Player" + m_nUID : string.Empty, WORLDMAP_NAME_FIELD);
 		Write_Fixed(pOut, string.Empty, WORLDMAP_TAG_FIELD);
@@ -366,7 +364,7 @@ public partial class GameServerStandIn
 			pOut.WriteInt32(nCnt);
 			pOut.WriteInt32(bMarch ? (int)WORLDMAP_GATHER_AMOUNT : 0);	// load
 			pOut.WriteInt32(bMarch ? pMarch.m_nStart : 0);
-			pOut.WriteInt32(bMarch ? WORLDMAP_GATHER_SPEED : 0);
+			pOut.WriteInt32(0);							// speed bonus
 		}
 	}
 
