@@ -2,7 +2,8 @@
 // scout alerts), part of GameServerStandIn. It keeps no map: every window of the world map holds
 // the same few objects next to the player's castle (the castle, a neighbour's castle, an alliance
 // member's castle, a food site), so that there is something to select; the other replies echo
-// what the request names.
+// what the request names. The connection keeps the marches the player sent (ConnState) until they
+// are home, and the replies about a march send its leg back.
 using System;
 using System.Collections.Generic;
 using System.Net.Sockets;
