@@ -44,11 +44,12 @@ public partial class GameServerStandIn
 	// The id of the flag made from a picture (RES_ALLIANCE_FLAG_CUSTOM_SET).
 	const long				ALLIANCE_CUSTOM_FLAG = 200;
 	// The alliance's rally: the first other member gathers troops (for ALLIANCE_RALLY_TIME seconds) to
-	// attack a player of another alliance; corps slots on each side.
+	// attack a player of another alliance (short, so that a run sees the rally detail's refresh at
+	// its end); corps slots on each side.
 	const int				ALLIANCE_RALLY_IDX	= 1;
 	const int				ALLIANCE_ENEMY_UID	= 4001;
 	const sbyte				ALLIANCE_RALLY_MAX	= 5;
-	const int				ALLIANCE_RALLY_TIME	= 600;
+	const int				ALLIANCE_RALLY_TIME	= 15;
 	// Castle tiles of the rally leader and of its target.
 	const short				ALLIANCE_RALLY_X	= 560;
 	const short				ALLIANCE_RALLY_Y	= 600;
@@ -134,6 +135,7 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_ALLIANCE_SHOP_BUY]		= Reply_AllianceShopBuy;
 		m_dicReply[EProtocol.REQ_ALLIANCE_WAR_DO_LIST]	= Reply_AllianceWarDoList;
 		m_dicReply[EProtocol.REQ_ALLIANCE_WAR_OBJ_INFO]	= Reply_AllianceWarObjInfo;
+		m_dicReply[EProtocol.REQ_WAR_RALLY_INFO]		= Reply_WarRallyInfo;
 		m_dicReply[EProtocol.REQ_ALLIANCE_BUILD_INFO]	= Reply_AllianceBuildInfo;
 		m_dicReply[EProtocol.REQ_ALLIANCE_BUILD_RECOVERY] = Reply_AllianceBuildRecovery;
 		m_dicReply[EProtocol.REQ_ALLIANCE_BUILD_DELETE]	= Reply_AllianceBuildDelete;
@@ -686,31 +688,42 @@ public partial class GameServerStandIn
 	private void Reply_AllianceWarDoList(DataParser pReq, DataParser pOut)
 	{
 		int nCnt = pReq.ReadInt32() == 0 ? 1 : 0;
-		bool bJoined = t_pConn.m_byAllianceRallyCorps >= 0;
 		pOut.WriteInt16((short)nCnt);
 		for (int i = 0; i < nCnt; ++i)
-		{
-			pOut.WriteInt32(ALLIANCE_RALLY_IDX);
-			pOut.WriteInt8(0);							// attack scout LV
-			pOut.WriteInt8(0);							// defence scout LV
-			pOut.WriteInt8((sbyte)EWarData_MyState.RALLY_ATK);
-			pOut.WriteInt8((sbyte)ERallyState.IDLE);
-			pOut.WriteInt8(ALLIANCE_RALLY_MAX);
-			pOut.WriteInt8((sbyte)(bJoined ? 2 : 1));	// attackers: the leader's corps 0 (and the player's)
-			pOut.WriteInt32(ALLIANCE_MEMBER_UID);
-			pOut.WriteInt8(0);
-			if (bJoined)
-			{
-				pOut.WriteInt32(m_nUID);
-				pOut.WriteInt8(t_pConn.m_byAllianceRallyCorps);
-			}
-			pOut.WriteInt8(1);							// defenders: the target's castle
-			pOut.WriteInt32(ALLIANCE_ENEMY_UID);
-			pOut.WriteInt8(0);
-			pOut.WriteInt8(ALLIANCE_RALLY_MAX);
-		}
+			Write_AllianceRally(pOut);
 		pOut.WriteInt16(0);
 		pOut.WriteInt16((short)nCnt);
+	}
+
+	// RES_WAR_RALLY_INFO (Guild_WarData.Reset_Data, the rally detail's refresh): the rally's record
+	// as the war list sends it.
+	private void Reply_WarRallyInfo(DataParser pReq, DataParser pOut)
+	{
+		Write_AllianceRally(pOut);
+	}
+
+	// Guild_WarData.Load_Data: the rally, gathering (IDLE), with the player's corps once it joined.
+	private void Write_AllianceRally(DataParser pOut)
+	{
+		bool bJoined = t_pConn.m_byAllianceRallyCorps >= 0;
+		pOut.WriteInt32(ALLIANCE_RALLY_IDX);
+		pOut.WriteInt8(0);							// attack scout LV
+		pOut.WriteInt8(0);							// defence scout LV
+		pOut.WriteInt8((sbyte)EWarData_MyState.RALLY_ATK);
+		pOut.WriteInt8((sbyte)ERallyState.IDLE);
+		pOut.WriteInt8(ALLIANCE_RALLY_MAX);
+		pOut.WriteInt8((sbyte)(bJoined ? 2 : 1));	// attackers: the leader's corps 0 (and the player's)
+		pOut.WriteInt32(ALLIANCE_MEMBER_UID);
+		pOut.WriteInt8(0);
+		if (bJoined)
+		{
+			pOut.WriteInt32(m_nUID);
+			pOut.WriteInt8(t_pConn.m_byAllianceRallyCorps);
+		}
+		pOut.WriteInt8(1);							// defenders: the target's castle
+		pOut.WriteInt32(ALLIANCE_ENEMY_UID);
+		pOut.WriteInt8(0);
+		pOut.WriteInt8(ALLIANCE_RALLY_MAX);
 	}
 
 	// RES_ALLIANCE_WAR_OBJ_INFO (Guild_Data.Load_War_User_Data): i16 count, GuildWar_UserData.Load_Data
