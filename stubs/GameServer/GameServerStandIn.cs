@@ -83,6 +83,9 @@ public partial class GameServerStandIn
 	// file). Each connection is served on its own thread, so t_pConn is the one being answered.
 	private partial class ConnState
 	{
+		// Food, wood, stone, iron: the login's, plus what the stand-in's rewards and gatherers gave,
+		// less what port sales sold.
+		public readonly long[]	m_alRes		= { RESOURCE, RESOURCE, RESOURCE, RESOURCE };
 	}
 	[ThreadStatic]
 	private static ConnState t_pConn;
@@ -468,7 +471,7 @@ public partial class GameServerStandIn
 	private void Reply_CastleResource(DataParser pReq, DataParser pOut)
 	{
 		for (int i = 0; i < 4; ++i)
-			pOut.WriteInt64(RESOURCE);
+			pOut.WriteInt64(t_pConn.m_alRes[i]);
 	}
 
 	// RES_CASTLE_TROOP_LIST (User_Data.Load_ArmyCnt): per army type and unit level total,

@@ -492,7 +492,7 @@ public partial class GameServerStandIn
 		t_pConn.m_dicAllianceStudy.TryGetValue(nKey, out nExp);
 		t_pConn.m_dicAllianceStudy[nKey] = nExp + ALLIANCE_STUDY_EXP;
 		pOut.WriteInt8((sbyte)EResItem.FOOD);
-		pOut.WriteInt64(RESOURCE);
+		pOut.WriteInt64(t_pConn.m_alRes[(int)EResItem.FOOD]);
 		pOut.WriteInt8(byTwins);
 		pOut.WriteInt8(0);
 		pOut.WriteInt32(t_pConn.m_dicAllianceStudy[nKey]);

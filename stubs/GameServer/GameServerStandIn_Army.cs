@@ -89,6 +89,13 @@ public partial class GameServerStandIn
 	// curing (as the connection keeps them); then the monster-kill LV.
 	private void Reply_TroopList_Army(DataParser pReq, DataParser pOut)
 	{
+		Write_Troops(pOut);
+		pOut.WriteInt8(0);
+	}
+
+	// User_Data.Load_ArmyCnt: per army type and unit level total, injured, curing (kept).
+	private static void Write_Troops(DataParser pOut)
+	{
 		for (int i = (int)EArmyType.NEAR_ARMY; i < (int)EArmyType.MAX; ++i)
 		{
 			for (int j = 1; j < (int)EArmyKind.MAX; ++j)
@@ -98,7 +105,6 @@ public partial class GameServerStandIn
 				pOut.WriteInt32((int)t_pConn.m_alCure[i, j]);
 			}
 		}
-		pOut.WriteInt8(0);
 	}
 
 	// RES_BUILD_RECRUIT (Build_Info.Make_Army): the barracks of the request's plot training the
@@ -114,12 +120,12 @@ public partial class GameServerStandIn
 		pPlot.m_nArmyEnd = nNow + ARMY_WORK_TIME;
 		Write_ArmyBuild(pOut, shTile, nNow, pPlot.m_nArmyEnd, pPlot.m_byArmy, pPlot.m_byArmyLV, pPlot.m_nArmyCnt, EBuildState.PLAY);
 		for (int i = 0; i < 4; ++i)
-			pOut.WriteInt64(RESOURCE);
+			pOut.WriteInt64(t_pConn.m_alRes[i]);
 	}
 
 	// RES_BUILD_RECRUIT_ACCELERATE (Build_Info.Load_Make_Army_Accelerate): the mode asked for, then
 	// 0 (train at once): cash, the request's army type and LV with their total raised by its count,
-	// an unused i64; 1 (the training's end bought): cash, the end (now); 2: Army_ItemSpeedUp.
+	// an unused i64; 1, 2: Army_SpeedUp.
 	private void Reply_RecruitAccelerate(DataParser pReq, DataParser pOut)
 	{
 		sbyte byMode = pReq.ReadInt8();
@@ -131,14 +137,8 @@ public partial class GameServerStandIn
 			Write_ArmyTotal(pOut, pReq.ReadInt8(), pReq.ReadInt8(), pReq.ReadInt32());
 			pOut.WriteInt64(0);
 		}
-		else if (byMode == 1)
-		{
-			Write_BuildCash(pOut);
-			pPlot.m_nArmyEnd = Build_Now();
-			pOut.WriteInt32(pPlot.m_nArmyEnd);
-		}
 		else
-			Army_ItemSpeedUp(pReq, pOut, pPlot);
+			Army_SpeedUp(pReq, pOut, pPlot, byMode);
 	}
 
 	// RES_BUILD_RECRUIT_GET (Build_Info.Make_Army_Get): the army type and LV the plot's barracks
@@ -160,11 +160,19 @@ public partial class GameServerStandIn
 		pOut.WriteInt64(t_pConn.m_alTroop[byArmy, byLV]);
 	}
 
-	// Mode 2 of RES_BUILD_RECRUIT_ACCELERATE and RES_BUILD_HEAL_ACCELERATE, an item speed-up (i16
-	// bag index, i32 count): the item with its count held less those used, then the end of the
-	// plot's work moved earlier by the item's time (ShopData count) times the count, not before now.
-	private void Army_ItemSpeedUp(DataParser pReq, DataParser pOut, KeptBuild pPlot)
+	// Modes 1 and 2 of RES_BUILD_RECRUIT_ACCELERATE and RES_BUILD_HEAL_ACCELERATE: 1, the work's end
+	// bought: cash, the end (now); 2, an item speed-up (i16 bag index, i32 count): the item with its
+	// count held less those used, then the end of the plot's work moved earlier by the item's time
+	// (ShopData count) times the count, not before now.
+	private void Army_SpeedUp(DataParser pReq, DataParser pOut, KeptBuild pPlot, sbyte byMode)
 	{
+		if (byMode == 1)
+		{
+			Write_BuildCash(pOut);
+			pPlot.m_nArmyEnd = Build_Now();
+			pOut.WriteInt32(pPlot.m_nArmyEnd);
+			return;
+		}
 		short shItem = pReq.ReadInt16();
 		int nCnt = pReq.ReadInt32();
 		Write_BagItem(pOut, shItem, -nCnt);
@@ -193,7 +201,7 @@ public partial class GameServerStandIn
 		pPlot.m_nArmyEnd = nNow + ARMY_WORK_TIME;
 		Write_BuildTimeState(pOut, shTile, pPlot.m_shBuild, nNow, pPlot.m_nArmyEnd, EBuildState.PLAY);
 		for (int i = 0; i < 4; ++i)
-			pOut.WriteInt64(RESOURCE);
+			pOut.WriteInt64(t_pConn.m_alRes[i]);
 	}
 
 	// The request's i8 count of (i8 army type, i8 LV, i32 count) taken from the injured and added
@@ -212,8 +220,7 @@ public partial class GameServerStandIn
 	}
 
 	// RES_BUILD_HEAL_ACCELERATE (Build_Info.Load_Cure_Accelerate): the mode asked for, then 0 (heal
-	// the request's troops at once, kept): cash, an unused i64; 1 (the healing's end bought): cash,
-	// the end (now); 2: Army_ItemSpeedUp.
+	// the request's troops at once, kept): cash, an unused i64; 1, 2: Army_SpeedUp.
 	private void Reply_HealAccelerate(DataParser pReq, DataParser pOut)
 	{
 		sbyte byMode = pReq.ReadInt8();
@@ -225,14 +232,8 @@ public partial class GameServerStandIn
 			Write_BuildCash(pOut);
 			pOut.WriteInt64(0);
 		}
-		else if (byMode == 1)
-		{
-			Write_BuildCash(pOut);
-			pPlot.m_nArmyEnd = Build_Now();
-			pOut.WriteInt32(pPlot.m_nArmyEnd);
-		}
 		else
-			Army_ItemSpeedUp(pReq, pOut, pPlot);
+			Army_SpeedUp(pReq, pOut, pPlot, byMode);
 	}
 
 	// RES_BUILD_HEAL_GET (Build_Info.Cure_End): an unused i64; the healing troops join the totals

@@ -364,7 +364,7 @@ public partial class GameServerStandIn
 	private static void Write_BuildResources(DataParser pOut)
 	{
 		for (int i = (int)EResItem.FOOD; i <= (int)EResItem.IRON; ++i)
-			pOut.WriteInt64(RESOURCE);
+			pOut.WriteInt64(t_pConn.m_alRes[i]);
 	}
 
 	// User_Data.Load_Cash: cash and bound cash as the login sent them.

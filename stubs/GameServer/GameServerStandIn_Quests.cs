@@ -121,7 +121,8 @@ public partial class GameServerStandIn
 		// claimed.
 		public readonly int[]	m_anDayCnt		= Login_DayCnt();
 		public readonly bool[]	m_abDayReward	= new bool[QUESTS_DAY_REWARDS];
-		// What the quest rewards added to the login's resources, cash and bound cash (EResItem).
+		// What the quest rewards added to the login's cash and bound cash (EResItem; resources are
+		// added to those held).
 		public readonly long[]	m_alResGot		= new long[(int)EResItem.MAX];
 		// The tutorial step of each kind (ETutoKind) once cleared.
 		public readonly Dictionary<sbyte, short> m_dicTuto = new Dictionary<sbyte, short>();
@@ -251,8 +252,8 @@ public partial class GameServerStandIn
 	}
 
 	// User_Data.Load_Post_Get_Item with the rewards of row nRow of the table (TQuestData): i8 flag
-	// + 4 x i64 resources, i8 flag + i32 cash, i8 flag + i32 bound cash (the login's plus what
-	// the rewards added), no guild points or LV, i16 bag entries (items into the connection's bag),
+	// + 4 x i64 resources (held, with the rewards), i8 flag + i32 cash, i8 flag + i32 bound cash
+	// (the login's plus what the rewards added), no guild points or LV, i16 bag entries (items into the connection's bag),
 	// no generals or treasures, i16 rows for the popup (the rewards as Post_Item).
 	private static void Write_QuestsReward(DataParser pOut, string strFile, int nRow)
 	{
@@ -266,7 +267,10 @@ public partial class GameServerStandIn
 		{
 			if (pRwd.eKind == EItemKind.RESITEM)
 			{
-				t_pConn.m_alResGot[pRwd.shIdx] += pRwd.nCnt;
+				if (pRwd.shIdx <= (short)EResItem.IRON)
+					t_pConn.m_alRes[pRwd.shIdx] += pRwd.nCnt;
+				else
+					t_pConn.m_alResGot[pRwd.shIdx] += pRwd.nCnt;
 				bRes |= pRwd.shIdx <= (short)EResItem.IRON;
 				bCash |= pRwd.shIdx == (short)EResItem.CASHPOINT;
 				bBound |= pRwd.shIdx == (short)EResItem.REVERT_CASHPOINT;
@@ -276,7 +280,7 @@ public partial class GameServerStandIn
 		}
 		pOut.WriteInt8((sbyte)(bRes ? 1 : 0));
 		for (int i = 0; bRes && i <= (int)EResItem.IRON; ++i)
-			pOut.WriteInt64(RESOURCE + t_pConn.m_alResGot[i]);
+			pOut.WriteInt64(t_pConn.m_alRes[i]);
 		pOut.WriteInt8((sbyte)(bCash ? 1 : 0));
 		if (bCash)
 			pOut.WriteInt32(CASH + (int)t_pConn.m_alResGot[(int)EResItem.CASHPOINT]);

@@ -108,7 +108,7 @@ public partial class GameServerStandIn
 		pOut.WriteInt16(0);								// help max
 		pOut.WriteInt8((sbyte)EBuildState.PLAY);
 		for (int i = 0; i < 4; ++i)
-			pOut.WriteInt64(RESOURCE);
+			pOut.WriteInt64(t_pConn.m_alRes[i]);
 	}
 
 	// RES_RESEARCH_ACCELERATE (Build_Info.Load_Study_Accelerate). Request: mode, tile, then for

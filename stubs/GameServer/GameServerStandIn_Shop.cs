@@ -243,12 +243,15 @@ public partial class GameServerStandIn
 	}
 
 	// RES_PORT_SHOP_SELL (Port_Shop_List_Item.SellItem): i32 silver, i64 total of the resource sold:
-	// the connection's silver plus the sale's price, the resource sent at login less this sale.
+	// the connection's silver plus the sale's price, the resource held less this sale. Request: i8
+	// the sell row (food, wood, stone, iron).
 	private void Reply_PortShopSell(DataParser pReq, DataParser pOut)
 	{
+		sbyte byRes = pReq.ReadInt8();
 		t_pConn.m_nSilver += PORT_SELL_PRICE;
+		t_pConn.m_alRes[byRes] -= PORT_SELL_AMOUNT;
 		pOut.WriteInt32(t_pConn.m_nSilver);
-		pOut.WriteInt64(RESOURCE - PORT_SELL_AMOUNT);
+		pOut.WriteInt64(t_pConn.m_alRes[byRes]);
 	}
 
 	// RES_PORT_SHOP_BUY (Port_Shop_List_Item.BuyItem): i32 silver, the bag entry (i16 index, i32

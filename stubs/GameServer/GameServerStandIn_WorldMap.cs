@@ -36,7 +36,7 @@ public partial class GameServerStandIn
 	// A march (or its way back) takes this long (seconds): long enough to speed it up or call it
 	// back, short enough that a run sees the whole trip; a gatherer gathers this long and brings
 	// this much food home.
-	const int				WORLDMAP_MARCH_TIME			= 15;
+	const int				WORLDMAP_MARCH_TIME			= 20;
 	const int				WORLDMAP_GATHER_TIME		= 5;
 	const long				WORLDMAP_GATHER_AMOUNT		= 1000;
 	// RES_MAP_CLICK_INFO's out code when the site's click record follows (WC_Res.Load_Click_Info).
@@ -218,7 +218,7 @@ public partial class GameServerStandIn
 		ETarToType eType = (ETarToType)pReq.ReadInt8();
 
 		for (int i = 0; i < 4; ++i)
-			pOut.WriteInt64(RESOURCE);
+			pOut.WriteInt64(t_pConn.m_alRes[i]);
 		if (eType == ETarToType.RALLY_MOVE)
 			t_pConn.m_byAllianceRallyCorps = byPos;
 		byte[] abyCorps = WorldMap_Corps(byPos, WorldMap_MarchState(eType), shX, shY, abyLV, anCnt);
@@ -308,27 +308,18 @@ public partial class GameServerStandIn
 	}
 
 	// RES_WAR_TAR_RETURN_HOME (Corps_State_Data.Sync_Return): the march is home (the stand-in
-	// forgets it): the resources as the login sent them and the food it gathered, the troops as
-	// the login sent them (all home: User_Data.Load_ArmyCnt), bound cash, power (0: the client
-	// counts it).
+	// forgets it): the resources held with the food it gathered (kept), the troops as kept (all
+	// home: User_Data.Load_ArmyCnt), bound cash, power (0: the client counts it).
 	private void Reply_WarTarReturnHome(DataParser pReq, DataParser pOut)
 	{
 		sbyte byPos = pReq.ReadInt8();
 		WorldMap_March pMarch;
 		long lGather = t_pConn.m_dicMarch.TryGetValue(byPos, out pMarch) ? pMarch.m_lGather : 0;
 		t_pConn.m_dicMarch.Remove(byPos);
-		pOut.WriteInt64(RESOURCE + lGather);
-		for (int i = 1; i < 4; ++i)
-			pOut.WriteInt64(RESOURCE);
-		for (int i = (int)EArmyType.NEAR_ARMY; i < (int)EArmyType.MAX; ++i)
-		{
-			for (int j = 1; j < (int)EArmyKind.MAX; ++j)
-			{
-				pOut.WriteInt64(j == 1 ? TROOP_CNT : 0);
-				pOut.WriteInt32(0);						// injured
-				pOut.WriteInt32(0);						// curing
-			}
-		}
+		t_pConn.m_alRes[(int)EResItem.FOOD] += lGather;
+		for (int i = 0; i < 4; ++i)
+			pOut.WriteInt64(t_pConn.m_alRes[i]);
+		Write_Troops(pOut);
 		pOut.WriteInt32(CASH);							// bound cash
 		pOut.WriteInt64(0);								// power: the client counts it (Calc_UserPower)
 	}

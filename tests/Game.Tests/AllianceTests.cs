@@ -163,7 +163,10 @@ public class AllianceTests
 				Do_Ok("call Msg_OK.OKBtn");
 			Do_Ok("call Inter_Post_List.ChangeList 0");
 			m_pCity.Do("wait 0.2");
-			Do_Ok("call Post_List_Item.View_DetailInfo");
+			// The group room's row (a one-to-one room another run opened is kept in the mail file).
+			System.Collections.Generic.List<Post_Chatting_Group> listGroup = GameMgr.Instance.m_pUserData.m_pPost.m_listChatGroup;
+			int nRow = CitySession.Shown<Post_List_Item>().ToList().FindIndex(p => listGroup[(int)PlayerScenes.Get_Field(p, "m_nPos")].m_eType == EPostMsgGroupType.GROUP);
+			Do_Ok("call Post_List_Item#" + nRow + ".View_DetailInfo");
 			Do_Sent("call Inter_Post_Chatting.InviteBtn", EProtocol.REQ_POST_GROUP_CHAT_INVITE_LIST);
 			Do_Ok("call Msg_ChatRoom_Invite.ViewListBtn 1");
 			Assert.Contains("Item_0/txtName: Player2002\n", m_pCity.Do("show"));

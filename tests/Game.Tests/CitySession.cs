@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -77,6 +78,21 @@ public class CitySession : IDisposable
 	{
 		lock (m_pLog)
 			return m_pLogText.ToString();
+	}
+
+	/// <summary>
+	/// The active objects of that class in the loaded scenes, in the order the player's
+	/// "call Class#n" counts them.
+	/// </summary>
+	public static IEnumerable<T> Shown<T>() where T : Component
+	{
+		FieldInfo pInScene = typeof(GameObject).GetField("m_bInScene", BindingFlags.Instance | BindingFlags.NonPublic);
+		foreach (UnityEngine.Object pObj in Resources.FindObjectsOfTypeAll(typeof(T)))
+		{
+			T pShown = (T)pObj;
+			if (pShown.gameObject.activeInHierarchy && (bool)pInScene.GetValue(pShown.gameObject))
+				yield return pShown;
+		}
 	}
 
 	public string Do(string strLine)

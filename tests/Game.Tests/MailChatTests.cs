@@ -148,8 +148,6 @@ public class MailChatTests
 		m_pCity.Do("call Inter_Base.Go_Chatting");
 		Send_Chat("from another player");
 		Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Do("show").Contains("/ptxtMsg: from another player\n"), 10.0f));
-		// The one-to-one room stays first in the client's mail list: the next test starts anew.
-		m_pCity.m_pHost.Stop();
 	}
 
 	// The mailbox on tab nTab; the day's first opening asks about old mail (OK clears it).

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -140,12 +139,12 @@ public class WorldMapTests
 			string strShow = m_pCity.Do("show");
 			Assert.Contains(MENU_LABEL + "389\n", strShow);
 			Assert.Contains(MENU_LABEL + "390 X:604, Y:600\n", strShow);
-			Assert.Contains(MENU_LABEL + "</T>0:09:5", strShow);
+			Assert.Contains(MENU_LABEL + "</T>0:00:1", strShow);
 			Do_Ok("call Select_ObjMenu.Select_Menu 3");
 			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_WAR_MOVE_ACCEL));
 			m_pCity.Do("wait 0.5");
 			Tap_March();
-			Assert.Contains(MENU_LABEL + "</T>0:04:5", m_pCity.Do("show"));
+			Assert.Contains(MENU_LABEL + "</T>0:00:0", m_pCity.Do("show"));
 			Do_Ok("call Select_ObjMenu.Select_Menu 1");
 			Assert.Contains("popup: Msg_Corps_Return_ItemUse", m_pCity.Do("show"));
 			Do_Ok("call Msg_Corps_Return_ItemUse.ItemUse_Normal");
@@ -184,7 +183,7 @@ public class WorldMapTests
 			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_WAR_TAR_SCOUT_TO));
 			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_WAR_TAR_SCOUT_TO(509) 5 B: 0a 5c 02 58 02 "));
 
-			Tap(Shown<WorldObj_Res>().First());
+			Tap(CitySession.Shown<WorldObj_Res>().First());
 			m_pCity.Do("wait 0.5");
 			Do_Ok("call Select_ObjMenu.Select_Menu 1");
 			Assert.Contains("> Inter_Battle_Corps\n", m_pCity.Do("show"));
@@ -219,14 +218,14 @@ public class WorldMapTests
 			System.Collections.Generic.List<MiniMapPosition> listMark = GameMgr.Instance.m_pMinimapMgr.m_listMember;
 			Assert.Contains(listMark, p => p.shIdx == 0 && p.shPosX == 600 && p.shPosY == 600);
 			Assert.Contains(listMark, p => p.shIdx == 2 && p.shPosX == 601 && p.shPosY == 604);
-			int nMark = Shown<MinimapObj>().ToList().FindIndex(p => (Vector3)PlayerScenes.Get_Field(p, "m_v3Pos") == new Vector3(601, 0, 604));
+			int nMark = CitySession.Shown<MinimapObj>().ToList().FindIndex(p => (Vector3)PlayerScenes.Get_Field(p, "m_v3Pos") == new Vector3(601, 0, 604));
 			To_Scene("call MinimapObj#" + nMark + ".Select", EMainState.WORLDMAP);
 			Assert.Contains("WorldMap/txtCamPos: X : 602, Y : 605\n", m_pCity.Do("show"));
 			// At the site it gathers (its leg's end told the stand-in): the site's info lists it.
 			Assert.True(m_pCity.m_pHost.RunUntil(() => m_pCity.Requests().Any(s => s.StartsWith(GATHER_ARRIVE)), 30.0f));
 			View(Tile_Point(597, 603));
-			Assert.True(m_pCity.m_pHost.RunUntil(() => Shown<WorldObj_Res>().Any(), CitySession.TIME_LIMIT));
-			Tap(Shown<WorldObj_Res>().First());
+			Assert.True(m_pCity.m_pHost.RunUntil(() => CitySession.Shown<WorldObj_Res>().Any(), CitySession.TIME_LIMIT));
+			Tap(CitySession.Shown<WorldObj_Res>().First());
 			m_pCity.Do("wait 0.5");
 			Do_Ok("call Select_ObjMenu.Select_Menu 0");
 			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_MAP_POP_DETAIL));
@@ -342,8 +341,8 @@ public class WorldMapTests
 			m_pCity.Do("wait 0.5");
 			Assert.Contains("WorldMap/txtCamPos: X : 611, Y : 611\n", m_pCity.Do("show"));
 			// The map reloaded there holds the castle at its new tile only.
-			Assert.True(m_pCity.m_pHost.RunUntil(() => Shown<WorldObj_User>().Any(p => p.m_pData != null && p.m_pData.nTileX == 610), 5.0f));
-			Assert.All(Shown<WorldObj_User>().Where(p => p.m_pData != null && p.m_pData.lUID == GameMgr.Instance.m_pUserData.m_lUID),
+			Assert.True(m_pCity.m_pHost.RunUntil(() => CitySession.Shown<WorldObj_User>().Any(p => p.m_pData != null && p.m_pData.nTileX == 610), 5.0f));
+			Assert.All(CitySession.Shown<WorldObj_User>().Where(p => p.m_pData != null && p.m_pData.lUID == GameMgr.Instance.m_pUserData.m_lUID),
 				p => Assert.Equal(610, p.m_pData.nTileY));
 		}
 		finally
@@ -411,25 +410,14 @@ public class WorldMapTests
 	// The shown castle of player lUID.
 	WorldObj_User Castle(long lUID)
 	{
-		WorldObj_User pCastle = Shown<WorldObj_User>().FirstOrDefault(p => p.m_pData != null && p.m_pData.lUID == lUID);
+		WorldObj_User pCastle = CitySession.Shown<WorldObj_User>().FirstOrDefault(p => p.m_pData != null && p.m_pData.lUID == lUID);
 		Assert.True(pCastle != null, "no castle of " + lUID + " on the map");
 		return pCastle;
 	}
 
 	int Castle_Cnt()
 	{
-		return Shown<WorldObj_User>().Count(p => p.m_pData != null);
-	}
-
-	static System.Collections.Generic.IEnumerable<T> Shown<T>() where T : Component
-	{
-		FieldInfo pInScene = typeof(GameObject).GetField("m_bInScene", BindingFlags.Instance | BindingFlags.NonPublic);
-		foreach (Object pObj in Resources.FindObjectsOfTypeAll(typeof(T)))
-		{
-			T pShown = (T)pObj;
-			if (pShown.gameObject.activeInHierarchy && (bool)pInScene.GetValue(pShown.gameObject))
-				yield return pShown;
-		}
+		return CitySession.Shown<WorldObj_User>().Count(p => p.m_pData != null);
 	}
 
 	// Taps the object (its box) or the ground point; a place off the screen is first brought to
@@ -460,7 +448,7 @@ public class WorldMapTests
 			Do_Ok("call Inter_Option.CloseBtn");
 			Do_Ok("call Inter_UserInfo.CloseBtn");
 		}
-		Tap(Shown<WorldObj_Corps>().First());
+		Tap(CitySession.Shown<WorldObj_Corps>().First());
 	}
 
 	static bool Off_Screen(Vector3 v3World)
