@@ -510,21 +510,6 @@ public partial class GameServerStandIn
 		pOut.WriteBoolean(false);
 	}
 
-	// RES_BUILD_LIST (Build_Info.DataLoad): the whole city (plot -1) is m_listCityBuild; asked for
-	// one plot, the HQ alone.
-	private void Reply_BuildList(DataParser pReq, DataParser pOut)
-	{
-		int nCnt = pReq.ReadInt16() < 0 ? m_listCityBuild.Count : 1;
-		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-		pOut.WriteInt16((short)nCnt);
-		for (int i = 0; i < nCnt; ++i)
-		{
-			CityBuild pBuild = m_listCityBuild[i];
-			int nStart = pBuild.m_nTime > 0 ? nNow - pBuild.m_nAge : 0;
-			Write_BuildRecord(pOut, pBuild.m_shTile, pBuild.m_shBuild, pBuild.m_byLV, nStart, pBuild.m_nTime > 0 ? nStart + pBuild.m_nTime : 0, pBuild.m_eState);
-		}
-	}
-
 	// Build_Info.DataLoad: one building.
 	private static void Write_BuildRecord(DataParser pOut, short shTile, short shBuild, sbyte byLV, int nStart, int nEnd, EBuildState eState)
 	{

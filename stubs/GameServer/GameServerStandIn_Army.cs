@@ -108,7 +108,7 @@ public partial class GameServerStandIn
 	}
 
 	// RES_BUILD_RECRUIT (Build_Info.Make_Army): the barracks of the request's plot training the
-	// request's troops (kept for REQ_BUILD_RECRUIT_GET), then the resources (as sent at login).
+	// request's troops (kept for REQ_BUILD_RECRUIT_GET), then the resources held.
 	private void Reply_Recruit(DataParser pReq, DataParser pOut)
 	{
 		short shTile = pReq.ReadInt16();
@@ -191,7 +191,7 @@ public partial class GameServerStandIn
 
 	// RES_BUILD_HEAL (Build_Info.Cure_Injury_Start, Load_BuildTimeState): plot, building, start,
 	// end, state (the request's hospital healing; its troops kept as healing), then the resources
-	// (as sent at login).
+	// (held).
 	private void Reply_Heal(DataParser pReq, DataParser pOut)
 	{
 		short shTile = pReq.ReadInt16();

@@ -2,7 +2,7 @@
 // list RES_BUILD_LIST sends (with a warehouse, a farm and the castle wall added) as the
 // connection's requests changed it (built, upgraded, moved, demolished); a reply about one plot
 // sends that plot's building and level back in the state the reply stands for (building, idle,
-// being demolished), resources and cash stay as the login sent them, and no build slot is left busy.
+// being demolished), resources as held, cash as the login sent it, and no build slot is left busy.
 using System;
 using System.Collections.Generic;
 
@@ -67,7 +67,6 @@ public partial class GameServerStandIn
 		m_listCityBuild.Add(new CityBuild(WAREHOUSE_TILE, (short)EBuildName.WAREHOUSE, CITY_BUILD_LV, EBuildState.NORMAL));
 		m_listCityBuild.Add(new CityBuild(FARM_TILE, (short)EBuildName.PRODUCT_FOOD, FARM_LV, EBuildState.PLAY, FARM_AGE, PRODUCE_TIME));
 		m_listCityBuild.Add(new CityBuild(WALL_TILE, (short)EBuildName.CASTLE_GATE, CITY_BUILD_LV, EBuildState.NORMAL));
-		m_dicReply[EProtocol.REQ_BUILD_LIST]				= Reply_BuildList_Kept;
 		m_dicReply[EProtocol.REQ_BUILD_CONSTRUCT]			= Reply_BuildConstruct;
 		m_dicReply[EProtocol.REQ_BUILD_ACCELERATE]			= Reply_BuildAccelerate;
 		m_dicReply[EProtocol.REQ_BUILD_COMPLETE]			= Reply_BuildComplete;
@@ -99,7 +98,7 @@ public partial class GameServerStandIn
 	// RES_BUILD_LIST (Build_Info.DataLoad): the whole city (plot -1) as the connection's requests
 	// left it, each plot's building and level with its list entry's state and timer (idle for one
 	// the connection built); asked for one plot, the HQ alone.
-	private void Reply_BuildList_Kept(DataParser pReq, DataParser pOut)
+	private void Reply_BuildList(DataParser pReq, DataParser pOut)
 	{
 		bool bWhole = pReq.ReadInt16() < 0;
 		Dictionary<short, KeptBuild> dicPlot = City_Plots();
@@ -360,7 +359,7 @@ public partial class GameServerStandIn
 		pOut.WriteInt8((sbyte)eState);
 	}
 
-	// User_Data.Load_Res: food, wood, stone, iron as the login sent them.
+	// User_Data.Load_Res: food, wood, stone, iron held (ConnState.m_alRes).
 	private static void Write_BuildResources(DataParser pOut)
 	{
 		for (int i = (int)EResItem.FOOD; i <= (int)EResItem.IRON; ++i)

@@ -197,7 +197,7 @@ public partial class GameServerStandIn
 		pOut.WriteInt32(0);								// buff value
 	}
 
-	// RES_WAR_TAR_TO (CorpsData.Set_Play): resources as the login sent them, then the corps on its
+	// RES_WAR_TAR_TO (CorpsData.Set_Play): the resources held, then the corps on its
 	// way from the castle to the tile asked for, with the troops (level, count) it was sent with;
 	// the march shows on the map (RES_MAP_SYNC_INFO, as the server tells the map's viewers).
 	private void Reply_WarTarTo(DataParser pReq, DataParser pOut)
@@ -619,23 +619,7 @@ public partial class GameServerStandIn
 	{
 		byte[] abyBuf = new byte[TNet.MAX_RPCK_SIZE];
 		DataParser pOut = new DataParser(abyBuf);
-		pOut.WriteInt8(0);								// a player's corps
-		pOut.WriteInt32(m_nUID);
-		pOut.WriteInt8(byPos);
-		pOut.WriteInt16(CASTLE_X);
-		pOut.WriteInt16(CASTLE_Y);
-		pOut.WriteInt16(shX);
-		pOut.WriteInt16(shY);
-		WorldMap_WriteMarchTime(pOut, eState, shX, shY, nStart, nEnd);
-		for (int i = 0; i < WORLDMAP_MARCH_TROOPS; ++i)
-			pOut.WriteInt8((sbyte)EArmyType.NONE);
-		for (int i = 0; i < WORLDMAP_MARCH_TROOPS; ++i)
-		{
-			pOut.WriteInt8(abyLV[i]);
-			pOut.WriteInt32(anCnt[i]);
-		}
-		pOut.WriteInt32(0);
-		pOut.WriteInt8(1);								// size
+		WorldMap_WriteCorps(pOut, byPos, shX, shY, abyLV, anCnt, p => WorldMap_WriteMarchTime(p, eState, shX, shY, nStart, nEnd));
 		byte[] abyCorps = new byte[pOut.m_nOffset];
 		Array.Copy(abyBuf, abyCorps, abyCorps.Length);
 		return abyCorps;
@@ -644,20 +628,28 @@ public partial class GameServerStandIn
 	// WC_Corps.Data_Load: the player's kept march byPos between the castle and its tile.
 	private void WorldMap_WriteMarch(DataParser pOut, sbyte byPos, WorldMap_March pMarch)
 	{
+		WorldMap_WriteCorps(pOut, byPos, pMarch.m_shX, pMarch.m_shY, pMarch.m_abyLV, pMarch.m_anCnt, p => WorldMap_WriteLeg(p, pMarch));
+	}
+
+	// WC_Corps.Data_Load: the player's corps nPos between the castle and (shX, shY), its times
+	// (Corps_State_Data.LoadTime) as fnTime writes them, its troops (army types as the client
+	// holds them).
+	private void WorldMap_WriteCorps(DataParser pOut, sbyte byPos, short shX, short shY, sbyte[] abyLV, int[] anCnt, Action<DataParser> fnTime)
+	{
 		pOut.WriteInt8(0);								// a player's corps
 		pOut.WriteInt32(m_nUID);
 		pOut.WriteInt8(byPos);
 		pOut.WriteInt16(CASTLE_X);
 		pOut.WriteInt16(CASTLE_Y);
-		pOut.WriteInt16(pMarch.m_shX);
-		pOut.WriteInt16(pMarch.m_shY);
-		WorldMap_WriteLeg(pOut, pMarch);
+		pOut.WriteInt16(shX);
+		pOut.WriteInt16(shY);
+		fnTime(pOut);
 		for (int i = 0; i < WORLDMAP_MARCH_TROOPS; ++i)
 			pOut.WriteInt8((sbyte)EArmyType.NONE);
 		for (int i = 0; i < WORLDMAP_MARCH_TROOPS; ++i)
 		{
-			pOut.WriteInt8(pMarch.m_abyLV[i]);
-			pOut.WriteInt32(pMarch.m_anCnt[i]);
+			pOut.WriteInt8(abyLV[i]);
+			pOut.WriteInt32(anCnt[i]);
 		}
 		pOut.WriteInt32(0);
 		pOut.WriteInt8(1);								// size
