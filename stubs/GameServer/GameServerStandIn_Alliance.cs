@@ -160,11 +160,11 @@ public partial class GameServerStandIn
 	}
 
 	// RES_ALLIANCE_COUNT (NetProtocol.ResponseMsg_Alliance_Count_Sync): three i32 counts, as the
-	// manage screen's badges read them: the players asking to join (the verify list's), the
-	// relation requests held (ALLIANCE_RES), none more.
+	// manage screen's badges read them: the players asking to join (the verify list's, less those
+	// answered), the relation requests held (ALLIANCE_RES), none more.
 	private void Reply_AllianceCount(DataParser pReq, DataParser pOut)
 	{
-		pOut.WriteInt32(ALLIANCE_MEMBER_CNT);
+		pOut.WriteInt32(Alliance_Players(true, t_pConn.m_listAllianceVerified).Count);
 		pOut.WriteInt32(t_pConn.m_listRelation.FindAll(an => an[1] == (int)EFriendshipGrade.ALLIANCE_RES).Count);
 		pOut.WriteInt32(0);
 	}
@@ -824,9 +824,8 @@ public partial class GameServerStandIn
 		pOut.WriteInt8((sbyte)eGrade);
 	}
 
-	// i16 count, Default_User_Data.Load_Invite_UserInfo each: players out of the guild (none if
-	// !bAny), less the members and those in listLess.
-	private static void Write_AlliancePlayers(DataParser pOut, bool bAny, List<int> listLess)
+	// The players out of the guild (none if !bAny), less the members and those in listLess.
+	private static List<int> Alliance_Players(bool bAny, List<int> listLess)
 	{
 		List<int> listUID = new List<int>();
 		for (int i = 0; bAny && i < ALLIANCE_MEMBER_CNT; ++i)
@@ -835,6 +834,13 @@ public partial class GameServerStandIn
 			if (!t_pConn.m_listAllianceMember.Exists(anMember => anMember[0] == nUID) && (listLess == null || !listLess.Contains(nUID)))
 				listUID.Add(nUID);
 		}
+		return listUID;
+	}
+
+	// i16 count, Default_User_Data.Load_Invite_UserInfo each: Alliance_Players.
+	private static void Write_AlliancePlayers(DataParser pOut, bool bAny, List<int> listLess)
+	{
+		List<int> listUID = Alliance_Players(bAny, listLess);
 		pOut.WriteInt16((short)listUID.Count);
 		foreach (int nUID in listUID)
 		{
