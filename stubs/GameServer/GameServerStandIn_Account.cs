@@ -198,12 +198,15 @@ public partial class GameServerStandIn
 		pOut.WriteInt16(0);								// nation
 	}
 
-	// RES_COUPON_REG, out code 0 (Inter_Coupon.Send_Coupon, User_Data.Load_Post_Get_Item): no totals
-	// changed, the gift listed.
+	// RES_COUPON_REG, out code 0 (Inter_Coupon.Send_Coupon, User_Data.Load_Post_Get_Item): the
+	// resources held with the gift added, no other totals changed, the gift listed.
 	private void Reply_CouponReg(DataParser pReq, DataParser pOut)
 	{
-		for (int i = 0; i < 6; ++i)
-			pOut.WriteInt8(0);							// resources, cash, bound cash, points, LV
+		t_pConn.m_alRes[(int)EResItem.FOOD] += ACCOUNT_COUPON_FOOD;
+		pOut.WriteInt8(1);
+		Write_BuildResources(pOut);
+		for (int i = 0; i < 5; ++i)
+			pOut.WriteInt8(0);							// cash, bound cash, points, LV
 		for (int i = 0; i < 3; ++i)
 			pOut.WriteInt16(0);							// bag items, generals, treasures
 		pOut.WriteInt16(1);

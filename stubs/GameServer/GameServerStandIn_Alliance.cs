@@ -507,7 +507,7 @@ public partial class GameServerStandIn
 		t_pConn.m_byStudyPriorityIdx = pReq.ReadInt8();
 	}
 
-	// RES_ALLIANCE_BUILD_CREATE (Guild_Data.Build_Create): alliance points, cash, bound cash, then
+	// RES_ALLIANCE_BUILD_CREATE (Guild_Data.Build_Create): alliance points kept, cash, bound cash, then
 	// WC_GuildBuild.Load_GuildBuild: the building asked for at the tile asked for, standing from now,
 	// kept as placed.
 	private void Reply_AllianceBuildCreate(DataParser pReq, DataParser pOut)
@@ -516,7 +516,7 @@ public partial class GameServerStandIn
 		int[] anBuild = { t_pConn.m_nAllianceBuildId++, pReq.ReadInt16(), pReq.ReadInt16(), pReq.ReadInt16(),
 			(int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ALLIANCE_BUILD_LOST };
 		t_pConn.m_listAllianceBuild.Add(anBuild);
-		pOut.WriteInt64(0);
+		pOut.WriteInt64(t_pConn.m_lAlliancePoint);
 		pOut.WriteInt32(CASH);
 		pOut.WriteInt32(CASH);
 		Write_AllianceBuild(pOut, anBuild);

@@ -226,8 +226,9 @@ public partial class GameServerStandIn
 		pOut.WriteInt16(0);								// gathering
 	}
 
-	// RES_POST_ITEM_GET (Post.Get_Item, User_Data.Load_Post_Get_Item): no totals changed, and the
-	// items gained listed: the system mail's attachment when the request names it.
+	// RES_POST_ITEM_GET (Post.Get_Item, User_Data.Load_Post_Get_Item): the items gained, the system
+	// mail's attachment when the request names it, added to the resources held and listed; no other
+	// totals changed.
 	private void Reply_PostItemGet(DataParser pReq, DataParser pOut)
 	{
 		bool bGift = false;
@@ -237,8 +238,14 @@ public partial class GameServerStandIn
 			for (int i = 0; i < nCnt; ++i)
 				bGift |= pReq.ReadInt64() == MAILCHAT_ROW_UID;
 		}
-		for (int i = 0; i < 6; ++i)
-			pOut.WriteInt8(0);							// resources, cash, bound cash, points, LV
+		pOut.WriteInt8((sbyte)(bGift ? 1 : 0));
+		if (bGift)
+		{
+			t_pConn.m_alRes[(int)EResItem.FOOD] += MAILCHAT_GIFT_CNT;
+			Write_BuildResources(pOut);
+		}
+		for (int i = 0; i < 5; ++i)
+			pOut.WriteInt8(0);							// cash, bound cash, points, LV
 		for (int i = 0; i < 3; ++i)
 			pOut.WriteInt16(0);							// bag items, generals, treasures
 		pOut.WriteInt16((short)(bGift ? 1 : 0));

@@ -3,7 +3,7 @@
 // It keeps the bag and the port's silver per connection and no purse: the offers are the same few
 // rows of the stand-in data (src/Resources/dat, ShopData and PortShopData) on every reply, a
 // purchase answers with the bought count added to the bag and the player's unchanged cash, an item
-// use with the count left, a port sale with the login's amount less the amount sold and the silver
+// use with the count left and what its row gives (resources, buffs and VIP points kept), a port sale with the login's amount less the amount sold and the silver
 // plus its price, and a port purchase with the offer's item added and the silver less its price.
 // Item speed-ups move the end of the work on a plot (m_dicWork) earlier by the item's time.
 // Billing stays outside: a product bought with money gets its transaction id (REQ_TID_SET, the
@@ -89,6 +89,9 @@ public partial class GameServerStandIn
 			{ SHOP_BUILD_SPEED_UP, BAG_BUILD_SPEED_UP_CNT },
 			{ SHOP_SPEED_UP_ALL, BAG_SPEED_UP_ALL_CNT },
 		};
+		// The buffs' ends (by buff) and the VIP points that the items used gave.
+		public readonly Dictionary<int, int> m_dicBuffEnd = new Dictionary<int, int>();
+		public long m_lVipPoint;
 		// The port's silver: what the sales and purchases left.
 		public int m_nSilver = PORT_SILVER;
 		// The start and end of the work running on a plot (construction, upgrade, research), by
@@ -133,29 +136,101 @@ public partial class GameServerStandIn
 	// Build_Info.Build_SpeedUpItemMsgCB reckons it (0 for an expendable or no such row).
 	private static int Item_Time(short shIdx)
 	{
+		TShopData pRow = Shop_Row(shIdx);
+		return pRow == null ? 0 : pRow.nCnt;
+	}
+
+	// The ShopData row of bag index shIdx (null for an expendable or no such row).
+	private static TShopData Shop_Row(short shIdx)
+	{
 		string strPath = Find_DatFile("ShopData.bytes");
 		if (strPath == null || shIdx < 0 || shIdx >= EXPENDABLE_BASE)
-			return 0;
+			return null;
 		DataParser pData = new DataParser(File.ReadAllBytes(strPath));
 		int nRows = pData.ReadInt32();
 		for (int i = 0; i < nRows; ++i)
 		{
 			TShopData pRow = new TShopData(i, pData);
 			if (i == shIdx)
-				return pRow.nCnt;
+				return pRow;
 		}
-		return 0;
+		return null;
 	}
 
 	// RES_INVEN_ITEM_USE (Bag_Item_Data.Use_Item): i8 kind given, i16 its index, i32 count of the
-	// item held less the count used; kind NONE: nothing else given.
+	// item held less the count used, then what the used item's ShopData row gives, its count times
+	// the count used: RESITEM the resource held with it (stamina: i32 and its time, else i64); BUFF
+	// i32 its end from now, i32 value 0; VIP_POINT i8 VIP level, i32 points into it, i32 the VIP
+	// buff's end. Any other kind is sent as NONE: nothing else given.
 	private void Reply_InvenItemUse(DataParser pReq, DataParser pOut)
 	{
 		short shIdx = pReq.ReadInt16();
 		int nCnt = pReq.ReadInt32();
-		pOut.WriteInt8((sbyte)EItemKind.NONE);
-		pOut.WriteInt16(0);
+		TShopData pRow = Shop_Row(shIdx);
+		bool bGives = pRow != null && (pRow.eKind == EItemKind.RESITEM || pRow.eKind == EItemKind.BUFF
+			|| (pRow.eKind == EItemKind.EXPENDABILITYITEM && pRow.nGetIdx == (int)EExpendabilityItem.VIP_POINT));
+		EItemKind eKind = bGives ? pRow.eKind : EItemKind.NONE;
+		pOut.WriteInt8((sbyte)eKind);
+		pOut.WriteInt16((short)(eKind == EItemKind.NONE ? 0 : pRow.nGetIdx));
 		pOut.WriteInt32(Bag_Add(shIdx, -nCnt));
+		if (eKind == EItemKind.NONE)
+			return;
+		long lGot = (long)pRow.nCnt * nCnt;
+		int nNow = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		switch (eKind)
+		{
+		case EItemKind.RESITEM:
+			long lHeld = Res_Add(pRow.nGetIdx, lGot);
+			if (pRow.nGetIdx == (int)EResItem.STAMINA)
+			{
+				pOut.WriteInt32((int)lHeld);
+				pOut.WriteInt32(nNow);
+			}
+			else
+				pOut.WriteInt64(lHeld);
+			break;
+		case EItemKind.BUFF:
+			t_pConn.m_dicBuffEnd[pRow.nGetIdx] = nNow + (int)lGot;
+			pOut.WriteInt32(nNow + (int)lGot);
+			pOut.WriteInt32(0);
+			break;
+		default:
+			t_pConn.m_lVipPoint += lGot;
+			long lLeft = t_pConn.m_lVipPoint;
+			sbyte byLV = 0;
+			TVipData[] apVip = Vip_Rows();
+			for (; byLV < apVip.Length - 1 && lLeft >= apVip[byLV].lPoint; ++byLV)
+				lLeft -= apVip[byLV].lPoint;
+			int nVipEnd;
+			t_pConn.m_dicBuffEnd.TryGetValue((int)EBuffKind.VIP, out nVipEnd);
+			pOut.WriteInt8(byLV);
+			pOut.WriteInt32((int)lLeft);
+			pOut.WriteInt32(nVipEnd);
+			break;
+		}
+	}
+
+	// Adds lCnt of the resource to what the connection holds and returns the count now held: food
+	// to iron as the other replies send them, the others as the login's (cash, stamina) plus what
+	// was given.
+	private static long Res_Add(int nRes, long lCnt)
+	{
+		if (nRes <= (int)EResItem.IRON)
+			return t_pConn.m_alRes[nRes] += lCnt;
+		t_pConn.m_alResGot[nRes] += lCnt;
+		long lLogin = nRes == (int)EResItem.STAMINA ? TDefine.MAXSTAMINA
+			: nRes == (int)EResItem.CASHPOINT || nRes == (int)EResItem.REVERT_CASHPOINT ? CASH : 0;
+		return lLogin + t_pConn.m_alResGot[nRes];
+	}
+
+	// The VipData rows: the points each VIP level takes.
+	private static TVipData[] Vip_Rows()
+	{
+		DataParser pData = new DataParser(File.ReadAllBytes(Find_DatFile("VipData.bytes")));
+		TVipData[] apVip = new TVipData[pData.ReadInt32()];
+		for (int i = 0; i < apVip.Length; ++i)
+			apVip[i] = new TVipData(pData);
+		return apVip;
 	}
 
 	// RES_INVEN_ITEM_INFO (User_Data.LoadBagList): i16 count, (i16 index, i32 count) each: the

@@ -29,10 +29,6 @@ public partial class GameServerStandIn
 	const int				WORLDMAP_FOOD_AMOUNT		= 10000;
 	// RES_MAP_WORLD_INFO: a server shown on the globe (ServerMap_ObjPos shows state 1 only).
 	const sbyte				WORLDMAP_SERVER_OPEN		= 1;
-	// The VIP buff item (ShopData row) and what using it gives (its row: buff VIP, one day); the map
-	// search needs an active VIP buff.
-	const short				WORLDMAP_VIP_ITEM			= 121;
-	const int				WORLDMAP_VIP_TIME			= 86400;
 	// A march (or its way back) takes this long (seconds): long enough to speed it up or call it
 	// back, short enough that a run sees the whole trip; a gatherer gathers this long and brings
 	// this much food home.
@@ -128,9 +124,6 @@ public partial class GameServerStandIn
 		m_dicReply[EProtocol.REQ_CASTLE_SCOUT_OBJ_INFO] = Reply_CastleScoutObjInfo;
 		m_dicReply[EProtocol.REQ_CASTLE_SCOUT_DETAIL] = Reply_CastleScoutDetail;
 		m_listCityBuild.Add(new CityBuild(WORLDMAP_TOWER_TILE, (short)EBuildName.SCOUT_TOWER, WORLDMAP_TOWER_LV, EBuildState.IDLE));
-		ReplyBuilder fnItemUse;
-		m_dicReply.TryGetValue(EProtocol.REQ_INVEN_ITEM_USE, out fnItemUse);
-		m_dicReply[EProtocol.REQ_INVEN_ITEM_USE]	= (pReq, pOut) => Reply_ItemUse_WorldMap(fnItemUse, pReq, pOut);
 	}
 
 	// RES_MAP_TILE_INFO (WorldMap_Object.Load_MapInfo): castles, alliance buildings, explore sites,
@@ -171,30 +164,6 @@ public partial class GameServerStandIn
 	{
 		pOut.WriteInt16(WORLDMAP_FOOD_X);
 		pOut.WriteInt16(WORLDMAP_FOOD_Y);
-	}
-
-	// RES_INVEN_ITEM_USE (Bag_Item_Data.Use_Item) of the VIP buff item: the buff VIP running from
-	// now, the count held less the count used left in the bag. Other items as the other replies
-	// answer them.
-	private void Reply_ItemUse_WorldMap(ReplyBuilder fnPrev, DataParser pReq, DataParser pOut)
-	{
-		int nStart = pReq.m_nOffset;
-		short shItem = pReq.ReadInt16();
-		int nCnt = pReq.ReadInt32();
-		pReq.m_nOffset = nStart;
-		if (shItem != WORLDMAP_VIP_ITEM)
-		{
-			if (fnPrev != null)
-				fnPrev(pReq, pOut);
-			else
-				pOut.m_nOffset += DEFAULT_PAYLOAD_SIZE;
-			return;
-		}
-		pOut.WriteInt8((sbyte)EItemKind.BUFF);
-		pOut.WriteInt16((short)EBuffKind.VIP);
-		pOut.WriteInt32(Bag_Add(shItem, -nCnt));		// left in the bag
-		pOut.WriteInt32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + WORLDMAP_VIP_TIME);
-		pOut.WriteInt32(0);								// buff value
 	}
 
 	// RES_WAR_TAR_TO (CorpsData.Set_Play): the resources held, then the corps on its
@@ -262,8 +231,8 @@ public partial class GameServerStandIn
 		WorldMap_March pMarch;
 		if (t_pConn.m_dicMarch.TryGetValue(byPos, out pMarch))
 			pMarch.m_nEnd = nEnd;
-		WorldMap_WriteMarchTime(pOut, eState, CASTLE_X, CASTLE_Y, nNow, nEnd);
-		WorldMap_PushCorps(WorldMap_Corps(byPos, eState, CASTLE_X, CASTLE_Y, new sbyte[WORLDMAP_MARCH_TROOPS], new int[WORLDMAP_MARCH_TROOPS], nNow, nEnd));
+		WorldMap_WriteMarchTime(pOut, eState, t_pConn.m_shCastleX, t_pConn.m_shCastleY, nNow, nEnd);
+		WorldMap_PushCorps(WorldMap_Corps(byPos, eState, t_pConn.m_shCastleX, t_pConn.m_shCastleY, new sbyte[WORLDMAP_MARCH_TROOPS], new int[WORLDMAP_MARCH_TROOPS], nNow, nEnd));
 	}
 
 	// RES_WAR_TAR_ARRIVE (Corps_State_Data.Sync_CheckState, at the end of a leg): the march asked
@@ -331,7 +300,7 @@ public partial class GameServerStandIn
 		sbyte byPos = pReq.ReadInt8();
 		WorldMap_March pMarch;
 		if (!t_pConn.m_dicMarch.TryGetValue(byPos, out pMarch))
-			pMarch = new WorldMap_March() { m_shX = CASTLE_X, m_shY = CASTLE_Y, m_abyLV = new sbyte[WORLDMAP_MARCH_TROOPS], m_anCnt = new int[WORLDMAP_MARCH_TROOPS], m_eState = ECorpsState.IDLE };
+			pMarch = new WorldMap_March() { m_shX = t_pConn.m_shCastleX, m_shY = t_pConn.m_shCastleY, m_abyLV = new sbyte[WORLDMAP_MARCH_TROOPS], m_anCnt = new int[WORLDMAP_MARCH_TROOPS], m_eState = ECorpsState.IDLE };
 		WorldMap_WriteMarch(pOut, byPos, pMarch);
 	}
 
@@ -639,8 +608,8 @@ public partial class GameServerStandIn
 		pOut.WriteInt8(0);								// a player's corps
 		pOut.WriteInt32(m_nUID);
 		pOut.WriteInt8(byPos);
-		pOut.WriteInt16(CASTLE_X);
-		pOut.WriteInt16(CASTLE_Y);
+		pOut.WriteInt16(t_pConn.m_shCastleX);
+		pOut.WriteInt16(t_pConn.m_shCastleY);
 		pOut.WriteInt16(shX);
 		pOut.WriteInt16(shY);
 		fnTime(pOut);

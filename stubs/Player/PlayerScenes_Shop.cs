@@ -1,7 +1,8 @@
-// Stands in for the prefab contents of the bag, shop, package, port shop, VIP, buff and daily
-// reward screens (part of PlayerScenes): the list rows each screen clones from its row prefab
-// (prefabs of their own, so that only the clones are found on the screen), the buttons the code
-// reaches through an image, the grid layouts it sizes, and the paged scrolls' content.
+// Stands in for the prefab contents of the bag, shop, package, port shop, VIP, buff (and the city
+// HUD's buff icons) and daily reward screens (part of PlayerScenes): the list rows each screen
+// clones from its row prefab (prefabs of their own, so that only the clones are found on the
+// screen), the buttons the code reaches through an image, the grid layouts it sizes, and the paged
+// scrolls' content.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -66,6 +67,12 @@ public static partial class PlayerScenes
 		});
 
 		Add_Row<BuffList_Item>(SHOP_INTER + "Inter_BuffList", "m_rtfPrefab");
+		// The city HUD's icons of the buffs running (Inter_Sub_Base_Domestic.Set_BuffList).
+		Add_Prefab(SHOP_INTER + "Inter_BaseInter", objPrefab =>
+		{
+			GameObject[] aobjSub = Get_Path<GameObject[]>(objPrefab.GetComponent<Inter_Base>(), "m_aobjSubInter");
+			Set_Row<BuffList_Small_Item>(aobjSub[(int)EMainState.PLAY].GetComponent<Inter_Sub_Base_Domestic>(), "m_sBuffListUi.rtfPrefab");
+		});
 
 		Add_Prefab(SHOP_MSG + "Msg_DayJoinReward", objPrefab =>
 		{

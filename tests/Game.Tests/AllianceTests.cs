@@ -258,8 +258,8 @@ public class AllianceTests
 			Assert.Contains("cash 10000 bound cash 10000", strShow);
 
 			// In view it shows on the map, half its defence lost; its menu's info entry (1) opens its
-			// info screen, where a repair with alliance points (none) is refused and one with cash
-			// restores it.
+			// info screen, where a repair with the alliance's points (kept by the placing) restores
+			// it; one with cash is sent too.
 			Move_To(BUILD_TILE - 2, BUILD_TILE - 2);
 			Do_Ok("call Inter_Sub_WorldMap.SelectObj WorldObj_Guild");
 			Assert.Contains("m_pSelectMenu/objActive/txtLabel: [WLF]30\n", m_pCity.Do("show"));
@@ -267,15 +267,13 @@ public class AllianceTests
 			strShow = m_pCity.Do("show");
 			Assert.Contains("Inter_World_Build_Info_Guild(Clone)/txtInfo: 405 1750/3500", strShow);
 			Assert.Contains("txtPrice: </AC> 10\n", strShow);
-			Do_Ok("call Inter_World_Build_Info_Guild.Cure_Point");
-			strShow = m_pCity.Do("show");
-			Assert.Contains("screens: Inter_BaseInter > Inter_World_Build_Info_Guild\n", strShow);
-			Assert.Contains("centre message: 31\n", strShow);
-			Assert.Contains("cash 10000 bound cash 10000", Do_Sent("call Inter_World_Build_Info_Guild.Cure_Cash", EProtocol.REQ_ALLIANCE_BUILD_RECOVERY));
+			Do_Sent("call Inter_World_Build_Info_Guild.Cure_Point", EProtocol.REQ_ALLIANCE_BUILD_RECOVERY);
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_ALLIANCE_BUILD_RECOVERY(") && s.Contains("B: 00 "));
 			Do_Ok("call Inter_Sub_WorldMap.SelectObj WorldObj_Guild");
 			Do_Ok("call Select_ObjMenu.Select_Menu 1");
 			Assert.Contains("Inter_World_Build_Info_Guild(Clone)/txtInfo: 405 3500/3500\n", m_pCity.Do("show"));
-			Do_Ok("call Inter_World_Build_Info_Guild.CloseBtn");
+			Assert.Contains("cash 10000 bound cash 10000", Do_Sent("call Inter_World_Build_Info_Guild.Cure_Cash", EProtocol.REQ_ALLIANCE_BUILD_RECOVERY));
+			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_ALLIANCE_BUILD_RECOVERY(") && s.Contains("B: 01 "));
 
 			// With the main building the head starts the lord-rebel event (job 21) from the events
 			// of the city's affairs building, with two lord corps of the three available: it runs.

@@ -127,6 +127,19 @@ public class CitySession : IDisposable
 	}
 
 	/// <summary>
+	/// The food the server holds, asked for (RES_CASTLE_RESOURCE; the client's own grows with its
+	/// harvests).
+	/// </summary>
+	public long Server_Food()
+	{
+		int nSent = Requests().Count(s => s.StartsWith(EProtocol.REQ_CASTLE_RESOURCE + "("));
+		GameMgr.Instance.m_pUserData.Sync_ResCnt();
+		Assert.True(m_pHost.RunUntil(() => Requests().Count(s => s.StartsWith(EProtocol.REQ_CASTLE_RESOURCE + "(")) > nSent, 10.0f));
+		Do("wait 0.5");
+		return GameMgr.Instance.m_pUserData.m_alRes[(int)EResItem.FOOD];
+	}
+
+	/// <summary>
 	/// The request lines ("REQ_NAME(id) n B: hex |text|") logged since the last ToCity().
 	/// </summary>
 	public List<string> Requests()

@@ -25,11 +25,13 @@ public class MailChatTests
 		m_pCity.Do("call Post_List_Item.View_DetailInfo");
 		Assert.Contains("objActive/txtInfo: system mail 1\n", m_pCity.Do("show"));
 
+		long lFood = m_pCity.Server_Food();
 		m_pCity.Do("call Inter_Post_Detail_Info_Msg.Select 2");
 		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_POST_ITEM_GET));
 		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_POST_ITEM_GET(259) 13 B: 01 01 00 00 00 01 00 00 00 00 00 00 00"));
 		m_pCity.Do("wait 0.5");
 		Assert.Contains("Msg_Item_List(Clone)/rtfList/Item_0/txtCnt: X 1,000\n", m_pCity.Do("show"));
+		Assert.Equal(lFood + 1000, GameMgr.Instance.m_pUserData.m_alRes[(int)EResItem.FOOD]);
 		m_pCity.Do("call MsgPopup.NoBtn");
 	}
 

@@ -32,11 +32,7 @@ public class QuestsTests
 	public void QuestRewardIsClaimedOnlyWhenDoneOtherwiseTheQuestLeadsToItsBuilding()
 	{
 		m_pCity.ToCity();
-		// The stand-in's resources first (other tests' harvests raise the client's own).
-		GameMgr.Instance.m_pUserData.Sync_ResCnt();
-		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_CASTLE_RESOURCE));
-		m_pCity.Do("wait 0.5");
-		long lFood = GameMgr.Instance.m_pUserData.m_alRes[(int)EResItem.FOOD];
+		long lFood = m_pCity.Server_Food();
 		m_pCity.Do("call Inter_Base.Go_Quest");
 		string strShow = m_pCity.Do("show");
 		Assert.Contains("screens: Inter_BaseInter > Inter_Quest\n", strShow);
@@ -154,7 +150,7 @@ public class QuestsTests
 		}
 	}
 
-	// Job 21's other events: a stage event asks for its details, the lottery for its cards, the
+	// Job 21's other events: a stage event asks for its details and lists its final rewards, the lottery for its cards, the
 	// rebel events need an alliance (centre message 0), a shake joins the shake event once.
 	[Fact]
 	public void StageLotteryRebelAndShakeEvents()
@@ -164,6 +160,15 @@ public class QuestsTests
 		Assert.Contains(" 4 B: 05 00 00 00 ", Requests(EProtocol.REQ_EVENT_INFO_DETAIL).Single());
 		m_pCity.Do("wait 0.5");
 		Assert.Contains("> Inter_Event_Detail_Stage\n", m_pCity.Do("show"));
+		// The final reward list (dat/EventFinalRewardData): its rank brackets with their rewards.
+		int nLog = m_pCity.Log().Length;
+		m_pCity.Do("call Inter_Event_Detail_Stage.View_Reward_List 1");
+		string strShow = m_pCity.Do("show");
+		Assert.Contains("popup: Msg_Stage_Event_Rank_Reward", strShow);
+		Assert.Contains("Rewards/Reward_0/txtValue: x1000\n", strShow);
+		Assert.Contains("Rewards/Reward_1/txtName: 120\n", strShow);
+		Assert.DoesNotContain("Exception:", m_pCity.Log().Substring(nLog));
+		m_pCity.Do("call Msg_Stage_Event_Rank_Reward.NoBtn");
 
 		m_pCity.Do("call Inter_Event_Detail_Stage.CloseBtn");
 		m_pCity.Do("call Event_List_Item#1.DetailInfo");

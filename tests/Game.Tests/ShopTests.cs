@@ -68,6 +68,7 @@ public class ShopTests
 	{
 		m_pCity.ToCity();
 		int nHeld = Held(120);
+		long lFood = m_pCity.Server_Food();
 		Assert.Contains("objActive/txtCnt: x" + nHeld, m_pCity.Do("call Inter_Base.Go_Bag") + m_pCity.Do("show"));
 		Assert.Contains("popup: Msg_Item_Use", m_pCity.Do("call ItemList_Item.UseItemBtn") + m_pCity.Do("show"));
 		m_pCity.Do("set Msg_ItemUse.m_sUI.sSelectCnt.pInput 2");
@@ -79,6 +80,17 @@ public class ShopTests
 		string strShow = m_pCity.Do("show");
 		Assert.Contains("centre message: 65", strShow);
 		Assert.Equal(nHeld - 2, Held(120));					// the count held less the count used
+		Assert.Equal(lFood + 2000, User().m_alRes[(int)EResItem.FOOD]);	// 1000 food each (row 120)
+
+		// The shop's buy button buys one and uses it at once.
+		m_pCity.ToCity();
+		m_pCity.Do("call Inter_Base.Go_Shop");
+		int nPack = CitySession.Shown<ItemList_Item>().ToList().FindIndex(p => (int)PlayerScenes.Get_Field(p, "m_nShopIdx") == 120);
+		m_pCity.Do("call ItemList_Item#" + nPack + ".BuyItemBtn");
+		m_pCity.Do("call Msg_ItemBuy.YesBtn");
+		Request(EProtocol.REQ_INVEN_ITEM_USE);
+		m_pCity.Do("wait 0.5");
+		Assert.Equal(lFood + 3000, User().m_alRes[(int)EResItem.FOOD]);
 	}
 
 	[Fact]
@@ -103,12 +115,13 @@ public class ShopTests
 		Port_Menu(EBuildBtnMenu.PORT_SHOP);
 		Request(EProtocol.REQ_PORT_SHOP_INFO);
 		long lSilver = Silver();
+		long lFood = m_pCity.Server_Food();
 		m_pCity.Do("call Inter_Port_Shop.ChangeList 1");
 		m_pCity.Do("call Port_Shop_List_Item.SelectBtn");
 
 		Assert.Contains(" 1 B: 00 ", Request(EProtocol.REQ_PORT_SHOP_SELL));					// sell row 0: food
 		m_pCity.Do("wait 0.5");
-		Assert.Contains("| food 4000 wood", m_pCity.Do("show"));
+		Assert.Contains("| food " + (lFood - 1000) + " wood", m_pCity.Do("show"));
 		// A second sale (wood) adds its price to the silver the first left, and the paid reset
 		// sends that silver back.
 		m_pCity.Do("call Port_Shop_List_Item#1.SelectBtn");
@@ -136,8 +149,16 @@ public class ShopTests
 		string strShow = m_pCity.Do("show");
 		Assert.Contains("screens: Inter_BaseInter > Inter_VipState\n", strShow);				// the list closes when used
 		Assert.Contains("centre message: 65", strShow);
-		// The VIP points' list has the VIP-point item (ShopData 135).
+		// The VIP points' list has the VIP-point item (ShopData 135): bought and used, its 100 points
+		// add to the VIP points (a level past VipData's 100 for VIP 0).
+		long lPoints = User().Get_VipExpData()[2];
 		Assert.Contains("Item_0/objActive/txtName: 135\n", m_pCity.Do("call Inter_VipState.VipPointListBtn") + m_pCity.Do("show"));
+		m_pCity.Do("call ItemList_Item.BuyItemBtn");
+		m_pCity.Do("call Msg_ItemBuy.YesBtn");
+		Assert.Contains(" 6 B: 87 00 01 00 00 00 ", Request(EProtocol.REQ_INVEN_ITEM_USE));
+		m_pCity.Do("wait 0.5");
+		Assert.Equal(lPoints + 100, User().Get_VipExpData()[2]);
+		Assert.True(User().m_nVipLV >= 1);
 
 		// The buff list's row of buff 3 lists its item (125): bought, then used at once.
 		m_pCity.ToCity();
@@ -147,6 +168,8 @@ public class ShopTests
 		m_pCity.Do("call Msg_ItemBuy.YesBtn");
 		Assert.Contains(" 6 B: 7d 00 01 00 00 00 ", Request(EProtocol.REQ_SHOP_BUY));
 		Assert.Contains(" 6 B: 7d 00 01 00 00 00 ", Request(EProtocol.REQ_INVEN_ITEM_USE));
+		m_pCity.Do("wait 0.5");
+		Assert.Contains("Item_0/txtTime: </T> ", m_pCity.Do("show"));						// time left, not expired (758)
 	}
 
 	[Fact]

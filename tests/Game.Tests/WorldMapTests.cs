@@ -177,6 +177,7 @@ public class WorldMapTests
 		m_pCity.ToCity();
 		try
 		{
+			long lFood = m_pCity.Server_Food();
 			To_WorldMap();
 			Tap(Castle(NEIGHBOUR));
 			Do_Ok("call Select_ObjMenu.Select_Menu 1");
@@ -239,7 +240,7 @@ public class WorldMapTests
 			Assert.True(m_pCity.Requests().Count(s => s.StartsWith(GATHER_ARRIVE)) >= 2);
 			m_pCity.Do("wait 0.5");
 			strShow = m_pCity.Do("show");
-			Assert.Contains(" food 6000 ", strShow);
+			Assert.Contains(" food " + (lFood + 1000) + " ", strShow);
 			Assert.Contains("centre message: 505\n", strShow);
 			Assert.Equal(ECorpsState.IDLE, GameMgr.Instance.m_pUserData.m_apCorps[1].m_eState);
 			Assert.DoesNotContain("Exception", m_pCity.Log().Substring(nLog));
@@ -310,7 +311,7 @@ public class WorldMapTests
 	}
 
 	[Fact]
-	public void TheCastleMovesToAChosenTileButNotOntoItsOwn()
+	public void TheCastleMovesToAChosenTileButNotOntoItsOwnAndMarchesLeaveItThere()
 	{
 		m_pCity.ToCity();
 		try
@@ -344,6 +345,17 @@ public class WorldMapTests
 			Assert.True(m_pCity.m_pHost.RunUntil(() => CitySession.Shown<WorldObj_User>().Any(p => p.m_pData != null && p.m_pData.nTileX == 610), 5.0f));
 			Assert.All(CitySession.Shown<WorldObj_User>().Where(p => p.m_pData != null && p.m_pData.lUID == GameMgr.Instance.m_pUserData.m_lUID),
 				p => Assert.Equal(610, p.m_pData.nTileY));
+			// A gatherer sent to the food site then sets out from the new tile.
+			Tap(CitySession.Shown<WorldObj_Res>().First());
+			m_pCity.Do("wait 0.5");
+			Do_Ok("call Select_ObjMenu.Select_Menu 1");
+			Set_Up_Corps("Select_CAVALRY");
+			Do_Ok("call Inter_Battle_Corps.GotoWarBtn");
+			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_WAR_TAR_TO));
+			View(Tile_Point(610, 610));
+			Assert.True(m_pCity.m_pHost.RunUntil(() => CitySession.Shown<WorldObj_Corps>().Any(p => p.m_pData.lUID == GameMgr.Instance.m_pUserData.m_lUID), 5.0f));
+			Assert.All(CitySession.Shown<WorldObj_Corps>().Where(p => p.m_pData.lUID == GameMgr.Instance.m_pUserData.m_lUID),
+				p => Assert.Equal((610, 610), (p.m_pData.m_nMTileX, p.m_pData.m_nMTileY)));
 		}
 		finally
 		{
