@@ -267,10 +267,7 @@ public partial class GameServerStandIn
 		{
 			if (pRwd.eKind == EItemKind.RESITEM)
 			{
-				if (pRwd.shIdx <= (short)EResItem.IRON)
-					t_pConn.m_alRes[pRwd.shIdx] += pRwd.nCnt;
-				else
-					t_pConn.m_alResGot[pRwd.shIdx] += pRwd.nCnt;
+				Res_Add(pRwd.shIdx, pRwd.nCnt);
 				bRes |= pRwd.shIdx <= (short)EResItem.IRON;
 				bCash |= pRwd.shIdx == (short)EResItem.CASHPOINT;
 				bBound |= pRwd.shIdx == (short)EResItem.REVERT_CASHPOINT;

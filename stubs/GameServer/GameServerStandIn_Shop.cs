@@ -3,8 +3,9 @@
 // It keeps the bag and the port's silver per connection and no purse: the offers are the same few
 // rows of the stand-in data (src/Resources/dat, ShopData and PortShopData) on every reply, a
 // purchase answers with the bought count added to the bag and the player's unchanged cash, an item
-// use with the count left and what its row gives (resources, buffs and VIP points kept), a port sale with the login's amount less the amount sold and the silver
-// plus its price, and a port purchase with the offer's item added and the silver less its price.
+// use with the count left and what its row gives (resources, buffs and VIP points kept), a port
+// sale with the login's amount less the amount sold and the silver plus its price, and a port
+// purchase with the offer's item added and the silver less its price.
 // Item speed-ups move the end of the work on a plot (m_dicWork) earlier by the item's time.
 // Billing stays outside: a product bought with money gets its transaction id (REQ_TID_SET, the
 // default reply) and then ends in the client's billing stand-in, which answers unpaid. Nothing is

@@ -150,8 +150,9 @@ public class QuestsTests
 		}
 	}
 
-	// Job 21's other events: a stage event asks for its details and lists its final rewards, the lottery for its cards, the
-	// rebel events need an alliance (centre message 0), a shake joins the shake event once.
+	// Job 21's other events: a stage event asks for its details and lists its final rewards, the
+	// lottery for its cards, the rebel events need an alliance (centre message 0), a shake joins the
+	// shake event once.
 	[Fact]
 	public void StageLotteryRebelAndShakeEvents()
 	{
