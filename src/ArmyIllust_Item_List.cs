@@ -39,12 +39,12 @@ public class ArmyIllust_Item_List : Mgr
     }
 
     /// <summary>
-    /// Note the start and end scales are the opposite of the selection; bDirectScale jumps to the
-    /// end scale at once and also sets m_bAni, which then stops on the next frame.
+    /// Note the start and end scales are the opposite of the selection; m_bAni is always set, and
+    /// bDirectScale jumps to the end scale at once, so the animation stops on the next frame.
     /// </summary>
     public void Set_Select(bool bSelect, bool bDirectScale, bool bGray = false)
     {
-        m_bAni = bDirectScale;
+        m_bAni = true;
 
         m_imgIllust.rectTransform.localScale = bSelect ? m_v3Min : m_v3Max;
         m_v3End = bSelect ? m_v3Max : m_v3Min;
