@@ -56,6 +56,9 @@ public class AtkCastleInfo : MgrClass      // 공성 전 성 정보
         lFlagID      = pInfo.lFlagID;
         strGuildTag  = pInfo.strGuildTag;
         strGuildName = pInfo.strGuildName;
+        strEmperorName = pInfo.strEmperorName;
+        nPosX        = pInfo.nPosX;
+        nPosY        = pInfo.nPosY;
         nNext_Siege_STime = pInfo.nNext_Siege_STime;
         // The schedule is rebuilt from the packed int rather than copied, so the copy gets its own
         // Sync_Time; the point and build lists are not copied.
