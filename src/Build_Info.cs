@@ -499,9 +499,9 @@ public class Build_Info : Char_BasicInfo
                 // 아이템 부족.
                 case (int)eUpgradeErr.ITEM_COST:        //"[%s(광산시뮬레이터) 유물]이 부족합니다.", // 9
                 {
-                    // The item name is taken from the kind on m_pTUp but the index on m_pTUValue;
-                    // the two reads come from different rows.
-                    object[] aobjTemp = new object[1] { m_pStr.Get_BagItemName(m_pTUp.eIPriceItemKind, m_pTUValue.shPriceItemIdx) };
+                    // The item name is taken from the kind and index on m_pTUp, the row that
+                    // IS_Build_Upgrade checked.
+                    object[] aobjTemp = new object[1] { m_pStr.Get_BagItemName(m_pTUp.eIPriceItemKind, m_pTUp.shPriceItemIdx) };
                     m_pMsg.Set_Msg(EMsgPopup.Msg_Move_ResBuy, 6, aobjTemp, delegate (EMsgBtn eBtn, object objMsg)
                     {
                         if (eBtn == EMsgBtn.YES)
@@ -512,7 +512,7 @@ public class Build_Info : Char_BasicInfo
                             else if(pBagData.m_nCnt < m_pTUp.nPriceItemCnt) lTemp = m_pTUp.nPriceItemCnt - pBagData.m_nCnt;
 
                             m_pInter.State_Change(EInterState.Inter_ItemList);
-                            m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(m_pTUp.eIPriceItemKind, m_pTUValue.shPriceItemIdx, lTemp);
+                            m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(m_pTUp.eIPriceItemKind, m_pTUp.shPriceItemIdx, lTemp);
                         }
                     });
                 } break;
@@ -1193,7 +1193,7 @@ public class Build_Info : Char_BasicInfo
                 return;
         }
 
-        m_pCompleteCB = cb;
+        m_pCompleteCB = cb ?? (NetDelegate)delegate { };
 
         switch(m_eState)
         {
@@ -1202,8 +1202,8 @@ public class Build_Info : Char_BasicInfo
             {
                 Set_UpgradeComplate(delegate (int nCode)
                 {
-                    // m_pCompleteCB is called without a null check, so a Complete call with a null
-                    // cb fails when the reply arrives.
+                    // m_pCompleteCB is called without a null check; Complete stores an empty
+                    // delegate when cb is null.
                     m_pCompleteCB(nCode);
                     m_pCompleteCB = null;    
                 });
