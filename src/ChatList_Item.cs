@@ -20,6 +20,7 @@ public class ChatList_Item : Mgr, ITranslateEvent
     private Chat_Data			m_pData				= null;
     private bool				m_bTranslate		= false;
     private bool				m_bEnable			= false;
+    private bool				m_bTranslatePending	= false;
 
     [System.Serializable]
     private struct SUI
@@ -40,9 +41,10 @@ public class ChatList_Item : Mgr, ITranslateEvent
         }
 
         // The translation setting defaults to on (1) when never saved. The row re-checks only when
-        // the setting changed while it was hidden, so no request is repeated on every enable.
+        // the setting changed while it was hidden or a translation was deferred while inactive,
+        // so no request is repeated on every enable.
         bool bEnable = ( PlayerPrefs.GetInt( "Chat_Translate", 1 ) == 1 ) ? true : false;
-        if( m_bTranslate != bEnable )
+        if( m_bTranslate != bEnable || m_bTranslatePending == true )
         {
             m_bTranslate = bEnable;
             Check_Translate();
@@ -270,12 +272,14 @@ public class ChatList_Item : Mgr, ITranslateEvent
         {
             // StartCoroutine requires an active object, so an inactive row shows the original
             // text. OnEnable retries when the row becomes visible again.
-            if( m_bTranslate == true && gameObject.activeSelf == true )
+            if( m_bTranslate == true && gameObject.activeInHierarchy == true )
             {
+                m_bTranslatePending = false;
                 StartCoroutine( Start_Translate() );
             }
             else
             {
+                m_bTranslatePending = m_bTranslate;
                 m_sUI.txtUserName.text = m_pData.m_apUser[0].m_strName;
                 m_sUI.ptxtMsg.text = new System.Text.StringBuilder().AppendFormat( "{0}", m_pUtil.Get_ColorCodeChange( m_pData.Get_Msg() ) ).ToString();
                 Set_UI();
