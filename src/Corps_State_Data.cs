@@ -154,6 +154,7 @@ public class Corps_State_Data : MgrClass
                                     m_pETime.Set_Time((int)m_pUtil.Get_ReCallTime());
                                     m_bReset = false;
                                 }
+                                m_bReset = false;
                             });
                             break;
 
@@ -203,9 +204,8 @@ public class Corps_State_Data : MgrClass
         short shDstTileX2   = pData.ReadInt16();
         short shDstTileY2   = pData.ReadInt16();
 
-        // This tests the first destination, not the second, so the second leg's distance is also
-        // zero whenever the first is (0,0).
-        if (shDstTileX == 0 && shDstTileY == 0)
+        // The second leg's distance is zero whenever either destination is (0,0).
+        if ((shDstTileX == 0 && shDstTileY == 0) || (shDstTileX2 == 0 && shDstTileY2 == 0))
             m_fDataDst2     = 0.0f;
         else
             m_fDataDst2     = Vector2.Distance(new Vector2(shDstTileX, shDstTileY), new Vector2(shDstTileX2, shDstTileY2));
