@@ -109,8 +109,10 @@ public class Cure_Injury_List_Item : Mgr
 
 	public void	OnValueChanged_InputField()
 	{
-		// int.Parse throws on empty or non-numeric text, such as a cleared field.
-		Set_Cnt(int.Parse(m_sUI.pInput.text));
+		// A cleared or partial field is left as typed; Value_ChangeEnd settles it.
+		int nCnt;
+		if (int.TryParse(m_sUI.pInput.text, out nCnt))
+			Set_Cnt(nCnt);
 
 		if(m_ValueChangeCB != null)
 		{
@@ -120,7 +122,9 @@ public class Cure_Injury_List_Item : Mgr
 
 	public void	Value_ChangeEnd()
 	{
-		Set_Cnt(int.Parse(m_sUI.pInput.text));
+		double dVal;
+		double.TryParse(m_sUI.pInput.text, out dVal);
+		Set_Cnt((int)Mathf.Clamp((float)dVal, m_sUI.pSlider.minValue, m_sUI.pSlider.maxValue));
 
 		if(m_ValueChangeCB != null)
 		{
