@@ -176,7 +176,11 @@ public class CustomText : Text
     {
         // One child Image per icon plus one per link box still held from the last build; child
         // order is icons first, then link boxes.
-        int nCount = m_listClickInfos.Count + m_listImgInfo.Count;
+        int nCount = m_listImgInfo.Count;
+        for (int i = 0; i < m_listClickInfos.Count; i++)
+        {
+            nCount += m_listClickInfos[i].boxes.Count;
+        }
         int nTempCount = transform.childCount;
 
         // 새로 만들어야 할 개수(+), 삭제해야할 개수(-)
@@ -512,7 +516,7 @@ public class CustomText : Text
                 // line, so the box restarts there.
                 if (verts[j].position.x < fEndPosX)
                 {
-                    bounds = new Bounds(verts[j].position, bounds.size * 2f);
+                    bounds = new Bounds(verts[j].position, Vector3.zero);
                     fEndPosX = verts[j].position.x;
                 }
                 else
