@@ -18,7 +18,7 @@ public class Day_PopUp : MgrClass
 
 	/// <summary>
 	/// Lower-case name, so Unity never calls this as Start; the flags keep their field defaults,
-	/// and m_isTalkOn stays false unless this is called elsewhere.
+	/// and PopUp_Action sets m_isTalkOn itself on each call.
 	/// </summary>
 	void start()
 	{
@@ -183,6 +183,7 @@ public class Day_PopUp : MgrClass
 	public void PopUp_Action(int nIdx, int nCurPage)
 	{
 		EPopUpType eType = sInfo[nCurPage].eType;
+		m_isTalkOn = true;
 		switch (eType)
 		{
 			case EPopUpType.NONE:
@@ -336,7 +337,7 @@ public class Day_PopUp : MgrClass
 
 	/// <summary>
 	/// World-map types hand the talk to the manager and skip Start_Talk. Upgrade types add the
-	/// building's info line, casting the pop-up type straight to a building id.
+	/// building's info line, mapping the pop-up type to its building id as PopUp_Action does.
 	/// </summary>
 	void Start_PopUp_Talk(EPopUpType ePopUpType, bool isTalkOn)
 	{
@@ -356,6 +357,9 @@ public class Day_PopUp : MgrClass
 			case EPopUpType.UP_BARRACKS:
 			case EPopUpType.UP_STUDY:
 			case EPopUpType.UP_GUILD_SUPPORT:
+				strTalk = m_pTool.Get_PopUpString((m_pUser == null) ? m_pApp.m_nLanguageNo : (m_pUser.m_lUID > 0) ? m_pUser.m_nLanguage : m_pApp.m_nLanguageNo, ePopUpType);
+				strTalk += "\n" + Get_BuildInfo((EBuildName)((int)ePopUpType - 1));
+				break;
 
 			case EPopUpType.UP_CURE_INJURY:
 			case EPopUpType.UP_GATHER_ARMY:
