@@ -85,9 +85,8 @@ public class Default_User_Data : Char_BasicInfo
 		m_strOneLineMsg = pData.ReadInfoString();	// 자기소개
 		m_eAtkCastleUserGrade = (EAtkCastleUserGrade)pData.ReadInt8();	// 공성직위
 		int nEtime = pData.ReadInt32();	// 공성직위만료 남은 시간
-		// This writes the expiry into the table slot for the local player's grade, not this
-		// profile's grade.
-		m_pTool.m_apAtkCastleGrade[(int)m_pUser.m_eAtkCastleUserGrade].m_pEtime.Set_Time(nEtime);
+		// This writes the expiry into this profile's own grade expiry field.
+		m_pAtkCastleETime.Set_Time(nEtime);
 
 		m_bReadUserInfo2 = true;
 	}
