@@ -91,9 +91,9 @@ public class Far_Atk : Mgr
         m_v3DestPos = v3Dest;
         transform.position = m_v3StartPos;
         m_fVX = (m_v3DestPos.x - m_v3StartPos.x) / 1f;
-        // Vertical speed chosen so y(1) = start + VY - 32.5 equals dest.y: VY = (dy + 65) / 2 with
+        // Vertical speed chosen so y(1) = start + VY - 32.5 equals dest.y: VY = dy + 32.5 with
         // gravity 13.
-        m_fVY = (m_v3DestPos.y - m_v3StartPos.y + 5f * RANGE_GRAVITY) / 2f;
+        m_fVY = m_v3DestPos.y - m_v3StartPos.y + 2.5f * RANGE_GRAVITY;
         m_fVZ = (m_v3DestPos.z - m_v3StartPos.z) / 1f;
 
         if (fScale != 0)
