@@ -474,7 +474,7 @@ public class General : MgrClass
     anOut[ 2] = m_nMaxExp;
     anOut[ 3] = nTotalExp;
 
-    while (anOut[ 1] >= anOut[ 2])
+    while (anOut[ 0] < GetMaxLV() && anOut[ 1] >= anOut[ 2])
     {
       anOut[ 1] -= anOut[ 2];
       anOut[ 0]++;
@@ -494,7 +494,7 @@ public class General : MgrClass
 
     for (int i = 0; i < 3; i++)
     {
-      // Stats use the current level, not the previewed level in anOut[0].
+      // Stats stay at the current level; Inter_Gen_LvUp.Set_UI shows the level-up gain as (+n).
       int nValue = m_pMula.Get_GenStat(i, m_nIdx, m_nLV);
       nValue += Get_AddStat(i);
 
