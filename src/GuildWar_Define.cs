@@ -103,8 +103,8 @@ public class Guild_WarData : MgrClass
 
 	/// <summary>
 	/// With the default -1 the target comes from the first attacker, so defending states send
-	/// nothing and return early; any other nPos uses the local user id. The callback is still
-	/// stored even on that early return.
+	/// nothing: they clear the busy flag and call back at once with 0; any other nPos uses the
+	/// local user id.
 	/// </summary>
 	public void Reset_Data(int nPos = -1, NetDelegate pCB = null)
 	{
@@ -116,7 +116,12 @@ public class Guild_WarData : MgrClass
 		{
 			switch (m_eMyState)
 			{
-				case EWarData_MyState.DEF: case EWarData_MyState.RALLY_DEF: case EWarData_MyState.EVENT_MONSTER_DEF: return;
+				case EWarData_MyState.DEF: case EWarData_MyState.RALLY_DEF: case EWarData_MyState.EVENT_MONSTER_DEF:
+				{
+					m_bResetData = false;
+					if (pCB != null)
+						pCB(0);
+				} return;
 				case EWarData_MyState.ATK: case EWarData_MyState.RALLY_ATK: case EWarData_MyState.EVENT_MONSTER_ATK: case EWarData_MyState.HISTORIC_SITE_RALLY_ATK:
 				{
 					// Assumes the attacker list is non-empty whenever the state is an attack
