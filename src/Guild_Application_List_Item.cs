@@ -82,9 +82,9 @@ public class Guild_Application_List_Item : Mgr
                 return;
             }
 
-            // Runs for both modes once the server returns code 0, so a rejected user is added
-            // through User_Add as well.
-            m_pUser.m_pGuild.User_Add(m_pData);
+            // Only an accepted user is added through User_Add once the server returns code 0.
+            if (nMode == 0)
+                m_pUser.m_pGuild.User_Add(m_pData);
 
             m_pData.Check_UserInfo(0, null);
 
