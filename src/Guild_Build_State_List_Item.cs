@@ -142,7 +142,7 @@ public class Guild_Build_State_List_Item : Mgr
         else
         {
             m_pMsg.Set_Msg(EMsgPopup.Msg_YN, 80, new object[] {
-                new StringBuilder().AppendFormat("</AC><color=#FFFF00> x {0}</Color>", 200).ToString(),
+                new StringBuilder().AppendFormat("</AC><color=#FFFF00> x {0}</Color>", m_pBuild.Get_Cure_Price(1)).ToString(),
                 new StringBuilder().AppendFormat("<color=#66FF00>{0} {1}</Color>", m_pStr.Get_InterMsg(238), m_pStr.Get_InterMsg(16)).ToString()
             }, (EMsgBtn eBtn, object objMsg) =>
             {
