@@ -1222,11 +1222,13 @@ public class Guild_Data : Guild_UserData
                     Load_War_User_Data(m_Load_War_DataCB);
                     break;
                 case 10:
-                    m_Load_War_DataCB(ushOutCode);
+                    if (m_Load_War_DataCB != null)
+                        m_Load_War_DataCB(ushOutCode);
                     break;
                 default:
                     m_pNet.Start_ErrorMsg_Base();
-                    m_Load_War_DataCB(ushOutCode);
+                    if (m_Load_War_DataCB != null)
+                        m_Load_War_DataCB(ushOutCode);
                     break;
             }
             m_bLoadWarLoading = false;
