@@ -80,6 +80,10 @@ public class Guild_Study_List_Item : Mgr
         if (pData.nLV < m_pTool.m_apStudy[(int)m_eKind].m_apData[m_nTwins].Length - 1)
         {
             m_sUI.sliExp.maxValue = pValue.nTime;
+            m_sUI.sResBtn.btnObj.enabled   = true;
+            m_sUI.sResBtn.btnObj.GetComponent<Image>().material = null;
+            m_sUI.sCashBtn.btnObj.enabled   = true;
+            m_sUI.sCashBtn.btnObj.GetComponent<Image>().material = null;
             m_sUI.sliExp.minValue = 0f;
             m_sUI.sliExp.value    = pData.nExp;
             m_sUI.txtExp.text     = new StringBuilder().AppendFormat("{0} / {1}",

@@ -42,8 +42,12 @@ public static partial class PlayerScenes
 		// 26: help requests.
 		Add_Row<Guild_Help_List_Item>(ALLIANCE_INTER + "Inter_Guild_Help", "m_rtfPrefab");
 
-		// 27: research donations.
-		Add_Row<Guild_Study_List_Item>(ALLIANCE_INTER + "Inter_Guild_StudyList", "m_rtfPrefab");
+		// 27: research donations (the donate buttons grey their own Image).
+		Add_Row<Guild_Study_List_Item>(ALLIANCE_INTER + "Inter_Guild_StudyList", "m_rtfPrefab", pRow =>
+		{
+			Get_Path<Button>(pRow, "m_sUI.sResBtn.btnObj").gameObject.AddComponent<Image>();
+			Get_Path<Button>(pRow, "m_sUI.sCashBtn.btnObj").gameObject.AddComponent<Image>();
+		});
 
 		// 28: the buildings tab (EType.BUILD) of the guild building screen; the model of the guild's
 		// main building placed on the world map (WorldMap_Object.Load_Guild_Build_Obj, b_<picture>).
