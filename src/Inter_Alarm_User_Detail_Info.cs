@@ -289,6 +289,7 @@ public class Inter_Alarm_User_Detail_Info : Mgr, IInterEvent
                             // Above level 25 both ends of the range are the exact count, so the
                             // display collapses to a single number.
                             alArmyCnt[0] = alArmyCnt[1] += m_pDetail.m_aArmy[nArmyIdx].m_lCnt;
+                            alTempValue[0] = alTempValue[1] = m_pDetail.m_aArmy[nArmyIdx].m_lCnt;
                         }
                         else if(m_pInfo.byScoutLV > 12)
                         {
@@ -299,11 +300,10 @@ public class Inter_Alarm_User_Detail_Info : Mgr, IInterEvent
                             alArmyCnt[0] += alTempValue[0];
                             alArmyCnt[1] += alTempValue[1];
                         }
-                        // Power is added on top of alArmyCnt, which is the running total over all
-                        // slots so far, not just this slot's count. For example, shPower 20 with a
-                        // total of 150 adds 20*150/10 = 300.
-                        alArmyPower[0] += m_pDetail.m_aArmy[nArmyIdx].m_pTArmy.shPower * alArmyCnt[0] / 10;
-                        alArmyPower[1] += m_pDetail.m_aArmy[nArmyIdx].m_pTArmy.shPower * alArmyCnt[1] / 10;
+                        // Power is added from alTempValue, which holds this slot's own count
+                        // range. For example, shPower 20 with a count of 150 adds 20*150/10 = 300.
+                        alArmyPower[0] += m_pDetail.m_aArmy[nArmyIdx].m_pTArmy.shPower * alTempValue[0] / 10;
+                        alArmyPower[1] += m_pDetail.m_aArmy[nArmyIdx].m_pTArmy.shPower * alTempValue[1] / 10;
                     }
 
                     // Generals count only when present (m_shIdx > 0). Their CP is added, and their
