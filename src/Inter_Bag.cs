@@ -63,7 +63,7 @@ public class Inter_Bag : Mgr, IInterEvent
 		Set_ItemList( eTab, eSubIdx, nStartIdx );
 
 		// Bead indices 0 to 2 jump the horizontal scroll to fixed normalized offsets. Any other
-		// value, including the default -1, starts at the left edge.
+		// value, including the default -1, starts at the left edge unless a start index was given.
 		switch( nBeadIndex )
 		{
 		case 0:
@@ -76,7 +76,8 @@ public class Inter_Bag : Mgr, IInterEvent
 			m_pScroll.horizontalNormalizedPosition = 0.885f;
 				break;
 		default :
-			m_pScroll.horizontalNormalizedPosition = 0f;
+			if( nStartIdx < 0 )
+				m_pScroll.horizontalNormalizedPosition = 0f;
 				break;
 
 		}
