@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -975,7 +976,7 @@ public class Inter_Battle_Corps : Mgr, IInterEvent
     {
         // The count text is written with thousands separators by Set_Cnt, so parsing it back
         // depends on that format being accepted.
-        Set_Cnt(int.Parse(m_sUI.sActive.sSetArmy.pCnt_Input.text));
+        Set_Cnt(int.Parse(m_sUI.sActive.sSetArmy.pCnt_Input.text, NumberStyles.Integer | NumberStyles.AllowThousands));
     }
     public void CntUpBtn()
     {
