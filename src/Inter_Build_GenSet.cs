@@ -349,6 +349,11 @@ public class Inter_Build_GenSet : Mgr, IInterEvent
 
         Load_List();
         Set_List();
+        for (int i = m_sUI.sGen.rtfList.childCount - 1; i > -1; i--)
+        {
+            GenCard pCard = m_sUI.sGen.rtfList.GetChild(i).GetComponent<GenCard>();
+            pCard.View_SelectMake(pCard.m_pGen.m_lUID == m_lSelectGenUID);
+        }
         m_pMsg.Start_Connect(false);
     }
 
