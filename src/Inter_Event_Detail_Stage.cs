@@ -246,14 +246,21 @@ public class Inter_Event_Detail_Stage : Mgr, IInterEvent
     {
         if (m_pEvent.shMaxStage < 5)
         {
-            m_sUI.sFinalReward.objActive.SetActive(false);
-
-            // The panel shrinks by the final reward block's height every time this runs. Calling
-            // Set_UI again, through BackCall or UI_Reset, shrinks it again.
-            m_sUI.rtfPanal.sizeDelta = new Vector2(m_sUI.rtfPanal.sizeDelta.x, m_sUI.rtfPanal.sizeDelta.y - m_sUI.sFinalReward.objActive.GetComponent<RectTransform>().sizeDelta.y);
+            // The panel shrinks by the final reward block's height only when the block is hidden
+            // here, so calling Set_UI again through BackCall or UI_Reset leaves it as it is.
+            if (m_sUI.sFinalReward.objActive.activeSelf)
+            {
+                m_sUI.sFinalReward.objActive.SetActive(false);
+                m_sUI.rtfPanal.sizeDelta = new Vector2(m_sUI.rtfPanal.sizeDelta.x, m_sUI.rtfPanal.sizeDelta.y - m_sUI.sFinalReward.objActive.GetComponent<RectTransform>().sizeDelta.y);
+            }
         }
         else
         {
+            if (!m_sUI.sFinalReward.objActive.activeSelf)
+            {
+                m_sUI.sFinalReward.objActive.SetActive(true);
+                m_sUI.rtfPanal.sizeDelta = new Vector2(m_sUI.rtfPanal.sizeDelta.x, m_sUI.rtfPanal.sizeDelta.y + m_sUI.sFinalReward.objActive.GetComponent<RectTransform>().sizeDelta.y);
+            }
             m_sUI.sFinalReward.txtTitle.text = m_pStr.Get_InterMsg(437);
             m_sUI.sFinalReward.txtInfo.text = m_pStr.Get_InterMsg(435);
             m_sUI.sFinalReward.txtRank.text = new StringBuilder().AppendFormat(m_pStr.Get_Unit(1), 1).ToString();
