@@ -107,7 +107,7 @@ public class Inter_Event_Slot : Mgr, IInterEvent
                 int nMyBuy = data.m_pData.ReadInt32();
                 int nRemainTime = data.m_pData.ReadInt32();
                 // A timer is created lazily, only for rank records with time left; a slot whose
-                // first reply has no time keeps a null timer.
+                // first reply has no time keeps a null timer and shows no time.
                 if (i > 0 && nRemainTime > 0)
                 {
                     if (m_sUI.m_asRank[i - 1].pSTime == null)
@@ -139,9 +139,9 @@ public class Inter_Event_Slot : Mgr, IInterEvent
                         m_sUI.m_asRank[i - 1].strInfo = new StringBuilder().AppendFormat("\n</C> {0}\n[{1}]{2}", nTotal / 2, strGuild, strNick).ToString();
                     else
                         m_sUI.m_asRank[i - 1].strInfo = new StringBuilder().AppendFormat("\n</C> {0}\n{1}", nTotal / 2, strNick).ToString();
-                    // This dereferences the slot timer, which stays null if this record never
-                    // carried remaining time.
-                    m_sUI.m_asRank[i - 1].txtName.text = new StringBuilder().AppendFormat("</T> {0}{1}", m_pStr.Get_Time(0, m_sUI.m_asRank[i - 1].pSTime.Get_Time()), m_sUI.m_asRank[i - 1].strInfo).ToString();
+                    // A record that never carried remaining time has no timer, so no time is shown.
+                    Sync_Time pSTime = m_sUI.m_asRank[i - 1].pSTime;
+                    m_sUI.m_asRank[i - 1].txtName.text = new StringBuilder().AppendFormat("</T> {0}{1}", (pSTime == null) ? string.Empty : m_pStr.Get_Time(0, pSTime.Get_Time()), m_sUI.m_asRank[i - 1].strInfo).ToString();
                 }
             }
         });
@@ -273,7 +273,7 @@ public class Inter_Event_Slot : Mgr, IInterEvent
     }
 
     /// <summary>
-    /// A spin is refused while any reel is still turning. The cash check runs even when a coupon is
+    /// A spin is refused while any reel is still turning. The cash check runs only when no coupon is
     /// owned, against the coupon shop price.
     /// </summary>
     public void StartSlot()
@@ -285,7 +285,8 @@ public class Inter_Event_Slot : Mgr, IInterEvent
         }
 
         TShopData pShopCoupon = m_pTool.m_apShop[250];
-        if (pShopCoupon.nPrice > m_pUser.m_alRes[(int)EInvenType.CASH])
+        Bag_Item_Data pCoupon = m_pUser.Search_Item(EItemKind.EXPENDABILITYITEM, 16);
+        if (pCoupon == null && pShopCoupon.nPrice > m_pUser.m_alRes[(int)EInvenType.CASH])
         {
             object[] apObj_Msg = new object[1];
             apObj_Msg[0] = m_pStr.Get_InterMsg(5);
@@ -302,7 +303,6 @@ public class Inter_Event_Slot : Mgr, IInterEvent
         }
 
 
-        Bag_Item_Data pCoupon = m_pUser.Search_Item(EItemKind.EXPENDABILITYITEM, 16);
         // Sends 1 when no coupon is owned, so the spin is paid with cash, and 0 when a coupon is
         // used.
         object[] ao = new object[1] { (pCoupon == null) ? 1 : 0 };
