@@ -207,11 +207,12 @@ public class Inter_Gallery_list : Mgr, IInterEvent
             float fWeightY = vSource.y - Mathf.Floor(vSource.y);
 
             int nP1 = (int)(Mathf.Floor(vSource.y) * vSourceSize.x + Mathf.Floor(vSource.x));
-            // Ceil can reach one past the last column or row; at fScale 1 this index can go beyond
-            // the pixel array.
-            int nP2 = (int)(Mathf.Floor(vSource.y) * vSourceSize.x + Mathf.Ceil(vSource.x));
-            int nP3 = (int)(Mathf.Ceil(vSource.y) * vSourceSize.x + Mathf.Floor(vSource.x));
-            int nP4 = (int)(Mathf.Ceil(vSource.y) * vSourceSize.x + Mathf.Ceil(vSource.x));
+            // Ceil can reach one past the last column or row, so it is held to the last one.
+            float fCeilX = Mathf.Min(Mathf.Ceil(vSource.x), vSourceSize.x - 1);
+            float fCeilY = Mathf.Min(Mathf.Ceil(vSource.y), vSourceSize.y - 1);
+            int nP2 = (int)(Mathf.Floor(vSource.y) * vSourceSize.x + fCeilX);
+            int nP3 = (int)(fCeilY * vSourceSize.x + Mathf.Floor(vSource.x));
+            int nP4 = (int)(fCeilY * vSourceSize.x + fCeilX);
 
             aPix[i] = Color.Lerp(Color.Lerp(pixels[nP1], pixels[nP2], fWeightX), Color.Lerp(pixels[nP3], pixels[nP4], fWeightX), fWeightY);
         }
