@@ -493,9 +493,9 @@ public class Inter_Gen_Manage : Mgr, IInterEvent
             case EGenState.CORPS3:
             case EGenState.CORPS4:
             case EGenState.CORPS5:
+            case EGenState.CORPS6:
             case EGenState.CORPS7:
                 // Corps states are taken to be numbered from 10, so CORPS0 maps to m_apCorps[0].
-                // CORPS6 has no case here and does nothing.
                 int nPos = (int)pGen.m_eState - 10;
 
                 m_pInter.State_Change(EInterState.Inter_Corps_List);
