@@ -213,9 +213,10 @@ public class Inter_Guild_Flag_Change : Mgr, IInterEvent
         // Rebuilds the same code that Set_Active decodes; a custom flag never matches it, so
         // leaving custom mode always counts as a change.
         int nMark = m_nColor * 10000 + m_nBG * 100 + m_nMark;
-        if (m_pUser.m_pGuild.m_lMark == nMark)
+        if (m_bCustom || m_pUser.m_pGuild.m_lMark == nMark)
         {
-            // Message 29 ("cannot change") is shown when the composed code equals the current one.
+            // Message 29 ("cannot change") is shown when no part was picked over a custom flag or
+            // the composed code equals the current one.
             m_pMsg.Set_CenterMsg(m_pStr.Get_CenterMsg(29)); // 변경할 수 없습니다.
             return;
         }
