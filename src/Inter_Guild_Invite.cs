@@ -63,6 +63,8 @@ public class Inter_Guild_Invite : Mgr, IInterEvent
 		// reopened.
 		m_listUser.Clear();
 		
+		bSearch			= false;
+		
 		Recommend_List();
 		
 		Set_UI();
@@ -107,6 +109,8 @@ public class Inter_Guild_Invite : Mgr, IInterEvent
 		{
 			if(m_sUI.pInput.text == string.Empty)
 			{
+				m_listUser.Clear();
+				
 				Recommend_List();
 				
 				bSearch		= false;
