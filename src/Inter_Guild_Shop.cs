@@ -259,9 +259,11 @@ public class Inter_Guild_Shop : Mgr, IInterEvent
 				m_pUser.Set_Bag_Item_Data( data.m_pData );
 				m_pUser.m_pGuild.m_lMyPoint = data.m_pData.ReadInt64();
 				// Looks up by the item reference the row was built from; the count is lowered
-				// locally and the row is removed on the next tab 0 rebuild once it hits zero.
+				// locally and the row is removed on the next tab 0 rebuild once it hits zero. A
+				// row whose item has left the list meanwhile changes nothing.
 				int idx = m_listItem.IndexOf( pItem.m_pItem );
-				m_listItem[ idx ].m_nCnt -= 1;
+				if( idx > -1 )
+					m_listItem[ idx ].m_nCnt -= 1;
 				this.Set_BtnUI();
 			} );
 		}
