@@ -193,7 +193,7 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
         // When the first defender entry maps to a non-zero world object type, that entry is not
         // counted as a troop. For example, 4 entries led by such an object show 3.
         int num = m_pData.m_listDefID.Count;
-        if (m_pData.m_listDefID[0] != null && m_pMgr.Get_IDToType(m_pData.m_listDefID[0].m_lUID) != 0)
+        if (m_pData.m_listDefID.Count > 0 && m_pData.m_listDefID[0] != null && m_pMgr.Get_IDToType(m_pData.m_listDefID[0].m_lUID) != 0)
         {
             num--;
         }
