@@ -174,6 +174,10 @@ public class Inter_ItemList : Mgr, IInterEvent
 	{
 		StringBuilder stb = new StringBuilder();
 
+		m_sUI.ptxtNoValue.gameObject.SetActive(false);
+		m_sUI.ptxtValue.gameObject.SetActive(true);
+		m_sUI.pValueBG.gameObject.SetActive(true);
+
 		switch (m_eKind)
 		{
 			case EItemKind.RESITEM:
