@@ -1013,11 +1013,20 @@ public class Inter_King_Manage : Mgr, IInterEvent
 	}
 	public void OnValueChanged_InputField()
 	{
-		Set_Cnt(int.Parse(m_sUI.sTaxInfo.pInput.text));
+		int nCnt;
+		if (int.TryParse(m_sUI.sTaxInfo.pInput.text, out nCnt))
+		{
+			Set_Cnt(nCnt);
+		}
 	}
 	public void Value_ChangeEnd()
 	{
-		Set_Cnt(int.Parse(m_sUI.sTaxInfo.pInput.text));
+		int nCnt;
+		if (!int.TryParse(m_sUI.sTaxInfo.pInput.text, out nCnt))
+		{
+			nCnt = (int)m_sUI.sTaxInfo.pSlider.value;
+		}
+		Set_Cnt(nCnt);
 	}
 	public void UpBtn()
 	{
