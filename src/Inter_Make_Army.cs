@@ -592,6 +592,7 @@ public class Inter_Make_Army : Mgr, IInterEvent
         // and the input text is then set back to the clamped value.
         nCnt = nCnt < 1 ? 1 : nCnt;
         m_sUI.sPrice.sCnt.pSlider.value = nCnt;
+        nCnt = (int)m_sUI.sPrice.sCnt.pSlider.value;
         m_sUI.sPrice.sCnt.pInput.text = new StringBuilder().Append(m_sUI.sPrice.sCnt.pSlider.value).ToString();
 
         m_sUI.sPrice.asStartBtn[0].txtLabel.text = m_pStr.Get_InterMsg(99);
