@@ -109,6 +109,10 @@ public class Inter_Port_Shop : Mgr, IInterEvent
         {
             Load_Data(0);
         }
+        else
+        {
+            bLoadCheck = true;
+        }
 
         gameObject.SetActive(true);
     }
