@@ -232,7 +232,7 @@ public class Inter_Post_Chatting : Mgr, IInterEvent
                 m_pGroup.m_listChat[i+1].m_pSTime.Get_Day(out nYear0, out nMonth0, out nDay0, out nOrigin1, out _null, out _null);
                 
                 // A line is placed after message i when message i+1 falls on another day, and it
-                // shows the day of message i+1.
+                // shows the day of message i.
                 if (nBackYear != nYear0 || nBackMonth != nMonth0 || nBackDay != nDay0)
                 {
                     bNewDay = true;                    
@@ -259,8 +259,8 @@ public class Inter_Post_Chatting : Mgr, IInterEvent
                 rtf.offsetMax = new Vector2(0F, rtf.offsetMax.y);
 
                 ChatDayLine_Item script2 = rtf.GetComponent<ChatDayLine_Item>();
-                // Set_Day gets only the month and day of the message after the line.
-                script2.Set_Day(nMonth0, nDay0);
+                // Set_Day gets only the month and day of the message before the line.
+                script2.Set_Day(nBackMonth, nBackDay);
 
                 rtf.localScale = Vector3.one;
 
