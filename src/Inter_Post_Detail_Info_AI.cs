@@ -123,9 +123,8 @@ public class Inter_Post_Detail_Info_AI : Mgr, IInterEvent
                         }
                     }
 
-                    // The reward row is added only when more than one item is kept; a single item
-                    // gets no row.
-                    if (listItem.Count > 1)
+                    // The reward row is added only when at least one item is kept.
+                    if (listItem.Count > 0)
                     {
                         rtfItem = Instantiate(m_sUI.rtfResPrefab);
                         rtfItem.SetParent(m_sUI.rtfList.transform);
