@@ -138,6 +138,8 @@ public class Inter_Post_Detail_Info_Msg : Mgr, IInterEvent
                 m_sUI.asBtn[0].imgBg.gameObject.SetActive(false);
                 m_sUI.asBtn[1].imgBg.gameObject.SetActive(false);
                 m_sUI.asBtn[2].imgBg.gameObject.SetActive(false);
+                m_sUI.asBtn[2].imgBg.material = null;
+                m_sUI.asBtn[2].imgBg.GetComponent<Button>().enabled = true;
 
                 // With both a code and a URL, slots 0 and 1 take the two actions. With only one of
                 // them, slot 2 shows it alone. With neither, no button shows.
