@@ -388,7 +388,7 @@ public class Inter_Post_List : Mgr, IInterEvent
 
                     // The success message is chosen only from the system and guild counts in the
                     // reply; other kinds do not affect it.
-                    m_pMsg.Set_CenterMsg(m_pStr.Get_PopupMsg((nCnt > 0 || nCntG > 0 ? (int)EPopUpMsg.Del_Mail_work : (int)EPopUpMsg.Del_Mail_work_fail)));
+                    m_pMsg.Set_CenterMsg(m_pStr.Get_PopupMsg((nCnt > 0 || nCntG > 0 ? (int)EPopUpMsg.Del_Mail_work_fail : (int)EPopUpMsg.Del_Mail_work)));
                     // EPostKind.END recounts unread mail for every kind, not one tab.
                     m_pUser.m_pPost.Check_NoneReadCnt(EPostKind.END);
                     m_pUser.SavePostList();

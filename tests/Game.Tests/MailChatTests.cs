@@ -46,14 +46,14 @@ public class MailChatTests
 		Assert.DoesNotContain(m_pCity.Requests(), s => s.StartsWith("REQ_POST_DEL("));
 
 		// The reply names no system or guild mail kept back: the war report goes, with the toast
-		// of a delete that kept nothing back (Del_Mail_work_fail).
+		// of a delete that worked (Del_Mail_work).
 		m_pCity.Do("call Post_List_Item.Select");
 		m_pCity.Do("call Inter_Post_List.Delete_Check_Post");
 		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_POST_DEL));
 		Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_POST_DEL(263) 22 B: 00 00 00 00 00 00 01 00 01 00 00 00 00 00 00 00"));
 		m_pCity.Do("wait 0.5");
 		string strShow = m_pCity.Do("show");
-		Assert.Contains("centre message: " + (int)EPopUpMsg.Del_Mail_work_fail + "\n", strShow);
+		Assert.Contains("centre message: " + (int)EPopUpMsg.Del_Mail_work + "\n", strShow);
 		Assert.DoesNotContain("m_rtfList/Item_0", strShow);
 	}
 
