@@ -169,8 +169,8 @@ public class Inter_SearchUser : Mgr, IInterEvent
 
                 // Checks m_nTabNo again when the reply arrives, since the tab may have changed
                 // while the request was pending.
-                if (m_nTabNo == 0) Search_User(data.m_pData);
-                else Search_Guild(data.m_pData);
+                if (m_nTabNo != 0) return;
+                Search_User(data.m_pData);
             });
         }
         else
@@ -184,6 +184,7 @@ public class Inter_SearchUser : Mgr, IInterEvent
                     return;
                 }
 
+                if (m_nTabNo != 1) return;
                 Search_Guild(data.m_pData);
             });
         }
