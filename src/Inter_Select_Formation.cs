@@ -57,15 +57,17 @@ public class Inter_Select_Formation : Mgr, IInterEvent
     public void Set_Data(CorpsData pVirtual)
     {
         m_pCorps = pVirtual;
-        // The corps' formation value is used as a position in the filtered m_plistFm, while
-        // Set_Formation stores nIdx back; both only agree when the indices line up.
-        m_nSelectIdx = m_pCorps.m_nFormation;
+        // The corps' formation value is matched against nIdx to find its position in the filtered
+        // m_plistFm; the first entry is selected when none matches.
+        m_nSelectIdx = 0;
 
         m_plistFm.Clear();
         for (int i = 0, cnt = m_pTool.m_apFormation.Length; i < cnt; ++i)
         {
             if (m_pTool.m_apFormation[i].bView)
             {
+                if (m_pTool.m_apFormation[i].nIdx == m_pCorps.m_nFormation)
+                    m_nSelectIdx = m_plistFm.Count;
                 m_plistFm.Add(m_pTool.m_apFormation[i]);
             }
         }
