@@ -619,12 +619,15 @@ public class Inter_Sub_Base_Domestic : Mgr, IInterEvent
         {
             if (!m_pCamMove.IsPointerOverGameObject())
             {
-                Touch SubTouch = Input.GetTouch(0);
-                switch (SubTouch.phase)
+                if (Input.touchCount > 0)
                 {
-                    case TouchPhase.Ended:
-                        TouchReleased(0);
-                        break;
+                    Touch SubTouch = Input.GetTouch(0);
+                    switch (SubTouch.phase)
+                    {
+                        case TouchPhase.Ended:
+                            TouchReleased(0);
+                            break;
+                    }
                 }
             }
             return;
