@@ -133,13 +133,13 @@ public class Inter_Sub_WorldMap : Mgr, IInterEvent
 		int nCnt = m_pUser.m_pQuest.Get_SuccessCnt();
 		bool bActive = nCnt > 0;
 		if (m_asMenuEff[(int)EBaseMenu.QUEST].objEff.activeSelf != bActive)
-			m_asMenuEff[(int)EBaseMenu.QUEST].objEff.SetActive(false);
+			m_asMenuEff[(int)EBaseMenu.QUEST].objEff.SetActive(bActive);
 		m_asMenuEff[(int)EBaseMenu.QUEST].pCnt.Set_Value(nCnt);
 
 		nCnt = m_pUser.m_pPost.Get_PostCnt(EPostKind.END);
 		bActive = nCnt > 0;
 		if (m_asMenuEff[(int)EBaseMenu.EVENT].objEff.activeSelf != bActive)
-			m_asMenuEff[(int)EBaseMenu.EVENT].objEff.SetActive(false);
+			m_asMenuEff[(int)EBaseMenu.EVENT].objEff.SetActive(bActive);
 		m_asMenuEff[(int)EBaseMenu.EVENT].pCnt.Set_Value(nCnt);
 
 		// The alliance badge sums pending help, wars, three sync counters and study count 0.
@@ -147,13 +147,13 @@ public class Inter_Sub_WorldMap : Mgr, IInterEvent
 			m_pUser.m_pGuild.m_anSyncCnt[2] + m_pUser.m_pGuild.Get_StudyCnt(0);
 		bActive = nCnt > 0;
 		if (m_asMenuEff[(int)EBaseMenu.ALLIANCE].objEff.activeSelf != bActive)
-			m_asMenuEff[(int)EBaseMenu.ALLIANCE].objEff.SetActive(false);
+			m_asMenuEff[(int)EBaseMenu.ALLIANCE].objEff.SetActive(bActive);
 		m_asMenuEff[(int)EBaseMenu.ALLIANCE].pCnt.Set_Value(nCnt);
 
 		nCnt = m_pUser.m_nSkillPoint;
 		bActive = nCnt > 0;
 		if (m_asMenuEff[(int)EBaseMenu.SKILL].objEff.activeSelf != bActive)
-			m_asMenuEff[(int)EBaseMenu.SKILL].objEff.SetActive(false);
+			m_asMenuEff[(int)EBaseMenu.SKILL].objEff.SetActive(bActive);
 		m_asMenuEff[(int)EBaseMenu.SKILL].pCnt.Set_Value(nCnt);
 	}
 	/// <summary> 내 영지로 이동 </summary>
