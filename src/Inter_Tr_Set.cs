@@ -278,7 +278,8 @@ public class Inter_Tr_Set : Mgr, IInterEvent
 				}
 				// Only on result code 0 is the selected treasure bound to this general, after the
 				// previously worn one is freed, so no treasure stays bound to it twice.
-				m_pUser.Search_Tr(m_lSelectTrUID).m_lGenUID = m_pGen.m_lUID;
+				Treasure pSelTr = m_pUser.Search_Tr(m_lSelectTrUID);
+				if (pSelTr != null) pSelTr.m_lGenUID = m_pGen.m_lUID;
 				
 				CloseBtn();
 			}
