@@ -153,9 +153,9 @@ public class Inter_Troop_Setting : Mgr, IInterEvent {
                     m_pInter.Search_BackStateChange(EInterState.Inter_Battle_Corps);
                 }
                 else {
-                    // With neither list screen on the state stack, closing is retried through this
-                    // same method.
-                    CloseBtn();
+                    // With neither list screen on the state stack, the screen returns to the
+                    // previous state.
+                    m_pInter.Back_StateChange();
                 }
             }
         });
@@ -608,7 +608,7 @@ public class Inter_Troop_Setting : Mgr, IInterEvent {
                     m_pInter.Search_BackStateChange(EInterState.Inter_Battle_Corps);
                 }
                 else {
-                    CloseBtn();
+                    m_pInter.Back_StateChange();
                 }
             }
         });
@@ -872,9 +872,8 @@ public class Inter_Troop_Setting : Mgr, IInterEvent {
             }
         }
 
-        // A candidate whose CP would push the corps over the formation maximum clears the choice
-        // entirely. Any earlier pick is dropped, and a later candidate in the scan becomes the new
-        // first pick.
+        // A candidate whose CP would push the corps over the formation maximum is not chosen. Any
+        // earlier pick is kept.
         if (m_pCorps.Get_UseCP() + pGenCur.m_pTGen.shCP <= m_pCorps.m_pTFm.Get_MaxCP()) {
             if (pGenCur.m_pTGen.shCP < m_pGenLess.m_pTGen.shCP) {//사용할 CP의량이 적은장수를 찾는다
                 m_pGenLess = pGenCur;
@@ -893,7 +892,9 @@ public class Inter_Troop_Setting : Mgr, IInterEvent {
             }
         }
         else {//사용할 수 있는 장수가 없을 경우
-            m_pGenLess = null;
+            if (m_pGenLess == pGenCur) {
+                m_pGenLess = null;
+            }
         }
     }
 }
