@@ -33,11 +33,11 @@ public class Inter_World_Search : Mgr, IInterEvent
 
     public void Set_Active()
     {
-        // The saved level is applied before Set_Search_Type sets the range. Set_Cnt then clamps it
+        // The saved level is applied after Set_Search_Type sets the range. Set_Cnt then clamps it
         // to the new maxValue.
-        m_sUI.sliGage.value = PlayerPrefs.GetInt("SearchLV", 1);
         m_sUI.sliGage.minValue = 0;
         Set_Search_Type(PlayerPrefs.GetInt("SearchPos", 0));
+        Set_Cnt(PlayerPrefs.GetInt("SearchLV", 1));
 
         m_pCamMove = Camera.main.transform.GetComponent<Camera_Move>();
 
