@@ -200,6 +200,7 @@ public class Login_Loading : Mgr
         /////////////////////////////////////////////////
         ///////////자원지 Info/////////////
         m_pNet.PushCmd(EProtocol.REQ_MAP_GATHER_COOL, true, null, Load_CoolTime_CB);
+        ++nDataMax;
         /////////////////////////////////////////////////
                 
         // 요새 Info 갱신
