@@ -42,11 +42,12 @@ public class Msg_ItemPack_List : Mgr, IMsgEvent {
 				}
 			}
 		}
-		// Old cards are destroyed from the end back; Destroy is deferred, so counts taken in this
-		// frame can still include them.
+		// Old cards are destroyed from the end back; Destroy is deferred, so they are also
+		// detached to keep them out of the child indices used below.
 		for ( int i = ( m_rtfList.childCount - 1 ); i > -1; i-- ) {
 			GameObject.Destroy( m_rtfList.GetChild( i ).gameObject, 0.0f );
 		}
+		m_rtfList.DetachChildren();
 		for ( int i = 0; i < nSpecialCnt; i++ ) {
 			m_pUtil.Instantiate_Prefab( m_rtfList, m_rtfSpecialPrefab );
 		}

@@ -118,6 +118,14 @@ namespace UnityEngine
 			SetParentInternal(p, true);
 		}
 
+		public void DetachChildren()
+		{
+			for (int i = m_listChildren.Count - 1; i > -1; --i)
+			{
+				m_listChildren[i].SetParentInternal(null, true);
+			}
+		}
+
 		public Transform Find(string n)
 		{
 			if (n == null)
