@@ -72,6 +72,7 @@ public class Msg_Post_Exp_LV_Corps : Mgr, IMsgEvent
 	{
 		// aobjValue[0] must be a Post_Scout_Corps. An m_nSelect of -1 means no slot is selected,
 		// so the general panel opens empty.
+		base.gameObject.SetActive(true);
 		this.m_pExpUser = (Post_Scout_Corps)aobjValue[0];
 		this.m_nSelect = -1;
 		this.Set_UI();
