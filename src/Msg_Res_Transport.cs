@@ -123,7 +123,12 @@ public class Msg_Res_Transport : Mgr, IMsgEvent
             // is converted into an amount for it.
             if(nWeight + nValue > m_nWeight)
             {
-                m_sUI.sRes.asGage[i].sliGage.value = m_pMula.WeightToRes((EResItem)i, m_nWeight - nWeight);
+                // ResToWeight never returns less than 1, so a resource with no room left for one
+                // unit gets none.
+                int nRes = m_pMula.ResToWeight((EResItem)i, m_nWeight - nWeight);
+                if (m_pMula.WeightToRes((EResItem)i, nRes) > m_nWeight - nWeight)
+                    nRes = 0;
+                m_sUI.sRes.asGage[i].sliGage.value = nRes;
             }
             else
             {
@@ -176,9 +181,12 @@ public class Msg_Res_Transport : Mgr, IMsgEvent
 
     public void InputEnd(int nPos)
     {
-        // int.Parse throws on empty or comma-formatted text, and the box is itself filled with
-        // comma-formatted values.
-        Set_Cnt(nPos, int.Parse(m_sUI.sRes.asGage[nPos].pInput.text));
+        // The box is itself filled with comma-formatted values, so thousands separators are
+        // accepted. Text that still cannot be read keeps the slider's current value.
+        int nValue;
+        if (!int.TryParse(m_sUI.sRes.asGage[nPos].pInput.text, System.Globalization.NumberStyles.Integer | System.Globalization.NumberStyles.AllowThousands, null, out nValue))
+            nValue = (int)m_sUI.sRes.asGage[nPos].sliGage.value;
+        Set_Cnt(nPos, nValue);
     }
 
     /// <summary>
