@@ -38,9 +38,8 @@ public class Msg_Set_Friendship_Guild : Mgr, IMsgEvent
     {
         m_sUI.txtTitle.text = m_pStr.Get_InterMsg (279);
         m_sUI.txtName.text = $"[{m_pGuild.m_strTag}]{m_pGuild.m_strName}";
-        // The width is taken from the text's flexibleWidth, which is a layout value, not a
-        // measured text width.
-        m_sUI.txtName.rectTransform.sizeDelta = new Vector2 (m_sUI.txtName.flexibleWidth, m_sUI.txtName.rectTransform.sizeDelta.y);
+        // The width is taken from the text's preferredWidth, which is the measured text width.
+        m_sUI.txtName.rectTransform.sizeDelta = new Vector2 (m_sUI.txtName.preferredWidth, m_sUI.txtName.rectTransform.sizeDelta.y);
         m_sUI.imgNation.sprite = m_pRes.Get_Icon (EIcon.NATION, m_pGuild.m_nNation);
         m_sUI.imgNation.SetNativeSize ();
         m_sUI.txtHeadMasterLabel.text = m_pStr.Get_GuildGradeName (EGuildMemberGrade.HEAD_MASTER);
