@@ -170,6 +170,8 @@ public class Msg_Study_Info : Mgr, IMsgEvent
             {
                 m_sUI.asBtn[0].imgBtn.gameObject.SetActive(true);
                 m_sUI.asBtn[1].imgBtn.gameObject.SetActive(true);
+                m_sUI.asBtn[1].imgBtn.material = null;
+                m_sUI.asBtn[1].imgBtn.GetComponent<Button>().enabled = true;
                 m_sUI.asBtn[0].txtName.text = new StringBuilder().AppendFormat("{0} x{1}",
                     m_pStr.Get_InterMsg(459), m_pUser.m_nSkillPoint).ToString();
                 // The skill point count is shown on button 2's text, and button 0's own name text
