@@ -144,7 +144,7 @@ public class Msg_Troop_ArmySet : Mgr, IMsgEvent
 
     m_sUI.aobjWayBtn[0].SetActive(!(m_nSelectLV == 0));
     // The left arrow hides at level 0 and the right arrow hides at the last level.
-    m_sUI.aobjWayBtn[1].SetActive(m_nSelectLV < m_pTool.m_apArmy[(int)m_eSelectArmy].Length - 1);
+    m_sUI.aobjWayBtn[1].SetActive(m_nSelectLV < m_pTool.m_apArmy[(int)m_eSelectArmy].Length - 2);
 
     for (int i = m_sUI.tfSelectPosList.childCount - 1; i > -1; i--)
     {
@@ -275,7 +275,7 @@ public class Msg_Troop_ArmySet : Mgr, IMsgEvent
   /// </summary>
   private void Select_Pos(int nIdx, bool bDirect)
   {
-    int nMaxLV = m_pTool.m_apArmy[(int)m_eSelectArmy].Length;
+    int nMaxLV = m_pTool.m_apArmy[(int)m_eSelectArmy].Length - 2;
 
     if (nIdx < 0)
     {
