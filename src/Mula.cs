@@ -1576,15 +1576,14 @@ public class Mula : MgrClass
 			
 			lValue = lValue / 10;
 		}
-		// Only the steps 1 and 2 are scanned, so the result is [1,2] or [2,5] times nStart; a
-		// leading digit of 0 makes i -1, which would break the lookup.
+		// The largest step not above the leading digit is chosen, so the result is [1,2], [2,5]
+		// or [5,10] times nStart.
 		int nLimit = abySection.Length - 2;
 		int i;
 		for (i = 0; i < nLimit; i++)
 		{
-			if(lValue < abySection[i])
+			if(lValue < abySection[i + 1])
 			{
-				i--;
 				break;
 			}
 		}
