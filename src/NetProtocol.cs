@@ -2979,16 +2979,17 @@ public class NetProtocol : MgrClass
 		int f_nSetCount = 0;
 		f_nSetCount = pData.ReadInt8();
 		
-		// Each record overwrites the same user fields, so after the loop they hold the last
-		// record. The end time is stored per grade.
+		// Each record overwrites the grade field, so after the loop it holds the last record.
+		// The other record fields are read to keep the stream aligned. The end time is stored
+		// per grade.
 		for( int i = 0; i < f_nSetCount; ++i)
 		{
 			m_pUser.m_eAtkCastleUserGrade	= (EAtkCastleUserGrade)pData.ReadInt8();
 			
-			m_pUser.m_lUID					= pData.ReadInt32();
-			m_pUser.m_lImgIdx				= pData.ReadInt64();
-			m_pUser.m_strName				= pData.ReadString(48);
-			m_pUser.m_strGuildTag			= pData.ReadString(3);
+			pData.ReadInt32();
+			pData.ReadInt64();
+			pData.ReadString(48);
+			pData.ReadString(3);
 
 			int f_etime						= pData.ReadInt32();
 
