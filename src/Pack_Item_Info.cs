@@ -98,6 +98,10 @@ public class Pack_Item_Info : Mgr
         if (m_pTShop.ePriceType == EPriceType.MONEY_AND_CASHPOINT)
         {
             m_sUI.txtCashPrice.GetComponentInParent<Image>().material = null;
+            if (m_sUI.txtCashPrice.GetComponentInParent<Button>() != null)
+            {
+                m_sUI.txtCashPrice.GetComponentInParent<Button>().enabled = true;
+            }
             m_sUI.txtCashPrice.text = new StringBuilder(string.Empty).AppendFormat("</C> {0}", m_pUtil.CommaValue(m_pTShop.nPrice)).ToString();
             m_sUI.txtCashPrice.color = m_pTShop.Check_BuyPrice() ? Color.white : Color.red;
         }
