@@ -67,9 +67,9 @@ public class Port_Shop_List_Item : Mgr
 
 		if ( m_pItem.m_bCash == true )
 		{
-			// When the cash cost differs from unit price times count, only the plain price label
-			// is shown; when they match, the discount label pair is shown instead.
-			if ( ( tShopData.nPrice * tData.nCnt ) != tData.nCash )
+			// When the cash cost matches unit price times count, only the plain price label
+			// is shown; when they differ, the discount label pair is shown instead.
+			if ( ( tShopData.nPrice * tData.nCnt ) == tData.nCash )
 			{
 				m_sUI.sDis.objActive.SetActive ( false );
 				m_sUI.sPrice.objActive.SetActive ( true );
