@@ -31,15 +31,16 @@ public class Post_ChetList_Item : Mgr, ITranslateEvent
 
 	private Post_Chatting		m_pData;
 	private bool				m_bTranslate;
+	private bool				m_bTranslatePending;
 
 	private void OnEnable ()
 	{
 		if ( m_pData == null )	return;
 
 		// Missing preference defaults to 1, so translation is on unless turned off; re-run only
-		// when the setting changed while hidden.
+		// when the setting changed while hidden or a translation was deferred while inactive.
 		bool			bOk		= ( PlayerPrefs.GetInt ( "Chat_Translate", 1 ) == 1 ) ? true : false;
-		if ( m_bTranslate != bOk )
+		if ( m_bTranslate != bOk || m_bTranslatePending == true )
 		{
 			m_bTranslate	= bOk;
 			Check_Translate ();
@@ -124,7 +125,8 @@ public class Post_ChetList_Item : Mgr, ITranslateEvent
 	{
 		// Coroutines cannot start on an inactive object, so hidden rows show the untranslated
 		// text; OnEnable re-checks later.
-		if ( m_bTranslate == true && gameObject.activeSelf == true )		StartCoroutine ( Start_Translate () );
+		m_bTranslatePending	= ( m_bTranslate == true && gameObject.activeInHierarchy == false );
+		if ( m_bTranslate == true && gameObject.activeInHierarchy == true )		StartCoroutine ( Start_Translate () );
 		else
 		{
 			m_sUI.txtUserName.text	= m_pData.m_strName;
