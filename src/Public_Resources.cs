@@ -737,7 +737,7 @@ public class Public_Resources : MgrClass
 					{
 						imgMark.gameObject.SetActive(value: false);
 					}
-					if (rtfEffParent != null)
+					if (rtfEffParent != null && imgMark != null)
 					{
 						imgMark.gameObject.SetActive(value: false);
 					}
@@ -759,7 +759,7 @@ public class Public_Resources : MgrClass
 					{
 						imgMark.gameObject.SetActive(value: false);
 					}
-					if (rtfEffParent != null)
+					if (rtfEffParent != null && imgMark != null)
 					{
 						imgMark.gameObject.SetActive(value: false);
 					}
@@ -868,6 +868,10 @@ public class Public_Resources : MgrClass
 		while (m_listIdleProfileImg.Count > 0)
 		{
 			yield return new WaitForSeconds(0.1f);
+			if (m_listIdleProfileImg.Count == 0)
+			{
+				break;
+			}
 			ProfileImg pImg = m_listIdleProfileImg[0];
 			// Disk cache key is the image id, and guild and user files share this folder.
 			string strPath = m_pUtil.GetBasePath() + "ico/" + pImg.m_lImgIdx + ".png";
@@ -888,6 +892,12 @@ public class Public_Resources : MgrClass
 			string strUrl = (pImg.m_bGuildMark ? UtilClass.GUILD_URL : UtilClass.USER_ICON_URL) + pImg.m_lImgIdx + ".png";
 			WWW www = new WWW(strUrl);
 			yield return www;
+			if (!string.IsNullOrEmpty(www.error))
+			{
+				m_listIdleProfileImg.Remove(pImg);
+				www.Dispose();
+				continue;
+			}
 			// The downloaded bytes are written to disk so the next session reads them from the
 			// cache branch above.
 			File.WriteAllBytes(strPath, www.bytes);
@@ -922,6 +932,11 @@ public class Public_Resources : MgrClass
 				string url = UtilClass.POPUP_URL + m_pUser.m_pDay_PopUp.sInfo[i].lImgIdx + ".jpg";
 				WWW www = new WWW(url);
 				yield return www;
+				if (!string.IsNullOrEmpty(www.error))
+				{
+					www.Dispose();
+					continue;
+				}
 				File.WriteAllBytes(path, www.bytes);
 				m_pUser.m_pDay_PopUp.sInfo[i].sprBanner = Sprite.Create(www.texture, new Rect(0f, 0f, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f), 100f);
 				www.Dispose();
