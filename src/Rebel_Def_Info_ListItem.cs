@@ -108,20 +108,22 @@ public class Rebel_Def_Info_ListItem : Mgr
     // ----------------------------------------------------
     private void Set_StateImg()
     {
-        // IDLE hides the icon but no other state shows it again, so an item that went idle keeps
-        // the icon hidden.
+        // IDLE hides the icon; the move, attack and idle-attack states show it again.
         switch(m_pData.eState)
         {
             case ECorpsState.IDLE:
                 m_sUI.imgState.gameObject.SetActive(false);
                 break;
             case ECorpsState.ATK_MOVE:
+                m_sUI.imgState.gameObject.SetActive(true);
                 m_sUI.imgState.sprite = m_aspCorpsState[(int)ENormalCastleState.MOVE];
                 break;
             case ECorpsState.ATK:
+                m_sUI.imgState.gameObject.SetActive(true);
                 m_sUI.imgState.sprite = m_aspCorpsState[(int)ENormalCastleState.ATTACK];
                 break;
             case ECorpsState.ATK_IDLE:
+                m_sUI.imgState.gameObject.SetActive(true);
                 m_sUI.imgState.sprite = m_aspCorpsState[(int)ENormalCastleState.COLLECT];
                 break;
         }
