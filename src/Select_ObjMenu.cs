@@ -1946,16 +1946,22 @@ public class Select_ObjMenu : Mgr
 
         case ESelectMenu.CALL_BACK_3SEC:
           m_pSnd.PlayEffSound(1);
-          // The 3-second recall needs more than 3 seconds left; it reads m_pMyCorps, which
-          // Set_CorpsUI sets only for my own armies at positions under 10.
-          if(m_pMyCorps.m_pETime.Get_Time(true) < 3)
+          // The 3-second recall needs more than 3 seconds left; m_pMyCorps is set only for my own
+          // armies at positions under 10, so support armies are taken from m_apEtcCorps.
+          Corps_State_Data pRetCorps = m_pMyCorps;
+          if(pRetCorps == null)
+            pRetCorps = m_pUser.m_apEtcCorps[((WorldObj_Corps)m_pWorldObj).m_pData.m_nPos - 10];
+          if(pRetCorps.m_pETime.Get_Time(true) < 3)
           {
             m_pMsg.Set_CenterMsg(m_pStr.Get_CenterMsg((int)ExpressGuide.EXPRESS_GUIDE_82));
             return;
           }
           Bag_Item_Data pBag3Sec  = m_pUser.Search_Item(EItemKind.EXPENDABILITYITEM, 12);
           m_pSnd.PlayEffSound(1);
-          m_pMyCorps.Return((pBag3Sec == null) ? 1 : 0, 163, (nCode) => { Set_SelectObj(null); });
+          if(m_pMyCorps != null)
+            m_pMyCorps.Return((pBag3Sec == null) ? 1 : 0, 163, (nCode) => { Set_SelectObj(null); });
+          else
+            ((Etc_CorpsData)pRetCorps).Return((pBag3Sec == null) ? 1 : 0, 163, (nCode) => { Set_SelectObj(null); });
           break;
 
         case ESelectMenu.CORPS_SPEED_UP_25:
