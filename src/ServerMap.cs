@@ -133,9 +133,9 @@ public class ServerMap : Mgr
             if(a == nChange)
             {
                 Transform   tfServer = pEarth.m_tfList.GetChild(nList);
-                // Applies the negated local rotation of the server's marker so that marker turns
+                // Applies the inverse of the local rotation of the server's marker so that marker turns
                 // to face the camera.
-                pEarth.transform.rotation = Quaternion.Euler(tfServer.localRotation.eulerAngles*-1);
+                pEarth.transform.rotation = Quaternion.Inverse(tfServer.localRotation);
             }
             else
             {
