@@ -38,10 +38,10 @@ public class ServerMap_ObjPos : Mgr
 	//==============================================================================
 	void Update () 
 	{
-		// LookAt the parent position, then move to m_fFar along forward, keeping the label at a
-		// fixed distance from the parent facing toward it.
+		// LookAt the parent position, then move to m_fFar from the parent against forward, keeping
+		// the label at a fixed distance from the parent facing toward it.
 		gameObject.transform.LookAt( gameObject.transform.position-(gameObject.transform.position-gameObject.transform.parent.position) );
-		gameObject.transform.position = gameObject.transform.parent.position + gameObject.transform.forward * m_fFar;
+		gameObject.transform.position = gameObject.transform.parent.position - gameObject.transform.forward * Mathf.Abs( m_fFar );
 	}
 
 	public void Set_Data( ServerMap_ObjData pData )
