@@ -75,7 +75,7 @@ public class Simul_Corps : MgrClass
 				
 					for(int j=pData.m_apData.Length-1;j>-1;j--)
 					{
-						int nLv = m_pSimulUser.m_anUserStudy[1][j];
+						int nLv = m_pSimulUser.m_anUserStudy[i][j];
 					
 						// Level 0 means not researched and adds nothing. A positive level indexes
 						// that entry's per-level table directly.

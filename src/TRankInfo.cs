@@ -9,7 +9,7 @@ public class TRankInfo
 	public string		strTag;
 	public int			nLV;
 	/// <summary>
-	/// Research levels [study kind][entry]; Simul_Corps.Set_StudyValue reads row 1.
+	/// Research levels [study kind][entry]; Simul_Corps.Set_StudyValue reads rows STRENGTH and LEADER.
 	/// </summary>
 	public int[][]		anUserStudy;
 	/// <summary>
