@@ -247,7 +247,7 @@ public class StudyIcon : Mgr
 		TStudyDataValue		pData = m_pTool.m_apStudy[nState].m_apData[nIdx][nLV];
 
 		// Build LV Limit
-		if( pData.byBuildLV > 0 )
+		if( pData.byBuildLV > 0 && pData.byBuildLV > m_pUser.Get_PossessBuildLV(pData.byBuildIdx) )
 		{
 			m_pMsg.Set_CenterMsg(m_pStr.Get_CenterMsg(17));
 			SelectBtn();
