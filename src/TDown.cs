@@ -175,7 +175,7 @@ public class TDown : MgrClass
             }
             UnityWebRequest pwww = UnityEngine.Networking.UnityWebRequest.Get(strUrl);
             yield return pwww.Send();
-            if (pwww.isError)
+            if (pwww.isError || pwww.responseCode >= 400)
             {
                 if (Debug.isDebugBuild)
                 {

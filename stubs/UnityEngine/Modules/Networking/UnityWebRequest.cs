@@ -36,6 +36,12 @@ namespace UnityEngine.Networking
 
 		public bool isError { get { return error != null; } }
 
+		// The HTTP status; 0 until the fetch is done or when nothing was received.
+		public long responseCode
+		{
+			get { return m_pFetch != null && m_pFetch.isDone ? m_pFetch.m_lCode : 0; }
+		}
+
 		public string error
 		{
 			get { return m_pFetch != null && m_pFetch.isDone ? m_pFetch.m_strNetError : null; }
