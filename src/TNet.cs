@@ -135,6 +135,11 @@ public class TNet : MgrClass
     }
     public bool DoGetHostEntry(string hostname)
     {
+        IPAddress parsedAddress;
+        if (IPAddress.TryParse(hostname, out parsedAddress))
+        {
+            return parsedAddress.AddressFamily == AddressFamily.InterNetworkV6;
+        }
         IPHostEntry hostEntry = Dns.GetHostEntry(hostname);
         IPAddress[] addressList = hostEntry.AddressList;
         for (int i = 0; i < addressList.Length; i++)
@@ -231,8 +236,10 @@ public class TNet : MgrClass
     }
     private void ConnectCB(IAsyncResult ar)
     {
+        TcpClient pClient = (TcpClient)ar.AsyncState;
         try
         {
+            pClient.EndConnect(ar);
             if (this.m_cClient.Connected)
             {
                 this.m_fnConnectCB();
@@ -244,6 +251,11 @@ public class TNet : MgrClass
         }
         catch (Exception ex)
         {
+            // A late failure of an attempt that Close or Start has replaced leaves the new one alone.
+            if (pClient != this.m_cClient)
+            {
+                return;
+            }
             this.m_enConnectFlag = TNet.EConFlag.NET_EXCEPTION;
             Debug.LogError("TNet ConnectCB Exception! " + ex);
         }
