@@ -113,8 +113,8 @@ public class TStudyDataValue : MgrClass {
 
     /// <summary>
     /// Returns true when the next level can be researched: it must not already be reached, the
-    /// building level must be met, a prerequisite must be met, and the first four resources must be
-    /// held.
+    /// building level must be met, one prerequisite must be met when it has any, and the first four
+    /// resources must be held.
     /// </summary>
     public bool IS_PICKUP() {
         #region 레벨체크
@@ -127,14 +127,16 @@ public class TStudyDataValue : MgrClass {
         #endregion
         #region 선행연구 체크
         bool bFlag = false;
-        for (int i = 0; i < 2; ++i) {
-            if (ashPrecedeStudy[0] == 0) continue;
-            if (m_pUser.m_abyUserStudyLv[(int)m_eStudyKind][ashPrecedeStudy[0]] >= abyPrecedeStudyLV[0]) {
+        bool bHasPrecede = false;
+        for (int i = 0; i < 4; ++i) {
+            if (abyPrecedeStudyLV[i] < 1) continue;
+            bHasPrecede = true;
+            if (m_pUser.m_abyUserStudyLv[(int)m_eStudyKind][ashPrecedeStudy[i]] >= abyPrecedeStudyLV[i]) {
                 bFlag = true;
                 break;
             }
         }
-        if (bFlag == false) return false;
+        if (bHasPrecede && bFlag == false) return false;
         #endregion
         #region 자원 체크
         for (int i = 0; i < 4; ++i) {
