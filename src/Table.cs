@@ -90,13 +90,13 @@ public class TBuildData : MgrClass
 			++nBeginLV;
 
 		int nUpgradeCnt = apUpgrade.Length;
-		// If the requested row is past the last level, the red message is shown and the row one
-		// below nLV is displayed. For example, with 10 rows, nLV 9 and isNext, nBeginLV becomes
-		// 10, so row 8 is used.
+		// If the requested row is past the last level, the red message is shown and the last
+		// row is displayed. For example, with 10 rows, nLV 9 and isNext, nBeginLV becomes
+		// 10, so row 9 is used.
 		if ( nBeginLV >= nUpgradeCnt )
 		{
 			pBuf.AppendFormat( "<color=#ff0000>{0}</color>", m_pStr.Get_InterMsg( 102 ) );
-			nBeginLV = nLV - 1;
+			nBeginLV = nUpgradeCnt - 1;
 		}
 		else if ( m_pInter.m_eState == EInterState.Inter_Build_Domestic && nLimitCnt == nPossessCnt )
 		{
@@ -109,8 +109,8 @@ public class TBuildData : MgrClass
 			pBuf.AppendFormat( "<color=#66ff00>{0}</color>", m_pStr.Get_InterMsg( isNext ? 101 : 155 ) ); // 업그레이드 / 현재
 
 		pBuf.Append( "\n" );
-		// nBeginLV has to be a valid row here. With the fallback above, nLV must be at least 1
-		// whenever the table is exhausted.
+		// nBeginLV has to be a valid row here. With the fallback above, the table must hold at
+		// least one row whenever it is exhausted.
 		TBuildUpgradeData pUpgrade = apUpgrade[nBeginLV];
 		// The bonus depends on the chosen general. Several cases below print it next to every
 		// line, so one value is shared across all of them.
