@@ -89,6 +89,7 @@ public class TalkBox : Mgr
 		Load_Talk(strTalk);
 		m_nIdx			= 0;
 		m_EndCB		= pEndCB;
+		m_nReadLen		= 0;
 
 		m_nStartLen		= 0;
 		m_nMode		= 0;
