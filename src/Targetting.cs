@@ -32,7 +32,7 @@ public class Targetting : MonoBehaviour
             // Speeds are recomputed every frame from the target's current position, so the arc
             // bends toward a moving target; m_tfTarget must not be null while in flight.
             m_fVX = (m_tfTarget.position.x - m_v3StartPos.x);
-            m_fVY = (m_tfTarget.position.y - m_v3StartPos.y + 5 * RANGE_GRAVITY) * 0.5f;
+            m_fVY = (m_tfTarget.position.y - m_v3StartPos.y + 3 * RANGE_GRAVITY);
             m_fVZ = (m_tfTarget.position.z - m_v3StartPos.z);
 
 
