@@ -1149,7 +1149,7 @@ public class Tool_Data : MgrClass
             // one info string per AI unit. The count read above is not used to bound the loop.
             for (int j = 0; j < m_apAICorps.Length; ++j)
             {
-                for (i = 0; i < m_apAICorps[j].Length; ++i)
+                for (i = 0; m_apAICorps[j] != null && i < m_apAICorps[j].Length; ++i)
                 {
                     m_apAICorps[j][i].strName = data.ReadInfoString_Check_Enter();
                     m_apAICorps[j][i].strInfo = data.ReadInfoString_Check_Enter();
@@ -1165,7 +1165,7 @@ public class Tool_Data : MgrClass
 
             for (int j = 0; j < m_apEventAICorps.Length; ++j)
             {
-                for (i = 0; i < m_apEventAICorps[j].Length; ++i)
+                for (i = 0; m_apEventAICorps[j] != null && i < m_apEventAICorps[j].Length; ++i)
                 {
                     m_apEventAICorps[j][i].strName = data.ReadInfoString_Check_Enter();
                     m_apEventAICorps[j][i].strInfo = data.ReadInfoString_Check_Enter();
@@ -1181,7 +1181,7 @@ public class Tool_Data : MgrClass
 
             for (int j = 0; j < m_apAIHwangCorps.Length; ++j)
             {
-                for (i = 0; i < m_apAIHwangCorps[j].Length; ++i)
+                for (i = 0; m_apAIHwangCorps[j] != null && i < m_apAIHwangCorps[j].Length; ++i)
                 {
                     m_apAIHwangCorps[j][i].strName = data.ReadInfoString_Check_Enter();
                     m_apAIHwangCorps[j][i].strInfo = data.ReadInfoString_Check_Enter();
