@@ -1283,6 +1283,11 @@ public class UtilClass : MgrClass
 
         bool[] usedNo = new bool[(max - min)];
 
+        if (nNoItemIdx >= min && nNoItemIdx < max && size > usedNo.Length - 1)
+        {
+            size = usedNo.Length - 1;
+        }
+
         if ((max - min) == 0)
         {
             return new int[0];
