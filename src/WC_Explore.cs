@@ -35,8 +35,9 @@ public class WC_Explore : MgrClass
         m_pWCObj.Set_Block(nTileX, nTileY, Get_TileSize(), false);
         if( objLoad != null )
         {
-            // With no pool, the object is only dropped from the reference, not destroyed.
+            // With no pool, the object is destroyed instead of being returned.
             if (pAC != null) { pAC.Push(objLoad); }
+            else { UnityEngine.Object.Destroy(objLoad); }
             objLoad     = null;
         }
     }
