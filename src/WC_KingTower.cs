@@ -118,7 +118,7 @@ public class WC_KingTower : MgrClass {
 	}
 	public string Get_OccupyGuildName() {
 		// An empty tag is treated as unoccupied, so an empty string is returned.
-		if ( pClick != null && pClick.strTag.Length > 0 ) {
+		if ( pClick != null && !string.IsNullOrEmpty ( pClick.strTag ) ) {
 			return string.Format("[{0}]{1}" , pClick.strTag , pClick.strName ) ;
 		}
 		return string.Empty;
