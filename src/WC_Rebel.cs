@@ -25,13 +25,15 @@ public class WC_Rebel : MgrClass {
 	}
 
 	/// <summary>
-	/// With no pool the object reference is dropped without destroying the object.
+	/// With no pool the object is destroyed instead of being returned to a pool.
 	/// </summary>
 	public void Destroy() {
 		m_pWCObj.Set_Block ( nTileX, nTileY, Get_TileSize ( ), false ) ;
 		if ( objLoad != null ) {
 			if ( pAC != null ) {
 				pAC.Push ( objLoad ) ;
+			} else {
+				UnityEngine.Object.Destroy ( objLoad ) ;
 			}
 			objLoad = null;
 		}
