@@ -160,10 +160,10 @@ public class War : Mgr
                 {
                     if (i == 0)
                     {
-                        // On the first pass nIndex is 1 when the defender won and 0 otherwise; the
+                        // On the first pass nIndex is 0 when the defender won and 1 otherwise; the
                         // second pass flips it with 1 - nIndex, so both sides are logged exactly
                         // once.
-                        nIndex = m_eWinPos == EAtkPos.DEF ? 1 : 0; // 승자 PrintLog
+                        nIndex = m_eWinPos == EAtkPos.DEF ? 0 : 1; // 승자 PrintLog
                     }
                     else if (i == 1)
                     {
