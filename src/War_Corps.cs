@@ -130,7 +130,7 @@ public class War_Corps : Mgr {
 			for(int i = 0; i < 12; ++i) { 
 				if(true == m_apTroop[i].gameObject.activeSelf) { 
 					if(0 < m_apTroop[i].m_nNowTroopCnt && null != m_apTroop[i].m_pTurnData) {	
-						if(null != m_apTroop[i].m_pTarTroop && m_apTroop[i].m_pTarTroop == m_apTroop[i].m_pTarTroop.m_pTarTroop) {
+						if(null != m_apTroop[i].m_pTarTroop && m_apTroop[i] == m_apTroop[i].m_pTarTroop.m_pTarTroop) {
 							m_apTroop[i].Search_MoveWay();
 							m_apTroop[i].Move();
 						}
@@ -141,7 +141,7 @@ public class War_Corps : Mgr {
 			for(int i = 0; i < 12; ++i) { 
 				if(true == m_apTroop[i].gameObject.activeSelf) { 
 					if(0 < m_apTroop[i].m_nNowTroopCnt && null != m_apTroop[i].m_pTurnData) {	
-						if(null != m_apTroop[i].m_pTarTroop && m_apTroop[i].m_pTarTroop != m_apTroop[i].m_pTarTroop.m_pTarTroop) {
+						if(null != m_apTroop[i].m_pTarTroop && m_apTroop[i] != m_apTroop[i].m_pTarTroop.m_pTarTroop) {
 							m_apTroop[i].Search_MoveWay();
 							m_apTroop[i].Move();
 						}
