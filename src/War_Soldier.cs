@@ -612,7 +612,9 @@ public class War_Soldier : Mgr {
 		
 		if (m_eAtkType == EAtkType.NEAR) {
 			
-			if (m_pUtil.GetRandomM(0, 1) == 1) {
+			if (m_pTroop.m_pTArmy.byImgIdx != 0) {
+				m_eAtkAni = EWarSoldierAni.NearAtk;
+			} else if (m_pUtil.GetRandomM(0, 1) == 1) {
 				m_eAtkAni = EWarSoldierAni.NearAtk;
 			} else {
 				m_eAtkAni = EWarSoldierAni.NearAtk2;
