@@ -18,6 +18,7 @@ public class WayPointingController : MonoBehaviour
 
     bool isWorkTime = false; //캐릭터 테스트시 깨울용도
     int m_nWorkingPeople = 0;
+    private static bool s_bRandomSeeded = false;
 
     // Use this for initialization
     public void Init_Character(ECharacterType eType, GameObject pObjCharacter)
@@ -60,12 +61,19 @@ public class WayPointingController : MonoBehaviour
 
     }
 
+    private static void SeedRandomOnce()
+    {
+        if (s_bRandomSeeded) return;
+        s_bRandomSeeded = true;
+        UnityEngine.Random.InitState((int)System.DateTime.Now.Ticks);
+    }
+
     //초기 캐릭터 위치로 
     public Transform PeopleTransformSetting()
     {
-        // Reseeding from the clock on every call means calls within the same tick pick the same
-        // index.
-        UnityEngine.Random.InitState((int)System.DateTime.Now.Ticks);
+        // The generator is seeded from the clock only once, so calls within the same tick still
+        // advance the sequence.
+        SeedRandomOnce();
         // Range with int arguments excludes the upper bound, so the last waypoint is never chosen;
         // with one waypoint this is Range(0,0), which returns 0.
         return m_aWayPoint[UnityEngine.Random.Range(0, m_aWayPoint.Length-1)];
@@ -326,7 +334,7 @@ public class WayPointingController : MonoBehaviour
         if (tCurCharacter.GetComponent<Animal_Info>() == null) return null;
 
         //자유로운 이동 
-        UnityEngine.Random.InitState((int)System.DateTime.Now.Ticks);
+        SeedRandomOnce();
         tTargetWay.position = 
             new Vector3(UnityEngine.Random.Range(tCurCharacter.GetComponent<Animal_Info>().m_vMinMove.x
             , tCurCharacter.GetComponent<Animal_Info>().m_vMaxMove.x)
@@ -359,7 +367,7 @@ public class WayPointingController : MonoBehaviour
             return null;
         }
 
-        UnityEngine.Random.InitState((int)System.DateTime.Now.Ticks);
+        SeedRandomOnce();
         int nTarget = UnityEngine.Random.Range(0, nCurLen);
         
 
@@ -405,7 +413,7 @@ public class WayPointingController : MonoBehaviour
             return null;
         }
 
-        UnityEngine.Random.InitState((int)System.DateTime.Now.Ticks);
+        SeedRandomOnce();
         int nTarget = UnityEngine.Random.Range(0, nCurLen);
 
         tTargetWay = tCurWay.GetComponent<WayPoint>().m_tPrevPoint[nTarget];
