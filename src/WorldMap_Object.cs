@@ -1312,9 +1312,10 @@ public class WorldMap_Object : Mgr
 				}
 			}
 			
-			// Each alliance building blocks its footprint and is registered as an area in the
-			// grid.
+			// Each alliance building not in COOL blocks its footprint and is registered as an area
+			// in the grid.
 			Add_GuildBuild( pGuildBuild );
+			if( pGuildBuild.eState == EMapObjState.COOL ) continue;
 			
 			m_pWCObj.Set_Block( pGuildBuild.nTileX, pGuildBuild.nTileY, pGuildBuild.Get_TileSize(), true );
 			m_pGrid.Add_Area( pGuildBuild );
@@ -1351,6 +1352,7 @@ public class WorldMap_Object : Mgr
 			if( m_listLoadGuild[i].nGBID == nGBID )
 			{
 				m_pGrid.Remove_Area( m_listLoadGuild[i] );
+				m_listLoadGuild[i].Destroy();
 				m_listLoadGuild.Remove( m_listLoadGuild[i] );
 				return;
 			}
