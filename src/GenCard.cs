@@ -178,6 +178,7 @@ public class GenCard : Mgr
 				case EGenState.CORPS3 :
 				case EGenState.CORPS4 :
 				case EGenState.CORPS5 :
+				case EGenState.CORPS6 :
 				case EGenState.CORPS7 :
 				{
 					// CORPS states map to corps slots by subtracting 10, so the enum values must
