@@ -36,6 +36,7 @@ public class Inter_JoinGuild : Mgr, IInterEvent
 	public void	Set_Active()
 	{
 		m_listGuild.Clear();
+		bSearch = false;
 		Set_UI();
 		Search_Guild(0);
 		gameObject.SetActive(true);
