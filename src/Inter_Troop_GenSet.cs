@@ -366,6 +366,11 @@ public class Inter_Troop_GenSet : Mgr, IInterEvent
 		yield return null;
 		Load_List();
 		Set_List();
+		for (int num = m_sUI.sGen.rtfList.childCount - 1; num > -1; num--)
+		{
+			GenCard component = m_sUI.sGen.rtfList.GetChild(num).GetComponent<GenCard>();
+			component.View_SelectMake(component.m_pGen.m_lUID == m_lSelectGenUID);
+		}
 		m_pMsg.Start_Connect(false);
 	}
 
