@@ -108,13 +108,17 @@ public class Msg_Select_LordRebel_Count : Mgr, IMsgEvent
 
     public void OnValueChanged_InputField()
     {
-        // Runs on every keystroke. An empty or non-numeric field makes int.Parse throw.
-        m_nCnt = int.Parse(m_sUI.sSelectCnt.pInput.text);
+        // Runs on every keystroke. An empty or non-numeric field is left until editing ends.
+        int nCnt;
+        if (int.TryParse(m_sUI.sSelectCnt.pInput.text, out nCnt))
+            m_nCnt = nCnt;
     }
 
     public void Value_ChangeEnd()
     {
-        m_nCnt = int.Parse(m_sUI.sSelectCnt.pInput.text);
+        int nCnt;
+        int.TryParse(m_sUI.sSelectCnt.pInput.text, out nCnt);
+        m_nCnt = nCnt;
     }
 
     /// <summary>
