@@ -674,7 +674,8 @@ public class Inter_Troop_GenSet : Mgr, IInterEvent
 		if ((int)eTroopType < 4)
 		{
 			pTroop.m_eArmyType = (EArmyType)(eTroopType + 1);
-			// CopyTo writes into pTroop, not into the stored troop.
+			// TroopData.CopyTo copies its argument into the troop it is called on, so this writes
+			// pTroop into the stored troop.
 			m_pCorps.m_apTroop[m_nTroopPos].CopyTo(pTroop);
 			m_pInter.Back_StateChange();
 			return;

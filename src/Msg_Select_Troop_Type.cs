@@ -186,8 +186,8 @@ public class Msg_Select_Troop_Type :  Mgr, IMsgEvent
     /// </summary>
     private void Set_UI_Color_Dark(EArmyType eArmyType_First)
     {
-        // The colours are set but never reset here, so a reused instance keeps darkened buttons
-        // from an earlier opening.
+        // The colours are set but never reset here; each opening loads a fresh popup, so none carry
+        // over.
         Color pColor_DarkTeint = new Color(100f / 255f, 0f, 0f);
         Color pColor_Red = new Color(200f / 255f, 0f, 0f);
 
