@@ -94,14 +94,16 @@ public class AllianceTests
 			Assert.Contains(m_pCity.Requests(), s => s.StartsWith("REQ_ALLIANCE_KICKOUT(") && s.Contains("B: d1 07 00 00 "));
 			Assert.DoesNotContain("Player2001", m_pCity.Do("show"));
 
-			// The join request of 3001 accepted (OKBtn); reopened, the list (plain members, elders)
-			// holds 3001 and elder 2002, not 2001.
+			// The join request of 3001 accepted (OKBtn), that of 3002 refused (CancelBtn): three
+			// members; reopened, the list (plain members, elders) holds 3001 and elder 2002, not 2001.
 			Do_Ok("call Inter_Guild_MemberInfo.CloseBtn");
 			Do_Ok("call Inter_Guild.ViewManage");
 			Do_Ok("call Inter_Guild_Manage.Click_Btn 2");
 			Do_Sent("call Guild_Application_List_Item.OKBtn", EProtocol.REQ_ALLIANCE_MEMBER_VERIFY);
+			Do_Sent("call Guild_Application_List_Item.CancelBtn", EProtocol.REQ_ALLIANCE_MEMBER_VERIFY);
 			Do_Ok("call Inter_Guild_Join_List.CloseBtn");
 			Do_Ok("call Inter_Guild_Manage.CloseBtn");
+			Assert.Contains("Inter_Guild(Clone)/pMemberCnt: </POP> 3/50\n", m_pCity.Do("show"));
 			Do_Ok("call Inter_Guild.ViewMemberList");
 			Do_Ok("call Inter_Guild_MemberInfo.ViewListBtn 1");
 			strShow = m_pCity.Do("show");

@@ -70,9 +70,13 @@ public class ArmyTests
 		m_pCity.ToCity();
 		try
 		{
-			Open_Building(BARRACKS_TILE, 2);
+			string strMax = Open_Building(BARRACKS_TILE, 2);
+			// Up at the most changes nothing: count, prices and time stay the most's.
+			m_pCity.Do("call Inter_Make_Army.UpBtn");
+			string strShow = m_pCity.Do("show");
+			Assert.Equal(strMax.Substring(strMax.IndexOf("\ntexts:")), strShow.Substring(strShow.IndexOf("\ntexts:")));
 			// The count starts at the most the barracks trains (110 x 50 of each resource > 5000).
-			string strShow = m_pCity.Do("call Inter_Make_Army.MakeStartBtn") + m_pCity.Do("show");
+			strShow = m_pCity.Do("call Inter_Make_Army.MakeStartBtn") + m_pCity.Do("show");
 			Assert.Contains("popup: Msg_Move_ResBuy #6", strShow);
 			m_pCity.Do("call Msg_Move_ResBuy.NoBtn");
 

@@ -48,6 +48,12 @@ public class GeneralsTests
 		// 103 keeps the treasure it was given.
 		Select_Card(103);
 		m_pCity.Do("call Inter_Gen_Manage.TrChangeBtn");
+		// Setting with no treasure chosen closes the screen.
+		m_pCity.Do("call Inter_Tr_Set.SettingBtn");
+		Assert.StartsWith("REQ_GEN_EQUIP(373) 16 B: 67 00 00 00 00 00 00 00 00 00", Request(EProtocol.REQ_GEN_EQUIP));
+		m_pCity.Do("wait 0.3");
+		Assert.Contains("screens: Inter_BaseInter > Inter_Gen_Manage\n", m_pCity.Do("show"));
+		m_pCity.Do("call Inter_Gen_Manage.TrChangeBtn");
 		m_pCity.Do("call TrList_Item#" + Index_Of<TrList_Item>(t => t.m_pTr != null && t.m_pTr.m_lUID == 203 && t.transform.parent.name == "rtfList") + ".SelectBtn");
 		m_pCity.Do("call Inter_Tr_Set.SettingBtn");
 		m_pCity.Do("call Inter_Gen_Manage.LvUpBtn");
