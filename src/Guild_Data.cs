@@ -412,7 +412,7 @@ public class Guild_Data : Guild_UserData
     /// Study value slot 72 on the player holds the guild member cap.
     /// </summary>
     public int Guild_MaxMamberCnt()
-    { return m_pUser.m_anStudyValue[72]; }    //길드원 최대치 체크
+    { return m_pUser.m_anStudyValue[EStudySkill.GUILD_MEMBER_MAX]; }    //길드원 최대치 체크
 
     //전체 길드연구 레벨
     public int Get_TotalStudyLV()
@@ -832,7 +832,7 @@ public class Guild_Data : Guild_UserData
     /// </summary>
     public int Get_FlagMax()
     {
-        int nResult = m_pUser.m_anStudyValue[73];
+        int nResult = m_pUser.m_anStudyValue[EStudySkill.GUILD_FLAG_MAX];
         return nResult;
     }
 

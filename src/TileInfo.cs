@@ -393,7 +393,7 @@ public class TileInfo : Mgr
 		switch ((EBuildName)m_pBuild.m_lImgIdx)
 		{
 			case EBuildName.PORT:
-				return !m_pUser.m_pDayReward.m_bGet || m_pUser.m_apBuff[0].IS_DayCheck();
+				return !m_pUser.m_pDayReward.m_bGet || m_pUser.m_apBuff[(int)EBuff.THIRTYBAG].IS_DayCheck();
 
 			case EBuildName.AFFAIRS_BUILD:
 				return m_pUser.m_pDayQuest.IS_RewardItem() || m_pMgr.m_listEvent.Count > 0;

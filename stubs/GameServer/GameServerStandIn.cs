@@ -603,7 +603,7 @@ public partial class GameServerStandIn
 		m_nFormationTroops = 0;
 		for (int i = 0; i < (int)GameDefine.ON_WAR_TROOP_INDEX.ON_WAR_TROOP_INDEX_MAX; ++i)
 		{
-			if ((int)pFormation.aeAtkType[i] != (int)GameDefine.ON_WAR_MON_TYPE.ON_WAR_MON_TYPE_NONE)
+			if (pFormation.aeAtkType[i] != EAtkType.NONE)
 				++m_nFormationTroops;
 		}
 	}

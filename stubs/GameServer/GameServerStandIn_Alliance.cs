@@ -442,7 +442,7 @@ public partial class GameServerStandIn
 		pOut.WriteInt16(1);
 		pOut.WriteInt32(ALLIANCE_MEMBER_UID);
 		pOut.WriteInt64(0);
-		Write_Fixed(pOut, "Player" + ALLIANCE_MEMBER_UID, 48);
+		Write_Fixed(pOut, "Player" + ALLIANCE_MEMBER_UID, GameDefine.MAX_CHR_NAME_LENGTH);
 		pOut.WriteInt16(0);								// helped
 		pOut.WriteInt16(ALLIANCE_HELP_MAX);
 		pOut.WriteInt8((sbyte)EHelpState.CURE);
@@ -743,10 +743,10 @@ public partial class GameServerStandIn
 			pOut.WriteInt32(nUID);
 			pOut.WriteInt8(byCorps);
 			pOut.WriteInt16(HQ_LV);
-			Write_Fixed(pOut, "Player" + nUID, 48);
+			Write_Fixed(pOut, "Player" + nUID, GameDefine.MAX_CHR_NAME_LENGTH);
 			pOut.WriteInt64(0);							// alliance mark
-			Write_Fixed(pOut, string.Empty, 3);			// alliance tag
-			Write_Fixed(pOut, string.Empty, 48);		// alliance name
+			Write_Fixed(pOut, string.Empty, GameDefine.MAX_TAG_LENGTH);			// alliance tag
+			Write_Fixed(pOut, string.Empty, GameDefine.MAX_NAME_LENGTH);		// alliance name
 			pOut.WriteInt16(bEnemy ? ALLIANCE_ENEMY_X : ALLIANCE_RALLY_X);
 			pOut.WriteInt16(bEnemy ? ALLIANCE_ENEMY_Y : ALLIANCE_RALLY_Y);
 			pOut.WriteInt8(0);							// formation
@@ -763,7 +763,7 @@ public partial class GameServerStandIn
 	{
 		pOut.WriteInt32(nIdx);
 		pOut.WriteInt64(nIdx == t_pConn.m_nAllianceIdx ? t_pConn.m_lAllianceMark : 0);
-		Write_Fixed(pOut, Alliance_Tag(nIdx), 3);
+		Write_Fixed(pOut, Alliance_Tag(nIdx), GameDefine.MAX_TAG_LENGTH);
 		Write_Name(pOut, Alliance_Name(nIdx));
 		pOut.WriteInt32(Alliance_Head(nIdx));
 		Write_Name(pOut, "Player" + Alliance_Head(nIdx));
@@ -802,10 +802,10 @@ public partial class GameServerStandIn
 		pOut.WriteInt8(byRelation);
 		pOut.WriteInt32(nIdx);
 		pOut.WriteInt64(0);
-		Write_Fixed(pOut, Alliance_Tag(nIdx), 3);
-		Write_Fixed(pOut, Alliance_Name(nIdx), 48);
+		Write_Fixed(pOut, Alliance_Tag(nIdx), GameDefine.MAX_TAG_LENGTH);
+		Write_Fixed(pOut, Alliance_Name(nIdx), GameDefine.MAX_NAME_LENGTH);
 		pOut.WriteInt32(Alliance_Head(nIdx));
-		Write_Fixed(pOut, "Player" + Alliance_Head(nIdx), 48);
+		Write_Fixed(pOut, "Player" + Alliance_Head(nIdx), GameDefine.MAX_CHR_NAME_LENGTH);
 		pOut.WriteInt8((sbyte)(1 + ALLIANCE_MEMBER_CNT));
 		pOut.WriteInt8(ALLIANCE_MEMBER_MAX);
 		pOut.WriteInt64(ALLIANCE_POWER);
@@ -818,7 +818,7 @@ public partial class GameServerStandIn
 	{
 		pOut.WriteInt32(nUID);
 		pOut.WriteInt64(0);
-		Write_Fixed(pOut, "Player" + nUID, 48);
+		Write_Fixed(pOut, "Player" + nUID, GameDefine.MAX_CHR_NAME_LENGTH);
 		pOut.WriteInt64(ALLIANCE_POWER);
 		pOut.WriteInt32(0);
 		pOut.WriteInt8((sbyte)eGrade);
@@ -846,7 +846,7 @@ public partial class GameServerStandIn
 		{
 			pOut.WriteInt32(nUID);
 			pOut.WriteInt64(0);
-			Write_Fixed(pOut, "Player" + nUID, 48);
+			Write_Fixed(pOut, "Player" + nUID, GameDefine.MAX_CHR_NAME_LENGTH);
 			pOut.WriteInt64(ALLIANCE_POWER);
 			pOut.WriteInt16(0);
 		}
