@@ -101,13 +101,13 @@ public class AppData : MgrClass
 		DataParser pParser = new DataParser(pData);
 		string strData = pParser.ReadString(pData.Length);
 
-		string[] pLine = strData.Split((char)'\n');
+		string[] pLine = strData.Split('\n');
 		// Lines are read last to first, so when a key repeats, the line nearest the top wins.
 		for (int i=pLine.Length-1; i>-1; i--)
 		{
 			// A key with no "=" never matches, but a matched key with nothing after it throws on
 			// pOne[1].
-			string[] pOne = pLine[i].Split((char)'=');
+			string[] pOne = pLine[i].Split('=');
 			if(pOne[0] == "UUID")
 				m_strUUID = pOne[1];
 			else if(pOne[0] == "VERSION")

@@ -105,12 +105,12 @@ public class Build_Info : Char_BasicInfo
         m_nLV       = (int)pData.ReadInt8();
         m_lGenUID   = pData.ReadInt64();
         int nTemp = 0;
-        nTemp = (int)pData.ReadInt32();         m_pSTime.Set_Time(nTemp);
-        nTemp = (int)pData.ReadInt32();         m_pETime.Set_Time(nTemp);
+        nTemp = pData.ReadInt32();         m_pSTime.Set_Time(nTemp);
+        nTemp = pData.ReadInt32();         m_pETime.Set_Time(nTemp);
 
         m_nValue1   = (int)pData.ReadInt8();
         m_nValue2   = (int)pData.ReadInt8();
-        m_nValue3   = (int)pData.ReadInt32();
+        m_nValue3   = pData.ReadInt32();
         m_nHelpCnt      = (int)pData.ReadInt16();
         m_nHelpMaxCnt   = (int)pData.ReadInt16();
         m_eState   = (EBuildState)pData.ReadInt8();
@@ -148,8 +148,8 @@ public class Build_Info : Char_BasicInfo
         pData.ReadInt16();
         pData.ReadInt16();
         int nTemp = 0;
-        nTemp = (int)pData.ReadInt32();         m_pSTime.Set_Time(nTemp);
-        nTemp = (int)pData.ReadInt32();         m_pETime.Set_Time(nTemp);
+        nTemp = pData.ReadInt32();         m_pSTime.Set_Time(nTemp);
+        nTemp = pData.ReadInt32();         m_pETime.Set_Time(nTemp);
         m_eState   = (EBuildState)pData.ReadInt8();
 
         switch (m_pTData.eRole)
@@ -835,7 +835,7 @@ public class Build_Info : Char_BasicInfo
                     return;
                 }
 
-                object[] aobjTemp2 = new object[2] {(int)1, m_nTileIdx};
+                object[] aobjTemp2 = new object[2] {1, m_nTileIdx};
                 m_pNet.PushCmd(EProtocol.REQ_BUILD_ACCELERATE, true, aobjTemp2, delegate (NetData data, ushort ushOutCode)
                 {
                     if (ushOutCode != (ushort)eNetResult.OK)
@@ -975,7 +975,7 @@ public class Build_Info : Char_BasicInfo
         SetUse_Build_SpeedUpItemCB = pCB;
 
         object[]      aobjTemp = new object[4];
-        aobjTemp[0] = (int)2;
+        aobjTemp[0] = 2;
         aobjTemp[1] = m_nTileIdx;
         // Consumable items are sent with their index offset by 30000 so they fit in the same id
         // field.
@@ -1156,7 +1156,7 @@ public class Build_Info : Char_BasicInfo
                     return;
                 }
 
-                object[] aobjTemp2 = new object[2] {(int)1, m_nTileIdx};
+                object[] aobjTemp2 = new object[2] {1, m_nTileIdx};
                 m_pNet.PushCmd(EProtocol.REQ_BUILD_DEL_ACCEL, true, aobjTemp2, delegate (NetData data, ushort ushOutCode)
                 {
                     if (ushOutCode != (ushort)eNetResult.OK)
@@ -1327,7 +1327,7 @@ public class Build_Info : Char_BasicInfo
             case 1:
             {
                 m_pUser.Load_Cash(pData);
-                int nTemp = (int)pData.ReadInt32();
+                int nTemp = pData.ReadInt32();
                 // For type 1 the server's time is read and discarded, and the end time is set to
                 // now.
                 m_pETime.Set_Time((int)m_pUtil.GetCurTime_Sync());    
@@ -1335,7 +1335,7 @@ public class Build_Info : Char_BasicInfo
             case 2:
             {
                 m_pUser.Sync_BagItemCnt(pData);
-                int nTemp = (int)pData.ReadInt32();
+                int nTemp = pData.ReadInt32();
                 m_pETime.Set_Time(nTemp);
             } break;
         }
@@ -1400,7 +1400,7 @@ public class Build_Info : Char_BasicInfo
                     return;
                 }
 
-                object[] aobjTemp2 = new object[2] { (int)1, m_nTileIdx };
+                object[] aobjTemp2 = new object[2] { 1, m_nTileIdx };
                 m_pNet.PushCmd(EProtocol.REQ_BUILD_RECRUIT_ACCELERATE, true, aobjTemp2, delegate (NetData data, ushort ushOutCode)
                 {
                     if (ushOutCode != (ushort)eNetResult.OK)
@@ -1564,7 +1564,7 @@ public class Build_Info : Char_BasicInfo
             case 1:
             {
                 m_pUser.Load_Cash(pData);
-                int nTemp = (int)pData.ReadInt32();
+                int nTemp = pData.ReadInt32();
                 m_pETime.Set_Time(nTemp);
                 // The server time is written and then replaced by the current time, so only the
                 // current time is kept.
@@ -1573,7 +1573,7 @@ public class Build_Info : Char_BasicInfo
             case 2:
             {
                 m_pUser.Sync_BagItemCnt(pData);
-                int nTemp = (int)pData.ReadInt32();
+                int nTemp = pData.ReadInt32();
                 m_pETime.Set_Time(nTemp);
             } break;
         }
@@ -1697,7 +1697,7 @@ public class Build_Info : Char_BasicInfo
                     });
                     return;
                 }
-                object[] aobjTemp2 = new object[2] { (int)1, m_nTileIdx };
+                object[] aobjTemp2 = new object[2] { 1, m_nTileIdx };
                 m_pNet.PushCmd(EProtocol.REQ_BUILD_HEAL_ACCELERATE, true, aobjTemp2, delegate (NetData data, ushort ushOutCode)
                 {
                     if (ushOutCode != (ushort)eNetResult.OK)
@@ -1896,7 +1896,7 @@ public class Build_Info : Char_BasicInfo
     {
         m_Study_CashCB = pCB;
         object[]    aobjTemp = new object[5];
-        aobjTemp[0] = (int)0;
+        aobjTemp[0] = 0;
         aobjTemp[1] = m_nTileIdx;
         aobjTemp[2] = eKind;
         aobjTemp[3] = nTwins;
@@ -1948,7 +1948,7 @@ public class Build_Info : Char_BasicInfo
                     return;
                 }
 
-                object[] aobjTemp2 = new object[2] { (int)1, m_nTileIdx };
+                object[] aobjTemp2 = new object[2] { 1, m_nTileIdx };
                 m_pNet.PushCmd(EProtocol.REQ_RESEARCH_ACCELERATE, true, aobjTemp2, delegate (NetData data, ushort ushOutCode)
                 {
                     if (ushOutCode != (ushort)eNetResult.OK)

@@ -3,21 +3,21 @@
 /// </summary>
 public class EUserBuffIdx
 {
-	public const int ITEMPACK_DAY_30 = (int)(0);
-	public const int BUILD_SLOT_2 = (int)(1);
-	public const int VIP_ACTIVE = (int)(2);
-	public const int SHILD_ALL = (int)(3);
-	public const int SHILD_SCOUT = (int)(4);
-	public const int WORLD_PRODUCT_SPEED = (int)(5);
-	public const int TROOP_CNT_MAX = (int)(6);
-	public const int TROOP_ATK_UP = (int)(7);
-	public const int TROOP_HP_UP = (int)(8);
-	public const int PRODUCT_FOOD = (int)(9);
-	public const int PRODUCT_WOOD = (int)(10);
-	public const int PRODUCT_STONE = (int)(11);
-	public const int PRODUCT_IRON = (int)(12);
+	public const int ITEMPACK_DAY_30 = 0;
+	public const int BUILD_SLOT_2 = 1;
+	public const int VIP_ACTIVE = 2;
+	public const int SHILD_ALL = 3;
+	public const int SHILD_SCOUT = 4;
+	public const int WORLD_PRODUCT_SPEED = 5;
+	public const int TROOP_CNT_MAX = 6;
+	public const int TROOP_ATK_UP = 7;
+	public const int TROOP_HP_UP = 8;
+	public const int PRODUCT_FOOD = 9;
+	public const int PRODUCT_WOOD = 10;
+	public const int PRODUCT_STONE = 11;
+	public const int PRODUCT_IRON = 12;
 	/// <summary>
 	/// The buff count, one past the last slot.
 	/// </summary>
-	public const int MAX = (int)(13);
+	public const int MAX = 13;
 };

@@ -264,7 +264,7 @@ public class Inter_Alarm_User_Detail_Info : Mgr, IInterEvent
                 {
                     Image   pTroopImg = m_sUI.sCorps.asTroop[i].btnSelect.GetComponent<Image>();
 
-                    if(pFormation.aeAtkType[(int)i] == EAtkType.NONE)
+                    if(pFormation.aeAtkType[i] == EAtkType.NONE)
                     {
                         m_sUI.sCorps.asTroop[i].btnSelect.enabled = false;
 						pTroopImg.sprite = m_aspTroopBg[0];
@@ -437,7 +437,7 @@ public class Inter_Alarm_User_Detail_Info : Mgr, IInterEvent
         public void Select_Troop(int nPos)
         {
             TFormationData pFormation = m_pTool.m_apFormation[m_pData.m_pData.m_nFormation];
-            if(nPos > -1 && pFormation.aeAtkType[(int)nPos] == EAtkType.NONE)
+            if(nPos > -1 && pFormation.aeAtkType[nPos] == EAtkType.NONE)
             {
                 nPos = -1;
             }
@@ -454,7 +454,7 @@ public class Inter_Alarm_User_Detail_Info : Mgr, IInterEvent
                 pTroopImg.material = null;
             }
 
-            if(nPos == -1 || m_nSelectTroop == (int)nPos)
+            if(nPos == -1 || m_nSelectTroop == nPos)
             {
                 m_nSelectTroop = -1;
                 Set_SelectUI();
@@ -501,7 +501,7 @@ public class Inter_Alarm_User_Detail_Info : Mgr, IInterEvent
                 continue;
 
                 // 선택된 부대일때 
-                if(m_nSelectTroop == (int)i)
+                if(m_nSelectTroop == i)
                 break;
 
                 nIndex ++;

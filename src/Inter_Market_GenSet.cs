@@ -353,7 +353,7 @@ public class Inter_Market_GenSet : Mgr, IInterEvent
             rtfObj.anchoredPosition = pItemPos;
             rtfObj.localScale = Vector3.one;
 
-            ((GenCard)rtfObj.GetComponent<GenCard>()).Set_GanData(m_plistGen[nPos], true, new OneParamDelegate(Select_Gen));
+            rtfObj.GetComponent<GenCard>().Set_GanData(m_plistGen[nPos], true, new OneParamDelegate(Select_Gen));
 
             pItemPos += pItemIntv;
         }

@@ -204,7 +204,7 @@ public class Inter_Port_Shop : Mgr, IInterEvent
             rtfObj.name = new StringBuilder(string.Empty).AppendFormat($"Item_{nPos}").ToString();
             rtfObj.localScale = Vector3.one;
 
-            ((Port_Shop_List_Item)rtfObj.GetComponent<Port_Shop_List_Item>()).Set_Data(m_listBuyItem[nPos]);
+            rtfObj.GetComponent<Port_Shop_List_Item>().Set_Data(m_listBuyItem[nPos]);
         }
     }
     /// <summary>
@@ -229,7 +229,7 @@ public class Inter_Port_Shop : Mgr, IInterEvent
             rtfObj.name = new StringBuilder(string.Empty).AppendFormat($"Item_{nPos}").ToString();
             rtfObj.localScale = Vector3.one;
 
-            ((Port_Shop_List_Item)rtfObj.GetComponent<Port_Shop_List_Item>()).Set_Data(m_listSellItem[nPos]);
+            rtfObj.GetComponent<Port_Shop_List_Item>().Set_Data(m_listSellItem[nPos]);
         }
     }
     /// <summary>

@@ -112,7 +112,7 @@ public class Inter_Taxrate_History : Mgr, IInterEvent
             for (int i = 0; i < nCnt; i++)
             {
                 Tax_History_List_Item pUI = m_rtfList.GetChild(i).GetComponent<Tax_History_List_Item>();
-                pUI.Set_Penalty_Data((EResItem)(m_pUser.m_pPublic.eCurTaxRes), listPenalty[i]);
+                pUI.Set_Penalty_Data(m_pUser.m_pPublic.eCurTaxRes, listPenalty[i]);
             }
         }
     }

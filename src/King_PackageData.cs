@@ -29,8 +29,8 @@ public class King_PackageData : Mgr
 			// count.
 			int nItemType = (int)pData.ReadInt8();
 			int nItemIdx = (int)pData.ReadInt16();
-			int nItemGrade = (int)pData.ReadInt32();
-			int nItemCnt = (int)pData.ReadInt32();
+			int nItemGrade = pData.ReadInt32();
+			int nItemCnt = pData.ReadInt32();
 
 			Insert_PackItem(nItemIdx, nItemCnt);
 		}

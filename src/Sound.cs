@@ -201,7 +201,7 @@ public class Sound : Mgr
 
 		for( int i=listPlayEffNo.Count-1; i>-1; --i )
 		{
-			if( (int)listPlayEffNo[i] == no )
+			if( listPlayEffNo[i] == no )
 				return;
 		}
 
@@ -222,7 +222,7 @@ public class Sound : Mgr
 			AudioClip	Clip = null;
 			for( int j=0,jmax=EfSndClip.Count; j<jmax; ++j )
 			{
-				SndData	Snd = (SndData)EfSndClip[j];
+				SndData	Snd = EfSndClip[j];
 				
 				if( nNo == Snd.nNo )
 				{
@@ -295,7 +295,7 @@ public class Sound : Mgr
 		// Setting j to -1 restarts the scan after each removal, since removing shifts the list.
 		for(int j=0;j<PlayEfSnd.Count;j++)
 		{
-			GameObject	go = (GameObject)PlayEfSnd[j];
+			GameObject	go = PlayEfSnd[j];
 			
 			Destroy(go, 0f);
 			PlayEfSnd.Remove(go);
@@ -328,9 +328,9 @@ public class Sound : Mgr
 		// Finished effect objects are destroyed; looping effect 0 stays until StopEff.
 		for(int j=0;j<PlayEfSnd.Count;j++)
 		{
-			GameObject	go = (GameObject)PlayEfSnd[j];
+			GameObject	go = PlayEfSnd[j];
 			
-			AudioSource	ac = (AudioSource)go.GetComponent<AudioSource>();
+			AudioSource	ac = go.GetComponent<AudioSource>();
 			if( !ac.isPlaying )
 			{
 				Destroy(go, 0f);

@@ -18,7 +18,7 @@ public class TAIData : MgrClass
 
 		// Always exactly eight troop slots. Each one consumes one troop record from the stream.
 		apTroop = new TAITroopData[8];
-		for (int i = (int)(0); i < apTroop.Length; i++)
+		for (int i = 0; i < apTroop.Length; i++)
 		{
 			apTroop[i] = new TAITroopData(pData);
 		}

@@ -21,7 +21,7 @@ public class TAIKillData : MgrClass
 		string[] strItemBookSplit0 = strItemBook0.Split(':');
 		string[] strItemBookSplit1 = strItembBook1.Split(':');
 
-		for (int i = (int)0; i < strItemBookSplit0.Length; i++)
+		for (int i = 0; i < strItemBookSplit0.Length; i++)
 		{
 			TPack_Item pTemp = new TPack_Item();
 			pTemp.m_nIdx = int.Parse(strItemBookSplit0[i]);

@@ -27,7 +27,7 @@ public class TAITroopData : MgrClass
 
 		// Always three bead slots, each read as one signed byte.
 		abyBead = new sbyte[3] { 0, 0, 0 };
-		for (int i = (int)0; i < abyBead.Length; i++)
+		for (int i = 0; i < abyBead.Length; i++)
 		{
 			abyBead[i] = pData.ReadInt8();
 		}

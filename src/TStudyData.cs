@@ -91,7 +91,7 @@ public class TStudyDataValue : MgrClass {
         strName = pData.ReadNameString();
         strInfo = pData.ReadInfoString();
         shIconNo = pData.ReadInt16();
-        byBuildIdx = (sbyte)pData.ReadInt8();
+        byBuildIdx = pData.ReadInt8();
         byBuildLV = pData.ReadInt8();
         ashPrecedeStudy = new short[4];
         abyPrecedeStudyLV = new sbyte[4];

@@ -2165,7 +2165,7 @@ public class WorldMap_Object : Mgr
                 if(pObj.gameObject.activeSelf == false) continue;
                 if( pObj.Get_TileX() == nTileX && pObj.Get_TileY() == nTileY )
                 {
-                    m_pInter.m_tfNowInter.GetComponent<Inter_Base>().World_Select_Object( (WorldObj_User)pObj );
+                    m_pInter.m_tfNowInter.GetComponent<Inter_Base>().World_Select_Object( pObj );
 					m_pMgr.m_pWorldAutoSelect.m_bIsSelect = false;
                     return;
                 }
@@ -2178,7 +2178,7 @@ public class WorldMap_Object : Mgr
                 if(pObj.gameObject.activeSelf == false) continue;
                 if( pObj.Get_TileX() == nTileX && pObj.Get_TileY() == nTileY )
                 {
-                    m_pInter.m_tfNowInter.GetComponent<Inter_Base>().World_Select_Object( (WorldObj_Guild)pObj );
+                    m_pInter.m_tfNowInter.GetComponent<Inter_Base>().World_Select_Object( pObj );
 					m_pMgr.m_pWorldAutoSelect.m_bIsSelect = false;
                     return;
                 }
@@ -2196,7 +2196,7 @@ public class WorldMap_Object : Mgr
                     // tile past it and still clears the request.
                     if( m_pMgr.m_pWorldAutoSelect.m_bMonSelect )
                     {
-                        m_pInter.m_tfNowInter.GetComponent<Inter_Base>().World_Select_Object( (WorldObj_Mon)pObj );
+                        m_pInter.m_tfNowInter.GetComponent<Inter_Base>().World_Select_Object( pObj );
                     }
                     else
                     {
@@ -2215,7 +2215,7 @@ public class WorldMap_Object : Mgr
                 if(pObj.gameObject.activeSelf == false) continue;
                 if( pObj.Get_TileX() == nTileX && pObj.Get_TileY() == nTileY )
                 {
-                    m_pInter.m_tfNowInter.GetComponent<Inter_Base>().World_Select_Object( (WorldObj_Exp)pObj );
+                    m_pInter.m_tfNowInter.GetComponent<Inter_Base>().World_Select_Object( pObj );
 					m_pMgr.m_pWorldAutoSelect.m_bIsSelect = false;
                     return;
                 }
@@ -2228,7 +2228,7 @@ public class WorldMap_Object : Mgr
                 if(pObj.gameObject.activeSelf == false) continue;
                 if( pObj.Get_TileX() == nTileX && pObj.Get_TileY() == nTileY )
                 {
-                    m_pInter.m_tfNowInter.GetComponent<Inter_Base>().World_Select_Object( (WorldObj_Res)pObj );
+                    m_pInter.m_tfNowInter.GetComponent<Inter_Base>().World_Select_Object( pObj );
 					m_pMgr.m_pWorldAutoSelect.m_bIsSelect = false;
 					return;
                 }
@@ -2241,7 +2241,7 @@ public class WorldMap_Object : Mgr
                 if(pObj.gameObject.activeSelf == false) continue;
                 if( pObj.Get_TileX() == nTileX && pObj.Get_TileY() == nTileY )
                 {
-                    m_pInter.m_tfNowInter.GetComponent<Inter_Base>().World_Select_Object( (WorldObj_KingTower)pObj );
+                    m_pInter.m_tfNowInter.GetComponent<Inter_Base>().World_Select_Object( pObj );
 					m_pMgr.m_pWorldAutoSelect.m_bIsSelect = false;
                     return;
                 }
@@ -2254,7 +2254,7 @@ public class WorldMap_Object : Mgr
 				if(pObj.gameObject.activeSelf == false) continue;
 				if( pObj.Get_TileX() == nTileX && pObj.Get_TileY() == nTileY )
 				{
-					m_pInter.m_tfNowInter.GetComponent<Inter_Base>().World_Select_Object( (WorldObj_Rebel)pObj );
+					m_pInter.m_tfNowInter.GetComponent<Inter_Base>().World_Select_Object( pObj );
 					m_pMgr.m_pWorldAutoSelect.m_bIsSelect = false;
 					return;
 				}
