@@ -832,8 +832,7 @@ public class Guild_Data : Guild_UserData
     /// </summary>
     public int Get_FlagMax()
     {
-        int nResult = m_pUser.m_anStudyValue[EStudySkill.GUILD_FLAG_MAX];
-        return nResult;
+        return m_pUser.m_anStudyValue[EStudySkill.GUILD_FLAG_MAX];
     }
 
     /// <summary>길드건설물 건설하기</summary>

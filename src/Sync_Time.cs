@@ -70,8 +70,7 @@ using System;
    {
      // Whole seconds only, truncated: 1999 ms reads as 1.
      long lMilli = m_pUtil.Get_RunTime_Milliseconds(m_dtTime);
-     long lTime = lMilli / 1000;
-     return lTime;
+     return lMilli / 1000;
    }
 
    public void Set_Acceleration(int nAccSecondTime)

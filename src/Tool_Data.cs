@@ -890,8 +890,7 @@ public class Tool_Data : MgrClass
 
     public int Get_PosToActiveSkill(int nPos)
     {
-        int eSkill = Get_PosToActiveData(nPos).bySkill;
-        return eSkill;
+        return Get_PosToActiveData(nPos).bySkill;
     }
 
     public int Get_ActiveToNo(int eSkill)
@@ -1289,8 +1288,7 @@ public class Tool_Data : MgrClass
                 data.ReadInfoString();              // 앞에 있는 팁 데이터는 버린다.
             }
 
-            string tipMsg = data.ReadInfoString_Check_Enter();
-            return tipMsg;
+            return data.ReadInfoString_Check_Enter();
         }
 
         // An empty string is returned when the tip file for the language is missing.
@@ -1315,8 +1313,7 @@ public class Tool_Data : MgrClass
             for (int i = 0; i < (int)eType; ++i)
                 data.ReadInfoString();              // 앞에 있는 팁 데이터는 버린다.
 
-            string popMsg = data.ReadInfoString_Check_Enter();
-            return popMsg;
+            return data.ReadInfoString_Check_Enter();
         }
 
         return string.Empty;

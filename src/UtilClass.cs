@@ -1129,8 +1129,7 @@ public class UtilClass : MgrClass
     /// </summary>
     public long Get_RunTime_Milliseconds(DateTime dtEndTime)
     {
-        long lTime = (long)(System.DateTime.Now - dtEndTime).TotalMilliseconds;
-        return lTime;
+        return (long)(System.DateTime.Now - dtEndTime).TotalMilliseconds;
     }
 
     /// <summary>
@@ -1140,8 +1139,7 @@ public class UtilClass : MgrClass
     /// </summary>
     public long Get_RunTime_Seconds(DateTime dtEndTime)
     {
-        long lTime = (long)(System.DateTime.Now - dtEndTime).TotalSeconds;
-        return lTime;
+        return (long)(System.DateTime.Now - dtEndTime).TotalSeconds;
     }
 
     #region Screen Method

@@ -1186,8 +1186,7 @@ public class WorldMap_Object : Mgr
 				pSB = new StringBuilder().AppendFormat("3D/World/User/Grade/Grade_0");
 		}
 		
-		GameObject objReturn = m_pUtil.LoadPrefab( pSB.ToString(), true );
-		return objReturn;
+		return m_pUtil.LoadPrefab( pSB.ToString(), true );
 	}
 
 	/// <summary>
@@ -1328,9 +1327,7 @@ public class WorldMap_Object : Mgr
 	public GameObject Load_Guild_Build_Obj(int nToolIdx)
 	{
 		StringBuilder pSB = new StringBuilder().AppendFormat("3D/World/Guild/b_{0}", m_pTool.m_apBuild[nToolIdx].byImgNo);
-		GameObject objReturn = m_pUtil.LoadPrefab( pSB.ToString(), true );
-		
-		return objReturn;
+		return m_pUtil.LoadPrefab( pSB.ToString(), true );
 	}
 
 	public void RemoveGuildBuild( int nGBID )

@@ -210,8 +210,7 @@ namespace UnityEngine
 			if (typeof(Component).IsAssignableFrom(tWant))
 			{
 				GameObject pPrefab = MakePrefab(strPath, strName);
-				Component pComp = pPrefab.GetComponent(tWant);
-				return pComp;
+				return pPrefab.GetComponent(tWant);
 			}
 			Object pAsset = MakeBlank(tWant);
 			if (pAsset != null)
