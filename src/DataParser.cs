@@ -73,7 +73,7 @@ public class DataParser : MgrClass
 												 (long)(m_byData[m_nOffset+0] & 0xFF);							m_nOffset += 8;	return lData; }
 	
 	// UnSigned
-    public byte				ReadUInt8()			{ byte shData = m_byData[m_nOffset + 0];              m_nOffset += 1; return shData; }
+    public byte				ReadUInt8()			{ byte byData = m_byData[m_nOffset + 0];              m_nOffset += 1; return byData; }
 	public ushort			ReadUInt16()		{ ushort shData = (ushort)(  (m_byData[m_nOffset+1] & 0xFF) << 8 |
                                                                  m_byData[m_nOffset+0] & 0xFF);	m_nOffset += 2;	return shData; }
 	public uint				ReadUInt32()		{ uint nData = (uint)(  (m_byData[m_nOffset+3] & 0xFF) << 24 |

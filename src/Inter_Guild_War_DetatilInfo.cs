@@ -192,18 +192,18 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
         }
         // When the first defender entry maps to a non-zero world object type, that entry is not
         // counted as a troop. For example, 4 entries led by such an object show 3.
-        int num = m_pData.m_listDefID.Count;
+        int nDefCnt = m_pData.m_listDefID.Count;
         if (m_pData.m_listDefID.Count > 0 && m_pData.m_listDefID[0] != null && m_pMgr.Get_IDToType(m_pData.m_listDefID[0].m_lUID) != 0)
         {
-            num--;
+            nDefCnt--;
         }
         if (m_pData.Get_WarType() == 0)
         {
-            m_sUI.sDefDetailInfo.txtCorpsCountValue.text = $"{num}/{m_pData.m_nDefMaxCnt}";
+            m_sUI.sDefDetailInfo.txtCorpsCountValue.text = $"{nDefCnt}/{m_pData.m_nDefMaxCnt}";
         }
         else
         {
-            m_sUI.sDefDetailInfo.txtCorpsCountValue.text = num.ToString();
+            m_sUI.sDefDetailInfo.txtCorpsCountValue.text = nDefCnt.ToString();
         }
         if (m_pData.m_listDefID.Count > 0)
         {
@@ -234,7 +234,7 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
         }
         // Remaining time until the rally leader's end time. Without any attacker there is no
         // leader entry to read, so the method returns early at the start.
-        long num = m_pData.m_listAtkID[0].m_pData.m_pETime.Get_Time(true);
+        long lRemain = m_pData.m_listAtkID[0].m_pData.m_pETime.Get_Time(true);
         if (m_eRallyPos == EAtkPos.ATK)
         {
             // A field war (type 0) with scout level below 14 hides the countdown and shows a full
@@ -252,8 +252,8 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
                 // example, start 100 and end 400 give a max of 300, and 120 remaining gives a
                 // value of 180.
                 m_sUI.sInfo.sliGage.maxValue = m_pData.m_listAtkID[0].m_pData.m_pETime.m_nTime - m_pData.m_listAtkID[0].m_pData.m_pSTime.m_nTime;
-                m_sUI.sInfo.sliGage.value = m_sUI.sInfo.sliGage.maxValue - (float)num;
-                m_sUI.sInfo.txtTime.text = $"{m_pStr.Get_Time(0, num)}{m_pStr.Get_InterMsg(198)}";
+                m_sUI.sInfo.sliGage.value = m_sUI.sInfo.sliGage.maxValue - (float)lRemain;
+                m_sUI.sInfo.txtTime.text = $"{m_pStr.Get_Time(0, lRemain)}{m_pStr.Get_InterMsg(198)}";
             }
         }
         else if (m_pData.Get_WarType() == 0 && m_pData.byGuildDefScoutLV < 14)
@@ -265,8 +265,8 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
         else
         {
             m_sUI.sInfo.sliGage.maxValue = m_pData.m_listAtkID[0].m_pData.m_pETime.m_nTime - m_pData.m_listAtkID[0].m_pData.m_pSTime.m_nTime;
-            m_sUI.sInfo.sliGage.value = m_sUI.sInfo.sliGage.maxValue - (float)num;
-            m_sUI.sInfo.txtTime.text = $"{m_pStr.Get_Time(0, num)}{m_pStr.Get_InterMsg(198)}";
+            m_sUI.sInfo.sliGage.value = m_sUI.sInfo.sliGage.maxValue - (float)lRemain;
+            m_sUI.sInfo.txtTime.text = $"{m_pStr.Get_Time(0, lRemain)}{m_pStr.Get_InterMsg(198)}";
         }
         // After a failed refresh, further requests wait until fGapTime runs out, so the server is
         // not called every frame.
@@ -277,7 +277,7 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
         }
         // Once the countdown reaches zero, one refresh is requested. bReset blocks new requests
         // until the callback clears it.
-        if (num <= 0)
+        if (lRemain <= 0)
         {
             if (bReset)
             {
@@ -316,12 +316,12 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
         // This relies on the enum order of ERallyState.
         if (m_eRallyPos == EAtkPos.ATK && m_pData.m_eRallyState <= ERallyState.ATK_MOVE)
         {
-            bool flag = false;
-            for (int num = m_pData.m_listAtkID.Count - 1; num > -1; num--)
+            bool bJoined = false;
+            for (int i = m_pData.m_listAtkID.Count - 1; i > -1; i--)
             {
-                if (m_pData.m_listAtkID[num].m_lUID == m_pUser.m_lUID)
+                if (m_pData.m_listAtkID[i].m_lUID == m_pUser.m_lUID)
                 {
-                    flag = true;
+                    bJoined = true;
                     break;
                 }
             }
@@ -330,7 +330,7 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
             if (m_pData.m_eRallyState == ERallyState.IDLE)
             {
                 m_sUI.objBtnActive.SetActive(value: true);
-                if (!flag)
+                if (!bJoined)
                 {
                     m_sUI.txtBtn.text = m_pStr.Get_InterMsg(422);
                 }
@@ -347,7 +347,7 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
             {
                 // Once the rally is moving, only members see the button, and its only action is
                 // cancelling.
-                m_sUI.objBtnActive.SetActive(flag);
+                m_sUI.objBtnActive.SetActive(bJoined);
                 m_sUI.txtBtn.text = m_pStr.Get_InterMsg(423);
             }
         }
@@ -359,7 +359,7 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
 
     private void Set_AtkUserList()
     {
-        int num = m_pData.m_nAtkMaxCnt;
+        int nSlotCnt = m_pData.m_nAtkMaxCnt;
         int count = m_pData.m_listAtkID.Count;
         int nInt = 100;
         // A non-leader attacker viewing an idle field war below defence scout level 24 sees just
@@ -372,13 +372,13 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
                 nInt = m_pData.byGuildDefScoutLV;
                 if (m_pData.byGuildDefScoutLV < 24)
                 {
-                    num = (count = 1);
+                    nSlotCnt = (count = 1);
                 }
             }
         }
         else
         {
-            num = count;
+            nSlotCnt = count;
         }
         // For field wars the scout level passed to every filled row is the guild's defence scout
         // level. It overrides the value chosen above.
@@ -386,93 +386,93 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
         {
             nInt = m_pData.byGuildDefScoutLV;
         }
-        Load_List(m_sUI.sAtkList.rtfList, num);
-        RectTransform component = m_sUI.sAtkList.pScroll.GetComponent<RectTransform>();
-        GridLayoutGroup component2 = m_sUI.sAtkList.rtfList.GetComponent<GridLayoutGroup>();
+        Load_List(m_sUI.sAtkList.rtfList, nSlotCnt);
+        RectTransform rtfScroll = m_sUI.sAtkList.pScroll.GetComponent<RectTransform>();
+        GridLayoutGroup pGrid = m_sUI.sAtkList.rtfList.GetComponent<GridLayoutGroup>();
         // The list is scaled so one row of cells, plus 4 units of margin, fits the scroll height.
         // For example, a height of 200 and a cell height of 96 give a scale of 2.
-        float num2 = component.rect.height / (component2.cellSize.y + 4f);
+        float fScale = rtfScroll.rect.height / (pGrid.cellSize.y + 4f);
         // The content is widened to the slots' total width, but never narrower than the viewport
         // width divided by the scale. With a width of 600 and a scale of 2 the minimum is 300,
         // which fills the viewport once scaled.
-        float x = (component2.cellSize.x + component2.spacing.x) * (float)num;
-        if (x < component.rect.width / num2)
+        float x = (pGrid.cellSize.x + pGrid.spacing.x) * (float)nSlotCnt;
+        if (x < rtfScroll.rect.width / fScale)
         {
-            x = component.rect.width / num2;
+            x = rtfScroll.rect.width / fScale;
         }
-        m_sUI.sAtkList.rtfList.sizeDelta = new Vector2(x, component.rect.height);
-        m_sUI.sAtkList.rtfList.localScale = new Vector2(num2, num2);
+        m_sUI.sAtkList.rtfList.sizeDelta = new Vector2(x, rtfScroll.rect.height);
+        m_sUI.sAtkList.rtfList.localScale = new Vector2(fScale, fScale);
         m_sUI.sAtkList.rtfList.anchoredPosition = Vector2.zero;
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < nSlotCnt; i++)
         {
-            RectTransform component3 = m_sUI.sAtkList.rtfList.GetChild(i).GetComponent<RectTransform>();
-            component3.name = new StringBuilder(string.Empty).AppendFormat("Item_{0}", i).ToString();
-            component3.localScale = Vector3.one;
+            RectTransform rtfItem = m_sUI.sAtkList.rtfList.GetChild(i).GetComponent<RectTransform>();
+            rtfItem.name = new StringBuilder(string.Empty).AppendFormat("Item_{0}", i).ToString();
+            rtfItem.localScale = Vector3.one;
             bool bMaster = i == 0;
             // Kick rights come from whether the player leads the attack. The same attacker check
             // is used for the defender list too.
             bool bKick = m_pData.m_listAtkID[0].m_lUID == m_pUser.m_lUID;
             if (i < count)
             {
-                component3.GetComponent<Guild_War_User_List_Item>().Set_User(EAtkPos.ATK, m_pData.m_listAtkID[i].m_pData, nInt, bMaster, bKick, Join_War);
+                rtfItem.GetComponent<Guild_War_User_List_Item>().Set_User(EAtkPos.ATK, m_pData.m_listAtkID[i].m_pData, nInt, bMaster, bKick, Join_War);
             }
             else
             {
                 // Empty slots get scout level 100 and no user. Tapping one routes to joining in
                 // Join_War.
-                component3.GetComponent<Guild_War_User_List_Item>().Set_User(EAtkPos.ATK, null, 100, bMaster, bKick, Join_War);
+                rtfItem.GetComponent<Guild_War_User_List_Item>().Set_User(EAtkPos.ATK, null, 100, bMaster, bKick, Join_War);
             }
         }
     }
 
     private void Set_DefUserList()
     {
-        int num = m_pData.m_nDefMaxCnt;
+        int nSlotCnt = m_pData.m_nDefMaxCnt;
         int count = m_pData.m_listDefID.Count;
         int nInt = 100;
         // Capacity never shrinks below the number of defenders already present.
-        if (num < count)
+        if (nSlotCnt < count)
         {
-            num = count;
+            nSlotCnt = count;
         }
         // Empty defender slots appear only for same-guild members who are not themselves the first
         // defender. Attackers, the first defender and other guilds see only filled rows.
         if (m_eRallyPos == EAtkPos.ATK || m_pData.m_listDefID[0].m_lUID == m_pUser.m_lUID || m_pData.m_listDefID[0].m_pData.m_strTag != m_pUser.m_pGuild.m_strTag)
         {
-            num = count;
+            nSlotCnt = count;
         }
         if (m_pData.Get_WarType() != 0)
         {
             nInt = m_pData.byGuildAtkScoutLV;
         }
-        Load_List(m_sUI.sDefList.rtfList, num);
-        RectTransform component = m_sUI.sDefList.pScroll.GetComponent<RectTransform>();
-        GridLayoutGroup component2 = m_sUI.sDefList.rtfList.GetComponent<GridLayoutGroup>();
-        float num2 = component.rect.height / (component2.cellSize.y + 4f);
-        float x = (component2.cellSize.x + component2.spacing.x) * (float)num;
-        if (x < component.rect.width / num2)
+        Load_List(m_sUI.sDefList.rtfList, nSlotCnt);
+        RectTransform rtfScroll = m_sUI.sDefList.pScroll.GetComponent<RectTransform>();
+        GridLayoutGroup pGrid = m_sUI.sDefList.rtfList.GetComponent<GridLayoutGroup>();
+        float fScale = rtfScroll.rect.height / (pGrid.cellSize.y + 4f);
+        float x = (pGrid.cellSize.x + pGrid.spacing.x) * (float)nSlotCnt;
+        if (x < rtfScroll.rect.width / fScale)
         {
-            x = component.rect.width / num2;
+            x = rtfScroll.rect.width / fScale;
         }
-        m_sUI.sDefList.rtfList.sizeDelta = new Vector2(x, component.rect.height);
-        m_sUI.sDefList.rtfList.localScale = new Vector2(num2, num2);
+        m_sUI.sDefList.rtfList.sizeDelta = new Vector2(x, rtfScroll.rect.height);
+        m_sUI.sDefList.rtfList.localScale = new Vector2(fScale, fScale);
         m_sUI.sDefList.rtfList.anchoredPosition = Vector2.zero;
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < nSlotCnt; i++)
         {
-            RectTransform component3 = m_sUI.sDefList.rtfList.GetChild(i).GetComponent<RectTransform>();
-            component3.name = new StringBuilder(string.Empty).AppendFormat("Item_{0}", i).ToString();
-            component3.localScale = Vector3.one;
+            RectTransform rtfItem = m_sUI.sDefList.rtfList.GetChild(i).GetComponent<RectTransform>();
+            rtfItem.name = new StringBuilder(string.Empty).AppendFormat("Item_{0}", i).ToString();
+            rtfItem.localScale = Vector3.one;
             bool bMaster = i == 0;
             bool bKick = m_pData.m_listAtkID[0].m_lUID == m_pUser.m_lUID;
             if (i < count)
             {
-                component3.GetComponent<Guild_War_User_List_Item>().Set_User(EAtkPos.DEF, m_pData.m_listDefID[i].m_pData, nInt, bMaster, bKick, Join_War);
+                rtfItem.GetComponent<Guild_War_User_List_Item>().Set_User(EAtkPos.DEF, m_pData.m_listDefID[i].m_pData, nInt, bMaster, bKick, Join_War);
             }
             else
             {
-                component3.GetComponent<Guild_War_User_List_Item>().Set_User(EAtkPos.DEF, null, 100, bMaster, bKick, Join_War);
+                rtfItem.GetComponent<Guild_War_User_List_Item>().Set_User(EAtkPos.DEF, null, 100, bMaster, bKick, Join_War);
             }
-            component3.gameObject.SetActive(value: true);
+            rtfItem.gameObject.SetActive(value: true);
         }
     }
 
@@ -499,7 +499,7 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
             {
                 return;
             }
-            bool flag = m_pData.m_listAtkID[0].m_lUID == m_pUser.m_lUID;
+            bool bLeader = m_pData.m_listAtkID[0].m_lUID == m_pUser.m_lUID;
             if (guild_War_User_List_Item.m_pWarUser.m_lUID == m_pUser.m_lUID)
             {
                 switch (m_pData.m_eRallyState)
@@ -508,7 +508,7 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
                     // withdraws their own troop. While moving, cancelling goes through the item
                     // popup.
                     case ERallyState.IDLE:
-                        if (flag)
+                        if (bLeader)
                         {
                             Normal_Cancel(guild_War_User_List_Item.m_pWarUser);
                         }
@@ -522,7 +522,7 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
                         break;
                 }
             }
-            else if (flag && guild_War_User_List_Item.m_pWarUser.m_strTag.Equals(m_pUser.m_pGuild.m_strTag) && m_pData.m_eRallyState == ERallyState.IDLE && guild_War_User_List_Item.m_bKick)
+            else if (bLeader && guild_War_User_List_Item.m_pWarUser.m_strTag.Equals(m_pUser.m_pGuild.m_strTag) && m_pData.m_eRallyState == ERallyState.IDLE && guild_War_User_List_Item.m_bKick)
             {
                 Kick_Out(guild_War_User_List_Item.m_pWarUser);
             }
@@ -536,12 +536,12 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
     {
         if (m_eRallyPos == EAtkPos.ATK && m_pData.m_eRallyState <= ERallyState.ATK_MOVE)
         {
-            bool flag = false;
-            for (int num = m_pData.m_listAtkID.Count - 1; num > -1; num--)
+            bool bJoined = false;
+            for (int i = m_pData.m_listAtkID.Count - 1; i > -1; i--)
             {
-                if (m_pData.m_listAtkID[num].m_lUID == m_pUser.m_lUID)
+                if (m_pData.m_listAtkID[i].m_lUID == m_pUser.m_lUID)
                 {
-                    flag = true;
+                    bJoined = true;
                     break;
                 }
             }
@@ -550,7 +550,7 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
                 // This only matters in IDLE; the later states always cancel the player's own
                 // entry.
                 m_sUI.objBtnActive.SetActive(value: true);
-                if (!flag)
+                if (!bJoined)
                 {
                     Join();
                     return;
@@ -563,11 +563,11 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
                 MyReturn();
                 return;
             }
-            for (int num2 = m_pData.m_listAtkID.Count - 1; num2 > -1; num2--)
+            for (int i = m_pData.m_listAtkID.Count - 1; i > -1; i--)
             {
-                if (m_pData.m_listAtkID[num2].m_lUID == m_pUser.m_lUID)
+                if (m_pData.m_listAtkID[i].m_lUID == m_pUser.m_lUID)
                 {
-                    Item_Cancel(m_pData.m_listAtkID[num2].m_pData);
+                    Item_Cancel(m_pData.m_listAtkID[i].m_pData);
                     break;
                 }
             }
@@ -588,9 +588,9 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
             m_pMsg.Set_Msg(EMsgPopup.Msg_CorpsMax, 47, null, null);
             return;
         }
-        for (int num = m_pData.m_listAtkID.Count - 1; num > -1; num--)
+        for (int i = m_pData.m_listAtkID.Count - 1; i > -1; i--)
         {
-            if (m_pData.m_listAtkID[num].m_lUID == m_pUser.m_lUID)
+            if (m_pData.m_listAtkID[i].m_lUID == m_pUser.m_lUID)
             {
                 m_pMsg.Set_CenterMsg(m_pStr.Get_CenterMsg(102));
                 return;
@@ -627,9 +627,9 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
             m_pMsg.Set_Msg(EMsgPopup.Msg_CorpsMax, 47, null, null);
             return;
         }
-        for (int num = m_pData.m_listDefID.Count - 1; num > -1; num--)
+        for (int i = m_pData.m_listDefID.Count - 1; i > -1; i--)
         {
-            if (m_pData.m_listDefID[num].m_lUID == m_pUser.m_lUID)
+            if (m_pData.m_listDefID[i].m_lUID == m_pUser.m_lUID)
             {
                 m_pMsg.Set_CenterMsg(m_pStr.Get_CenterMsg(102));
                 return;
@@ -657,12 +657,12 @@ public class Inter_Guild_War_DetatilInfo : Mgr, IInterEvent
 
     private void MyReturn()
     {
-        for (int num = m_pData.m_listAtkID.Count - 1; num > -1; num--)
+        for (int i = m_pData.m_listAtkID.Count - 1; i > -1; i--)
         {
-            if (m_pData.m_listAtkID[num].m_lUID == m_pUser.m_lUID)
+            if (m_pData.m_listAtkID[i].m_lUID == m_pUser.m_lUID)
             {
                 // The entry's byte value is passed to the popup as its parameter.
-                object[] objParams = new object[1] { (int)m_pData.m_listAtkID[num].m_byValue };
+                object[] objParams = new object[1] { (int)m_pData.m_listAtkID[i].m_byValue };
                 m_pMsg.Set_Msg(EMsgPopup.Msg_Corps_Return_ItemUse, 49, objParams, delegate (EMsgBtn eBtn, object objMsg)
                 {
                     if (eBtn == EMsgBtn.YES)

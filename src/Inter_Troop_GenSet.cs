@@ -180,58 +180,58 @@ public class Inter_Troop_GenSet : Mgr, IInterEvent
 	private void Set_Gen_List()
 	{
 		m_plistGen.Clear();
-		for (int num = m_pUser.m_listGen.Count - 1; num > -1; num--)
+		for (int i = m_pUser.m_listGen.Count - 1; i > -1; i--)
 		{
-			if (m_pUser.m_listGen[num].m_eState != EGenState.MARKET)
+			if (m_pUser.m_listGen[i].m_eState != EGenState.MARKET)
 			{
-				bool flag = false;
+				bool bFit = false;
 				for (EArmyType eArmyType = EArmyType.NEAR_ARMY; (int)eArmyType < 5; eArmyType++)
 				{
-					if (!m_pUser.m_listGen[num].m_pTGen.Check_Army(eArmyType))
+					if (!m_pUser.m_listGen[i].m_pTGen.Check_Army(eArmyType))
 					{
 						continue;
 					}
 					switch (m_pCorps.m_pTFm.aeAtkType[m_nTroopPos])
 					{
 					case EAtkType.NEAR:
-						flag = true;
+						bFit = true;
 						break;
 					// Ranged slots accept near-army or cavalry generals only when the user has the
 					// matching far-attack effect (element 1 above zero). Any other army type is
 					// always accepted.
 					case EAtkType.FAR:
 					{
-						long[] array = new long[5];
+						long[] alValue = new long[5];
 						switch (eArmyType)
 						{
 						case EArmyType.NEAR_ARMY:
-							m_pMula.Get_UserInfoEffValue(EUserValue.NEAR_ARMY_FAR_ATK, array);
+							m_pMula.Get_UserInfoEffValue(EUserValue.NEAR_ARMY_FAR_ATK, alValue);
 							break;
 						case EArmyType.CAVALRY:
-							m_pMula.Get_UserInfoEffValue(EUserValue.CAVALRY_FAR_ATK, array);
+							m_pMula.Get_UserInfoEffValue(EUserValue.CAVALRY_FAR_ATK, alValue);
 							break;
 						default:
-							array[1] = 1L;
+							alValue[1] = 1L;
 							break;
 						}
-						if (array[1] > 0)
+						if (alValue[1] > 0)
 						{
-							flag = true;
+							bFit = true;
 						}
 						break;
 					}
 					case EAtkType.ALL:
-						flag = true;
+						bFit = true;
 						break;
 					}
-					if (flag)
+					if (bFit)
 					{
 						break;
 					}
 				}
-				if (flag)
+				if (bFit)
 				{
-					m_plistGen.Add(m_pUser.m_listGen[num]);
+					m_plistGen.Add(m_pUser.m_listGen[i]);
 				}
 			}
 		}
@@ -261,38 +261,38 @@ public class Inter_Troop_GenSet : Mgr, IInterEvent
 		}
 		// Assumes every list child carries a GenCard with m_pGen already set, so Load_List and
 		// Set_List must have run first.
-		for (int num = m_sUI.sGen.rtfList.childCount - 1; num > -1; num--)
+		for (int i = m_sUI.sGen.rtfList.childCount - 1; i > -1; i--)
 		{
-			GenCard component = m_sUI.sGen.rtfList.GetChild(num).GetComponent<GenCard>();
-			component.View_SelectMake(component.m_pGen.m_lUID == m_lSelectGenUID);
+			GenCard pCard = m_sUI.sGen.rtfList.GetChild(i).GetComponent<GenCard>();
+			pCard.View_SelectMake(pCard.m_pGen.m_lUID == m_lSelectGenUID);
 		}
 		Set_UI();
 	}
 
 	private void Set_SortBtnUI()
 	{
-		for (int num = m_sUI.tfSortBtnList.childCount - 1; num > -1; num--)
+		for (int i = m_sUI.tfSortBtnList.childCount - 1; i > -1; i--)
 		{
-			Image component = m_sUI.tfSortBtnList.GetChild(num).GetComponent<Image>();
-			CustomText component2 = m_sUI.tfSortBtnList.GetChild(num).GetChild(0).GetComponent<CustomText>();
-			if ((int)m_eSort == num)
+			Image imgBtn = m_sUI.tfSortBtnList.GetChild(i).GetComponent<Image>();
+			CustomText txtLabel = m_sUI.tfSortBtnList.GetChild(i).GetChild(0).GetComponent<CustomText>();
+			if ((int)m_eSort == i)
 			{
-				component.material = null;
-				component2.text = new StringBuilder().AppendFormat("{0} {1}", m_pStr.Get_GenSortLabel((ESortMode)num), m_pStr.Get_OrderString(m_nOrder)).ToString();
+				imgBtn.material = null;
+				txtLabel.text = new StringBuilder().AppendFormat("{0} {1}", m_pStr.Get_GenSortLabel((ESortMode)i), m_pStr.Get_OrderString(m_nOrder)).ToString();
 			}
 			else
 			{
-				component.material = m_pRes.m_matGray;
-				component2.text = m_pStr.Get_GenSortLabel((ESortMode)num);
+				imgBtn.material = m_pRes.m_matGray;
+				txtLabel.text = m_pStr.Get_GenSortLabel((ESortMode)i);
 			}
 		}
 	}
 
 	private void Set_UI()
 	{
-		General general = m_pUser.Search_Gen(m_lSelectGenUID);
-		General general2 = m_pUser.Search_Gen(m_pCorps.m_apTroop[m_nTroopPos].m_lGenUID);
-		if (general == null)
+		General pSelectGen = m_pUser.Search_Gen(m_lSelectGenUID);
+		General pCurGen = m_pUser.Search_Gen(m_pCorps.m_apTroop[m_nTroopPos].m_lGenUID);
+		if (pSelectGen == null)
 		{
 			m_sUI.sNone.txtInfo.text = m_pStr.Get_InterMsg(134);
 			m_sUI.sNone.objActive.SetActive(true);
@@ -302,14 +302,14 @@ public class Inter_Troop_GenSet : Mgr, IInterEvent
 		{
 			m_sUI.sNone.objActive.SetActive(false);
 			m_sUI.sSelect.objActive.SetActive(true);
-			m_sUI.sSelect.pCard.Set_GanData(general, false, null);
-			m_sUI.sSelect.sName.txtName.text = general.m_pTGen.strName;
-			general.Set_StarUI(m_sUI.sSelect.sName.tfStar, true);
+			m_sUI.sSelect.pCard.Set_GanData(pSelectGen, false, null);
+			m_sUI.sSelect.sName.txtName.text = pSelectGen.m_pTGen.strName;
+			pSelectGen.Set_StarUI(m_sUI.sSelect.sName.tfStar, true);
 			for (int i = 0; i < 3; i++)
 			{
 				m_sUI.sSelect.asStat[i].txtStatLabel.text = m_pStr.Get_InterMsg(23 + i);
-				int stat = general.Get_Stat(i);
-				int addStat = general.Get_AddStat(i);
+				int stat = pSelectGen.Get_Stat(i);
+				int addStat = pSelectGen.Get_AddStat(i);
 				// The base value is shown separately from the bonus, which appears as "(+n)" only
 				// when it is nonzero.
 				m_sUI.sSelect.asStat[i].txtStatValue.text = new StringBuilder().Append(stat - addStat).ToString();
@@ -322,9 +322,9 @@ public class Inter_Troop_GenSet : Mgr, IInterEvent
 					m_sUI.sSelect.asStat[i].txtAddStat.gameObject.SetActive(true);
 					m_sUI.sSelect.asStat[i].txtAddStat.text = new StringBuilder().AppendFormat("(+{0})", addStat).ToString();
 				}
-				if (general2 != null)
+				if (pCurGen != null)
 				{
-					int stat2 = general2.Get_Stat(i);
+					int stat2 = pCurGen.Get_Stat(i);
 					if (stat2 == stat)
 					{
 						m_sUI.sSelect.asStat[i].imgCompareMark.gameObject.SetActive(false);
@@ -346,12 +346,12 @@ public class Inter_Troop_GenSet : Mgr, IInterEvent
 			for (int j = 0; j < 2; j++)
 			{
 				m_sUI.sSelect.asSkill[j].txtLabel.text = m_pStr.Get_InterMsg(138 + j);
-				m_sUI.sSelect.asSkill[j].txtName.text = general.Get_SkillName(j);
+				m_sUI.sSelect.asSkill[j].txtName.text = pSelectGen.Get_SkillName(j);
 			}
-			m_sUI.sSelect.pTrItem.Set_Data(m_pUser.Search_Tr(general.m_lTrUID), null);
+			m_sUI.sSelect.pTrItem.Set_Data(m_pUser.Search_Tr(pSelectGen.m_lTrUID), null);
 		}
-		m_sUI.aobjTutoEff[0].SetActive(m_pUser.m_pTuto.m_bISTuto && general == null);
-		m_sUI.aobjTutoEff[1].SetActive(m_pUser.m_pTuto.m_bISTuto && general != null);
+		m_sUI.aobjTutoEff[0].SetActive(m_pUser.m_pTuto.m_bISTuto && pSelectGen == null);
+		m_sUI.aobjTutoEff[1].SetActive(m_pUser.m_pTuto.m_bISTuto && pSelectGen != null);
 		Set_CP_Text();
 	}
 
@@ -366,10 +366,10 @@ public class Inter_Troop_GenSet : Mgr, IInterEvent
 		yield return null;
 		Load_List();
 		Set_List();
-		for (int num = m_sUI.sGen.rtfList.childCount - 1; num > -1; num--)
+		for (int i = m_sUI.sGen.rtfList.childCount - 1; i > -1; i--)
 		{
-			GenCard component = m_sUI.sGen.rtfList.GetChild(num).GetComponent<GenCard>();
-			component.View_SelectMake(component.m_pGen.m_lUID == m_lSelectGenUID);
+			GenCard pCard = m_sUI.sGen.rtfList.GetChild(i).GetComponent<GenCard>();
+			pCard.View_SelectMake(pCard.m_pGen.m_lUID == m_lSelectGenUID);
 		}
 		m_pMsg.Start_Connect(false);
 	}
@@ -381,26 +381,26 @@ public class Inter_Troop_GenSet : Mgr, IInterEvent
 	/// </summary>
 	private void Set_CP_Text()
 	{
-		int num = m_pCorps.Get_UseCP();
-		int num2 = m_pCorps.m_pTFm.Get_MaxCP();
-		General general = m_pUser.Search_Gen(m_lSelectGenUID);
-		General general2 = m_pUser.Search_Gen(m_pCorps.m_apTroop[m_nTroopPos].m_lGenUID);
-		int num3 = 0;
-		if (general != null)
+		int nUseCP = m_pCorps.Get_UseCP();
+		int nMaxCP = m_pCorps.m_pTFm.Get_MaxCP();
+		General pSelectGen = m_pUser.Search_Gen(m_lSelectGenUID);
+		General pCurGen = m_pUser.Search_Gen(m_pCorps.m_apTroop[m_nTroopPos].m_lGenUID);
+		int nSelectCP = 0;
+		if (pSelectGen != null)
 		{
-			num3 = general.m_pTGen.shCP;
+			nSelectCP = pSelectGen.m_pTGen.shCP;
 		}
-		if (general2 == null)
+		if (pCurGen == null)
 		{
-			num += num3;
+			nUseCP += nSelectCP;
 		}
-		else if (general != general2)
+		else if (pSelectGen != pCurGen)
 		{
-			num = num - general2.m_pTGen.shCP + num3;
+			nUseCP = nUseCP - pCurGen.m_pTGen.shCP + nSelectCP;
 		}
-		m_sUI.txtNowCP.text = new StringBuilder().AppendFormat("{0}", num).ToString();
-		m_sUI.txtMaxCP.text = new StringBuilder().AppendFormat("{0}", num2).ToString();
-		if (num > num2)
+		m_sUI.txtNowCP.text = new StringBuilder().AppendFormat("{0}", nUseCP).ToString();
+		m_sUI.txtMaxCP.text = new StringBuilder().AppendFormat("{0}", nMaxCP).ToString();
+		if (nUseCP > nMaxCP)
 		{
 			m_sUI.txtNowCP.color = Color.red;
 		}
@@ -415,7 +415,7 @@ public class Inter_Troop_GenSet : Mgr, IInterEvent
 		int count = m_plistGen.Count;
 		GenListSort.ListSort(m_plistGen, m_eSort, m_nOrder);
 		Set_SortBtnUI();
-		Vector3 vector = m_pUtil.Set_List_Size(m_sUI.sGen.pScroll, m_sUI.sGen.rtfList, m_sUI.sGen.rtfPrefab, count, 10, 10, true, true);
+		Vector3 vInterval = m_pUtil.Set_List_Size(m_sUI.sGen.pScroll, m_sUI.sGen.rtfList, m_sUI.sGen.rtfPrefab, count, 10, 10, true, true);
 		// Centers the first card horizontally: half the leftover width between list and prefab,
 		// shifted 5 units. E.g. list 1000 wide, prefab 200 wide gives x = -400 + 5 = -395.
 		Vector3 anchoredPosition3D = new Vector3(0f - (m_sUI.sGen.rtfList.sizeDelta.x - m_sUI.sGen.rtfPrefab.sizeDelta.x) * 0.5f + 5f, 0f, 0f);
@@ -423,115 +423,115 @@ public class Inter_Troop_GenSet : Mgr, IInterEvent
 		// tutorial effect can point at it; all other generals follow in their sorted order.
 		if (m_pUser.m_pTuto.m_bISTuto)
 		{
-			int num2 = 0;
-			for (int num = 0; num < count; num++)
+			int nSlot = 0;
+			for (int nGen = 0; nGen < count; nGen++)
 			{
-				if (m_plistGen[num].m_nIdx == 682)
+				if (m_plistGen[nGen].m_nIdx == 682)
 				{
-					RectTransform component = m_sUI.sGen.rtfList.GetChild(num2).GetComponent<RectTransform>();
-					component.name = new StringBuilder(string.Empty).AppendFormat("Item_{0}", num).ToString();
-					component.anchoredPosition = anchoredPosition3D;
+					RectTransform rtfItem = m_sUI.sGen.rtfList.GetChild(nSlot).GetComponent<RectTransform>();
+					rtfItem.name = new StringBuilder(string.Empty).AppendFormat("Item_{0}", nGen).ToString();
+					rtfItem.anchoredPosition = anchoredPosition3D;
 					// The first tutorial effect is moved onto this card, so it must run after the
 					// card's position is set.
-					m_sUI.aobjTutoEff[0].transform.position = component.position;
-					component.localScale = Vector3.one;
-					GenCard component2 = component.GetComponent<GenCard>();
-					component2.Set_GanData(m_plistGen[num], true, Select_Gen);
-					component2.View_SelectMake(m_plistGen[num].m_lUID == m_lSelectGenUID);
+					m_sUI.aobjTutoEff[0].transform.position = rtfItem.position;
+					rtfItem.localScale = Vector3.one;
+					GenCard pCard = rtfItem.GetComponent<GenCard>();
+					pCard.Set_GanData(m_plistGen[nGen], true, Select_Gen);
+					pCard.View_SelectMake(m_plistGen[nGen].m_lUID == m_lSelectGenUID);
 					// A state of 10 plus the corps position marks a general already assigned to
 					// this corps, so the state badge is hidden and replaced by the corps name
 					// below.
-					if (component2.m_pGen.m_eState == (EGenState)(10 + m_pCorps.m_nPos))
+					if (pCard.m_pGen.m_eState == (EGenState)(10 + m_pCorps.m_nPos))
 					{
-						component2.Close_StateInfo();
+						pCard.Close_StateInfo();
 					}
 					// Scans all 12 troop slots of this corps; m_apTroop must hold at least 12
 					// entries.
 					for (int i = 0; i < 12; i++)
 					{
-						if (m_pCorps.m_apTroop[i].m_lGenUID == component2.m_pGen.m_lUID)
+						if (m_pCorps.m_apTroop[i].m_lGenUID == pCard.m_pGen.m_lUID)
 						{
-							component2.Add_StateInfo(m_pCorps.Get_Name());
+							pCard.Add_StateInfo(m_pCorps.Get_Name());
 							break;
 						}
 					}
-					num2++;
-					anchoredPosition3D += vector;
+					nSlot++;
+					anchoredPosition3D += vInterval;
 					break;
 				}
 			}
-			// num2 counts cards already placed, so child slots stay contiguous even though the
+			// nSlot counts cards already placed, so child slots stay contiguous even though the
 			// tutorial general was taken out of sorted order.
-			for (int num = 0; num < count; num++)
+			for (int nGen = 0; nGen < count; nGen++)
 			{
-				if (m_plistGen[num].m_nIdx == 682)
+				if (m_plistGen[nGen].m_nIdx == 682)
 				{
 					continue;
 				}
-				RectTransform component3 = m_sUI.sGen.rtfList.GetChild(num2).GetComponent<RectTransform>();
-				component3.name = new StringBuilder(string.Empty).AppendFormat("Item_{0}", num).ToString();
-				component3.anchoredPosition = anchoredPosition3D;
-				component3.localScale = Vector3.one;
-				GenCard component4 = component3.GetComponent<GenCard>();
-				component4.Set_GanData(m_plistGen[num], true, Select_Gen);
-				if (component4.m_pGen.m_eState == (EGenState)(10 + m_pCorps.m_nPos))
+				RectTransform rtfItem = m_sUI.sGen.rtfList.GetChild(nSlot).GetComponent<RectTransform>();
+				rtfItem.name = new StringBuilder(string.Empty).AppendFormat("Item_{0}", nGen).ToString();
+				rtfItem.anchoredPosition = anchoredPosition3D;
+				rtfItem.localScale = Vector3.one;
+				GenCard pCard = rtfItem.GetComponent<GenCard>();
+				pCard.Set_GanData(m_plistGen[nGen], true, Select_Gen);
+				if (pCard.m_pGen.m_eState == (EGenState)(10 + m_pCorps.m_nPos))
 				{
-					component4.Close_StateInfo();
+					pCard.Close_StateInfo();
 				}
-				for (int num4 = 0; num4 < 12; num4++)
+				for (int j = 0; j < 12; j++)
 				{
-					if (m_pCorps.m_apTroop[num4].m_lGenUID == component4.m_pGen.m_lUID)
+					if (m_pCorps.m_apTroop[j].m_lGenUID == pCard.m_pGen.m_lUID)
 					{
-						component4.Add_StateInfo(m_pCorps.Get_Name());
+						pCard.Add_StateInfo(m_pCorps.Get_Name());
 						break;
 					}
 				}
-				num2++;
-				anchoredPosition3D += vector;
+				nSlot++;
+				anchoredPosition3D += vInterval;
 			}
 		}
 		else
 		{
-			for (int num = 0; num < count; num++)
+			for (int nGen = 0; nGen < count; nGen++)
 			{
-				RectTransform component5 = m_sUI.sGen.rtfList.GetChild(num).GetComponent<RectTransform>();
-				component5.name = new StringBuilder(string.Empty).AppendFormat("Item_{0}", num).ToString();
-				component5.anchoredPosition = anchoredPosition3D;
-				component5.localScale = Vector3.one;
-				GenCard component6 = component5.GetComponent<GenCard>();
-				component6.Set_GanData(m_plistGen[num], true, Select_Gen);
-				if (component6.m_pGen.m_eState == (EGenState)(10 + m_pCorps.m_nPos))
+				RectTransform rtfItem = m_sUI.sGen.rtfList.GetChild(nGen).GetComponent<RectTransform>();
+				rtfItem.name = new StringBuilder(string.Empty).AppendFormat("Item_{0}", nGen).ToString();
+				rtfItem.anchoredPosition = anchoredPosition3D;
+				rtfItem.localScale = Vector3.one;
+				GenCard pCard = rtfItem.GetComponent<GenCard>();
+				pCard.Set_GanData(m_plistGen[nGen], true, Select_Gen);
+				if (pCard.m_pGen.m_eState == (EGenState)(10 + m_pCorps.m_nPos))
 				{
-					component6.Close_StateInfo();
+					pCard.Close_StateInfo();
 				}
 				for (int j = 0; j < 12; j++)
 				{
-					if (m_pCorps.m_apTroop[j].m_lGenUID == component6.m_pGen.m_lUID)
+					if (m_pCorps.m_apTroop[j].m_lGenUID == pCard.m_pGen.m_lUID)
 					{
-						component6.Add_StateInfo(m_pCorps.Get_Name());
+						pCard.Add_StateInfo(m_pCorps.Get_Name());
 						break;
 					}
 				}
-				anchoredPosition3D += vector;
+				anchoredPosition3D += vInterval;
 			}
 		}
 		// Shows the corps' stored CP without the selected general, so the projection only appears
 		// after Set_CP_Text runs via Select_Gen.
-		int num5 = m_pCorps.Get_UseCP();
-		int num6 = m_pCorps.m_pTFm.Get_MaxCP();
-		m_sUI.txtNowCP.text = new StringBuilder().AppendFormat("{0}", num5).ToString();
-		m_sUI.txtMaxCP.text = new StringBuilder().AppendFormat("{0}", num6).ToString();
+		int nUseCP = m_pCorps.Get_UseCP();
+		int nMaxCP = m_pCorps.m_pTFm.Get_MaxCP();
+		m_sUI.txtNowCP.text = new StringBuilder().AppendFormat("{0}", nUseCP).ToString();
+		m_sUI.txtMaxCP.text = new StringBuilder().AppendFormat("{0}", nMaxCP).ToString();
 		m_sUI.sGen.pScroll.horizontalNormalizedPosition = 0f;
 	}
 
 	public void OnSkillDownEvent(int nPos)
 	{
 		float x = m_sUI.sSelect.asSkill[nPos].txtName.rectTransform.position.x + m_sUI.sSelect.asSkill[nPos].txtName.rectTransform.rect.x;
-		float num = m_sUI.sSelect.asSkill[nPos].txtName.rectTransform.position.y + m_sUI.sSelect.asSkill[nPos].txtName.rectTransform.rect.y + m_sUI.sSelect.asSkill[nPos].txtName.rectTransform.rect.height;
+		float y = m_sUI.sSelect.asSkill[nPos].txtName.rectTransform.position.y + m_sUI.sSelect.asSkill[nPos].txtName.rectTransform.rect.y + m_sUI.sSelect.asSkill[nPos].txtName.rectTransform.rect.height;
 		General general = m_pUser.Search_Gen(m_lSelectGenUID);
 		if (general != null)
 		{
-			m_pMsg.Set_OneLineInfo(general.Get_SkillInfo(nPos), new Vector3(x, num, 0f));
+			m_pMsg.Set_OneLineInfo(general.Get_SkillInfo(nPos), new Vector3(x, y, 0f));
 		}
 	}
 
@@ -587,26 +587,26 @@ public class Inter_Troop_GenSet : Mgr, IInterEvent
 		}
 		// The negated corps position, minus 1, is passed to the twins check. A negative result
 		// -(k+1) names corps k; a positive result k+1 names tile building k.
-		int num = m_pUser.Check_Use_Gen_Twins(m_lSelectGenUID, m_pCorps.m_nPos * -1 - 1);
-		if (num != 0)
+		int nPlace = m_pUser.Check_Use_Gen_Twins(m_lSelectGenUID, m_pCorps.m_nPos * -1 - 1);
+		if (nPlace != 0)
 		{
 			StringBuilder stringBuilder = new StringBuilder();
-			if (num < 0)
+			if (nPlace < 0)
 			{
-				num *= -1;
-				num--;
-				stringBuilder.AppendFormat(m_pStr.Get_CenterMsg(11), m_pUser.m_apCorps[num].Get_Name());
+				nPlace *= -1;
+				nPlace--;
+				stringBuilder.AppendFormat(m_pStr.Get_CenterMsg(11), m_pUser.m_apCorps[nPlace].Get_Name());
 			}
 			else
 			{
-				num--;
-				Build_Info build_TileBuildInfo = m_pUser.Get_TileBuildInfo(num);
+				nPlace--;
+				Build_Info build_TileBuildInfo = m_pUser.Get_TileBuildInfo(nPlace);
 				stringBuilder.AppendFormat(m_pStr.Get_CenterMsg(11), build_TileBuildInfo.m_pTData.strName);
 			}
 			m_pMsg.Set_CenterMsg(stringBuilder.ToString());
 			return;
 		}
-		General general = m_pUser.Search_Gen(m_lSelectGenUID);
+		General pSelectGen = m_pUser.Search_Gen(m_lSelectGenUID);
 		// The same twin group cannot lead two troops in one corps. The slot being edited is
 		// skipped because it is being replaced.
 		for (int i = 0; i < 12; i++)
@@ -615,8 +615,8 @@ public class Inter_Troop_GenSet : Mgr, IInterEvent
 			{
 				continue;
 			}
-			General general2 = m_pUser.Search_Gen(m_pCorps.m_apTroop[i].m_lGenUID);
-			if (general.m_pTGen.shTwins == general2.m_pTGen.shTwins)
+			General pOtherGen = m_pUser.Search_Gen(m_pCorps.m_apTroop[i].m_lGenUID);
+			if (pSelectGen.m_pTGen.shTwins == pOtherGen.m_pTGen.shTwins)
 			{
 				StringBuilder stringBuilder2 = new StringBuilder();
 				stringBuilder2.AppendFormat(m_pStr.Get_CenterMsg(11), m_pCorps.Get_TroopPositionName(i));
@@ -688,10 +688,10 @@ public class Inter_Troop_GenSet : Mgr, IInterEvent
 		}
 		m_pMsg.Set_Msg(EMsgPopup.Msg_Select_Troop_Type, 0, aobjParam, delegate(EMsgBtn eBtn, object objMsg)
 		{
-			Msg_Select_Troop_Type component = ((GameObject)objMsg).GetComponent<Msg_Select_Troop_Type>();
+			Msg_Select_Troop_Type pMsgType = ((GameObject)objMsg).GetComponent<Msg_Select_Troop_Type>();
 			if (eBtn == EMsgBtn.YES)
 			{
-				pTroop.m_eArmyType = component.m_eSelectArmy;
+				pTroop.m_eArmyType = pMsgType.m_eSelectArmy;
 				m_pCorps.m_apTroop[m_nTroopPos].CopyTo(pTroop);
 				m_pInter.Search_BackStateChange(EInterState.Inter_Troop_Setting);
 			}

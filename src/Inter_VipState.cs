@@ -78,14 +78,14 @@ public class Inter_VipState : Mgr, IInterEvent
 		// Clearing the flag makes each perk entry re-check its own scroll, because the setter only
 		// acts on a change from true.
 		this.m_bRectMove = false;
-		long[] array = this.m_pUser.Get_VipExpData();
-		this.m_sUI.sState.txtNowLV.text = new StringBuilder(string.Empty).AppendFormat("VIP {0}\n<size=15>({1})</size>", array[3], array[0]).ToString();
-		this.m_sUI.sState.txtNextLV.text = new StringBuilder(string.Empty).AppendFormat("VIP {0}\n<size=15>({1})</size>", array[4], array[1]).ToString();
-		// Gauge fill is the progress between the current and next thresholds, e.g. array[0]=100,
-		// array[1]=300, array[2]=150 gives (150-100)/(300-100) = 0.25.
-		float value = (float)(array[2] - array[0]) / (float)(array[1] - array[0]);
+		long[] alExp = this.m_pUser.Get_VipExpData();
+		this.m_sUI.sState.txtNowLV.text = new StringBuilder(string.Empty).AppendFormat("VIP {0}\n<size=15>({1})</size>", alExp[3], alExp[0]).ToString();
+		this.m_sUI.sState.txtNextLV.text = new StringBuilder(string.Empty).AppendFormat("VIP {0}\n<size=15>({1})</size>", alExp[4], alExp[1]).ToString();
+		// Gauge fill is the progress between the current and next thresholds, e.g. alExp[0]=100,
+		// alExp[1]=300, alExp[2]=150 gives (150-100)/(300-100) = 0.25.
+		float value = (float)(alExp[2] - alExp[0]) / (float)(alExp[1] - alExp[0]);
 		this.m_sUI.sState.sliGage.value = value;
-		this.m_sUI.sState.txtValue.text = new StringBuilder(string.Empty).Append(array[2]).ToString();
+		this.m_sUI.sState.txtValue.text = new StringBuilder(string.Empty).Append(alExp[2]).ToString();
 		this.m_sUI.sState.objActiveBtn.GetComponent<Text>().text = this.m_pStr.Get_InterMsg(8);
 		this.m_sUI.txtIncreasePoint.text = this.m_pStr.Get_InterMsg(9);
 		this.Time_Check();
@@ -99,8 +99,8 @@ public class Inter_VipState : Mgr, IInterEvent
 	{
 		// Index 2 of m_apBuff is the membership buff; VipActiveBtn opens the item list for the
 		// same buff index.
-		long num = this.m_pUser.m_apBuff[2].m_pETime.Get_Time(true);
-		if (num > 0L)
+		long lRemain = this.m_pUser.m_apBuff[2].m_pETime.Get_Time(true);
+		if (lRemain > 0L)
 		{
 			if (this.m_sUI.sState.objActiveBtn.activeSelf)
 			{
@@ -111,7 +111,7 @@ public class Inter_VipState : Mgr, IInterEvent
 				this.m_sUI.sState.objTime.SetActive(true);
 				this.m_sUI.sState.imgVipBtn.material = null;
 			}
-			this.m_sUI.sState.txtTime.text = new StringBuilder().AppendFormat("</T> {0}", this.m_pStr.Get_Time(0, num)).ToString();
+			this.m_sUI.sState.txtTime.text = new StringBuilder().AppendFormat("</T> {0}", this.m_pStr.Get_Time(0, lRemain)).ToString();
 		}
 		else
 		{
@@ -139,23 +139,23 @@ public class Inter_VipState : Mgr, IInterEvent
 	{
 		// One entry fewer than the level table, so entry i shows the perks from level i to i+1
 		// (see Set_SkillViewLv).
-		int num = this.m_pTool.m_apVip.Length - 1;
-		this.m_pUtil.Load_Prefab_List(num, this.m_rtfList, this.m_rtfPrefab);
+		int nCnt = this.m_pTool.m_apVip.Length - 1;
+		this.m_pUtil.Load_Prefab_List(nCnt, this.m_rtfList, this.m_rtfPrefab);
 		this.m_listSkillInfo.Clear();
-		Vector3 vector = new Vector3(this.m_rtfListOneSize.rect.width, 0f, 0f);
+		Vector3 vInterval = new Vector3(this.m_rtfListOneSize.rect.width, 0f, 0f);
 		// Content width is one slot width per entry; entry i is centred at (i + 0.5) slot widths.
-		this.m_rtfList.sizeDelta = new Vector2(vector.x * (float)num, this.m_rtfList.sizeDelta.y);
-		Vector3 vector2 = new Vector3(this.m_rtfListOneSize.rect.width * 0.5f, 0f, 0f);
-		for (int i = 0; i < num; i++)
+		this.m_rtfList.sizeDelta = new Vector2(vInterval.x * (float)nCnt, this.m_rtfList.sizeDelta.y);
+		Vector3 vPos = new Vector3(this.m_rtfListOneSize.rect.width * 0.5f, 0f, 0f);
+		for (int i = 0; i < nCnt; i++)
 		{
-			RectTransform component = this.m_rtfList.GetChild(i).GetComponent<RectTransform>();
-			component.name = new StringBuilder(string.Empty).AppendFormat("Item_{0}", i).ToString();
-			component.anchoredPosition = vector2;
-			component.localScale = Vector3.one;
-			VipSkillInfo component2 = component.GetComponent<VipSkillInfo>();
-			this.m_listSkillInfo.Add(component2);
-			component2.Set_Data(i);
-			vector2 += vector;
+			RectTransform rtfItem = this.m_rtfList.GetChild(i).GetComponent<RectTransform>();
+			rtfItem.name = new StringBuilder(string.Empty).AppendFormat("Item_{0}", i).ToString();
+			rtfItem.anchoredPosition = vPos;
+			rtfItem.localScale = Vector3.one;
+			VipSkillInfo pInfo = rtfItem.GetComponent<VipSkillInfo>();
+			this.m_listSkillInfo.Add(pInfo);
+			pInfo.Set_Data(i);
+			vPos += vInterval;
 		}
 	}
 
@@ -171,22 +171,22 @@ public class Inter_VipState : Mgr, IInterEvent
 			{
 				if (value)
 				{
-					int num = 0;
+					int i = 0;
 					int count = this.m_listSkillInfo.Count;
-					while (num < count)
+					while (i < count)
 					{
-						this.m_listSkillInfo[num].Stop_Scrool();
-						num++;
+						this.m_listSkillInfo[i].Stop_Scrool();
+						i++;
 					}
 				}
 				else
 				{
-					int num2 = 0;
-					int count2 = this.m_listSkillInfo.Count;
-					while (num2 < count2)
+					int i = 0;
+					int count = this.m_listSkillInfo.Count;
+					while (i < count)
 					{
-						this.m_listSkillInfo[num2].Check_Scrool();
-						num2++;
+						this.m_listSkillInfo[i].Check_Scrool();
+						i++;
 					}
 				}
 				this.m_bMove = value;

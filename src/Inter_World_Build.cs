@@ -194,12 +194,12 @@ public class Inter_World_Build : Mgr, IInterEvent
 	private void Set_BuildPos()
 	{
 		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-		float num = ray.origin.y - this.m_pMgr.m_fWY;
+		float fHeight = ray.origin.y - this.m_pMgr.m_fWY;
 		// Intersects the pointer ray with the plane y = m_fWY. For example, origin.y=50, m_fWY=0,
 		// dir.y=-0.5 gives a distance of 100 along the ray.
-		Vector3 vector = ray.origin + ray.direction * (-num / ray.direction.y);
-		this.m_nTileX = (int)(vector.x / (float)this.m_pMgr.m_nTileW);
-		this.m_nTileY = (int)(vector.z / (float)this.m_pMgr.m_nTileH);
+		Vector3 vHit = ray.origin + ray.direction * (-fHeight / ray.direction.y);
+		this.m_nTileX = (int)(vHit.x / (float)this.m_pMgr.m_nTileW);
+		this.m_nTileY = (int)(vHit.z / (float)this.m_pMgr.m_nTileH);
 		// Tiles are clamped to 0..1199 on both axes.
 		if (this.m_nTileX < 0)
 		{
@@ -218,56 +218,56 @@ public class Inter_World_Build : Mgr, IInterEvent
 			this.m_nTileY = 1199;
 		}
 		this.m_tfBuild.position = new Vector3((float)(this.m_nTileX * this.m_pMgr.m_nTileW), this.m_pMgr.m_fWY, (float)(this.m_nTileY * this.m_pMgr.m_nTileH));
-		float num2 = (float)Screen.width * 0.25f;
-		float num3 = (float)Screen.height * 0.25f;
+		float fEdgeW = (float)Screen.width * 0.25f;
+		float fEdgeH = (float)Screen.height * 0.25f;
 		Vector3 mousePosition = Input.mousePosition;
-		if (mousePosition.x < num2 || mousePosition.x > (float)Screen.width - num2 || mousePosition.y < num3 || mousePosition.y > (float)Screen.height - num3)
+		if (mousePosition.x < fEdgeW || mousePosition.x > (float)Screen.width - fEdgeW || mousePosition.y < fEdgeH || mousePosition.y > (float)Screen.height - fEdgeH)
 		{
-			float num4 = 0f;
-			float num5 = 0f;
-			if (mousePosition.x < num2 || mousePosition.x > (float)Screen.width - num2)
+			float fMoveX = 0f;
+			float fMoveZ = 0f;
+			if (mousePosition.x < fEdgeW || mousePosition.x > (float)Screen.width - fEdgeW)
 			{
-				float num6 = 1f;
-				if (mousePosition.x < num2)
+				float fRateX = 1f;
+				if (mousePosition.x < fEdgeW)
 				{
 					// Edge strength runs from -1 at the left edge to 0 at the margin. With width
 					// 1000, the margin is 250, and x=125 gives -0.5, a pan of -1 tile width.
-					num6 = mousePosition.x / num2 - 1f;
+					fRateX = mousePosition.x / fEdgeW - 1f;
 				}
 				else
 				{
-					num6 = 1f - ((float)Screen.width - mousePosition.x) / num2;
+					fRateX = 1f - ((float)Screen.width - mousePosition.x) / fEdgeW;
 				}
-				num4 = (float)this.m_pMgr.m_nTileW * num6 * 2f;
+				fMoveX = (float)this.m_pMgr.m_nTileW * fRateX * 2f;
 			}
-			if (mousePosition.y < num3 || mousePosition.y > (float)Screen.height - num3)
+			if (mousePosition.y < fEdgeH || mousePosition.y > (float)Screen.height - fEdgeH)
 			{
-				float num7 = 1f;
-				if (mousePosition.y < num3)
+				float fRateY = 1f;
+				if (mousePosition.y < fEdgeH)
 				{
-					num7 = mousePosition.y / num3 - 1f;
+					fRateY = mousePosition.y / fEdgeH - 1f;
 				}
 				else
 				{
-					num7 = 1f - ((float)Screen.height - mousePosition.y) / num3;
+					fRateY = 1f - ((float)Screen.height - mousePosition.y) / fEdgeH;
 				}
-				num5 = (float)this.m_pMgr.m_nTileH * num7 * 2f;
+				fMoveZ = (float)this.m_pMgr.m_nTileH * fRateY * 2f;
 				// When the pointer is in a top or bottom band, the horizontal pan is replaced by
 				// the pointer's offset from the screen centre times 0.05.
-				num4 = (mousePosition.x - (float)Screen.width * 0.5f) * 0.05f;
+				fMoveX = (mousePosition.x - (float)Screen.width * 0.5f) * 0.05f;
 			}
 			// The pan is rotated by the camera's yaw (degrees to radians) so that it follows
 			// screen directions.
-			float num8 = Camera.main.transform.eulerAngles.y * 0.017453292f;
-			float num9 = Mathf.Sin(num8);
-			float num10 = Mathf.Cos(num8);
+			float fYaw = Camera.main.transform.eulerAngles.y * 0.017453292f;
+			float fSin = Mathf.Sin(fYaw);
+			float fCos = Mathf.Cos(fYaw);
 			// Pan speed drops as frame time grows, but never below 0.1.
-			float num11 = 0.3f - Time.smoothDeltaTime;
-			if (num11 < 0.1f)
+			float fSpeed = 0.3f - Time.smoothDeltaTime;
+			if (fSpeed < 0.1f)
 			{
-				num11 = 0.1f;
+				fSpeed = 0.1f;
 			}
-			this.m_pCamMove.Set_Move((num4 * num10 + num5 * num9) * num11, (num5 * num10 - num4 * num9) * num11);
+			this.m_pCamMove.Set_Move((fMoveX * fCos + fMoveZ * fSin) * fSpeed, (fMoveZ * fCos - fMoveX * fSin) * fSpeed);
 		}
 	}
 
@@ -287,14 +287,14 @@ public class Inter_World_Build : Mgr, IInterEvent
 	private void TouchPress()
 	{
 		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-		RaycastHit[] array = Physics.RaycastAll(ray, Camera.main.farClipPlane);
+		RaycastHit[] asHit = Physics.RaycastAll(ray, Camera.main.farClipPlane);
 		// A drag moves the preview only if the press hit the preview itself.
 		this.m_bSelect = false;
-		if (array != null && array.Length > 0)
+		if (asHit != null && asHit.Length > 0)
 		{
-			for (int num = 0; num < array.Length; num++)
+			for (int i = 0; i < asHit.Length; i++)
 			{
-				if (this.m_tfBuild == array[num].transform)
+				if (this.m_tfBuild == asHit[i].transform)
 				{
 					this.m_bSelect = true;
 					break;

@@ -85,9 +85,9 @@ public class Msg_Post_Exp_LV_Corps : Mgr, IMsgEvent
 		this.m_sUI.txtPos.text = new StringBuilder().AppendFormat("{0} : {1}", this.m_pStr.Get_InterMsg(38), this.m_pExpUser.m_byBuildLV).ToString();
 		TFormationData tFormationData = this.m_pTool.m_apFormation[(int)this.m_pExpUser.m_byFormation];
 		this.m_sUI.txtFormation.text = tFormationData.strName;
-		int num = 0;
-		long num2 = 0L;
-		// m_apTroop holds only the filled (non-NONE) slots, in slot order, and num walks through
+		int nTroop = 0;
+		long lTotalCnt = 0L;
+		// m_apTroop holds only the filled (non-NONE) slots, in slot order, and nTroop walks through
 		// it. The corps must therefore carry at least as many troops as the formation has filled
 		// slots.
 		for (int i = 0; i < 12; i++)
@@ -102,16 +102,16 @@ public class Msg_Post_Exp_LV_Corps : Mgr, IMsgEvent
 			}
 			else
 			{
-				Post_Scout_Troop post_Scout_Troop = this.m_pExpUser.m_apTroop[num];
-				num++;
-				int num3 = 2 + ((int)tFormationData.aeAtkType[i] - 1) % 2;
-				if (num3 >= 2)
+				Post_Scout_Troop post_Scout_Troop = this.m_pExpUser.m_apTroop[nTroop];
+				nTroop++;
+				int nBg = 2 + ((int)tFormationData.aeAtkType[i] - 1) % 2;
+				if (nBg >= 2)
 				{
-					num3 = 0;
+					nBg = 0;
 				}
 				// Background index 1 marks the selected slot in Set_GenUI; this pass only picks
 				// among the other sprites.
-				this.m_sUI.asTroop[i].imgBg.sprite = this.m_sUI.aspTroopBg[num3];
+				this.m_sUI.asTroop[i].imgBg.sprite = this.m_sUI.aspTroopBg[nBg];
 				this.m_sUI.asTroop[i].imgBg.material = null;
 				if (post_Scout_Troop.m_eArmy == EArmyType.NONE)
 				{
@@ -127,12 +127,12 @@ public class Msg_Post_Exp_LV_Corps : Mgr, IMsgEvent
 					this.m_sUI.asTroop[i].txtCnt.transform.parent.gameObject.SetActive(true);
 					this.m_sUI.asTroop[i].txtCnt.text = new StringBuilder().Append(this.m_pUtil.Get_NumUnit(post_Scout_Troop.m_lCnt)).ToString();
 					// The total counts only slots that have an army set; empty slots add nothing.
-					num2 += post_Scout_Troop.m_lCnt;
+					lTotalCnt += post_Scout_Troop.m_lCnt;
 				}
 			}
 		}
 		this.m_sUI.txtTotalCnt.text = new StringBuilder().AppendFormat("{0} :", this.m_pStr.Get_InterMsg(0x13C)).ToString();
-		this.m_sUI.txtTotalCntValue.text = this.m_pUtil.CommaValue(num2);
+		this.m_sUI.txtTotalCntValue.text = this.m_pUtil.CommaValue(lTotalCnt);
 		// Reapplies the current selection (-1 on open) so the general panel and the slot
 		// highlights match the new data.
 		this.Set_SelectPos(this.m_nSelect);
@@ -140,7 +140,7 @@ public class Msg_Post_Exp_LV_Corps : Mgr, IMsgEvent
 
 	private void Set_GenUI()
 	{
-		int num = 0;
+		int nTroop = 0;
 		Post_Scout_Troop post_Scout_Troop = null;
 		// Maps the selected grid slot to its troop, using the same filled-slot counting as Set_UI.
 		if (this.m_nSelect > -1)
@@ -152,10 +152,10 @@ public class Msg_Post_Exp_LV_Corps : Mgr, IMsgEvent
 				{
 					if (i == this.m_nSelect)
 					{
-						post_Scout_Troop = this.m_pExpUser.m_apTroop[num];
+						post_Scout_Troop = this.m_pExpUser.m_apTroop[nTroop];
 						break;
 					}
-					num++;
+					nTroop++;
 				}
 			}
 			// Repaints every background: sprite 1 for the selected slot, sprite 0 for the others.
@@ -174,14 +174,14 @@ public class Msg_Post_Exp_LV_Corps : Mgr, IMsgEvent
 				}
 			}
 		}
-		short[] array;
+		short[] ashStat;
 		// A general index below 1 counts as no general. The three stats are then zero and display
 		// as "-".
 		if (post_Scout_Troop == null || post_Scout_Troop.m_pGen.m_shIdx < 1)
 		{
 			this.m_sUI.sGen.pCard.Set_Gen_ScoutGen(null);
 			this.m_sUI.sGen.txtName.text = string.Empty;
-			array = new short[3];
+			ashStat = new short[3];
 			if (post_Scout_Troop != null)
 			{
 				// When the slot has a troop but no general, the army type's text stands in for the
@@ -193,7 +193,7 @@ public class Msg_Post_Exp_LV_Corps : Mgr, IMsgEvent
 		{
 			this.m_sUI.sGen.pCard.Set_Gen_ScoutGen(post_Scout_Troop.m_pGen);
 			this.m_sUI.sGen.txtName.text = post_Scout_Troop.m_pGen.m_pTGen.strName;
-			array = post_Scout_Troop.m_pGen.m_ashStat;
+			ashStat = post_Scout_Troop.m_pGen.m_ashStat;
 			int genYellowCnt = this.m_pMula.Get_GenYellowCnt(post_Scout_Troop.m_pGen.m_shIdx, post_Scout_Troop.m_pGen.m_shLV, post_Scout_Troop.m_pGen.m_byUpCnt);
 			// The star row is found at child 1, then child 2, of the card, so the card prefab must
 			// keep that hierarchy.
@@ -202,13 +202,13 @@ public class Msg_Post_Exp_LV_Corps : Mgr, IMsgEvent
 		for (int k = 0; k < 3; k++)
 		{
 			this.m_sUI.sGen.asStat[k].txtName.text = this.m_pStr.Get_InterMsg(0x17 + k);
-			if (array[k] == 0)
+			if (ashStat[k] == 0)
 			{
 				this.m_sUI.sGen.asStat[k].txtValue.text = "-";
 			}
 			else
 			{
-				this.m_sUI.sGen.asStat[k].txtValue.text = new StringBuilder().Append(array[k]).ToString();
+				this.m_sUI.sGen.asStat[k].txtValue.text = new StringBuilder().Append(ashStat[k]).ToString();
 			}
 		}
 	}

@@ -36,10 +36,10 @@ public class Msg_Post_War_User_Info : Mgr, IMsgEvent
 		// The player's own side gets blue and sprite 0; the other side gets red and sprite 1.
 		this.m_sUI.imgBG.color = ((eAtkPos != EAtkPos.MY_FIGHT) ? Color.red : Color.blue);
 		this.m_sUI.imgBG.sprite = ((eAtkPos != EAtkPos.MY_FIGHT) ? this.m_asprTitleBG[1] : this.m_asprTitleBG[0]);
-		float num = 0f;
+		float fListH = 0f;
 		int count = item.m_listUser.Count;
 		this.m_pUtil.Load_Prefab_List(count, this.m_sUI.rtfList, this.m_sUI.rtfPrefab);
-		float num2 = 0f;
+		float fPosY = 0f;
 		for (int i = 0; i < count; i++)
 		{
 			RectTransform rectTrans = this.m_sUI.rtfList.GetChild(i).GetComponent<RectTransform>();
@@ -47,21 +47,21 @@ public class Msg_Post_War_User_Info : Mgr, IMsgEvent
 			rectTrans.localScale = Vector3.one;
 			// Items stack downward, each offset by the heights returned before it. The list height
 			// ends as the sum of those heights.
-			rectTrans.anchoredPosition = new Vector2(0f, num2);
-			float num3;
+			rectTrans.anchoredPosition = new Vector2(0f, fPosY);
+			float fItemH;
 			if (this.checkMyPos(item))
 			{
 				// For the player's own guild, 30 is passed in place of aobjValue[2].
-				num3 = rectTrans.GetComponent<Post_War_User_Info_ListItem>().Set_Data(item.m_strTag, 30, item.m_listUser[i]);
+				fItemH = rectTrans.GetComponent<Post_War_User_Info_ListItem>().Set_Data(item.m_strTag, 30, item.m_listUser[i]);
 			}
 			else
 			{
-				num3 = rectTrans.GetComponent<Post_War_User_Info_ListItem>().Set_Data(item.m_strTag, (int)aobjValue[2], item.m_listUser[i]);
+				fItemH = rectTrans.GetComponent<Post_War_User_Info_ListItem>().Set_Data(item.m_strTag, (int)aobjValue[2], item.m_listUser[i]);
 			}
-			num2 -= num3;
-			num += num3;
+			fPosY -= fItemH;
+			fListH += fItemH;
 		}
-		this.m_sUI.rtfList.sizeDelta = new Vector2(this.m_sUI.rtfList.sizeDelta.x, num);
+		this.m_sUI.rtfList.sizeDelta = new Vector2(this.m_sUI.rtfList.sizeDelta.x, fListH);
 	}
 
 	public void YesBtn()

@@ -275,20 +275,20 @@ public class TNet : MgrClass
     }
     private void ReadCB(IAsyncResult ar)
     {
-        int num = 0;
+        int nReadLen = 0;
         try
         {
             if (this.m_cClient == null)
             {
                 return;
             }
-            num = this.m_cClient.GetStream().EndRead(ar);
-            if (num < 1)
+            nReadLen = this.m_cClient.GetStream().EndRead(ar);
+            if (nReadLen < 1)
             {
                 Debug.LogWarning(string.Concat(new object[]
                 {
                     "TNet ReadCB nReadLen < 1 : ",
-                    num,
+                    nReadLen,
                     ", m_enConnectFlag:",
                     this.m_enConnectFlag
                 }));
@@ -311,24 +311,24 @@ public class TNet : MgrClass
             }
             else
             {
-                if (this.m_nValue - num > 0)
+                if (this.m_nValue - nReadLen > 0)
                 {
-                    this.m_nValue -= num;
-                    this.m_cRecvData.m_pData.m_nOffset += num;
+                    this.m_nValue -= nReadLen;
+                    this.m_cRecvData.m_pData.m_nOffset += nReadLen;
                     this.m_cClient.GetStream().BeginRead(this.m_cRecvData.m_aubyBuff, this.m_cRecvData.m_pData.m_nOffset, this.m_nValue, new AsyncCallback(this.ReadCB), null);
                 }
                 else
                 {
-                    num += this.m_cRecvData.m_pData.m_nOffset;
+                    nReadLen += this.m_cRecvData.m_pData.m_nOffset;
                     this.m_cRecvData.m_pData.m_nOffset = 0;
                     sbyte value = this.m_cRecvData.m_pData.ReadInt8();
-                    this.m_pUtil.Decode(this.m_cRecvData.m_aubyBuff, num, 1);
+                    this.m_pUtil.Decode(this.m_cRecvData.m_aubyBuff, nReadLen, 1);
 
                     if (value == 1)
                     {
-                        byte[] array = MZip.Inflate(this.m_cRecvData.m_aubyBuff, 1, num - 1);
-                        this.m_cRecvData.Set_Length(array.Length);
-                        this.m_cRecvData.m_pData.DataInit(array);
+                        byte[] abyData = MZip.Inflate(this.m_cRecvData.m_aubyBuff, 1, nReadLen - 1);
+                        this.m_cRecvData.Set_Length(abyData.Length);
+                        this.m_cRecvData.m_pData.DataInit(abyData);
                     }
                     this.m_lSessionTime = this.m_pUtil.GetCurTime();
                     this.m_bResponse = true;
