@@ -189,6 +189,11 @@ public class ArmyTests
 		strShow = m_pCity.Do("show");
 		Assert.Contains("Cure_Injury_List_Item(Clone)/pInput [input]: 300\n", strShow);
 		Assert.Contains("atxtPrice_0: 4,500\n", strShow);
+		// A cleared count is none.
+		m_pCity.Do("set Cure_Injury_List_Item#0.m_sUI.pInput \"\"");
+		Assert.DoesNotContain("exception in", m_pCity.Do("call Cure_Injury_List_Item#0.Value_ChangeEnd"));
+		Assert.Equal("0", PlayerScenes.Get_Path<UnityEngine.UI.InputField>(CitySession.Shown<Cure_Injury_List_Item>().First(), "m_sUI.pInput").text);
+		Assert.Contains("atxtPrice_0: 3,000\n", m_pCity.Do("show"));
 		Assert.DoesNotContain(m_pCity.Requests(), s => s.StartsWith("REQ_BUILD_HEAL("));
 	}
 

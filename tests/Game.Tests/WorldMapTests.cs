@@ -124,6 +124,11 @@ public class WorldMapTests
 			Assert.Contains(MENU_LABEL + "231\n", m_pCity.Do("show"));		// attack, third
 			Do_Ok("call Select_ObjMenu.Select_Menu 2");
 			Set_Up_Corps("Select_CAVALRY");
+			// A count typed with separators is held to the slot's most.
+			Do_Ok("call Inter_Battle_Corps.Select_Troop 2");
+			m_pCity.Do("set Inter_Battle_Corps.m_sUI.sActive.sSetArmy.pCnt_Input 1,000");
+			Do_Ok("call Inter_Battle_Corps.OnValueChanged_CntInputField");
+			Assert.Contains("pCnt_Input [input]: 50\n", m_pCity.Do("show"));
 			Do_Ok("call Inter_Battle_Corps.GotoWarBtn");
 			Assert.True(m_pCity.WaitRequest(EProtocol.REQ_WAR_TAR_TO));
 			// Corps 0, 50 cavalry of LV 1 in slot 2, to the neighbour (604, 600), an attack (2).
@@ -279,6 +284,10 @@ public class WorldMapTests
 			Set_Up_Corps("Select_CAVALRY");
 			Do_Ok("call Inter_Battle_Corps.GotoWarBtn");
 			Assert.Contains("popup: Msg_Res_Transport", m_pCity.Do("show"));
+			// Stone typed with separators: as much as the load takes (10, of weight 5 each).
+			m_pCity.Do("set Msg_Res_Transport.m_sUI.sRes.asGage[2].pInput 1,000");
+			Do_Ok("call Msg_Res_Transport.InputEnd 2");
+			Assert.Equal("10", PlayerScenes.Get_Path<UnityEngine.UI.InputField>(CitySession.Shown<Msg_Res_Transport>().First(), "m_sUI.sRes.asGage[2].pInput").text);
 			m_pCity.Do("set Msg_Res_Transport.m_sUI.sRes.asGage[1].sliGage 1000");
 			Do_Ok("call Msg_Res_Transport.SliderChange 1");
 			Assert.Contains("txtWeightValue: 50/50\n", m_pCity.Do("show"));
