@@ -103,9 +103,9 @@ public class Cash_ItemList_Item : Mgr
         // Refuses the purchase before any request if owning resource 5 plus the total would pass
         // the cap in etc value 6. For example, 9,500 owned plus 1,000 against a cap of 10,000 is
         // blocked.
-        if( m_pUser.m_alRes[(int)EResItem.CASHPOINT] + lCnt > m_pTool.m_alEtcValue[(int)EEtcValue.CASHPOINT_MAX] )
+        if( m_pUser.m_alRes[(int)EResItem.CASHPOINT] + lCnt > m_pTool.m_alEtcValue[EEtcValue.CASHPOINT_MAX] )
         {
-            m_pMsg.Set_CenterMsg( new System.Text.StringBuilder().AppendFormat( m_pStr.Get_CenterMsg( 26 ), m_pTool.m_alEtcValue[(int)EEtcValue.CASHPOINT_MAX] ).ToString() );
+            m_pMsg.Set_CenterMsg( new System.Text.StringBuilder().AppendFormat( m_pStr.Get_CenterMsg( 26 ), m_pTool.m_alEtcValue[EEtcValue.CASHPOINT_MAX] ).ToString() );
             return;
         }
 

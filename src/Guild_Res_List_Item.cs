@@ -78,7 +78,7 @@ public class Guild_Res_List_Item : Mgr
         }
         // m_alEtcValue[14] is used as the number of corps slots to scan; m_apCorps must hold at
         // least that many entries.
-        int nCorpsCnt = (int)m_pTool.m_alEtcValue[(int)EEtcValue.IDLE_CORPS_CNT_MAX];
+        int nCorpsCnt = (int)m_pTool.m_alEtcValue[EEtcValue.IDLE_CORPS_CNT_MAX];
         for (int i = 0; i < nCorpsCnt; i++)
         {
             if (m_pUser.m_apCorps[i].m_eState == ECorpsState.COLLECT_MOVE &&

@@ -406,7 +406,7 @@ public class Inter_Battle_Corps : Mgr, IInterEvent
     /// </summary>
     private void Set_CorpsList()
     {        
-        int nCnt = (int)m_pTool.m_alEtcValue[(int)EEtcValue.IDLE_CORPS_CNT_MAX];
+        int nCnt = (int)m_pTool.m_alEtcValue[EEtcValue.IDLE_CORPS_CNT_MAX];
         m_pUtil.Load_Prefab_List(nCnt, m_rtfList, m_rtfPrefab);
         Vector3 vInterval = m_pUtil.Set_List_Size(m_pScroll, m_rtfList, m_rtfPrefab, nCnt, 6, 5, false, true);
         Vector3 vPos = new Vector3(0.0f, -(5.0f + (m_rtfPrefab.rect.height * 0.5f)), 0.0f);

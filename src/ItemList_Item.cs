@@ -62,11 +62,11 @@ public class ItemList_Item : Mgr
         bool bCntOverCheck = true;
         switch ((EExpendabilityItem)m_pTShop.nGetIdx)
         {
-            case EExpendabilityItem.ADD_GEN: bCntOverCheck = m_pUser.m_nAddGenMaxCnt < m_pTool.m_alEtcValue[(int)EEtcValue.GEN_ADD_CNT_MAX]; break;
-            case EExpendabilityItem.ADD_TREA: bCntOverCheck = m_pUser.m_nAddTrMaxCnt < m_pTool.m_alEtcValue[(int)EEtcValue.TR_ADD_CNT_MAX]; break;
-            case EExpendabilityItem.ADD_CP: bCntOverCheck = m_pUser.m_nAddCPMax < m_pTool.m_alEtcValue[(int)EEtcValue.ADD_CP_MAX]; break;
+            case EExpendabilityItem.ADD_GEN: bCntOverCheck = m_pUser.m_nAddGenMaxCnt < m_pTool.m_alEtcValue[EEtcValue.GEN_ADD_CNT_MAX]; break;
+            case EExpendabilityItem.ADD_TREA: bCntOverCheck = m_pUser.m_nAddTrMaxCnt < m_pTool.m_alEtcValue[EEtcValue.TR_ADD_CNT_MAX]; break;
+            case EExpendabilityItem.ADD_CP: bCntOverCheck = m_pUser.m_nAddCPMax < m_pTool.m_alEtcValue[EEtcValue.ADD_CP_MAX]; break;
             case EExpendabilityItem.ADD_WARCP:
-                bCntOverCheck = m_pUser.m_nAddCorpsCPMax < m_pTool.m_alEtcValue[(int)EEtcValue.ADD_COPRSCP_MAX];
+                bCntOverCheck = m_pUser.m_nAddCorpsCPMax < m_pTool.m_alEtcValue[EEtcValue.ADD_COPRSCP_MAX];
                 break;
         }
 
