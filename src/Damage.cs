@@ -50,10 +50,10 @@ public class Damage : Mgr
         m_v3Pos = v3WorldPos;
         float fSize = 0.5f;
         // Bigger damage (negative nNum) grows the text: -10000 adds 0.35 to the 0.5 base, capped
-        // at +1. Any positive number gives a negative add and jumps to +3.
+        // at +1. A positive number adds nothing.
         float fAdd = 0.000035f * -nNum;
         if (fAdd > 1.0f) fAdd = 1.0f;
-        else if (fAdd < 0.0f) fAdd = 3.0f;
+        else if (fAdd < 0.0f) fAdd = 0.0f;
 
         fSize += fAdd;
 
