@@ -45,10 +45,9 @@ public class Get_TrItem : Mgr
 
 	void Set_UI()
 	{
-		// Set_UI reads m_pTr rather than m_nIdx, so calling the index-only overload on an entry
-		// with no Treasure fails.
-		m_sUI.pIconImg.Set_IconImg(EIconImgType.TR, m_pTr.m_nIdx);
-		m_sUI.txtName.text = m_pTr.Get_Name();
+		// The index-only overload shows the table's name unless the entry's Treasure is that one.
+		m_sUI.pIconImg.Set_IconImg(EIconImgType.TR, m_nIdx);
+		m_sUI.txtName.text = (m_pTr != null && m_pTr.m_nIdx == m_nIdx) ? m_pTr.Get_Name() : m_pTTr.strName;
 	}
 
 	//=====================
