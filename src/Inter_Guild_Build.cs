@@ -52,6 +52,9 @@ public class Inter_Guild_Build : Mgr, IInterEvent
     {
         m_pTitle.Set_Title(m_pStr.Get_InterMsg(225));
         CheckCnt();
+        // The build tile defaults to the player's position and can be overridden later through
+        // Set_Tile.
+        Set_Tile(m_pUser.m_nPosX, m_pUser.m_nPosY);
         // The tabs are drawn at once from cached lists, and the same tab is redrawn if the
         // building list reload returns code 0; on failure the cached view stays.
         ViewListBtn(0);
@@ -63,9 +66,6 @@ public class Inter_Guild_Build : Mgr, IInterEvent
                 ViewListBtn(m_nBtnPos);
             }
         });
-        // The build tile defaults to the player's position and can be overridden later through
-        // Set_Tile.
-        Set_Tile(m_pUser.m_nPosX, m_pUser.m_nPosY);
         gameObject.SetActive(true);
     }
 
