@@ -27,10 +27,15 @@ public class Inter_SearchGuild : Mgr, IInterEvent
         // Created lazily so Destroy_All_List can clear it on the first open.
         if (m_listGuild == null) m_listGuild = new List<Guild_Data>();
         Destroy_All_List();
-        // The callback fills the list only on success; any other code leaves the list empty.
+        // The callback fills the list with the related guilds only on success; any other code
+        // leaves the list empty.
         m_pUser.m_pGuild.Load_Friendship((int nCode)=> 
         {
-            if (nCode == (int)EError.NONE) Set_List_Guild();
+            if (nCode == (int)EError.NONE)
+            {
+                m_listGuild.AddRange(m_pUser.m_pGuild.m_listFriendship);
+                Set_List_Guild();
+            }
         });
         Set_UI();
         gameObject.SetActive(true);

@@ -361,6 +361,9 @@ public class AllianceTests
 			Do_Ok("call GuildList_Item#1.SetUPBtn");
 			Do_Sent("call Msg_Set_Friendship_Guild.Select_FriendshipBtn 1", EProtocol.REQ_ALLIANCE_RELATIONSHIP_SET);
 			Do_Ok("call Inter_SearchGuild.CloseBtn");
+			// Opened again, the search lists the related alliances.
+			Assert.Contains("Inter_SearchGuild(Clone)/rtfList/Item_1/txtGuildName: Alliance3\n", Do_Sent("call Inter_Guild_Manage.Click_Btn 7", EProtocol.REQ_ALLIANCE_RELATIONSHIP_INFO));
+			Do_Ok("call Inter_SearchGuild.CloseBtn");
 			Do_Ok("call Inter_Guild_Manage.Click_Btn 6");
 			m_pCity.Do("wait 0.3");
 			Do_Ok("call Inter_Guild_Friendship_State.ViewListBtn 1");
