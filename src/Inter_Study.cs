@@ -330,7 +330,9 @@ public class Study_List_Item : Mgr {
 					Study_Info_Limit_List_Item pInfo = (Study_Info_Limit_List_Item)objMsg;
 					switch(pInfo.m_pInfo.m_eType) {
 					case EBuild_Study_Limit_Info.BUILD_UPGRADE:
-						InstantlyComplete();
+						m_pBuild.Build_Accelerate(1, (nCode) => { if(nCode == 0) {
+							Select();
+						}});
 						break;
 
 					case EBuild_Study_Limit_Info.STUDY:

@@ -149,6 +149,26 @@ public class ResearchTests
 		m_pCity.Do("call Msg_Study_Info.YesBtn");
 		Assert.Contains("centre message: 63\n", m_pCity.Do("show"));
 		m_pCity.Do("call MsgPopup.NoBtn");
+
+		// While the research building is upgraded, the study's upgrade row speeds the upgrade up
+		// for cash, and the study shows again.
+		m_pCity.ToCity();
+		Menu(nTile, EBuildBtnMenu.UPGRADE);
+		m_pCity.Do("wait 1");
+		m_pCity.Do("call Inter_Upgrade_Domestic.UpgradeBtn");
+		Assert.True(m_pCity.m_pHost.RunUntil(() => User_Data().m_listBuild.Find(b => b.m_nTileIdx == nTile).m_eState == EBuildState.UPGRADE, 10.0f));
+		m_pCity.Do("call MsgPopup.Set_Msg Msg_CorpsMax 47");
+		m_pCity.Do("call Msg_CorpsMax.View_WarStudy");
+		m_pCity.Do("call Study_List_Item#1.Select");
+		m_pCity.Do("call Study_Info_Limit_List_Item.SelectBtn");
+		Assert.Contains("popup: Msg_YN #15", m_pCity.Do("show"));
+		m_pCity.Do("call MsgPopup.YesBtn");
+		Assert.True(m_pCity.WaitRequest(EProtocol.REQ_BUILD_ACCELERATE));
+		Assert.Contains(m_pCity.Requests(), s => s.StartsWith(string.Format("REQ_BUILD_ACCELERATE(285) 3 B: 01 {0:x2} 00", nTile)));
+		m_pCity.Do("wait 0.3");
+		Assert.Contains("popup: Msg_Study_Info #0", m_pCity.Do("show"));
+		// The next start has the research building as the login sends it.
+		m_pCity.m_pHost.Stop();
 	}
 
 	// The lord's skill points after a reset (GameServerStandIn_Research RESEARCH_RESET_POINT).
