@@ -76,7 +76,11 @@ public class StudyIcon : Mgr
 								switch(pObj.m_pInfo.m_eType )
 								{
 									case EBuild_Study_Limit_Info.BUILD_UPGRADE:
-										InstantlyComplete();
+										m_pBuild.Build_Accelerate(1, delegate(int nCode)
+											{
+												if( nCode == 0 )
+													SelectBtn();
+											});
 										break;
 									
 									case EBuild_Study_Limit_Info.STUDY:
@@ -95,12 +99,12 @@ public class StudyIcon : Mgr
 									
 									case EBuild_Study_Limit_Info.PRICE:
 										m_pInter.State_Change(EInterState.Inter_ItemList, false);
-										// The price value picks which resource item list opens;
-										// values other than 1 to 3 open list 0.
-										long	lPrice = pObj.m_pInfo.m_pStudy.alPrice[pObj.m_pInfo.m_nNo];
-										if( lPrice == 1 )	m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(EItemKind.RESITEM, 1);
-										else if( lPrice == 2 )	m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(EItemKind.RESITEM, 2);
-										else if( lPrice == 3)	m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(EItemKind.RESITEM, 3);
+										// The lacking resource picks which resource item list opens;
+										// resources other than 1 to 3 open list 0.
+										int		nRes = pObj.m_pInfo.m_nNo;
+										if( nRes == 1 )	m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(EItemKind.RESITEM, 1);
+										else if( nRes == 2 )	m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(EItemKind.RESITEM, 2);
+										else if( nRes == 3)	m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(EItemKind.RESITEM, 3);
 										else					m_pInter.m_tfNowInter.GetComponent<Inter_ItemList>().Set_ItemList(EItemKind.RESITEM, 0);
 										break;
 								}
