@@ -17,8 +17,9 @@ public class Inter_UserStudyList : Mgr, IInterEvent
         // Setting the kind to NONE forces the first tab's prefab to load, even if it was loaded
         // before.
         m_eStudyKind = EStudyKind.NONE;
-        View_StudyList(0);
+        // Active first: the prefab's load runs as a coroutine, which an inactive object can't start.
         gameObject.SetActive(true);
+        View_StudyList(0);
     }
     public void BackCall()
     {
