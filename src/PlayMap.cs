@@ -892,17 +892,19 @@ public class PlayMap : Mgr
         Transform[] pPeopleChild = new Transform[nMaxCivilianCnt];
         for (int i = 0; i < pPeopleChild.Length; i++)
         {
-            // The prefab path uses two random parts from m_pUtil.GetRandomM; whether the upper
-            // bounds are included depends on that helper.
-            StringBuilder strPath = new StringBuilder().AppendFormat("3D/char/civilian/{0}_{1}", m_pUtil.GetRandomM(0, 1), m_pUtil.GetRandomM(1, 3));
-            pPeopleChild[i] = m_pUtil.LoadPrefab(strPath.ToString(), true, m_aObjPeople, true).transform;
-            pPeopleChild[i].localScale = Vector3.one * 1.5f;
+            // A townsperson is loaded only where the parent has none yet at this place, so a later
+            // day reuses the ones an earlier day loaded.
+            if (m_aObjPeople.childCount <= i)
+            {
+                // The prefab path uses two random parts from m_pUtil.GetRandomM; whether the upper
+                // bounds are included depends on that helper.
+                StringBuilder strPath = new StringBuilder().AppendFormat("3D/char/civilian/{0}_{1}", m_pUtil.GetRandomM(0, 1), m_pUtil.GetRandomM(1, 3));
+                pPeopleChild[i] = m_pUtil.LoadPrefab(strPath.ToString(), true, m_aObjPeople, true).transform;
+                pPeopleChild[i].localScale = Vector3.one * 1.5f;
+            }
 
             if (!m_aObjPeople.gameObject.activeSelf || m_pMgr.m_eDayNight == EDayNight.NIGHT)
                 yield break;
-            // The entry is replaced by the parent's i-th child, which is the new prefab only if
-            // the parent had no children before. Calling this again on the same parent picks up
-            // older children.
             pPeopleChild[i] = m_aObjPeople.GetChild(i);
             pPeopleChild[i].gameObject.SetActive(true);
             GetComponent<WayPointingController>().Init_Character(ECharacterType.PEOPLE, pPeopleChild[i].gameObject);
