@@ -29,9 +29,7 @@ public class Post_Scout_Troop : MgrClass
 	{
 		m_eArmy		= (EArmyType)pData.ReadInt8();
 		m_byLV		= pData.ReadInt8();
-		// Cast to int after the 64-bit read, so counts above int range are cut before landing in
-		// m_lCnt.
-		m_lCnt		= (int)pData.ReadInt64();
+		m_lCnt		= pData.ReadInt64();
 	}
 	
 	// summary> 데이터 읽기

@@ -50,6 +50,18 @@ public class WireTests
 	}
 
 	[Fact]
+	public void ScoutReportTroopTotalsKeepTheirLongForm()
+	{
+		DataParser pData = new DataParser(new byte[] {
+			1, 2,                                           // army, level
+			0x00, 0x5E, 0xD0, 0xB2, 0, 0, 0, 0 });          // int64 3,000,000,000
+		Post_Scout_Troop pTroop = new Post_Scout_Troop();
+
+		pTroop.Data_Load_Long(pData);
+		Assert.Equal(3000000000L, pTroop.m_lCnt);
+	}
+
+	[Fact]
 	public void InflateReadsZlibAndRawDeflateAtAnOffset()
 	{
 		byte[] abyPlain = Encoding.UTF8.GetBytes(new string('z', 500) + "end");
