@@ -990,8 +990,8 @@ public class User_Data : Default_User_Data
 			// Each step costs the current level's lPoint and moves up one level. E.g. levels
 			// costing 100 then 200 with 350 exp gives 250 after the first step and 50 after the
 			// second, two levels up. The loop stops on a strict greater-than, so exp exactly equal
-			// to lPoint stays at the current level.
-			while (m_lVipExp > m_pTool.m_apVip[m_nVipLV].lPoint)
+			// to lPoint stays at the current level; it also stops at the top level.
+			while (m_nVipLV < nVipMax && m_lVipExp > m_pTool.m_apVip[m_nVipLV].lPoint)
 			{
 				m_lVipExp -= m_pTool.m_apVip[m_nVipLV].lPoint;
 				++m_nVipLV;
@@ -3138,7 +3138,7 @@ public class User_Data : Default_User_Data
 					int nTime = data.m_pData.ReadInt32();
 					m_pTool.m_apAtkCastleGrade[(int)pUser.m_eAtkCastleUserGrade].m_pEtime.Set_Time(nTime);
 					// 본인의 갱신 처리
-					if( 0 == nMode )
+					if( 0 == nMode || pUser.m_lUID != m_pUser.m_lUID )
 						continue;
 					m_pUser.m_eAtkCastleUserGrade = pUser.m_eAtkCastleUserGrade;
 				}
